@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterOnlineDataController : CharacterComponent
+{
+    public CharacterNetworkViewSyncData playerData;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to SkillJoystick.
+/// </summary>
+public class JoystickAbility : SkillJoystick
+{
+    
+}
