@@ -19,7 +19,7 @@ public class AutoDestroy : MonoBehaviour
     private bool isDestroy;
     void Update()
     {
-        if (WeltaTro.ManualCountdown(ref _temp_del, 0) == 1 && !isDestroy)
+        if (MzU.ManualCountdown(ref _temp_del, 0) == 1 && !isDestroy)
         {
             SimplePool.Despawn(this.gameObject);
             isDestroy = true;

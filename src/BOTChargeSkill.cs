@@ -12,7 +12,7 @@ public class BOTChargeSkill : BaseBOTSkill
     public AnimationClip clip2;
 
     private float skill_Time;
-    private float _temp_countDown = WeltaTro.StopValue;
+    private float _temp_countDown = MzU.StopValue;
     /// <summary>
     /// State 2 means waiting for the wind-up clip to end, 3 is charging and 0 is done.
     /// </summary>
@@ -32,7 +32,7 @@ public class BOTChargeSkill : BaseBOTSkill
     {
         // Fires once when the countdown set in OnStateEnter runs out; while it is the stop value
         // nothing happens.
-        if (WeltaTro.ManualCountdown(ref _temp_countDown) == 1)
+        if (MzU.ManualCountdown(ref _temp_countDown) == 1)
         {
             if (_currentState == 2)
             {

@@ -8,7 +8,7 @@ using UnityEngine;
 public class BOTDashAwaySkill : BaseBOTSkill
 {
     private float skill_Time = 5;
-    private float _temp_countDown = WeltaTro.StopValue;
+    private float _temp_countDown = MzU.StopValue;
     private Vector3 _checkingPlayerBulletVector;
     private bool _isUse = false;
     

@@ -5,7 +5,7 @@ using UnityEngine;
 public class BOTDashSkill : BaseBOTSkill
 {
     private float skill_Time = 5;
-    private float _temp_countDown = WeltaTro.StopValue;
+    private float _temp_countDown = MzU.StopValue;
     public override void InitObjectGiveDamage()
     {
     }

@@ -66,8 +66,8 @@ public class BaseCharacter : MonoBehaviour
         }
 
         // Side points sit r/9 from the centre on opposite sides, e.g. width 0.9 gives 0.1.
-        Vector2 point1 = WeltaTro.GetCirclePoints(position, r / 9, angle);
-        Vector2 point2 = WeltaTro.GetCirclePoints(position, r / 9, angle + Mathf.PI);
+        Vector2 point1 = MzU.GetCirclePoints(position, r / 9, angle);
+        Vector2 point2 = MzU.GetCirclePoints(position, r / 9, angle + Mathf.PI);
         RaycastHit2D hit = Physics2D.Raycast(position, direction, length, groundLayer);
         RaycastHit2D hit1 = Physics2D.Raycast(point1, direction, length, groundLayer);
         RaycastHit2D hit2 = Physics2D.Raycast(point2, direction, length, groundLayer);

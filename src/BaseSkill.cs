@@ -1,4 +1,3 @@
-using Inventory.Model;
 using Sirenix.OdinInspector;
 using System;
 using UnityEngine;
@@ -56,7 +55,7 @@ public abstract class BaseSkill : ObjectGiveDamage
         }
     }
 
-    public abstract void Spawn(Vector2 direction, Vector3 target, GameObject targetObject);
+    public abstract void Spawn(Vector2 direction, Vector3 target, GameObject targetObject = null);
 
     public virtual void DeSpawn()
     {

@@ -5,7 +5,7 @@ public class BotAIAction
     public void UpdateAction()
     {
         // The branch runs when the countdown reports 1.
-        if (WeltaTro.ManualCountdown(ref _temp_count) == 1)
+        if (MzU.ManualCountdown(ref _temp_count) == 1)
         {
 
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameEvent;
 /// <summary>
 /// Pooled damage over time: deals damage tickCount times at tickRate per second, then despawns.
 /// </summary>

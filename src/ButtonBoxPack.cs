@@ -31,7 +31,7 @@ public class ButtonBoxPack : MonoBehaviour
         Debug.Log("On Click Package");
         GameDelegate.onOpenShop(GameString.CHEST);
         ChestData chestData = GameDB.Instance.chestManager.GetChestByID(packageData.id).GetCurrentChestData();
-        PanelBoxInfo.Instance().SetData(-1, chestData, -1f, true);
+        PanelBoxInfo.Instance().SetData(-1, chestData, -1f, true, false);
     }
     public void SetData(ShopBoxItem data)
     {

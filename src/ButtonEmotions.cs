@@ -14,7 +14,7 @@ public class ButtonEmotions : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (PvPManager.Instance.MyPvPGameMode == PvPManager.PvPGameMode.BOT || PvPManager.Instance.MyPvPGameMode == PvPManager.PvPGameMode.TUT)
+        if (PvPManager.Instance.MyPvPGameMode == PvPManager.PvPGameMode.TRAINING || PvPManager.Instance.MyPvPGameMode == PvPManager.PvPGameMode.TUT)
         {
             gameObject.SetActive(false);
         }

@@ -304,6 +304,7 @@ public class CharacterMainController : BaseCharacter
 		}
 		set
 		{
+			healthController.canTakeDamageFromClient = value;
 		}
 	}
 
@@ -1191,7 +1192,7 @@ public class CharacterMainController : BaseCharacter
 		Debug.Log("DATA=" + info.SelectCharacter + "_skin ID=" + idSkin + ",is HeroStat Null" + (heroByID == null) + " skill " + info.idSkills.Length);
 		// idSkin indexes heroSkins directly, so it must be inside that array's range. An unknown
 		// SelectCharacter gives a null hero, and this line then throws.
-		HeroSkin heroSkin = heroByID.heroSkinCollection.heroSkins[idSkin];
+		HeroSkin heroSkin = heroByID.heroSkinCollection.GetSkinByID(idSkin);
 		ApplySkin(heroSkin);
 		WeaponStat weaponByID = GameDB.Instance.weaponStatManager.GetWeaponByID(info.idWeapon);
 		int levelWeapon = info.levelWeapon;

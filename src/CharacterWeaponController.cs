@@ -1,4 +1,4 @@
-using GameUtils;
+using static GameUtils;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

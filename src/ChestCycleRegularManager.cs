@@ -55,7 +55,7 @@ public class ChestCycleRegularManager : ScriptableObject {
             }
             else if (DataManager.UserChest500Count == DataManager.UserChestSuperMagical)
             {
-                cType = CHEST_TYPE.SUPER_MAGICAL;
+                cType = CHEST_TYPE.SUPERMAGICAL;
 
             }
             DataManager.UserChest500Count++;

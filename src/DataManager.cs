@@ -1,5 +1,4 @@
 using System;
-using GameEnum;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DataManager.OnlineConfig;
 using System.Collections.Generic;
 
 public class GameAIRule_Bounty : GameAIRule

@@ -151,7 +151,7 @@ public class GameContext : MonoBehaviour {
         {
             numberCard = DataManager.GetPassiveCard(passives[i].ID);
             level = DataManager.GetPassiveLevel(passives[i].ID);
-            if (level < GameConst.maxLevelUpgrade[(int)skills[i].Rarity] && numberCard >= GameConst.numberCardEachLevel[level])
+            if (level < GameConst.maxLevelUpgrade[(int)passives[i].Rarity] && numberCard >= GameConst.numberCardEachLevel[level])
             {
                 Number++;
             }
@@ -160,7 +160,7 @@ public class GameContext : MonoBehaviour {
         {
             numberCard = DataManager.GetWeaponCard(weapons[i].ID);
             level = DataManager.GetWeaponLevel(weapons[i].ID);
-            if (level < GameConst.maxLevelUpgrade[(int)skills[i].Rarity] && numberCard >= GameConst.numberCardEachLevel[level])
+            if (level < GameConst.maxLevelUpgrade[(int)weapons[i].Rarity] && numberCard >= GameConst.numberCardEachLevel[level])
             {
                 Number++;
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
-using EZ.Threading;
-using GameEvent;
+using static GameEvent;
 using Com.LuisPedroFonseca.ProCamera2D;
 
 public class GameManager : Singleton<GameManager>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CombineEnum;
 
 /// <summary>
 /// Base match rule: Init loads the mode settings and must run before StartGameRule takes effect.
@@ -155,7 +154,7 @@ public class GameScore
     public int totalDieScore;
     public bool isMVP;
 
-    public GameScore(int showScore, int totalKillSscore, int totalRuneScore, int dieScore = 0)
+    public GameScore(int showScore, int totalKillSscore = 0, int totalRuneScore = 0, int dieScore = 0)
     {
         this.showScore = showScore;
         this.totalKillScore = totalKillSscore;

@@ -339,7 +339,7 @@ public class GameRule_Bounty : GameRule
     {
         DoSetPlayerScore(_char, newScore, updateMode);
 
-        abu.RPC("RPC_UpdateCharacterScore", PhotonTargets.Others, _char.OnlineController.playerData.PlayerInfor.OnlineID,
+        photonView.RPC("RPC_UpdateCharacterScore", PhotonTargets.Others, _char.OnlineController.playerData.PlayerInfor.OnlineID,
             newScore, (int)updateMode);
         PhotonNetwork.networkingPeer.SendOutgoingCommands();
     }
@@ -416,23 +416,23 @@ public class GameRule_Bounty : GameRule
 
     void UpdateRuneTaker(int playerID)
     {
-        abu.RPC("RPC_UpdateRuneTaker", PhotonTargets.Others, playerID);
+        photonView.RPC("RPC_UpdateRuneTaker", PhotonTargets.Others, playerID);
     }
 
     void UpdateRuneExit(int playerID)
     {
-        abu.RPC("RPC_UpdateRuneExit", PhotonTargets.Others, playerID);
+        photonView.RPC("RPC_UpdateRuneExit", PhotonTargets.Others, playerID);
     }
 
     private void SpawnRune(Vector3 postion, bool showNotif)
     {
-        abu.RPC("RPC_SpawnRune", PhotonTargets.All, postion, showNotif);
+        photonView.RPC("RPC_SpawnRune", PhotonTargets.All, postion, showNotif);
     }
 
     private void DispawnRune(int playerID)
     {
         Debug.LogError("RPC_DispawnRune " + playerID);
-        abu.RPC("RPC_DispawnRune", PhotonTargets.All, playerID);
+        photonView.RPC("RPC_DispawnRune", PhotonTargets.All, playerID);
     }
 
     [PunRPC]

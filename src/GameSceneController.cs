@@ -1,5 +1,4 @@
 using UnityEngine;
-using EZ.Threading;
 
 public class GameSceneController : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

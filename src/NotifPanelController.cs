@@ -44,7 +44,7 @@ public class NotifPanelController : MonoBehaviour
     /// <summary>
     /// Must run before AddTextLine. The line height is fixed at 80, overriding the texture height.
     /// </summary>
-    public void Init(int maxLine, float refreshTime)
+    public void Init(int maxLine, float refreshTime = 3f)
     {
         _size_perLine = Prefab_Image_perTurn.mainTexture.height;
         _size_perLine = 80;
@@ -52,7 +52,7 @@ public class NotifPanelController : MonoBehaviour
         this.maxLine = maxLine;
         refeshTime = refreshTime;
         _lines = new List<string>();
-        _tempcd = WeltaTro.StopValue;
+        _tempcd = MzU.StopValue;
         rectTrans = this.GetComponent<RectTransform>();
     }
     public int _startFlyPos = -200;
@@ -71,7 +71,7 @@ public class NotifPanelController : MonoBehaviour
 
         // While lines remain, the oldest expires each refreshTime, and the timer restarts after
         // each removal.
-        if (_lines.Count > 0 && WeltaTro.ManualCountdown(ref _tempcd, 0) == 1)
+        if (_lines.Count > 0 && MzU.ManualCountdown(ref _tempcd, 0) == 1)
         {
             _tempcd = refeshTime;
             RemoveLongLine();

@@ -1,6 +1,6 @@
 using UnityEngine;
-using WeltaTro;
-using GameEvent.PvPEvent;
+using static MzU;
+using static GameEvent;
 using System.Collections.Generic;
 
 /// <summary>

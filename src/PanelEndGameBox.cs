@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FMODUnity;
-using SDK;
 using Sirenix.OdinInspector;
 using Spine.Unity;
 using System;

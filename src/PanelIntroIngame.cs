@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SDK;
 using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,6 @@ using GameSparks.Api.Responses;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using LoadingScreen.UI;
 using System.Collections.Concurrent;
 
 /// <summary>

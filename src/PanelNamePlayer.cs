@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using LoadingScreen.UI;
 
 /// <summary>
 /// First-run name prompt. Once a valid name is entered, it sets up a fixed loadout and loads the

@@ -94,17 +94,17 @@ public class PanelUserLevelUp : MonoBehaviour
         if (content.Type == CARD_TYPE.PASSIVE)
         {
             Passive passive = GameDB.Instance.passiveStatManager.GetPassiveById(content.TypeID);
-            panelInfo.ShowPassiveInfo(passive);
+            panelInfo.ShowPassiveInfo(passive, DataManager.GetPassiveLevel(passive.ID));
         }
         else if(content.Type == CARD_TYPE.SKILL)
         {
             SkillStat passive = GameDB.Instance.skillStatManager.GetSkillByID(content.TypeID);
-            panelInfo.ShowSkillInfo(passive);
+            panelInfo.ShowSkillInfo(passive, DataManager.GetSkillLevel(passive.ID));
         }
         else if(content.Type == CARD_TYPE.WEAPON)
         {
             WeaponStat passive = GameDB.Instance.weaponStatManager.GetWeaponByID(content.TypeID);
-            panelInfo.ShowWeaponInfo(passive);
+            panelInfo.ShowWeaponInfo(passive, DataManager.GetWeaponLevel(passive.ID));
         }
     }
     /// <summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "PassiveStatManager", menuName = "ScriptableObject/ScriptableManager/PassiveStatManager")]
-public class PassiveStatManager : SingletonScriptableObject<SkillStatManager>
+public class PassiveStatManager : SingletonScriptableObject<PassiveStatManager>
 {
     public Passive[] passives;
 

@@ -241,16 +241,16 @@ public class PvPGameConfig
     }
     public const string PVP_SCENENAME_PLAY = "PvP_Map1";
     public const string PVP_SCENENAME_LOBBY = "LobbyGame";
-    public class RoomKeyHashtable
+    public class RoomPropertiesKey
     {
         /// <summary>
         /// Short room keys keep the custom property payload small; they must match wherever rooms
         /// are made or searched.
         /// </summary>
-        public const string RoomMode = "C0";
-        public const string RoomLeague = "C1";
-        public const string RoomName = "C2";
-        public const string RoomOpen = "C3";
+        public const string GameMode = "C0";
+        public const string UserTrophy = "C1";
+        public const string GameHost = "C2";
+        public const string IsOpen = "C3";
 
     }
     public class PlayerKeyHashtable

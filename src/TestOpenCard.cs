@@ -15,7 +15,7 @@ public class TestOpenCard : MonoBehaviour
         for(int i = 0; i < cards.Length; i ++)
         {
             // Each card gets its own position and the total count.
-            cards[i].SetIndex(i, cards.Length);
+            cards[i].SetIndex(i, cards.Length, null, transform, cards[i].transform.position);
         }
     }
 

@@ -20,6 +20,8 @@ public class TestRandomCard : MonoBehaviour
     public int[] guaranteedCards;
     public int[] totalCards;
     private int[] totalFinalCards;
+    public ChestContent[] outputCards;
+    public int[] cardRemake;
     private string[] cardType;
 
     public int index;
@@ -211,7 +213,7 @@ public class TestRandomCard : MonoBehaviour
         int currentPoint = 0;
         // numberTypeCard equals listPoint.Count here, so there is one slot per group.
         int[]rarity = new int[numberTypeCard];
-        int[] cardRemake = new int[numberTypeCard];
+        cardRemake = new int[numberTypeCard];
         for(int i = 0; i < listPoint.Count; i ++)
         {
             // Each point closes a group whose size is the distance from the previous point. For
@@ -255,7 +257,7 @@ public class TestRandomCard : MonoBehaviour
 
 
         List<ChestContent> listCards = GameDB.Instance.chestContentManager.GetCardByUserLevel(levelUser);
-        ChestContent[] outputCards = new ChestContent[rarity.Length];
+        outputCards = new ChestContent[rarity.Length];
         for(int i = 0; i < rarity.Length; i ++)
         {
             outputCards[i] = GetRandomCardContent(listCards, (RARITY)rarity[i]);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Hero ids.
+/// </summary>
+public enum UnitType
+{
+    Remi = 5
+}

@@ -1,0 +1,106 @@
+// Stand-in for Photon PUN: PhotonPlayer, Room/RoomInfo, RoomOptions, TypedLobby and the matchmaking enums; custom properties are kept and their callbacks raised.
+using System.Linq;
+using ExitGames.Client.Photon;
+
+public class PhotonPlayer
+{
+    internal PhotonPlayer(int id)
+    {
+        ID = id;
+    }
+
+    /// <summary>The actor number: 1 in a room (this client is the only one), -1 outside rooms.</summary>
+    public int ID { get; internal set; }
+    public bool isLocal => true;
+    public bool IsLocal => isLocal;
+    public string name { get; internal set; } = "";
+    public string userId { get; internal set; }
+    public Hashtable customProperties { get; } = new Hashtable();
+
+    /// <summary>Merges the string keys (null removes a key) and raises OnPhotonPlayerPropertiesChanged with [player, propertiesToSet].</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet)
+    {
+        if (propertiesToSet == null) return;
+        Properties.Merge(customProperties, propertiesToSet);
+        PhotonNetwork.Send("OnPhotonPlayerPropertiesChanged", new object[] { this, propertiesToSet });
+    }
+
+    public override string ToString() => "#" + ID.ToString("00") + " '" + name + "'";
+}
+
+static class Properties
+{
+    internal static void Merge(Hashtable target, Hashtable changes)
+    {
+        foreach (var change in changes.ToArray())
+        {
+            if (!(change.Key is string)) continue;
+            if (change.Value == null) target.Remove(change.Key);
+            else target[change.Key] = change.Value;
+        }
+    }
+}
+
+public class RoomInfo
+{
+    public string Name { get; protected set; }
+    public int MaxPlayers { get; protected set; }
+    public bool IsOpen { get; set; } = true;
+    public bool IsVisible { get; set; } = true;
+    public Hashtable CustomProperties { get; } = new Hashtable();
+    /// <summary>This client is the only player in any room.</summary>
+    public int PlayerCount => 1;
+    public int playerCount => PlayerCount;
+}
+
+public class Room : RoomInfo
+{
+    internal Room(string name, RoomOptions options)
+    {
+        Name = name;
+        MaxPlayers = options.MaxPlayers;
+        if (options.CustomRoomProperties != null) Properties.Merge(CustomProperties, options.CustomRoomProperties);
+    }
+
+    /// <summary>Merges the string keys (null removes a key) and raises OnPhotonCustomRoomPropertiesChanged.</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet)
+    {
+        if (propertiesToSet == null) return;
+        Properties.Merge(CustomProperties, propertiesToSet);
+        PhotonNetwork.Send("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
+    }
+}
+
+public class RoomOptions
+{
+    public byte MaxPlayers;
+    public Hashtable CustomRoomProperties;
+    public string[] CustomRoomPropertiesForLobby = new string[0];
+}
+
+public enum LobbyType : byte
+{
+    Default = 0, SqlLobby = 2, AsyncRandomLobby = 3
+}
+
+public class TypedLobby
+{
+    public string Name;
+    public LobbyType Type;
+
+    public TypedLobby(string name, LobbyType type)
+    {
+        Name = name;
+        Type = type;
+    }
+}
+
+public enum MatchmakingMode : byte
+{
+    FillRoom = 0, SerialMatching = 1, RandomMatching = 2
+}
+
+public enum DisconnectCause
+{
+    DisconnectByServerUserLimit, ExceptionOnConnect, DisconnectByServerTimeout, DisconnectByServerLogic, Exception, InvalidAuthentication, MaxCcuReached, InvalidRegion, SecurityExceptionOnConnect, DisconnectByClientTimeout, InternalReceiveException, AuthenticationTicketExpired
+}

@@ -1,0 +1,85 @@
+// Stand-in for Photon PUN: PhotonView (view id, owner, isMine, RPC), the PunRPC attribute, PhotonTargets, PhotonStream, PhotonMessageInfo, IPunObservable.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PhotonView : Photon.MonoBehaviour
+{
+    [SerializeField] int viewIdField;
+    public int ownerId;
+    public object[] instantiationData;
+
+    /// <summary>Setting the id also sets the owner: id / MAX_VIEW_IDS (0 for a scene view).</summary>
+    public int viewID
+    {
+        get { return viewIdField; }
+        set
+        {
+            viewIdField = value;
+            ownerId = value / PhotonNetwork.MAX_VIEW_IDS;
+        }
+    }
+
+    /// <summary>True for views owned by this client, and for scene views on the master client.</summary>
+    public bool isMine => ownerId == PhotonNetwork.player.ID || (ownerId == 0 && PhotonNetwork.isMasterClient);
+
+    /// <summary>This client is the only player, so it is the only owner a view can have.</summary>
+    public PhotonPlayer owner => ownerId == PhotonNetwork.player.ID ? PhotonNetwork.player : null;
+
+    public void TransferOwnership(PhotonPlayer newOwner)
+    {
+        ownerId = newOwner == null ? 0 : newOwner.ID;
+    }
+
+    /// <summary>Runs the [PunRPC] methods of that name on this GameObject when the target includes this client.</summary>
+    public void RPC(string methodName, PhotonTargets target, params object[] parameters)
+    {
+        PhotonNetwork.RPC(this, methodName, target, parameters);
+    }
+}
+
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute
+{
+}
+
+public enum PhotonTargets
+{
+    All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer
+}
+
+public interface IPunObservable
+{
+    void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info);
+}
+
+/// <summary>The values a view writes, or reads back in the same order.</summary>
+public class PhotonStream
+{
+    readonly List<object> data;
+    int readIndex;
+
+    public PhotonStream(bool write, object[] incomingData)
+    {
+        isWriting = write;
+        data = incomingData == null ? new List<object>() : new List<object>(incomingData);
+    }
+
+    public bool isWriting { get; }
+
+    public void Serialize(ref Vector3 obj)
+    {
+        if (isWriting) data.Add(obj);
+        else if (readIndex < data.Count) obj = (Vector3)data[readIndex++];
+    }
+}
+
+public struct PhotonMessageInfo
+{
+    public PhotonMessageInfo(double timestamp)
+    {
+        this.timestamp = timestamp;
+    }
+
+    public double timestamp { get; }
+}

@@ -1,0 +1,72 @@
+// Stand-in for Photon PUN: regions and pinging (Region, CloudRegionCode, PhotonPingManager), PhotonHandler and SceneManagerHelper.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public enum CloudRegionCode
+{
+    eu = 0, us = 1, asia = 2, jp = 3, au = 5, usw = 6, sa = 7, cae = 8, kr = 9, @in = 10, ru = 11, rue = 12, none = 4
+}
+
+public class Region
+{
+    public CloudRegionCode Code;
+    public int Ping;
+}
+
+/// <summary>Pings regions; with no cloud to reach, every region stays unreachable (Ping int.MaxValue).</summary>
+public class PhotonPingManager
+{
+    readonly List<Region> pinged = new List<Region>();
+    int running;
+
+    public bool Done => running == 0;
+    public Region BestRegion => pinged.OrderBy(r => r.Ping).FirstOrDefault();
+
+    public IEnumerator PingSocket(Region region)
+    {
+        running++;
+        pinged.Add(region);
+        region.Ping = int.MaxValue;
+        yield return null;
+        running--;
+    }
+}
+
+/// <summary>The object PUN keeps in every scene; code runs coroutines on it.</summary>
+public class PhotonHandler : MonoBehaviour
+{
+    static PhotonHandler instance;
+
+    static PhotonHandler()
+    {
+        EngineLoop.Resetting += () =>
+        {
+            instance = null;
+            BestRegionCodeInPreferences = CloudRegionCode.none;
+        };
+    }
+
+    public static PhotonHandler SP
+    {
+        get
+        {
+            if (instance == null)
+            {
+                var go = new GameObject("PhotonMono");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<PhotonHandler>();
+            }
+            return instance;
+        }
+    }
+
+    public static CloudRegionCode BestRegionCodeInPreferences { get; set; } = CloudRegionCode.none;
+}
+
+public static class SceneManagerHelper
+{
+    public static int ActiveSceneBuildIndex => SceneManager.GetActiveScene().buildIndex;
+}

@@ -1,0 +1,132 @@
+// Stand-in for UnityEngine (Component, Behaviour, MonoBehaviour, coroutine yield types): component access, enabled state, coroutines, Invoke.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Component : Object
+    {
+        internal GameObject m_GameObject;
+        public GameObject gameObject { get => m_GameObject; internal set => m_GameObject = value; }
+        public Transform transform => m_GameObject?.transform;
+        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+        public bool CompareTag(string tag) => m_GameObject.tag == tag;
+
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
+        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
+
+        /// <summary>Engine-side message (physics callbacks...): calls the named method on every MonoBehaviour of this
+        /// object that has it (one parameter gets <paramref name="arg"/>, none gets nothing). True if any was called.</summary>
+        public bool SendMessageToBehaviours(string methodName, object arg)
+        {
+            if (m_GameObject == null || m_GameObject.isAsset) return false;
+            bool any = false;
+            foreach (var c in m_GameObject.components.ToArray())
+                if (c is MonoBehaviour mb && !mb.isDestroyed) any |= EngineLoop.Call(mb, methodName, arg);
+            return any;
+        }
+    }
+
+    public partial class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+        /// <summary>Lifecycle state: Awake ran / OnEnable ran without a matching OnDisable / Start ran.</summary>
+        internal bool awoken, enabledState, started;
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                EngineLoop.EnabledChanged(this);
+            }
+        }
+        public bool isActiveAndEnabled => enabledState && !isDestroyed;
+    }
+
+    public partial class MonoBehaviour : Behaviour
+    {
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+        public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) { if (routine != null) EngineLoop.StopCoroutine(routine); }
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (var c in coroutines.ToArray()) if (c.root == routine) EngineLoop.StopCoroutine(c);
+        }
+        public void StopAllCoroutines()
+        {
+            foreach (var c in coroutines.ToArray()) EngineLoop.StopCoroutine(c);
+        }
+
+        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
+    }
+
+    // ---- coroutine yield types ----
+    public partial class YieldInstruction { }
+
+    public sealed partial class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator root;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object waiting;
+        internal double wakeTime;
+        internal int yieldFrame;
+        internal bool done;
+    }
+
+    public sealed partial class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
+    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract partial class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public virtual void Reset() { }
+    }
+    public partial class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        double until = -1;
+        public float waitTime { get; set; }
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (until < 0) until = Time.unscaledTimeD + waitTime;
+                if (Time.unscaledTimeD + 1e-5 >= until) { until = -1; return false; }
+                return true;
+            }
+        }
+        public override void Reset() => until = -1;
+    }
+    public sealed partial class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
+    public sealed partial class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => predicate();
+    }
+}

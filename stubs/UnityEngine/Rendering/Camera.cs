@@ -1,0 +1,75 @@
+// Stand-in for UnityEngine (Camera, ParticleSystem): an orthographic camera's screen/world maths (rotation ignored) and a
+// particle system's play state; nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Camera : Behaviour
+    {
+        static readonly List<Camera> all = new List<Camera>();
+        float m_OrthographicSize = 5f;
+        float m_Near = 0.3f;
+
+        static Camera() { EngineLoop.Resetting += () => all.Clear(); }
+        public Camera() { all.Add(this); }
+
+        /// <summary>The first enabled camera of an active object tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                all.RemoveAll(c => c == null);
+                foreach (var c in all)
+                    if (c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+        public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
+        public float nearClipPlane { get => m_Near; set => m_Near = value; }
+        public float aspect => (float)Screen.width / Screen.height;
+
+        Vector2 HalfExtent => new Vector2(m_OrthographicSize * aspect, m_OrthographicSize);
+
+        public Vector3 ViewportToWorldPoint(Vector3 p)
+        {
+            var c = transform.position;
+            var h = HalfExtent;
+            return new Vector3(c.x + (p.x * 2 - 1) * h.x, c.y + (p.y * 2 - 1) * h.y, c.z + p.z);
+        }
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            var c = transform.position;
+            var h = HalfExtent;
+            return new Vector3((p.x - c.x) / h.x / 2 + 0.5f, (p.y - c.y) / h.y / 2 + 0.5f, p.z - c.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            var v = WorldToViewportPoint(p);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+        }
+    }
+
+    public partial class ParticleSystem : Component
+    {
+        [NonSerialized] bool m_Playing;
+        [NonSerialized] float m_Started;
+        bool m_Loop = true;
+        float m_Duration = 5f;
+        Color m_StartColor = Color.white;
+
+        /// <summary>A non-looping system stops by itself after its duration.</summary>
+        public bool isPlaying => m_Playing && (m_Loop || Time.time - m_Started < m_Duration);
+        public bool loop { get => m_Loop; set => m_Loop = value; }
+        public float duration { get => m_Duration; set => m_Duration = value; }
+        [Obsolete] public Color startColor { get => m_StartColor; set => m_StartColor = value; }
+        public void Play() => Play(true);
+        public void Play(bool withChildren)
+        {
+            m_Playing = true;
+            m_Started = Time.time;
+            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) { p.m_Playing = true; p.m_Started = Time.time; }
+        }
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in for UnityEngine (Renderer, SpriteRenderer, MeshRenderer, MeshFilter, Mesh, LineRenderer, TextMesh, Material,
+// MaterialPropertyBlock, Shader, Texture, Sprite, Gizmos): hold their values and draw nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Texture : Object
+    {
+        public int width { get; set; } = 100;
+        public int height { get; set; } = 100;
+    }
+
+    public partial class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    /// <summary>Missing art is a blank sprite (100x100 pixels).</summary>
+    public sealed partial class Sprite : Object
+    {
+        Texture2D m_Texture;
+        Rect m_Rect = new Rect(0, 0, 100, 100);
+
+        Sprite() { }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { m_Texture = texture, m_Rect = rect };
+        public Texture2D texture => m_Texture ??= new Texture2D((int)m_Rect.width, (int)m_Rect.height);
+        public Rect rect => m_Rect;
+    }
+
+    public partial class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public partial class Material : Object
+    {
+        Material() { }
+        public Material(Shader shader) { this.shader = shader; }
+        public Shader shader { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+    }
+
+    public sealed partial class MaterialPropertyBlock
+    {
+        internal readonly Dictionary<string, Vector4> values = new Dictionary<string, Vector4>();
+        public void SetVector(string name, Vector4 value) => values[name] = value;
+    }
+
+    public partial class Renderer : Component
+    {
+        bool m_Enabled = true;
+        int m_SortingOrder;
+        string m_SortingLayerName = "Default";
+        Material[] m_Materials = new Material[0];
+        [NonSerialized] MaterialPropertyBlock m_Block;
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
+        public Material[] materials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            m_Block = new MaterialPropertyBlock();
+            if (properties != null) foreach (var kv in properties.values) m_Block.values[kv.Key] = kv.Value;
+        }
+    }
+
+    public partial class SpriteRenderer : Renderer
+    {
+        Sprite m_Sprite;
+        Color m_Color = Color.white;
+        Vector2 m_Size = Vector2.one;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Color color { get => m_Color; set => m_Color = value; }
+        /// <summary>Drawn size (the Sliced/Tiled draw modes' size), kept as set.</summary>
+        public Vector2 size { get => m_Size; set => m_Size = value; }
+    }
+
+    public partial class Mesh : Object { }
+
+    public partial class MeshFilter : Component
+    {
+        Mesh m_Mesh;
+        public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
+    }
+
+    public partial class MeshRenderer : Renderer { }
+
+    public partial class LineRenderer : Renderer
+    {
+        Vector3[] m_Positions = new Vector3[0];
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        [Obsolete] public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, Math.Max(0, value)); }
+        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+        public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
+    }
+
+    public partial class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+        public Color color { get; set; } = Color.white;
+    }
+
+    public static partial class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}
