@@ -22,6 +22,20 @@ public static class Commands
             case "wait":
                 EngineLoop.Run(Number(words, 1, 1f));
                 break;
+            case "tap":
+            case "type":
+                UiCommands.Run(words);
+                break;
+            case "move":
+            case "aim":
+            case "fire":
+            case "skill":
+                MatchCommands.Run(words);
+                break;
+            case "add":
+            case "call":
+                EditorCommands.Run(words);
+                break;
             case "screen":
                 Console.Write(Screen());
                 break;
@@ -32,7 +46,7 @@ public static class Commands
         return true;
     }
 
-    static float Number(string[] words, int index, float fallback)
+    public static float Number(string[] words, int index, float fallback)
     {
         return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : fallback;
     }

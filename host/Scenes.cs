@@ -1,15 +1,14 @@
-// The editor's part: one builder per scene name the code loads.
-using UnityEngine;
+// The editor's part: one builder per scene name the code loads, and the assets Resources loads.
 using UnityEngine.SceneManagement;
 
-public static partial class Scenes
+public static class Scenes
 {
     public static void Register()
     {
-        foreach (string name in new[] { "LoadingScreen", "LobbyGame", "PvP_Map1" })
-        {
-            string scene = name;
-            SceneManager.RegisterBuilder(scene, () => Debug.Log("Scene " + scene + " is empty: its builder is not written yet."));
-        }
+        SceneManager.RegisterBuilder("LoadingScreen", LoadingScene.Build);
+        SceneManager.RegisterBuilder("LobbyGame", LobbyScene.Build);
+        SceneManager.RegisterBuilder("PvP_Map1", MatchScene.Build);
+        MenuAssets.Register();
+        MatchAssets.Register();
     }
 }

@@ -1,0 +1,10 @@
+// Typed commands of the start (see README).
+using System;
+
+public static class MatchCommands
+{
+    public static void Run(string[] words)
+    {
+        Console.WriteLine("Not available yet: " + words[0]);
+    }
+}
