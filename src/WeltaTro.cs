@@ -12,10 +12,6 @@ public static class WeltaTro
         public float min;
         public float max;
 
-        public ValueObject()
-        {
-        }
-
         public ValueObject(float min, float max)
         {
             this.min = min;
