@@ -1190,8 +1190,7 @@ public class CharacterMainController : BaseCharacter
 		Hero heroByID = GameDB.Instance.heroStatManager.GetHeroByID(info.SelectCharacter);
 		int idSkin = info.idSkin;
 		Debug.Log("DATA=" + info.SelectCharacter + "_skin ID=" + idSkin + ",is HeroStat Null" + (heroByID == null) + " skill " + info.idSkills.Length);
-		// idSkin indexes heroSkins directly, so it must be inside that array's range. An unknown
-		// SelectCharacter gives a null hero, and this line then throws.
+		// An unknown SelectCharacter gives a null hero, and this line then throws.
 		HeroSkin heroSkin = heroByID.heroSkinCollection.GetSkinByID(idSkin);
 		ApplySkin(heroSkin);
 		WeaponStat weaponByID = GameDB.Instance.weaponStatManager.GetWeaponByID(info.idWeapon);
