@@ -138,9 +138,9 @@ public class RulesDataTests
         // Passive 1 is legendary (cap 5) at level 5: never counts, whatever the rarity of skill 1.
         DataManager.SetPassiveLevel(1, 5);
         DataManager.SetPassiveCard(1, 999);
-        // Passive 4 is common at level 5: 50 copies count.
-        DataManager.SetPassiveLevel(4, 5);
-        DataManager.SetPassiveCard(4, 50);
+        // Passive 4 is common at level 4: 20 copies count.
+        DataManager.SetPassiveLevel(4, 4);
+        DataManager.SetPassiveCard(4, 20);
         // Weapon 6 is epic (cap 8) at level 8: never counts; weapon 5 (common) level 8 with 400 counts.
         DataManager.SetWeaponLevel(6, 8);
         DataManager.SetWeaponCard(6, 999);
