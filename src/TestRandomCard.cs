@@ -189,7 +189,7 @@ public class TestRandomCard : MonoBehaviour
         {
             // Extra cut points split a stack into more groups until finalNumberType is reached.
             // The last point equals the total, so any new value is placed before it.
-            int indexRandom = Random.Range(0, chestData.totalCard + 1);
+            int indexRandom = Random.Range(1, chestData.totalCard + 1);
             if(!listPoint.Contains(indexRandom))
             {
                 for(int j = 0; j < listPoint.Count; j ++)
