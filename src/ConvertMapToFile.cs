@@ -40,7 +40,7 @@ public class ConvertMapToFile : MonoBehaviour
         dict = new Dictionary<string, object>();
         Dictionary<string, object> tmj = Json.Deserialize(text) as Dictionary<string, object>;
         // MiniJSON yields numbers as long or double. ToString then int.Parse accepts only whole
-        // values, so fractional sizes or coordinates throw here and in the loaders.
+        // values, so fractional sizes throw here; object coordinates are read as float.
         width = int.Parse(tmj["width"].ToString());
         height = int.Parse(tmj["height"].ToString());
         dict.Add("width", width);
@@ -185,7 +185,7 @@ public class ConvertMapToFile : MonoBehaviour
             Dictionary<string, object> collider = Collider[i] as Dictionary<string, object>;
             Vector2 pos = new Vector2();
             pos.x = int.Parse(collider["x"].ToString());
-            pos.y = int.Parse(collider["y"].ToString());
+            pos.y = float.Parse(collider["y"].ToString());
             mapCollider.pos = pos;
             List<object> points = collider["points"] as List<object>;
             for (int k = 0; k < points.Count; k++)
@@ -354,16 +354,16 @@ public class ConvertMapToFile : MonoBehaviour
             Dictionary<string, object> collider = objects[i] as Dictionary<string, object>;
             MapCollider mapCollider = new MapCollider();
             Vector2 pos = new Vector2();
-            pos.x = int.Parse(collider["x"].ToString());
-            pos.y = int.Parse(collider["y"].ToString());
+            pos.x = float.Parse(collider["x"].ToString());
+            pos.y = float.Parse(collider["y"].ToString());
             mapCollider.pos = pos;
             List<object> points = collider["polygon"] as List<object>;
             for (int k = 0; k < points.Count; k++)
             {
                 Dictionary<string, object> p = points[k] as Dictionary<string, object>;
                 Vector2 v = new Vector2();
-                v.x = int.Parse(p["x"].ToString());
-                v.y = int.Parse(p["y"].ToString());
+                v.x = float.Parse(p["x"].ToString());
+                v.y = float.Parse(p["y"].ToString());
                 mapCollider.points.Add(v);
             }
             listCollider.Add(mapCollider);
@@ -372,7 +372,7 @@ public class ConvertMapToFile : MonoBehaviour
         return listCollider;
     }
     /// <summary>
-    /// Reads position and name from each object. x and y must be whole numbers.
+    /// Reads position and name from each object.
     /// </summary>
     private static List<MapObjects> LoadSpawnPos(Dictionary<string, object> node)
     {
@@ -383,8 +383,8 @@ public class ConvertMapToFile : MonoBehaviour
             Dictionary<string, object> pos = objects[i] as Dictionary<string, object>;
             MapObjects final = new MapObjects();
             Vector2 v = new Vector2();
-            v.x = int.Parse(pos["x"].ToString());
-            v.y = int.Parse(pos["y"].ToString());
+            v.x = float.Parse(pos["x"].ToString());
+            v.y = float.Parse(pos["y"].ToString());
             final.pos = v;
             final.name = pos["name"].ToString();
             listObject.Add(final);
