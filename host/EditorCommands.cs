@@ -1,6 +1,7 @@
 // The editor's own hands as typed commands: `add TYPE [X Y]` drops a new object with that component
 // into the scene, `call NAME.METHOD [ARGS]` presses a component's inspector button (see README).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -38,21 +39,50 @@ public static class EditorCommands
         var go = new GameObject(type.Name);
         go.transform.position = new Vector3(x, y, 0f);
         Component component = go.AddComponent(type);
+        Defaults(component);
         Console.WriteLine("Added " + type.Name + " at (" + x + ", " + y + ")");
         return component;
+    }
+
+    /// <summary>What Unity's serializer gives a new component: empty arrays and lists, serializable classes made.</summary>
+    static void Defaults(Component component)
+    {
+        foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            Type t = f.FieldType;
+            if (f.GetValue(component) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || typeof(UnityEngine.Object).IsAssignableFrom(t))
+            {
+                continue;
+            }
+            if (t.IsArray)
+            {
+                f.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
+            }
+            else if (t == typeof(string))
+            {
+                f.SetValue(component, "");
+            }
+            else if (t.IsClass && (t.IsSerializable || t.IsGenericType) && t.GetConstructor(Type.EmptyTypes) != null)
+            {
+                f.SetValue(component, Activator.CreateInstance(t));
+            }
+        }
     }
 
     /// <summary>
     /// Calls a public method of a component on an active object, found by object name or component
     /// type name; a static method needs only the type. An argument @FILE passes the file's text.
+    /// NAME.FIELD VALUE sets a public field instead, as typing into the inspector does.
     /// </summary>
     public static object Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         string name = dot > 0 ? target.Substring(0, dot) : target, methodName = target.Substring(dot + 1);
-        Component component = EngineLoop.SceneObjects.Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.GetComponents<Component>().Where(c => o.name == name || c.GetType().Name == name))
-            .FirstOrDefault(c => Method(c.GetType(), methodName, args.Length) != null);
+        if (args.Length == 1 && SetField(name, methodName, args[0]))
+        {
+            return null;
+        }
+        Component component = Components(name).FirstOrDefault(c => Method(c.GetType(), methodName, args.Length) != null);
         Type type = component != null ? component.GetType() : GameType(name);
         MethodInfo method = type == null ? null : Method(type, methodName, args.Length);
         if (method == null || (component == null && !method.IsStatic))
@@ -80,6 +110,42 @@ public static class EditorCommands
             Debug.LogException(e.InnerException);
             return null;
         }
+    }
+
+    /// <summary>Components of active objects with that name, then components of that type.</summary>
+    static IEnumerable<Component> Components(string name)
+    {
+        var all = EngineLoop.SceneObjects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Component>()).ToList();
+        return all.Where(c => c.name == name).Concat(all.Where(c => c.GetType().Name == name));
+    }
+
+    static bool SetField(string name, string fieldName, string text)
+    {
+        foreach (Component c in Components(name))
+        {
+            FieldInfo f = c.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.Instance);
+            if (f != null)
+            {
+                object value = typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) ? Asset(f.FieldType, text) : Value(text, f.FieldType);
+                f.SetValue(c, value);
+                Console.WriteLine(name + "." + fieldName + " = " + Show(value));
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>The object of that type with that name: in the scene, or an asset already loaded.</summary>
+    static UnityEngine.Object Asset(Type type, string name)
+    {
+        var all = Resources.FindObjectsOfTypeAll<UnityEngine.Object>()
+            .Select(o => type == typeof(GameObject) && o is Component c ? c.gameObject : o).Where(type.IsInstanceOfType).ToList();
+        UnityEngine.Object found = all.FirstOrDefault(o => o.name == name);
+        if (found == null)
+        {
+            Console.WriteLine("No " + type.Name + " named " + name + "; there are: " + string.Join(", ", all.Select(o => o.name).Distinct()));
+        }
+        return found;
     }
 
     static Type GameType(string name)

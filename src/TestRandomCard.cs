@@ -99,6 +99,10 @@ public class TestRandomCard : MonoBehaviour
         CalculateCardGuaranteed();
         CalculateCardRemaining();
         CalculateDetail();
+        for (int i = 0; i < totalCards.Length; i++)
+        {
+            totalFinalCards[i] += totalCards[i];
+        }
     }    
     public void CalculateCardGuaranteed()
     {
