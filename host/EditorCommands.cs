@@ -72,13 +72,13 @@ public static class EditorCommands
     /// <summary>
     /// Calls a public method of a component on an active object, found by object name or component
     /// type name; a static method needs only the type. An argument @FILE passes the file's text.
-    /// NAME.FIELD VALUE sets a public field instead, as typing into the inspector does.
+    /// NAME.FIELD [VALUE] shows or sets a public field instead, as the inspector does.
     /// </summary>
     public static object Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         string name = dot > 0 ? target.Substring(0, dot) : target, methodName = target.Substring(dot + 1);
-        if (args.Length == 1 && SetField(name, methodName, args[0]))
+        if (args.Length <= 1 && Field(name, methodName, args.FirstOrDefault()))
         {
             return null;
         }
@@ -119,11 +119,17 @@ public static class EditorCommands
         return all.Where(c => c.name == name).Concat(all.Where(c => c.GetType().Name == name));
     }
 
-    static bool SetField(string name, string fieldName, string text)
+    /// <summary>Shows a public field, or sets it when a value is given.</summary>
+    static bool Field(string name, string fieldName, string text)
     {
         foreach (Component c in Components(name))
         {
             FieldInfo f = c.GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.Instance);
+            if (f != null && text == null)
+            {
+                Console.WriteLine(name + "." + fieldName + " is " + Show(f.GetValue(c)));
+                return true;
+            }
             if (f != null)
             {
                 object value = typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) ? Asset(f.FieldType, text) : Value(text, f.FieldType);
@@ -170,6 +176,11 @@ public static class EditorCommands
         if (type.IsEnum)
         {
             return Enum.Parse(type, text, true);
+        }
+        if (type == typeof(Vector2) || type == typeof(Vector3))
+        {
+            float[] v = text.Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).Concat(new[] { 0f, 0f }).ToArray();
+            return type == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
         }
         return type == typeof(object) ? text : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
