@@ -1,0 +1,121 @@
+// The editor's wiring: fills each serialized reference a builder left empty.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Wiring
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    static readonly Assembly engine = typeof(GameObject).Assembly;
+
+    /// <summary>Fills every empty public/[SerializeField] Object field of the game's components under root: a child of
+    /// the owner named after the field, else (game types) the object of that type already built, else a blank one
+    /// made under the owner; null arrays and lists become empty. Stand-ins' own fields are left alone.</summary>
+    public static void Fill(GameObject root)
+    {
+        var done = new HashSet<Component>();
+        for (int pass = 0; pass < 8; pass++)
+        {
+            var todo = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly != engine && done.Add(c)).ToList();
+            if (todo.Count == 0)
+            {
+                return;
+            }
+            foreach (Component c in todo)
+            {
+                for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(Fields))
+                    {
+                        if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                        {
+                            Fill(c, f, root);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    static void Fill(Component owner, FieldInfo f, GameObject root)
+    {
+        Type type = f.FieldType;
+        object value = f.GetValue(owner);
+        if (value is UnityEngine.Object o && o != null)
+        {
+            return;
+        }
+        if (type.IsArray && value == null)
+        {
+            f.SetValue(owner, Array.CreateInstance(type.GetElementType(), 0));
+        }
+        else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType && value == null && !type.IsInterface)
+        {
+            f.SetValue(owner, Activator.CreateInstance(type));
+        }
+        else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+        {
+            f.SetValue(owner, Find(owner, f.Name, type, root) ?? Make(owner, f.Name, type));
+        }
+    }
+
+    static string Plain(string name)
+    {
+        return name.TrimStart('_').ToLowerInvariant();
+    }
+
+    static UnityEngine.Object Find(Component owner, string field, Type type, GameObject root)
+    {
+        foreach (Transform t in owner.GetComponentsInChildren<Transform>(true))
+        {
+            if (t != owner.transform && Plain(t.name) == Plain(field) && Pick(t.gameObject, type) is UnityEngine.Object named)
+            {
+                return named;
+            }
+        }
+        if (type.Assembly == engine || type == typeof(GameObject))
+        {
+            return null;
+        }
+        var all = root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject);
+        if (EngineLoop.SceneObjects.Contains(root))
+        {
+            all = all.Concat(EngineLoop.SceneObjects);
+        }
+        return all.Select(g => Pick(g, type)).FirstOrDefault(x => x != null)
+            ?? Resources.FindObjectsOfTypeAll<ScriptableObject>().FirstOrDefault(type.IsInstanceOfType);
+    }
+
+    static UnityEngine.Object Pick(GameObject go, Type type)
+    {
+        return type == typeof(GameObject) ? go : typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
+    }
+
+    static UnityEngine.Object Make(Component owner, string field, Type type)
+    {
+        if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
+        {
+            return null;
+        }
+        if (typeof(ScriptableObject).IsAssignableFrom(type))
+        {
+            return ScriptableObject.CreateInstance(type);
+        }
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            var go = new GameObject(field);
+            if (owner.transform is RectTransform)
+            {
+                go.AddComponent<RectTransform>();
+            }
+            go.transform.SetParent(owner.transform, false);
+            return type == typeof(GameObject) ? go : go.GetComponent(type) ?? go.AddComponent(type);
+        }
+        var blank = (UnityEngine.Object)Activator.CreateInstance(type, true);
+        blank.name = field;
+        return blank;
+    }
+}
