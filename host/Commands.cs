@@ -4,6 +4,8 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Commands
 {
@@ -51,26 +53,39 @@ public static class Commands
         return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : fallback;
     }
 
-    /// <summary>The active objects of the scene, one line each, indented by depth.</summary>
+    /// <summary>Printed after the UI by the match (each character's name, team, HP and position).</summary>
+    public static Action<StringBuilder> PrintMatch;
+
+    /// <summary>The active UI: texts, buttons, toggles and input fields, one line each.</summary>
     public static string Screen()
     {
         var text = new StringBuilder();
-        foreach (GameObject root in EngineLoop.SceneObjects.Where(o => o.transform.parent == null && o.activeInHierarchy))
+        text.Append("scene ").Append(SceneManager.GetActiveScene().name).Append('\n');
+        foreach (GameObject go in EngineLoop.SceneObjects.Where(o => o.activeInHierarchy))
         {
-            Print(root.transform, 0, text);
-        }
-        return text.Length == 0 ? "(empty scene)\n" : text.ToString();
-    }
-
-    static void Print(Transform t, int depth, StringBuilder text)
-    {
-        text.Append(' ', depth * 2).Append(t.name).Append('\n');
-        for (int i = 0; i < t.childCount; i++)
-        {
-            if (t.GetChild(i).gameObject.activeSelf)
+            string name = go.transform.parent == null ? go.name : go.transform.parent.name + "/" + go.name;
+            if (go.GetComponent<Button>() is Button b && b.enabled)
             {
-                Print(t.GetChild(i), depth + 1, text);
+                text.Append("  button ").Append(name).Append(b.interactable ? "" : " (off)").Append('\n');
+            }
+            if (go.GetComponent<Toggle>() is Toggle t && t.enabled)
+            {
+                text.Append("  toggle ").Append(name).Append(t.isOn ? " on" : " off").Append('\n');
+            }
+            if (go.GetComponent<InputField>() is InputField f)
+            {
+                text.Append("  input  ").Append(name).Append(" = \"").Append(f.text).Append("\"\n");
+            }
+            if (go.GetComponent<Text>() is Text label && label.enabled && !string.IsNullOrEmpty(label.text))
+            {
+                text.Append("  text   ").Append(name).Append(" = ").Append(label.text.Replace("\n", " ")).Append('\n');
+            }
+            if (go.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && !string.IsNullOrEmpty(tmp.text))
+            {
+                text.Append("  text   ").Append(name).Append(" = ").Append(tmp.text.Replace("\n", " ")).Append('\n');
             }
         }
+        PrintMatch?.Invoke(text);
+        return text.ToString();
     }
 }

@@ -1,10 +1,11 @@
-// Builds the scene of that name as the editor would hold it.
+// Builds the "LoadingScreen" scene: the start, which logs in, loads the player's data and opens the scene asked for.
 using UnityEngine;
 
 public static class LoadingScene
 {
     public static void Build()
     {
-        Debug.Log("Scene builder LoadingScene is not written yet.");
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        Ui.Filled(Ui.Node("LoadingScreen", null, typeof(Canvas), typeof(LoadingSceneManager)));
     }
 }

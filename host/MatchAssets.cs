@@ -4,4 +4,9 @@ public static class MatchAssets
     public static void Register()
     {
     }
+
+    /// <summary>Sets the tables' references to the match prefabs (heroes, weapons, skills).</summary>
+    public static void Link(GameDB db)
+    {
+    }
 }

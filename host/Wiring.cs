@@ -76,6 +76,10 @@ public static class Wiring
                 return named;
             }
         }
+        if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && owner.GetComponent(type) is Component own)
+        {
+            return own;
+        }
         if (type.Assembly == engine || type == typeof(GameObject))
         {
             return null;
@@ -112,6 +116,10 @@ public static class Wiring
                 go.AddComponent<RectTransform>();
             }
             go.transform.SetParent(owner.transform, false);
+            if (typeof(UnityEngine.UI.Selectable).IsAssignableFrom(type))
+            {
+                go.AddComponent<UnityEngine.UI.Image>();
+            }
             return type == typeof(GameObject) ? go : go.GetComponent(type) ?? go.AddComponent(type);
         }
         var blank = (UnityEngine.Object)Activator.CreateInstance(type, true);
