@@ -70,7 +70,7 @@ public static class Commands
             }
             if (go.GetComponent<Toggle>() is Toggle t && t.enabled)
             {
-                text.Append("  toggle ").Append(name).Append(t.isOn ? " on" : " off").Append('\n');
+                text.Append("  toggle ").Append(name).Append(t.isOn ? " on" : " off").Append(t.interactable ? "" : " (off)").Append('\n');
             }
             if (go.GetComponent<InputField>() is InputField f)
             {

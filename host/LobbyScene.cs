@@ -11,11 +11,13 @@ public static class LobbyScene
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
         new GameObject("EventSystem", typeof(EventSystem));
         Transform canvas = Ui.Node("Canvas", null, typeof(Canvas)).transform;
-        Transform menu = Ui.Node("PanelMenu", canvas, typeof(PanelMenuController)).transform;
+        Transform menu = Ui.Node("PanelMenu", canvas, typeof(ToggleGroup), typeof(PanelMenuController)).transform;
         PanelMenuController menuController = menu.GetComponent<PanelMenuController>();
         foreach (string tab in new[] { "Equip", "Lobby", "Shop", "Clan", "Rank" })
         {
-            Ui.Set(menuController, "button" + tab, Ui.Toggle(menu, "button" + tab, false));
+            Toggle toggle = Ui.Toggle(menu, "button" + tab, false);
+            toggle.group = menu.GetComponent<ToggleGroup>();
+            Ui.Set(menuController, "button" + tab, toggle);
             Ui.Set(menuController, "text" + tab, Ui.Text(menu, "text" + tab));
         }
         Ui.Text(menu, "textEquip").gameObject.SetActive(false);
@@ -30,7 +32,7 @@ public static class LobbyScene
         Ui.Set(Ui.Node("ButtonSetting", menu, typeof(Button), typeof(ButtonSetting)).GetComponent<ButtonSetting>(), "isMenu", true);
 
         Lobby(Ui.Node("PanelLobby", menu, typeof(LB_PanelLobbyController), typeof(PhotonView)).transform);
-        HeroScreen(Ui.Node("PanelEquip", menu, typeof(HE_PanelHeroEquipment)));
+        HeroScreen(Ui.Node("PanelEquip", menu, typeof(ToggleGroup), typeof(HE_PanelHeroEquipment)));
         Shop(Ui.Node("PanelShop", menu, typeof(PanelShopController)));
         Ui.Node("PanelClan", menu, typeof(PanelClanController)).SetActive(false);
         Ui.Node("PanelRank", menu, typeof(PanelRankController)).SetActive(false);
@@ -75,10 +77,12 @@ public static class LobbyScene
         for (int i = 0; i < 2; i++)
         {
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectSkill>()[i], "index", i);
+            Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectSkill>()[i], "spriteFrameRarity", Ui.Sprites("frame", 4));
         }
         for (int i = 0; i < 4; i++)
         {
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "index", i);
+            Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "spriteFrameRarity", Ui.Sprites("frame", 4));
         }
         Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", null));
         Ui.Set(Ui.Add<HE_PanelListWeapon>(t, "PanelListWeapon"), "buttonWeaponPrefab", Ui.Prefab<HE_ButtonWeapon>("WeaponCard", null));
@@ -90,8 +94,11 @@ public static class LobbyScene
         info.gameObject.SetActive(false);
         foreach (string tab in new[] { "tabSkill", "tabPassive", "tabStat", "tabSkin", "tabWeapon" })
         {
-            Ui.Set(equipment, tab, Ui.Toggle(t, tab, tab == "tabSkill"));
+            Toggle toggle = Ui.Toggle(t, tab, tab == "tabSkill");
+            toggle.group = t.GetComponent<ToggleGroup>();
+            Ui.Set(equipment, tab, toggle);
         }
+
         screen.SetActive(false);
     }
 

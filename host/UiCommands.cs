@@ -21,7 +21,8 @@ public static class UiCommands
             Console.WriteLine(field != null && field.Type(text) ? "Typed " + text : "No active input field " + words[1]);
             return;
         }
-        GameObject target = Find(words[1], go => go.GetComponent<Button>() != null || go.GetComponent<Toggle>() != null
+        string name = string.Join(" ", words.Skip(1));
+        GameObject target = Find(name, go => go.GetComponent<Button>() != null || go.GetComponent<Toggle>() != null
             || go.GetComponent<IPointerClickHandler>() != null || go.GetComponent<IPointerDownHandler>() != null);
         bool done = false;
         if (target != null && target.GetComponent<Button>() is Button button)
@@ -37,15 +38,18 @@ public static class UiCommands
             EventSystem.Tap(target);
             done = true;
         }
-        Console.WriteLine(done ? "Tapped " + Path(target.transform) : "No active button " + words[1]);
+        Console.WriteLine(done ? "Tapped " + Path(target.transform) : (target == null ? "No active button " : "Not interactable: ") + name);
         EngineLoop.Frame();
     }
 
-    /// <summary>The last made active object whose name or path ends with name (popups come last).</summary>
+    /// <summary>The last made active object whose name or path ends with name (popups come last); "name#N" is the
+    /// N-th one made (list entries).</summary>
     static GameObject Find(string name, Func<GameObject, bool> can)
     {
-        return EngineLoop.SceneObjects.Where(go => go.activeInHierarchy && can(go)
-            && (go.name == name || Path(go.transform).EndsWith("/" + name))).LastOrDefault();
+        string[] parts = name.Split('#');
+        var found = EngineLoop.SceneObjects.Where(go => go.activeInHierarchy && can(go)
+            && (go.name == parts[0] || Path(go.transform).EndsWith("/" + parts[0]))).ToList();
+        return parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1]) - 1) : found.LastOrDefault();
     }
 
     public static string Path(Transform t)

@@ -12,8 +12,9 @@ public static class Wiring
     static readonly Assembly engine = typeof(GameObject).Assembly;
 
     /// <summary>Fills every empty public/[SerializeField] Object field of the game's components under root: a child of
-    /// the owner named after the field, else (game types) the object of that type already built, else a blank one
-    /// made under the owner; null arrays and lists become empty. Stand-ins' own fields are left alone.</summary>
+    /// the owner named after the field or the owner's own component, else (game types) the object of that type already
+    /// built, else a blank one made under the owner (in a prefab, game behaviours outside it stay empty: the code sets
+    /// them); null arrays and lists become empty. Stand-ins' own fields are left alone.</summary>
     public static void Fill(GameObject root)
     {
         var done = new HashSet<Component>();
@@ -58,7 +59,15 @@ public static class Wiring
         }
         else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
         {
-            f.SetValue(owner, Find(owner, f.Name, type, root) ?? Make(owner, f.Name, type));
+            bool prefab = !EngineLoop.SceneObjects.Contains(root);
+            if (Find(owner, f.Name, type, root) is UnityEngine.Object found)
+            {
+                f.SetValue(owner, found);
+            }
+            else if (!(prefab && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
+            {
+                f.SetValue(owner, Make(owner, f.Name, type));
+            }
         }
     }
 
@@ -119,6 +128,10 @@ public static class Wiring
             if (typeof(UnityEngine.UI.Selectable).IsAssignableFrom(type))
             {
                 go.AddComponent<UnityEngine.UI.Image>();
+            }
+            if (type == typeof(UnityEngine.UI.Button))
+            {
+                new GameObject("Text", typeof(RectTransform), typeof(UnityEngine.UI.Text)).transform.SetParent(go.transform, false);
             }
             return type == typeof(GameObject) ? go : go.GetComponent(type) ?? go.AddComponent(type);
         }

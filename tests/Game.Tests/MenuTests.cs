@@ -47,4 +47,50 @@ public class MenuTests
         Assert.Equal("2", Shown("PanelLobby/textLevel"));
         Assert.Equal("0/150", Shown("PanelLobby/textEXPProcess"));
     }
+
+    [Fact]
+    public void HeroScreenSelectsAnOwnedHeroAndShowsItInTheLobby()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetHeroOwned(1);
+        Tap("buttonEquip");
+        Tap("btHero_Lumi/toggleSelect");
+        Assert.Equal(5, DataManager.GetHeroSelected());
+        Tap("btHero_Bruno/toggleSelect");
+        Assert.Equal(1, DataManager.GetHeroSelected());
+        Assert.Equal("Bruno", Shown("PanelCharacterData/textNameHero"));
+        Tap("buttonLobby");
+        Assert.Equal("Bruno", Shown("PanelLobby/textName"));
+
+        Open(data);
+        Assert.Equal("Bruno", Shown("PanelLobby/textName"));
+    }
+
+    [Fact]
+    public void SkillsArePutInTheTwoSlotsAndTakenOffPerHero()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillLevel(2, 1);
+        DataManager.SetSkillLevel(3, 1);
+        Open(data);
+        Tap("buttonEquip");
+        Tap("BtnSkill_Dash/buttonEquip");
+        Tap("BtnSkill_Burn Grenade/buttonEquip");
+        Assert.Equal(new[] { 1, 3 }, DataManager.GetCharacterData(5).skills.Select(s => s.ID));
+        Assert.False(Find("BtnSkill_Heal Bomb/buttonEquip").GetComponent<Button>().interactable);
+        Tap("BtnSkill_Dash/buttonUnequip");
+        Assert.Equal(new[] { 3 }, DataManager.GetCharacterData(5).skills.Where(s => s != null).Select(s => s.ID));
+
+        Open(data);
+        Assert.Equal(new[] { 3 }, DataManager.GetCharacterData(5).skills.Where(s => s != null).Select(s => s.ID));
+        Assert.All(DataManager.GetCharacterData(1).skills, s => Assert.Null(s));
+    }
+
+    static GameObject Find(string name)
+    {
+        return EngineLoop.SceneObjects.First(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith(name));
+    }
 }
