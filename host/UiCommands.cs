@@ -25,6 +25,21 @@ public static class UiCommands
         GameObject target = Find(name, go => go.GetComponent<Button>() != null || go.GetComponent<Toggle>() != null
             || go.GetComponent<IPointerClickHandler>() != null || go.GetComponent<IPointerDownHandler>() != null);
         bool done = false;
+        try
+        {
+            done = Press(target);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e.InnerException ?? e);
+        }
+        Console.WriteLine(done ? "Tapped " + Path(target.transform) : (target == null ? "No active button " : "Not interactable: ") + name);
+        EngineLoop.Frame();
+    }
+
+    static bool Press(GameObject target)
+    {
+        bool done = false;
         if (target != null && target.GetComponent<Button>() is Button button)
         {
             done = button.Press();
@@ -38,8 +53,7 @@ public static class UiCommands
             EventSystem.Tap(target);
             done = true;
         }
-        Console.WriteLine(done ? "Tapped " + Path(target.transform) : (target == null ? "No active button " : "Not interactable: ") + name);
-        EngineLoop.Frame();
+        return done;
     }
 
     /// <summary>The last made active object whose name or path ends with name (popups come last); "name#N" is the
