@@ -89,6 +89,24 @@ public class MenuTests
         Assert.All(DataManager.GetCharacterData(1).skills, s => Assert.Null(s));
     }
 
+    [Fact]
+    public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetGem(100);
+        Tap("buttonShop");
+        Tap("ChestPack(Clone)/buttonPackage#1");
+        Tap("buttonUnlock");
+        Assert.Equal(70, DataManager.GetGem());
+        Assert.True(DataManager.GetGold() >= 50);
+        Assert.True(DataManager.NumberNew > 0);
+        DataManager.SetGem(10);
+        Tap("ChestPack(Clone)/buttonPackage#2");
+        Tap("buttonUnlock");
+        Assert.Equal(10, DataManager.GetGem());
+    }
+
     static GameObject Find(string name)
     {
         return EngineLoop.SceneObjects.First(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith(name));
