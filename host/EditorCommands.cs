@@ -36,9 +36,12 @@ public static class EditorCommands
             Console.WriteLine("No component type " + typeName);
             return null;
         }
-        var go = new GameObject(type.Name);
+        // A type with a prefab kept for the editor (Resources "Editor/TYPE") is dropped in as that prefab.
+        GameObject prefab = Resources.Load<GameObject>("Editor/" + type.Name);
+        GameObject go = prefab != null ? UnityEngine.Object.Instantiate(prefab) : new GameObject(type.Name);
+        go.name = type.Name;
         go.transform.position = new Vector3(x, y, 0f);
-        Component component = go.AddComponent(type);
+        Component component = go.GetComponent(type) ?? go.AddComponent(type);
         Defaults(component);
         Console.WriteLine("Added " + type.Name + " at (" + x + ", " + y + ")");
         return component;

@@ -10,5 +10,6 @@ public static class Scenes
         SceneManager.RegisterBuilder("PvP_Map1", MatchScene.Build);
         MenuAssets.Register();
         MatchAssets.Register();
+        MobAssets.Register();
     }
 }

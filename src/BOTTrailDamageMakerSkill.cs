@@ -24,5 +24,6 @@ public class BOTTrailDamageMakerSkill : BaseBOTSkill
         trailDamage = targetCharacter.characterMainView.GetComponentInChildren<TrailDamange>();
         targetCharacter.AIController.CanMove = true;
         Debug.Log(trailDamage.name);
+        OnCompleteAction?.Invoke();
     }
 }

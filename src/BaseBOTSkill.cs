@@ -11,6 +11,12 @@ public class BaseBOTSkill : BaseSkill
         return false;
     }
 
+    public override void InitData(CharacterMainController controller, SkillStat skillStat)
+    {
+        base.InitData(controller, skillStat);
+        skillData = skillStat.GetSkillData(0);
+    }
+
     public override void InitObjectGiveDamage()
     {
     }

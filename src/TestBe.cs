@@ -13,13 +13,13 @@ public class TestBe : StateMachineBehaviour {
         base.OnStateEnter(animator, stateInfo, layerIndex, controller);
         // Speed is synced before the current skill sees the state, on both enter and exit.
         character.View_Animator_SyncSpeedFromState(stateInfo);
-        aiController._skill_current.OnStateEnter(stateInfo);
+        aiController?._skill_current?.OnStateEnter(stateInfo);
 	}
 
     // OnStateExit is called before OnStateExit is called on any state inside this state machine
     override public void OnStateExit(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex) {
         character.View_Animator_SyncSpeedFromState(animatorStateInfo);
-        aiController._skill_current.OnStateExit(animatorStateInfo);
+        aiController?._skill_current?.OnStateExit(animatorStateInfo);
 
     }
 

@@ -1,0 +1,133 @@
+// Registers the PvE assets: the mob prefabs (BotAIMainController driven by Mob_MobStat rows), the BOT-skill prefabs the
+// mob skill table names, and the BOTTest preview object the editor drops into a scene; Link loads the mob tables.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class MobAssets
+{
+    public static void Register()
+    {
+        Resources.RegisterFactory("Editor/BOTTest", MakeBotTest);
+    }
+
+    /// <summary>Sets GameDB's mob tables (skills, actions) and the BOT-skill prefabs their rows name.</summary>
+    public static void Link(GameDB db)
+    {
+        db.skillStatManager_Mob = MenuAssets.Table<SkillStatManager>("MobSkills");
+        db.mob_actionStatManager = MenuAssets.Table<Mob_ActionStatManager>("MobActions");
+        foreach (SkillStat skill in db.skillStatManager_Mob.skillStats)
+        {
+            skill.skillPrefab = SkillPrefab(typeof(BaseBOTSkill).Assembly.GetType(skill.CodeName));
+        }
+    }
+
+    /// <summary>The mob rows of Data/Mobs.json.</summary>
+    public static Mob_MobStat[] Mobs()
+    {
+        return JObject.Parse(Resources.Load<TextAsset>("Data/Mobs").text)["mobs"].ToObject<Mob_MobStat[]>();
+    }
+
+    static GameObject MakeBotTest()
+    {
+        GameObject root = Ui.Node("BOTTest", null, typeof(BOTTest));
+        BOTTest test = root.GetComponent<BOTTest>();
+        test.dropdown = Ui.Add<Dropdown>(root.transform, "dropdown");
+        test.bots = Mobs().Select(MobPrefab).ToArray();
+        return Ui.Filled(root);
+    }
+
+    /// <summary>A BOT skill on the enemy skill layer; a hit box (off until the skill turns it on) for those that touch.</summary>
+    static BaseBOTSkill SkillPrefab(Type type)
+    {
+        using (EngineLoop.AssetScope())
+        {
+            var go = new GameObject(type.Name);
+            go.layer = (int)LayerType.EnemySkill;
+            if (type == typeof(BOTChargeSkill) || type == typeof(BOTRollSkill))
+            {
+                var box = go.AddComponent<CircleCollider2D>();
+                box.isTrigger = true;
+                box.radius = 0.8f;
+                box.enabled = false;
+            }
+            var skill = (BaseBOTSkill)go.AddComponent(type);
+            skill.typeGiveDamage = GIVE_DAMAGE_TYPE.SKILL;
+            skill.canGiveDamage = true;
+            if (skill is BOTMudSkill mud)
+            {
+                var bullet = new GameObject("MudBullet");
+                bullet.layer = (int)LayerType.EnemySkill;
+                bullet.AddComponent<CircleCollider2D>().isTrigger = true;
+                mud.BulletPrefabMud = bullet.AddComponent<MudBullet>();
+            }
+            Wiring.Fill(go);
+            return skill;
+        }
+    }
+
+    /// <summary>A mob as its prefab holds it: a character on the enemy layer with the bot brain, its stat row, a base
+    /// weapon, a view ("View" spins when it rolls), a damage trail, and an animator whose states sk1..sk3 carry TestBe.</summary>
+    static GameObject MobPrefab(Mob_MobStat stat)
+    {
+        using (EngineLoop.AssetScope())
+        {
+            var go = new GameObject(stat.Name);
+            go.layer = (int)LayerType.Enemy;
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+            go.AddComponent<PhotonView>();
+            var main = go.AddComponent<CharacterMainController>();
+            var move = go.AddComponent<CharacterMoveController>();
+            move.colliderMove = go.GetComponent<BoxCollider2D>();
+            move.raycastLength = 0.5f;
+            move.layerNoMove = 1 << 12;
+            go.AddComponent<CharacterShootController>();
+            var weapon = go.AddComponent<CharacterWeaponController>();
+            go.AddComponent<CharacterHealthController>();
+            go.AddComponent<CharacterNetworkViewSync>();
+            go.AddComponent<RendersController>();
+            go.AddComponent<CharacterCheckStatus>();
+            go.AddComponent<BotAIMainController>().data = stat;
+            go.AddComponent<MobDataApply>().baseWeapon = GameDB.Instance.weaponStatManager.weaponStats[0];
+            main.characterMainView = Child(go, "MainView");
+            GameObject view = Child(main.characterMainView, "View");
+            main.frontAnimator = Child(view, "Front").AddComponent<Animator>();
+            var states = new RuntimeAnimatorController();
+            states.animationClips = new[] { "idle", "sk1", "sk2", "sk3" }.Select(n => new AnimationClip { name = n }).ToArray();
+            states.behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<TestBe>() };
+            main.frontAnimator.runtimeAnimatorController = states;
+            main.frontAnimator.gameObject.AddComponent<SkillStates>().character = main;
+            weapon.gunParentFront = Child(main.frontAnimator.gameObject, "GunFront").transform;
+            weapon.targetObj = Child(go, "Target").AddComponent<WeaponTargetController>();
+            GameObject trail = Child(main.characterMainView, "Trail");
+            trail.layer = (int)LayerType.EnemySkill;
+            trail.AddComponent<PolygonCollider2D>().isTrigger = true;
+            trail.AddComponent<LineRenderer>();
+            trail.AddComponent<TrailDamange>();
+            Ui.Filled(go);
+            return go;
+        }
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+}
+
+/// <summary>The mob animator controller's transitions (the stand-in Animator has none): the state follows the
+/// character's skill number, sk1..sk3, or idle at 0.</summary>
+public class SkillStates : MonoBehaviour
+{
+    public CharacterMainController character;
+
+    void LateUpdate()
+    {
+        GetComponent<Animator>().Play(character.Animator_SkillID > 0 ? "sk" + character.Animator_SkillID : "idle");
+    }
+}
