@@ -59,6 +59,7 @@ public static class Commands
         {
             Print(root.transform, 0, text);
         }
+        MatchCommands.Screen(text);
         return text.Length == 0 ? "(empty scene)\n" : text.ToString();
     }
 

@@ -1,7 +1,268 @@
-// Registers the assets that Resources loads.
+// Registers the match's assets: hero prefabs "HRs/Hero{id}", guns, ammo and bullets, skills, abilities, rule
+// prefabs, map tiles and effects; Link sets the data tables' prefab references.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static class MatchAssets
 {
+    static readonly Dictionary<string, UnityEngine.Object> made = new Dictionary<string, UnityEngine.Object>();
+
     public static void Register()
     {
+        made.Clear();
+        EngineLoop.Resetting -= made.Clear;
+        EngineLoop.Resetting += made.Clear;
+    }
+
+    /// <summary>Sets the prefab references of the tables the match reads (called once GameDB is loaded).</summary>
+    public static void Link(GameDB db)
+    {
+        foreach (Hero hero in db.heroStatManager.heroes)
+        {
+            Hero h = hero;
+            Resources.RegisterFactory("HRs/Hero" + h.ID, () => HeroPrefab(h));
+            if (h.ability != null && h.ability.abilityPrefab == null)
+            {
+                h.ability.abilityPrefab = Prefab<BaseAbility>(h.ability.SkillName, Skill(h.ability.SkillName, typeof(BaseAbility)));
+            }
+        }
+        foreach (WeaponStat weapon in db.weaponStatManager.weaponStats)
+        {
+            weapon.weapon ??= Gun();
+            weapon.baseAmmor ??= Ammo(weapon.ShootType, weapon.BulletType);
+        }
+        foreach (SkillStat skill in db.skillStatManager.skillStats)
+        {
+            skill.skillPrefab ??= Prefab<BaseSkill>(skill.CodeName, Skill(skill.CodeName, typeof(BaseSkill)));
+            skill.skillPrefabPlayer ??= skill.skillPrefab;
+            skill.skillPrefabEnemy ??= skill.skillPrefab;
+        }
+        foreach (GameModeRule rule in db.gameModeRuleManager.gameModeRules)
+        {
+            rule.GameRule ??= Rule(rule.GameMode);
+            rule.mapFile ??= Resources.Load<TextAsset>(MapPath);
+        }
+    }
+
+    /// <summary>The arena's map file, as ConvertMapToFile writes it.</summary>
+    public const string MapPath = "Maps/PvP_Map1";
+
+    public static MapCollection Tiles
+    {
+        get
+        {
+            var tiles = ScriptableObject.CreateInstance<MapCollection>();
+            tiles.tiledPrefabs = new[] { Tile("Ground", "Untagged", 0), Tile("Wall", "Untagged", 12), Tile("Bush", "Brush", 0), Tile("Box", "Untagged", 23) };
+            return tiles;
+        }
+    }
+
+    static GameObject Tile(string name, string tag, int layer)
+    {
+        return Made("Tile" + name, () =>
+        {
+            var go = new GameObject(name);
+            go.tag = tag;
+            go.layer = layer;
+            go.AddComponent<SpriteRenderer>();
+            if (layer != 0)
+            {
+                go.AddComponent<BoxCollider2D>();
+            }
+            return go;
+        });
+    }
+
+    static T Made<T>(string key, Func<T> make) where T : UnityEngine.Object
+    {
+        if (!made.TryGetValue(key, out var o) || o == null)
+        {
+            using (EngineLoop.AssetScope())
+            {
+                made[key] = o = make();
+            }
+        }
+        return (T)o;
+    }
+
+    /// <summary>A prefab of a single component of type T (or of the given subtype).</summary>
+    public static T Prefab<T>(string name, Type type = null) where T : Component
+    {
+        if (type == null && typeof(T).IsAbstract)
+        {
+            return null;
+        }
+        return Made(name + ":" + typeof(T).Name, () =>
+        {
+            var go = new GameObject(name);
+            go.AddComponent<SpriteRenderer>();
+            var c = (T)go.AddComponent(type ?? typeof(T));
+            Fill(go);
+            return c;
+        });
+    }
+
+    public static GameObject Effect(string name)
+    {
+        return Prefab<AutoDisable>(name).gameObject;
+    }
+
+    /// <summary>The game class named by a table's code name ("Shield", "Dash"...), else null.</summary>
+    static Type Skill(string codeName, Type baseType)
+    {
+        string key = (codeName ?? "").Replace(" ", "").Replace("_", "").ToLowerInvariant();
+        var types = typeof(GameDB).Assembly.GetTypes().Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract && !typeof(BaseBOTSkill).IsAssignableFrom(t)).OrderBy(t => t.Name).ToList();
+        return types.FirstOrDefault(t => key.Length > 0 && (t.Name.ToLowerInvariant() == key || t.Name.ToLowerInvariant().StartsWith(key) || key.StartsWith(t.Name.ToLowerInvariant())))
+            ?? types.First();
+    }
+
+    static CharacterWeapon Gun()
+    {
+        return Made("Gun", () =>
+        {
+            var go = new GameObject("Gun");
+            go.AddComponent<SpriteRenderer>();
+            var gun = go.AddComponent<CharacterWeapon>();
+            MatchScene.Child(go, "attackPoint").transform.localPosition = new Vector3(0.5f, 0, 0);
+            MatchScene.Child(go, "gunEffect").AddComponent<AutoDisable>();
+            Fill(go);
+            return gun;
+        });
+    }
+
+    static readonly Type[] bulletTypes = { typeof(BaseBullet), typeof(BounceWall), typeof(BounceEnemy), typeof(AOEBullet), typeof(OvertimeBullet), typeof(PenatrateBullet), typeof(SpreadBullet), typeof(DelayBulletChild), typeof(BaseBullet) };
+
+    static BaseAmmor Ammo(SHOOT_TYPE shoot, BULLET_TYPE bullet)
+    {
+        return Made("Ammo" + shoot + bullet, () =>
+        {
+            Type ammoType = shoot == SHOOT_TYPE.HURL ? typeof(HurlAmmor) : shoot == SHOOT_TYPE.WAVE ? typeof(WaveAmmor) : typeof(StraightAmmor);
+            Type bulletType = shoot == SHOOT_TYPE.HURL ? typeof(HurlBullet) : bulletTypes[(int)bullet];
+            var go = new GameObject("Ammo" + shoot);
+            var ammo = (BaseAmmor)go.AddComponent(ammoType);
+            ammo.bulletPlayerPrefab = Bullet(bulletType, bullet, 9);
+            ammo.bulletEnemyPrefab = Bullet(bulletType, bullet, 14);
+            ammo.bulletPrefab = ammo.bulletPlayerPrefab;
+            Fill(go);
+            return ammo;
+        });
+    }
+
+    static BaseBullet Bullet(Type type, BULLET_TYPE kind, int layer)
+    {
+        var go = new GameObject("Bullet" + kind + layer);
+        go.layer = layer;
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<CircleCollider2D>().isTrigger = true;
+        go.GetComponent<CircleCollider2D>().radius = 0.15f;
+        var bullet = (BaseBullet)go.AddComponent(type);
+        bullet.bulletType = kind;
+        Fill(go);
+        return bullet;
+    }
+
+    static GameRule Rule(PvPManager.PvPGameMode mode)
+    {
+        return Made("Rule" + mode, () =>
+        {
+            var go = new GameObject("GameRule_" + mode);
+            go.AddComponent<PhotonView>();
+            Type type = mode == PvPManager.PvPGameMode.PLAY ? typeof(GameRule_Bounty) : mode == PvPManager.PvPGameMode.PLAY_SOLO ? typeof(GameRule_Solo)
+                : mode == PvPManager.PvPGameMode.TRAINING ? typeof(GameRule_Training) : typeof(GameRule_Tut);
+            var rule = (GameRule)go.AddComponent(type);
+            go.AddComponent<GameAIRule_Bounty>();
+            var rune = Made("Rune", () =>
+            {
+                var r = new GameObject("Rune");
+                r.AddComponent<CircleCollider2D>().isTrigger = true;
+                var item = r.AddComponent<ItemRune>();
+                Fill(r);
+                return item;
+            });
+            foreach (var f in type.GetFields().Where(f => f.FieldType == typeof(ItemRune)))
+            {
+                f.SetValue(rule, rune);
+            }
+            Fill(go);
+            return rule;
+        });
+    }
+
+    /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
+    static GameObject HeroPrefab(Hero hero)
+    {
+        var go = new GameObject("Hero" + hero.ID);
+        go.layer = 8;
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
+        go.AddComponent<PhotonView>();
+        var main = go.AddComponent<CharacterMainController>();
+        var move = go.AddComponent<CharacterMoveController>();
+        move.colliderMove = go.GetComponent<BoxCollider2D>();
+        move.raycastLength = 0.5f;
+        move.layerNoMove = 1 << 12;
+        go.AddComponent<CharacterShootController>();
+        var weapon = go.AddComponent<CharacterWeaponController>();
+        go.AddComponent<CharacterHealthController>();
+        go.AddComponent<CharacterHealerController>();
+        go.AddComponent<CharacterSkillController>();
+        go.AddComponent<CharacterNetworkViewSync>();
+        go.AddComponent<CharacterAbilityController>();
+        go.AddComponent<CharacterPassiveController>();
+        go.AddComponent<RendersController>();
+        go.AddComponent<CharacterCheckStatus>();
+        var view = MatchScene.Child(go, "MainView");
+        view.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
+        main.characterMainView = view;
+        main.frontAnimator = Animated(view, "Front");
+        main.backAnimator = Animated(view, "Back");
+        main.frontRenderer = main.frontAnimator.GetComponent<MeshRenderer>();
+        main.backRenderer = main.backAnimator.GetComponent<MeshRenderer>();
+        weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
+        weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
+        weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
+        Fill(go);
+        Serialized(go);
+        return go;
+    }
+
+    /// <summary>The editor's wiring; slots for a character (owner, target) stay empty, as in the editor.</summary>
+    public static void Fill(GameObject go)
+    {
+        Wiring.Fill(go);
+        foreach (var blank in go.GetComponentsInChildren<CharacterMainController>(true).Where(c => c.gameObject != go).ToList())
+        {
+            UnityEngine.Object.DestroyImmediate(blank.gameObject);
+        }
+    }
+
+    /// <summary>Unity's serializer gives every [Serializable] class field of a game component an object.</summary>
+    static void Serialized(GameObject go)
+    {
+        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
+        {
+            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+            }
+        }
+    }
+
+    static Animator Animated(GameObject parent, string name)
+    {
+        var go = MatchScene.Child(parent, name);
+        go.AddComponent<MeshRenderer>();
+        var controller = new RuntimeAnimatorController();
+        controller.animationClips = new[] { "Idle", "Run", "Attack", "Win", "Lose" }.Select(n => new AnimationClip { name = n }).ToArray();
+        var animator = go.AddComponent<Animator>();
+        animator.runtimeAnimatorController = controller;
+        return animator;
     }
 }

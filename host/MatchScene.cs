@@ -1,10 +1,154 @@
-// Builds the scene of that name as the editor would hold it.
+// Builds the scene "PvP_Map1" (the match) as the editor would hold it.
+using Com.LuisPedroFonseca.ProCamera2D;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class MatchScene
 {
     public static void Build()
     {
-        Debug.Log("Scene builder MatchScene is not written yet.");
+        // Layer table: bullets do not hit their own side; bullets pass each other.
+        Physics2D.IgnoreLayerCollision(8, 9);
+        Physics2D.IgnoreLayerCollision(11, 14);
+        Physics2D.IgnoreLayerCollision(9, 14);
+        Physics2D.IgnoreLayerCollision(9, 9);
+        Physics2D.IgnoreLayerCollision(14, 14);
+
+        var roots = new List<GameObject>();
+        GameObject Root(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            roots.Add(go);
+            return go;
+        }
+        var cam = Root("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        var follow = cam.AddComponent<ProCamera2D>();
+        var shake = cam.AddComponent<ProCamera2DShake>();
+        var bounds = cam.AddComponent<ProCamera2DNumericBoundaries>();
+        Root("EventSystem").AddComponent<EventSystem>();
+        Root("SpawnPoint");
+        var manager = Root("GameManager").AddComponent<GameManager>();
+        manager.cam2D = follow;
+        manager.camShake = shake;
+        Root("NetworkingController").AddComponent<INetworkingController>();
+
+        var map = Root("Map");
+        var builder = map.AddComponent<MapBuilderController>();
+        builder.cameraBounder = bounds;
+        builder.collection = MatchAssets.Tiles;
+        builder.polygonCollider = Child(map, "Walls").AddComponent<PolygonCollider2D>();
+        builder.polygonCollider.gameObject.layer = 12;
+        builder.brushManager = Child(map, "Brushes").AddComponent<MapBrushManager>();
+        builder.brushManager.maxAlphaColor = 1f;
+        builder.brushManager.minAlphaColor = 0.5f;
+
+        var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
+        pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
+        pool.trickserEffect = MatchAssets.Prefab<TrickserEffect>("TrickserEffect");
+        pool.effectAllyDie = MatchAssets.Effect("EffectAllyDie");
+        pool.effectEnemyDie = MatchAssets.Effect("EffectEnemyDie");
+        pool.footSmoke = MatchAssets.Effect("FootSmoke");
+
+        var canvas = Root("Canvas");
+        canvas.AddComponent<RectTransform>();
+        canvas.AddComponent<Canvas>();
+        var gui = canvas.AddComponent<GUIManager>();
+        gui.HUD_All = Child(canvas, "HUD_All");
+        gui.HUD_Cotroller = Child(gui.HUD_All, "HUD_Controller");
+        var input = gui.HUD_Cotroller.AddComponent<InputController>();
+        input.joyStickMove = Child(gui.HUD_Cotroller, "JoystickMove").AddComponent<ETCJoystick>();
+        input.joyStickMove.onMove.AddListener(input.JoystickValue);
+        input.joyStickMove.onTouchStart.AddListener(input.OnTouchStart);
+        input.joyStickMove.onTouchUp.AddListener(input.OnTouchUp);
+        input.distanceMove = 0.1f;
+        gui.shootingJoystick = Child(gui.HUD_Cotroller, "JoystickShoot");
+        gui.shootingJoystick.AddComponent<CanvasGroup>();
+        gui.shootingJoystick.AddComponent<SkillJoystick>().radius = 1f;
+        gui.buttonSkillManager = Child(gui.HUD_Cotroller, "ButtonSkills").AddComponent<ButtonSkillManager>();
+        gui.buttonSkillManager.listButtonSkill = new System.Collections.Generic.List<ButtonSkill>();
+        for (int i = 1; i <= 2; i++)
+        {
+            var button = Child(gui.buttonSkillManager.gameObject, "ButtonSkill" + i);
+            button.AddComponent<Button>();
+            gui.buttonSkillManager.listButtonSkill.Add(button.AddComponent<ButtonSkill>());
+        }
+        gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
+        gui.buttonAbility.gameObject.AddComponent<Button>();
+        gui.miniMap = Child(gui.HUD_All, "MiniMap").AddComponent<MinimapObjectController>();
+        gui.panelAvatarController = Child(gui.HUD_All, "PanelAvatars").AddComponent<PanelAvatarController>();
+        Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
+        Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
+        gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
+        Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
+
+        var pvp = Root("PvPManager").AddComponent<PvPManager>();
+        pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();
+        pvp.photonPvPManager.photonView = pvp.photonPvPManager.gameObject.AddComponent<PhotonView>();
+        pvp.ObjectMoveController = pvp.gameObject.AddComponent<ObjectMoveController>();
+        pvp.SpawnPosLefts = Points(pvp.gameObject, "Left", -6f);
+        pvp.SpawnPosRights = Points(pvp.gameObject, "Right", 6f);
+        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 4f);
+        pvp.UI_clock = Child(gui.HUD_All, "Clock").AddComponent<ClockUIController>();
+        pvp.notiMyTeam = Child(gui.HUD_All, "NotifMyTeam").AddComponent<NotifPanelController>();
+        pvp.notiEnemyTeam = Child(gui.HUD_All, "NotifEnemyTeam").AddComponent<NotifPanelController>();
+        pvp.Panel_cd = Child(canvas, "Panel_cd");
+        pvp.Text_cd = Child(pvp.Panel_cd, "Text_cd").AddComponent<Text>();
+        pvp.Panel_introIngame = Child(canvas, "PanelIntroIngame").AddComponent<PanelIntroIngame>();
+        foreach (string side in new[] { "PanelPlayer", "PanelEnemy" })
+        {
+            var panel = Child(pvp.Panel_introIngame.gameObject, side);
+            for (int i = 0; i < 3; i++)
+            {
+                Child(panel, "Player" + i).AddComponent<PanelBattlePlayerInfor>();
+            }
+        }
+        builder.polygonCollider.pathCount = 0;
+        builder.polygonCollider.pathCount = 16;
+        foreach (GameObject root in roots)
+        {
+            MatchAssets.Fill(root);
+        }
+        foreach (GameObject root in roots)
+        {
+            root.SetActive(true);
+        }
+    }
+
+    static void Avatars(PanelAvatarController panel, string field, string name)
+    {
+        var buttons = new ButtonAvatar[3];
+        for (int i = 0; i < 3; i++)
+        {
+            buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
+        }
+        typeof(PanelAvatarController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, buttons);
+    }
+
+    static Transform[] Points(GameObject owner, string name, float x)
+    {
+        var points = new Transform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            points[i] = Child(owner, name + i).transform;
+            points[i].position = new Vector3(x, 2f - 2f * i, 0);
+        }
+        return points;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        if (parent.transform is RectTransform)
+        {
+            go.AddComponent<RectTransform>();
+        }
+        go.transform.SetParent(parent.transform, false);
+        return go;
     }
 }

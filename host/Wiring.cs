@@ -50,7 +50,7 @@ public static class Wiring
         }
         if (type.IsArray && value == null)
         {
-            f.SetValue(owner, Array.CreateInstance(type.GetElementType(), 0));
+            f.SetValue(owner, Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]));
         }
         else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType && value == null && !type.IsInterface)
         {

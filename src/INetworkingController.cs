@@ -38,12 +38,12 @@ public class INetworkingController : Singleton<INetworkingController> {
 
     public virtual bool IsGameNetworkInit()
     {
-        return false;
+        return PvPGameConfig.PvP_current_gameMode.RequireInternet;
     }
 
     public virtual int CurrentPeerID()
     {
-        return -1;
+        return PhotonNetwork.player.ID;
     }
 
     public List<PhotonPlayer> GetPlayerList()
