@@ -265,4 +265,9 @@ public static class MatchAssets
         animator.runtimeAnimatorController = controller;
         return animator;
     }
+
+    /// <summary>Sets the tables' references to the match prefabs (heroes, weapons, skills).</summary>
+    public static void Link(GameDB db)
+    {
+    }
 }
