@@ -266,8 +266,4 @@ public static class MatchAssets
         return animator;
     }
 
-    /// <summary>Sets the tables' references to the match prefabs (heroes, weapons, skills).</summary>
-    public static void Link(GameDB db)
-    {
-    }
 }

@@ -63,7 +63,6 @@ public static class MobAssets
                 bullet.AddComponent<CircleCollider2D>().isTrigger = true;
                 mud.BulletPrefabMud = bullet.AddComponent<MudBullet>();
             }
-            Wiring.Fill(go);
             return skill;
         }
     }
@@ -101,6 +100,7 @@ public static class MobAssets
             main.frontAnimator.runtimeAnimatorController = states;
             main.frontAnimator.gameObject.AddComponent<SkillStates>().character = main;
             weapon.gunParentFront = Child(main.frontAnimator.gameObject, "GunFront").transform;
+            weapon.bulletCount = Child(Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
             weapon.targetObj = Child(go, "Target").AddComponent<WeaponTargetController>();
             GameObject trail = Child(main.characterMainView, "Trail");
             trail.layer = (int)LayerType.EnemySkill;
@@ -108,6 +108,11 @@ public static class MobAssets
             trail.AddComponent<LineRenderer>();
             trail.AddComponent<TrailDamange>();
             Ui.Filled(go);
+            var ai = go.GetComponent<BotAIMainController>();
+            UnityEngine.Object.Destroy(ai.currentAttackTarget.gameObject);
+            UnityEngine.Object.Destroy(ai._skill_current.gameObject);
+            ai.currentAttackTarget = null;
+            ai._skill_current = null;
             return go;
         }
     }

@@ -104,6 +104,7 @@ public class BotAIMainController : CharacterAIMainController {
         CharacterController.SetMoveSpeed(data.MoveSpeed);
 
         GameUtils.AddHandler<GameEvent.SetMainCharacterEvent>(OnSetMainCharacterEvent);
+        OnSetMainCharacterEvent(null);
 
         // The distance for auto-moving toward the target comes from Sight rather than from the
         // attack skill's castRange. CanAttackTarget compares against this same value.
