@@ -13,6 +13,7 @@ public static class MatchAssets
     public static void Register()
     {
         made.Clear();
+        Commands.PrintMatch = MatchCommands.Screen;
         EngineLoop.Resetting -= made.Clear;
         EngineLoop.Resetting += made.Clear;
     }
@@ -264,10 +265,5 @@ public static class MatchAssets
         var animator = go.AddComponent<Animator>();
         animator.runtimeAnimatorController = controller;
         return animator;
-    }
-
-    /// <summary>Sets the tables' references to the match prefabs (heroes, weapons, skills).</summary>
-    public static void Link(GameDB db)
-    {
     }
 }

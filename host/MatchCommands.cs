@@ -20,7 +20,7 @@ public static class MatchCommands
         switch (words[0])
         {
             case "move":
-                var stick = gui.HUD_Cotroller.GetComponent<InputController>().joyStickMove;
+                var stick = gui.GetComponent<InputController>().joyStickMove;
                 if (dir == Vector2.zero)
                 {
                     stick.Release();

@@ -61,7 +61,7 @@ public static class MatchScene
         var gui = canvas.AddComponent<GUIManager>();
         gui.HUD_All = Child(canvas, "HUD_All");
         gui.HUD_Cotroller = Child(gui.HUD_All, "HUD_Controller");
-        var input = gui.HUD_Cotroller.AddComponent<InputController>();
+        var input = canvas.AddComponent<InputController>();
         input.joyStickMove = Child(gui.HUD_Cotroller, "JoystickMove").AddComponent<ETCJoystick>();
         input.joyStickMove.onMove.AddListener(input.JoystickValue);
         input.joyStickMove.onTouchStart.AddListener(input.OnTouchStart);
@@ -70,6 +70,7 @@ public static class MatchScene
         gui.shootingJoystick = Child(gui.HUD_Cotroller, "JoystickShoot");
         gui.shootingJoystick.AddComponent<CanvasGroup>();
         gui.shootingJoystick.AddComponent<SkillJoystick>().radius = 1f;
+        gui.buttonShoot = gui.shootingJoystick;
         gui.buttonSkillManager = Child(gui.HUD_Cotroller, "ButtonSkills").AddComponent<ButtonSkillManager>();
         gui.buttonSkillManager.listButtonSkill = new System.Collections.Generic.List<ButtonSkill>();
         for (int i = 1; i <= 2; i++)
@@ -81,6 +82,16 @@ public static class MatchScene
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
         gui.miniMap = Child(gui.HUD_All, "MiniMap").AddComponent<MinimapObjectController>();
+        foreach (string arrow in new[] { "playerArrowPrefab", "enemyArrowPrefab" })
+        {
+            typeof(MinimapObjectController).GetField(arrow, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(gui.miniMap, MatchAssets.Prefab<Image>(arrow).gameObject.AddComponent<PvP_MiniMapObject>());
+        }
+        var config = GameConfigurations.Instance;
+        if (config.animEmotion.Length == 0)
+        {
+            config.animEmotion = System.Enum.GetNames(typeof(EmotionID)).Select(n => new RuntimeAnimatorController { name = n }).ToArray();
+        }
         gui.panelAvatarController = Child(gui.HUD_All, "PanelAvatars").AddComponent<PanelAvatarController>();
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
