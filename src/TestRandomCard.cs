@@ -99,6 +99,10 @@ public class TestRandomCard : MonoBehaviour
         CalculateCardGuaranteed();
         CalculateCardRemaining();
         CalculateDetail();
+        for (int i = 0; i < totalCards.Length; i++)
+        {
+            totalFinalCards[i] += totalCards[i];
+        }
     }    
     public void CalculateCardGuaranteed()
     {
@@ -189,7 +193,7 @@ public class TestRandomCard : MonoBehaviour
         {
             // Extra cut points split a stack into more groups until finalNumberType is reached.
             // The last point equals the total, so any new value is placed before it.
-            int indexRandom = Random.Range(0, chestData.totalCard + 1);
+            int indexRandom = Random.Range(1, chestData.totalCard + 1);
             if(!listPoint.Contains(indexRandom))
             {
                 for(int j = 0; j < listPoint.Count; j ++)
