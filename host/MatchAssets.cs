@@ -13,6 +13,7 @@ public static class MatchAssets
     public static void Register()
     {
         made.Clear();
+        Commands.PrintMatch = MatchCommands.Screen;
         EngineLoop.Resetting -= made.Clear;
         EngineLoop.Resetting += made.Clear;
     }
@@ -265,5 +266,4 @@ public static class MatchAssets
         animator.runtimeAnimatorController = controller;
         return animator;
     }
-
 }
