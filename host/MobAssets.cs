@@ -86,7 +86,10 @@ public static class MobAssets
             go.AddComponent<CharacterShootController>();
             var weapon = go.AddComponent<CharacterWeaponController>();
             go.AddComponent<CharacterHealthController>();
-            go.AddComponent<CharacterNetworkViewSync>();
+            var info = new PlayerOnlineInfor { DisplayName = stat.Name };
+            var sync = go.AddComponent<CharacterNetworkViewSync>();
+            sync.playerData = new CharacterNetworkViewSyncData { PlayerProperties = new OnlinePlayerProperties { infor = info } };
+            sync.enabled = false;
             go.AddComponent<RendersController>();
             go.AddComponent<CharacterCheckStatus>();
             go.AddComponent<BotAIMainController>().data = stat;
@@ -110,9 +113,7 @@ public static class MobAssets
             Ui.Filled(go);
             var ai = go.GetComponent<BotAIMainController>();
             UnityEngine.Object.Destroy(ai.currentAttackTarget.gameObject);
-            UnityEngine.Object.Destroy(ai._skill_current.gameObject);
             ai.currentAttackTarget = null;
-            ai._skill_current = null;
             return go;
         }
     }
