@@ -20,6 +20,7 @@ public static class MobAssets
         db.mob_actionStatManager = MenuAssets.Table<Mob_ActionStatManager>("MobActions");
         foreach (SkillStat skill in db.skillStatManager_Mob.skillStats)
         {
+            skill.name = skill.CodeName;
             skill.skillPrefab = SkillPrefab(typeof(BaseBOTSkill).Assembly.GetType(skill.CodeName));
         }
     }
@@ -86,6 +87,7 @@ public static class MobAssets
             go.AddComponent<CharacterShootController>();
             var weapon = go.AddComponent<CharacterWeaponController>();
             go.AddComponent<CharacterHealthController>();
+            go.AddComponent<CharacterAbilityController>();
             var info = new PlayerOnlineInfor { DisplayName = stat.Name };
             var sync = go.AddComponent<CharacterNetworkViewSync>();
             sync.playerData = new CharacterNetworkViewSyncData { PlayerProperties = new OnlinePlayerProperties { infor = info } };
@@ -98,7 +100,7 @@ public static class MobAssets
             GameObject view = Child(main.characterMainView, "View");
             main.frontAnimator = Child(view, "Front").AddComponent<Animator>();
             var states = new RuntimeAnimatorController();
-            states.animationClips = new[] { "idle", "sk1", "sk2", "sk3" }.Select(n => new AnimationClip { name = n }).ToArray();
+            states.animationClips = new[] { "idle", "attack", "sk1", "sk2", "sk3" }.Select(n => new AnimationClip { name = n }).ToArray();
             states.behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<TestBe>() };
             main.frontAnimator.runtimeAnimatorController = states;
             main.frontAnimator.gameObject.AddComponent<SkillStates>().character = main;
@@ -111,6 +113,7 @@ public static class MobAssets
             trail.AddComponent<LineRenderer>();
             trail.AddComponent<TrailDamange>();
             Ui.Filled(go);
+            weapon.targetObj.lineRender.positionCount = 2;
             var ai = go.GetComponent<BotAIMainController>();
             UnityEngine.Object.Destroy(ai.currentAttackTarget.gameObject);
             ai.currentAttackTarget = null;
@@ -127,13 +130,20 @@ public static class MobAssets
 }
 
 /// <summary>The mob animator controller's transitions (the stand-in Animator has none): the state follows the
-/// character's skill number, sk1..sk3, or idle at 0.</summary>
+/// character's skill number, sk1..sk3, else "attack" while the Attacking flag is on, else idle. The attack clip's
+/// event fires the bullet that a shot made with fireOnEvent waits for.</summary>
 public class SkillStates : MonoBehaviour
 {
     public CharacterMainController character;
 
     void LateUpdate()
     {
-        GetComponent<Animator>().Play(character.Animator_SkillID > 0 ? "sk" + character.Animator_SkillID : "idle");
+        var animator = GetComponent<Animator>();
+        string state = character.Animator_SkillID > 0 ? "sk" + character.Animator_SkillID : animator.GetBool("Attacking") ? "attack" : "idle";
+        if (state == "attack" && !animator.GetCurrentAnimatorStateInfo(0).IsName(state))
+        {
+            character.GetComponent<CharacterWeaponController>().FireBullet();
+        }
+        animator.Play(state);
     }
 }
