@@ -32,6 +32,7 @@ public static class MatchAssets
         }
         foreach (WeaponStat weapon in db.weaponStatManager.weaponStats)
         {
+            Serialized(weapon);
             weapon.weapon ??= Gun();
             weapon.baseAmmor ??= Ammo(weapon.ShootType, weapon.BulletType);
         }
@@ -227,7 +228,11 @@ public static class MatchAssets
         weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
         weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
         Fill(go);
-        Serialized(go);
+        weapon.targetObj.lineRender.positionCount = 2;
+        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
+        {
+            Serialized(c);
+        }
         return go;
     }
 
@@ -235,23 +240,21 @@ public static class MatchAssets
     public static void Fill(GameObject go)
     {
         Wiring.Fill(go);
-        foreach (var blank in go.GetComponentsInChildren<CharacterMainController>(true).Where(c => c.gameObject != go).ToList())
+        foreach (var blank in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != null && c.gameObject != go
+            && (c is CharacterMainController || c is CharacterComponent && c.GetComponent<CharacterMainController>() == null)).ToList())
         {
             UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
     }
 
-    /// <summary>Unity's serializer gives every [Serializable] class field of a game component an object.</summary>
-    static void Serialized(GameObject go)
+    /// <summary>Unity's serializer gives every [Serializable] class field of a component or table row an object.</summary>
+    static void Serialized(object c)
     {
-        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
+        foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
         {
-            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
             {
-                if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                }
+                f.SetValue(c, Activator.CreateInstance(f.FieldType));
             }
         }
     }

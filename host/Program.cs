@@ -22,9 +22,16 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            if (!Commands.Run(line))
+            try
             {
-                break;
+                if (!Commands.Run(line))
+                {
+                    break;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Error: " + e);
             }
         }
         return 0;

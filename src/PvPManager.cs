@@ -582,7 +582,7 @@ public class PvPManager : MonoBehaviour {
                 // updates its own team data.
                 _myPlayer.Clear();
                 foreach (var player in allteams) {
-                    if (player.infor.Owner_ID == PvPGameConfig.PlayerProperties_Me.infor.OnlineID) {
+                    if (player.infor.isBot && player.infor.Owner_ID == PvPGameConfig.PlayerProperties_Me.infor.OnlineID) {
                         player.infor.DisplayName = MzU.Randomname();
                         _myPlayer.Add(player.infor);
                     }
