@@ -44,6 +44,7 @@ public static class MatchScene
         builder.collection = MatchAssets.Tiles;
         builder.polygonCollider = Child(map, "Walls").AddComponent<PolygonCollider2D>();
         builder.polygonCollider.gameObject.layer = 12;
+        builder.isLoadSpawnPos = true;
         builder.brushManager = Child(map, "Brushes").AddComponent<MapBrushManager>();
         builder.brushManager.maxAlphaColor = 1f;
         builder.brushManager.minAlphaColor = 0.5f;

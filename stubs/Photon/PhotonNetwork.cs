@@ -55,8 +55,9 @@ public static class PhotonNetwork
     public static bool connected => isConnected;
     public static PhotonPlayer player => localPlayer;
     public static Room room => currentRoom;
-    /// <summary>In a room this client is the only player, so it is the master client.</summary>
-    public static bool isMasterClient => currentRoom != null;
+    /// <summary>In a room this client is the only player, so it is the master client; unconnected it plays
+    /// alone as in offline mode, where the documented answer is always true.</summary>
+    public static bool isMasterClient => currentRoom != null || !isConnected;
     public static PhotonPlayer masterClient => currentRoom != null ? localPlayer : null;
     public static PhotonPlayer[] playerList => new[] { localPlayer };
 
