@@ -194,6 +194,19 @@ public static class MatchAssets
         });
     }
 
+    /// <summary>The end-of-match box: a canvas whose reward panel sits in its own row, and the level-up panel it spawns.</summary>
+    public static PanelEndGameBox EndGameBox()
+    {
+        return Made("PanelEndGameBox", () =>
+        {
+            var box = Ui.Node("PanelEndGameBox", null, typeof(Canvas), typeof(PanelEndGameBox)).GetComponent<PanelEndGameBox>();
+            Ui.Set(box, "Panel_reward", Ui.Node("Panel_reward", Ui.Node("Rewards", box.transform).transform));
+            Ui.Set(box, "panelHeroLevelUpPrefab", Ui.Prefab<PanelHeroLevelUp>("PanelHeroLevelUp", null));
+            Fill(box.gameObject);
+            return box;
+        });
+    }
+
     /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
     static GameObject HeroPrefab(Hero hero)
     {

@@ -109,6 +109,13 @@ public static class MatchScene
         pvp.UI_clock = Child(gui.HUD_All, "Clock").AddComponent<ClockUIController>();
         pvp.notiMyTeam = Child(gui.HUD_All, "NotifMyTeam").AddComponent<NotifPanelController>();
         pvp.notiEnemyTeam = Child(gui.HUD_All, "NotifEnemyTeam").AddComponent<NotifPanelController>();
+        foreach (string text in new[] { "Text_scoreL", "Text_scoreR", "textCountDown", "Text_mainText", "Text_mainText2" })
+        {
+            Ui.Set(pvp, text, Ui.Text(gui.HUD_All.transform, text));
+        }
+        Ui.Set(pvp, "Text_Ingame_Object", Child(gui.HUD_All, "TextInGame"));
+        Root("UICamera").AddComponent<Camera>();
+        PopupManager.Instance.panelEndGameBox = MatchAssets.EndGameBox();
         pvp.Panel_cd = Child(canvas, "Panel_cd");
         pvp.Text_cd = Child(pvp.Panel_cd, "Text_cd").AddComponent<Text>();
         pvp.Panel_introIngame = Child(canvas, "PanelIntroIngame").AddComponent<PanelIntroIngame>();
