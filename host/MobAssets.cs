@@ -91,7 +91,6 @@ public static class MobAssets
             var info = new PlayerOnlineInfor { DisplayName = stat.Name };
             var sync = go.AddComponent<CharacterNetworkViewSync>();
             sync.playerData = new CharacterNetworkViewSyncData { PlayerProperties = new OnlinePlayerProperties { infor = info } };
-            sync.enabled = false;
             go.AddComponent<RendersController>();
             go.AddComponent<CharacterCheckStatus>();
             go.AddComponent<BotAIMainController>().data = stat;
