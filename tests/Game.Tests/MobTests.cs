@@ -1,0 +1,99 @@
+using System.Linq;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MobTests
+{
+    /// <summary>Opens a training match from the lobby and drops a mob in with BOTTest, as typed at the start.</summary>
+    public static BotAIMainController AddMob(int index)
+    {
+        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        foreach (string line in new[] { "wait 1", "call LB_PanelLobbyController.Test_SoloTest", "wait 3", "add BOTTest", "wait 0.1",
+            "call dropdown.set_value " + index, "call BOTTest.OnReloadClick" })
+        {
+            Commands.Run(line);
+        }
+        return Object.FindObjectOfType<BotAIMainController>();
+    }
+
+    [Fact]
+    public void AMobAddedInATrainingMatchHurtsThePlayer()
+    {
+        AddMob(0);
+        var health = PvPManager.MyPlayer.GetComponent<CharacterHealthController>();
+        for (int i = 0; i < 30 && health.currentHealth == health.initHealth; i++)
+        {
+            EngineLoop.Run(0.5f);
+        }
+        Assert.True(health.currentHealth < health.initHealth);
+    }
+}
+
+/// <summary>
+/// The mob brain's rules: which skill it picks by chance, how long it waits (the skill table's cooldown and the
+/// second after each skill), and that every skill hands control back.
+/// </summary>
+public class MobRulesTests
+{
+    /// <summary>A mob with these skill rows (ids) one step beside the player, before its first frame.</summary>
+    static BotAIMainController MobBeside(string actionIds)
+    {
+        BotAIMainController mob = MobTests.AddMob(0);
+        mob.data = ScriptableObject.CreateInstance<Mob_MobStat>();
+        mob.data.HP = 1000;
+        mob.data.MoveSpeed = 2;
+        mob.data.Sight = 8;
+        mob.data.ActionID = actionIds;
+        mob.transform.position = PvPManager.MyPlayer.transform.position + Vector3.right;
+        return mob;
+    }
+
+    static float LostAfter(float seconds)
+    {
+        EngineLoop.Run(seconds);
+        var health = PvPManager.MyPlayer.GetComponent<CharacterHealthController>();
+        return health.initHealth - health.currentHealth;
+    }
+
+    [Fact]
+    public void AMeleeWaitsItsTableCooldownAndStrikesAgainAfterTheSwing()
+    {
+        MobBeside("101");
+        // Melee row: power 150, cooldown 2 s from the pick; the swing lasts 1 s, then the cooldown starts again.
+        Assert.Equal(0f, LostAfter(1.8f));
+        Assert.Equal(150f, LostAfter(0.5f));
+        Assert.Equal(150f, LostAfter(2.4f));
+        Assert.Equal(300f, LostAfter(0.6f));
+    }
+
+    [Fact]
+    public void AfterTheTrailSkillTheMobAttacksAgain()
+    {
+        MobBeside("101,109");
+        // Melee at 2 s and 5 s; the trail (cooldown 6 s) goes at 7 s, one second after the swing; melee again at 8 s.
+        Assert.Equal(300f, LostAfter(6.8f));
+        Assert.Equal(450f, LostAfter(1.7f));
+    }
+
+    [Fact]
+    public void ChanceWeighsWhichSkillAMobPicks()
+    {
+        BotAIMainController first = MobBeside("101,106,104");
+        var rows = GameDB.Instance.mob_actionStatManager;
+        rows.GetActionByID(101).Chance = 1;
+        rows.GetActionByID(106).Chance = 3;
+        rows.GetActionByID(104).Chance = 0;
+        var mobs = new System.Collections.Generic.List<BotAIMainController> { first };
+        for (int i = 0; i < 79; i++)
+        {
+            mobs.Add(Object.Instantiate(first));
+        }
+        EngineLoop.Frame();
+        // The picked attack skill is the one the mob holds.
+        var picks = mobs.Select(m => m.GetComponentInChildren<BaseBOTSkill>().GetType()).ToList();
+        int melee = picks.Count(t => t == typeof(BOTMeleeSkill)), mud = picks.Count(t => t == typeof(BOTMudSkill));
+        Assert.Equal(80, melee + mud);
+        Assert.InRange(melee, 8, 32);
+    }
+}
