@@ -1,14 +1,15 @@
 using System.Linq;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class MobTests
+/// <summary>A training match with a mob in it; afterwards the next start opens the lobby again (the loading
+/// screen keeps the last scene asked for).</summary>
+public abstract class MobMatch : System.IDisposable
 {
     /// <summary>Opens a training match from the lobby and drops a mob in with BOTTest, as typed at the start.</summary>
     public static BotAIMainController AddMob(int index)
     {
-        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        Game.Start(RulesFixture.Fresh());
         foreach (string line in new[] { "wait 1", "call LB_PanelLobbyController.Test_SoloTest", "wait 3", "add BOTTest", "wait 0.1",
             "call dropdown.set_value " + index, "call BOTTest.OnReloadClick" })
         {
@@ -17,6 +18,14 @@ public class MobTests
         return Object.FindObjectOfType<BotAIMainController>();
     }
 
+    public void Dispose()
+    {
+        LoadingSceneManager.LoadScene("LobbyGame");
+    }
+}
+
+public class MobTests : MobMatch
+{
     [Fact]
     public void AMobAddedInATrainingMatchHurtsThePlayer()
     {
@@ -34,12 +43,12 @@ public class MobTests
 /// The mob brain's rules: which skill it picks by chance, how long it waits (the skill table's cooldown and the
 /// second after each skill), and that every skill hands control back.
 /// </summary>
-public class MobRulesTests
+public class MobRulesTests : MobMatch
 {
     /// <summary>A mob with these skill rows (ids) one step beside the player, before its first frame.</summary>
     static BotAIMainController MobBeside(string actionIds)
     {
-        BotAIMainController mob = MobTests.AddMob(0);
+        BotAIMainController mob = AddMob(0);
         mob.data = ScriptableObject.CreateInstance<Mob_MobStat>();
         mob.data.HP = 1000;
         mob.data.MoveSpeed = 2;
