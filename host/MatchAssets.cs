@@ -231,7 +231,6 @@ public static class MatchAssets
         go.AddComponent<RendersController>();
         go.AddComponent<CharacterCheckStatus>();
         var view = MatchScene.Child(go, "MainView");
-        view.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
         main.characterMainView = view;
         main.frontAnimator = Animated(view, "Front");
         main.backAnimator = Animated(view, "Back");
