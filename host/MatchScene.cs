@@ -109,6 +109,10 @@ public static class MatchScene
         pvp.UI_clock = Child(gui.HUD_All, "Clock").AddComponent<ClockUIController>();
         pvp.notiMyTeam = Child(gui.HUD_All, "NotifMyTeam").AddComponent<NotifPanelController>();
         pvp.notiEnemyTeam = Child(gui.HUD_All, "NotifEnemyTeam").AddComponent<NotifPanelController>();
+        foreach (var notif in new[] { pvp.notiMyTeam, pvp.notiEnemyTeam })
+        {
+            Ui.Set(notif, "Prefab_Image_perTurn", Ui.Prefab<Image>("KillLine", line => line.gameObject.AddComponent<NotiContent>()));
+        }
         foreach (string text in new[] { "Text_scoreL", "Text_scoreR", "textCountDown", "Text_mainText", "Text_mainText2" })
         {
             Ui.Set(pvp, text, Ui.Text(gui.HUD_All.transform, text));
