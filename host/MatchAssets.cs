@@ -220,7 +220,8 @@ public static class MatchAssets
         move.colliderMove = go.GetComponent<BoxCollider2D>();
         move.raycastLength = 0.5f;
         move.layerNoMove = 1 << 12;
-        go.AddComponent<CharacterShootController>();
+        move.canLookonMove = true;
+        var shoot = go.AddComponent<CharacterShootController>();
         var weapon = go.AddComponent<CharacterWeaponController>();
         go.AddComponent<CharacterHealthController>();
         go.AddComponent<CharacterHealerController>();
@@ -236,6 +237,8 @@ public static class MatchAssets
         main.backAnimator = Animated(view, "Back");
         main.frontRenderer = main.frontAnimator.GetComponent<MeshRenderer>();
         main.backRenderer = main.backAnimator.GetComponent<MeshRenderer>();
+        shoot.characterFront = main.frontAnimator.gameObject;
+        shoot.characterBack = main.backAnimator.gameObject;
         weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
         weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
         weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();

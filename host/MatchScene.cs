@@ -51,6 +51,10 @@ public static class MatchScene
 
         var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
         pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
+        pool.textDamage.timeScaleUp = pool.textDamage.timeScaleDown = 0.1f;
+        pool.textDamage.timeFlyup = 0.5f;
+        pool.textDamage.speedScaleUp = pool.textDamage.speedScaleDown = 2f;
+        pool.textDamage.speedFlyup = 1f;
         pool.trickserEffect = MatchAssets.Prefab<TrickserEffect>("TrickserEffect");
         pool.effectAllyDie = MatchAssets.Effect("EffectAllyDie");
         pool.effectEnemyDie = MatchAssets.Effect("EffectEnemyDie");

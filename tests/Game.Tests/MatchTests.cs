@@ -11,7 +11,7 @@ public class MatchTests
     /// <summary>Starts the program on a new player and presses "play solo" with no players; the match is on after its intro.</summary>
     static void PlaySolo(int seconds)
     {
-        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        Game.Start(RulesFixture.Fresh());
         EngineLoop.Run(1f);
         DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = seconds;
         Commands.Run("tap buttonPlay_solo_noPlayer");
@@ -66,5 +66,110 @@ public class MatchTests
         Assert.Equal(5, DataManager.GetGold());
         Assert.Equal("30/100", Shown("PanelLobby/textEXPProcess"));
         Assert.Equal(30, DataManager.GetHeroEXP(DataManager.GetHeroSelected()));
+    }
+
+    /// <summary>Holds the bot still at a place, as its AI would stand.</summary>
+    static CharacterMainController StillBot(Vector3 at)
+    {
+        CharacterMainController bot = PvPManager.OtherPlayer.Single();
+        bot.GetComponent<OnlineBotAIMainController>().CanUpdate = false;
+        bot.MoveController.StopMove();
+        bot.transform.position = at;
+        return bot;
+    }
+
+    [Fact]
+    public void JoystickMovesTheHeroUpToAWallAndTurnsIt_ABushHidesTheEnemyUntilTheHeroComesNear()
+    {
+        PlaySolo(90);
+        CharacterMainController me = PvPManager.MyPlayer;
+        var shoot = me.GetComponent<CharacterShootController>();
+        float startX = me.transform.position.x;
+        Commands.Run("move 1 0");
+        EngineLoop.Run(2f);
+        // The wall cell in column 5 spans x -5..-4: the hero stops before it.
+        Assert.InRange(me.transform.position.x, startX + 1f, -5f);
+        Assert.Equal(-1f, shoot.characterFront.transform.localScale.x);
+        Commands.Run("move -1 0");
+        Commands.Run("move 0 0");
+        Assert.Equal(1f, shoot.characterFront.transform.localScale.x);
+
+        // The bush at column 15, row 2 of the map: (5.5, 3.5), the hero's feet 0.34 above.
+        CharacterMainController bot = StillBot(new Vector3(5.5f, 3.84f, 3.84f));
+        EngineLoop.Run(0.2f);
+        Assert.False(bot.RendersController.isActive);
+        me.transform.position = new Vector3(3.5f, 3.84f, 3.84f);
+        EngineLoop.Run(0.2f);
+        Assert.True(bot.RendersController.isActive);
+        Assert.True(MapBrushManager.Instance.listBrushActive.Count > 0);
+        Assert.All(MapBrushManager.Instance.listBrushActive, b => Assert.True(b.color.a < 1f));
+    }
+
+    [Fact]
+    public void FiringSpendsAmmoReloadsAndEachBulletHitsForTheWeaponsDamage()
+    {
+        PlaySolo(90);
+        CharacterMainController me = PvPManager.MyPlayer;
+        me.transform.position = new Vector3(-7.5f, -0.16f, -0.16f);
+        CharacterMainController bot = StillBot(new Vector3(-4.5f, -0.16f, -0.16f));
+        var weapon = me.GetComponent<CharacterWeaponController>();
+        var hp = bot.GetComponent<CharacterHealthController>();
+        int ammo = weapon.weaponStat.AmmoCount;
+        Assert.Equal(ammo, weapon.numberShoot);
+
+        Commands.Run("fire 1 0");
+        Assert.Equal(ammo - 1, weapon.numberShoot);
+        EngineLoop.Run(0.15f);
+        BaseBullet bullet = UnityEngine.Object.FindObjectsOfType<BaseBullet>().Single(b => b.Parent == me);
+        Assert.True(bullet.transform.position.x > me.transform.position.x);
+        EngineLoop.Run(0.35f);
+        Assert.Equal(hp.initHealth - weapon.weaponStat.DamagePerBullet, hp.currentHealth);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<TextDamage>(), t => t.GetComponentInChildren<TMPro.TextMeshPro>().text == weapon.weaponStat.DamagePerBullet.ToString());
+
+        for (int i = 1; i < ammo; i++)
+        {
+            EngineLoop.Run(0.5f);
+            Commands.Run("fire 1 0");
+        }
+        // The last bullet of the clip refills it and adds the reload time before the next shot.
+        Assert.Equal(ammo, weapon.numberShoot);
+        Assert.False(weapon.CanShoot());
+        EngineLoop.Run(weapon.weaponStat.AmmoRechargeTime + 0.5f);
+        Assert.True(weapon.CanShoot());
+        Assert.Equal(hp.initHealth - ammo * weapon.weaponStat.DamagePerBullet, hp.currentHealth);
+    }
+
+    [Fact]
+    public void HpRegeneratesOutOfCombat_AKilledBotScoresForTheKillerAndRespawnsAtItsSpawnAfterTheRespawnTime()
+    {
+        PlaySolo(90);
+        CharacterMainController me = PvPManager.MyPlayer;
+        me.transform.position = new Vector3(-7.5f, -0.16f, -0.16f);
+        CharacterMainController bot = StillBot(new Vector3(-4.5f, -0.16f, -0.16f));
+        var hp = bot.GetComponent<CharacterHealthController>();
+        Commands.Run("fire 1 0");
+        EngineLoop.Run(1f);
+        float hit = hp.currentHealth;
+        Assert.True(hit < hp.initHealth);
+        EngineLoop.Run(3f);
+        Assert.Equal(hit, hp.currentHealth);
+        EngineLoop.Run(3f);
+        Assert.True(hp.currentHealth > hit);
+
+        for (int i = 0; i < 80 && bot.gameObject.activeSelf; i++)
+        {
+            Commands.Run("fire 1 0");
+            EngineLoop.Run(0.3f);
+        }
+        Assert.False(bot.gameObject.activeSelf);
+        Assert.Equal("02", Shown("HUD_All/Text_scoreL"));
+        Assert.Equal("Comet", UnityEngine.Object.FindObjectOfType<NotiContent>().nameP2.text);
+
+        EngineLoop.Run(2.5f);
+        Assert.False(bot.gameObject.activeSelf);
+        EngineLoop.Run(1f);
+        Assert.True(bot.gameObject.activeSelf);
+        Assert.Equal(hp.initHealth, hp.currentHealth);
+        Assert.Equal(PvPManager.Instance.SpawnPosRights[0].position.x, bot.transform.position.x, 1);
     }
 }
