@@ -41,17 +41,17 @@ public class MobTests : MobMatch
 
 /// <summary>
 /// The mob brain's rules: which skill it picks by chance, how long it waits (the skill table's cooldown and the
-/// second after each skill), and that every skill hands control back.
+/// second after each skill), that every skill hands control back, and the dodge that waits for a player's bullet.
 /// </summary>
 public class MobRulesTests : MobMatch
 {
     /// <summary>A mob with these skill rows (ids) one step beside the player, before its first frame.</summary>
-    static BotAIMainController MobBeside(string actionIds)
+    static BotAIMainController MobBeside(string actionIds, float moveSpeed = 2)
     {
         BotAIMainController mob = AddMob(0);
         mob.data = ScriptableObject.CreateInstance<Mob_MobStat>();
         mob.data.HP = 1000;
-        mob.data.MoveSpeed = 2;
+        mob.data.MoveSpeed = moveSpeed;
         mob.data.Sight = 8;
         mob.data.ActionID = actionIds;
         mob.transform.position = PvPManager.MyPlayer.transform.position + Vector3.right;
@@ -104,5 +104,20 @@ public class MobRulesTests : MobMatch
         int melee = picks.Count(t => t == typeof(BOTMeleeSkill)), mud = picks.Count(t => t == typeof(BOTMudSkill));
         Assert.Equal(80, melee + mud);
         Assert.InRange(melee, 8, 32);
+    }
+
+    [Fact]
+    public void TheDodgeWaitsForAPlayersBulletAndStepsAcrossItsPath()
+    {
+        BotAIMainController mob = MobBeside("110", 0);
+        mob.transform.position += 0.5f * Vector3.right;
+        Vector3 start = mob.transform.position;
+        EngineLoop.Run(3f);
+        Assert.Equal(start, mob.transform.position);
+        Commands.Run("fire 1 0");
+        EngineLoop.Run(1f);
+        // Dodge row: 3 units at speed 10, square to the bullet's line.
+        Assert.Equal(start.x, mob.transform.position.x, 1);
+        Assert.Equal(3f, Mathf.Abs(mob.transform.position.y - start.y), 1);
     }
 }
