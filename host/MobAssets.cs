@@ -88,9 +88,10 @@ public static class MobAssets
             var weapon = go.AddComponent<CharacterWeaponController>();
             go.AddComponent<CharacterHealthController>();
             go.AddComponent<CharacterAbilityController>();
-            var info = new PlayerOnlineInfor { DisplayName = stat.Name };
-            var sync = go.AddComponent<CharacterNetworkViewSync>();
-            sync.playerData = new CharacterNetworkViewSyncData { PlayerProperties = new OnlinePlayerProperties { infor = info } };
+            go.AddComponent<CharacterNetworkViewSync>().playerData = new CharacterNetworkViewSyncData
+            {
+                PlayerProperties = new OnlinePlayerProperties { infor = new PlayerOnlineInfor { DisplayName = stat.Name } }
+            };
             go.AddComponent<RendersController>();
             go.AddComponent<CharacterCheckStatus>();
             go.AddComponent<BotAIMainController>().data = stat;
