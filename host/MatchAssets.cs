@@ -242,6 +242,7 @@ public static class MatchAssets
         weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
         weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
         weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
+        weapon.bulletCount = MatchScene.Child(MatchScene.Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
         Fill(go);
         weapon.targetObj.lineRender.positionCount = 2;
         foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))

@@ -109,7 +109,7 @@ public static class MatchScene
         pvp.ObjectMoveController = pvp.gameObject.AddComponent<ObjectMoveController>();
         pvp.SpawnPosLefts = Points(pvp.gameObject, "Left", -6f);
         pvp.SpawnPosRights = Points(pvp.gameObject, "Right", 6f);
-        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 4f);
+        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 3f);
         pvp.UI_clock = Child(gui.HUD_All, "Clock").AddComponent<ClockUIController>();
         pvp.notiMyTeam = Child(gui.HUD_All, "NotifMyTeam").AddComponent<NotifPanelController>();
         pvp.notiEnemyTeam = Child(gui.HUD_All, "NotifEnemyTeam").AddComponent<NotifPanelController>();

@@ -352,7 +352,7 @@ public class PvPManager : MonoBehaviour {
         {
             case PvPGameMode.TRAINING:
                 RespawnCharacterOffline(obj.character, Time.time);
-                break;
+                return;
             case PvPGameMode.TUT:
                 // In the tutorial only the local player respawns, so enemies stay down once
                 // killed.
