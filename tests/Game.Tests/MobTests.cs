@@ -6,12 +6,20 @@ using Xunit;
 /// screen keeps the last scene asked for).</summary>
 public abstract class MobMatch : System.IDisposable
 {
-    /// <summary>Opens a training match from the lobby and drops a mob in with BOTTest, as typed at the start.</summary>
+    /// <summary>Opens a training match from the lobby and drops a mob in with BOTTest, as typed at the start; the
+    /// training's own bots are taken out, so only the mob fights the player.</summary>
     public static BotAIMainController AddMob(int index)
     {
         Game.Start(RulesFixture.Fresh());
-        foreach (string line in new[] { "wait 1", "call LB_PanelLobbyController.Test_SoloTest", "wait 3", "add BOTTest", "wait 0.1",
-            "call dropdown.set_value " + index, "call BOTTest.OnReloadClick" })
+        foreach (string line in new[] { "wait 1", "call LB_PanelLobbyController.Test_SoloTest", "wait 3" })
+        {
+            Commands.Run(line);
+        }
+        foreach (OnlineBotAIMainController bot in Object.FindObjectsOfType<OnlineBotAIMainController>())
+        {
+            bot.gameObject.SetActive(false);
+        }
+        foreach (string line in new[] { "add BOTTest", "wait 0.1", "call dropdown.set_value " + index, "call BOTTest.OnReloadClick" })
         {
             Commands.Run(line);
         }
