@@ -107,7 +107,7 @@ public class MobRulesTests : MobMatch
             mobs.Add(Object.Instantiate(first));
         }
         EngineLoop.Frame();
-        // The picked attack skill is the one the mob holds.
+        // The picked attack skill is the one the mob holds; chances 1, 3, 0 give melee about 1 pick in 4, the charge none.
         var picks = mobs.Select(m => m.GetComponentInChildren<BaseBOTSkill>().GetType()).ToList();
         int melee = picks.Count(t => t == typeof(BOTMeleeSkill)), mud = picks.Count(t => t == typeof(BOTMudSkill));
         Assert.Equal(80, melee + mud);
