@@ -51,6 +51,7 @@ public static class LobbyScene
         Wiring.Fill(canvas.gameObject);
         Wiring.Fill(GameObject.Find("IAPController"));
         menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", null).gameObject;
+        TutAssets.AddToLobby(canvas);
     }
 
     static void Lobby(Transform lobby)

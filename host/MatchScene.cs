@@ -119,6 +119,7 @@ public static class MatchScene
                 Child(panel, "Player" + i).AddComponent<PanelBattlePlayerInfor>();
             }
         }
+        TutAssets.AddToMatch(canvas);
         builder.polygonCollider.pathCount = 0;
         builder.polygonCollider.pathCount = 16;
         foreach (GameObject root in roots)

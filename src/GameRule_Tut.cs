@@ -35,7 +35,8 @@ public class GameRule_Tut : GameRule
     }
     void OnCharacterDieEvent(GameEvent.PvPEvent.CharacterDie obj)
     {
-        tutController.OnCharacterDie(obj);
+        if (tutController != null)
+            tutController.OnCharacterDie(obj);
     }
 
     void OnCharacterSpawnEvent(GameEvent.PvPEvent.CharacterSpawn obj)

@@ -361,7 +361,7 @@ public class PvPManager : MonoBehaviour {
                     RespawnCharacterOffline(obj.character, Time.time);
                 }
                 Debug.Log("EnemyDie");
-                break;
+                return;
             case  PvPGameMode.PLAY:
                 break;
             case PvPGameMode.PLAY_SOLO:
@@ -921,6 +921,7 @@ public class PvPManager : MonoBehaviour {
             ObjectMoveController.AddObjectMove(bot.MoveController);
         }
 
+        GameUtils.RaiseMessage(GameEvent.PvPEvent.StartGame.Instance);
         if (GameRuleController != null) {
             GameRuleController.StartGameRule();
         }

@@ -39,6 +39,8 @@ public class TUT_IngameController : MonoBehaviour
     {
         GameUtils.AddHandler<GameEvent.PvPEvent.StartGame>(OnStartGame);
         GameUtils.AddHandler<GameEvent.PvPEvent.AbilityAvailable>(OnAbilityAvailable);
+        GameUtils.AddHandler<GameEvent.PvPEvent.RuneAppear>(OnRuneAppear);
+        GameUtils.AddHandler<GameEvent.PvPEvent.ItemRuneUpdateTaker>(OnTouchRune);
     }
 
     void Update()

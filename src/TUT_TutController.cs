@@ -1,9 +1,10 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Tutorial match, one step after another with the NPC telling what to do: walk to the marker,
-/// shoot the standing dummies, shoot the moving dummy, then defeat the enemy team. It then marks
+/// shoot the standing dummies, shoot the moving dummy, then defeat the enemy bots. It then marks
 /// tutorial 1 complete and returns to the lobby.
 /// </summary>
 public class TUT_TutController : MonoBehaviour
@@ -13,11 +14,13 @@ public class TUT_TutController : MonoBehaviour
     public TUT_MovePosition movePosition;
     public TUT_Dummy[] dummies;
     public TUT_DummyMove dummyMove;
+    public int[] enemyHeroes;
     public float timeBackToLobby = 3;
 
     const int STEP_MOVE = 0, STEP_DUMMY = 1, STEP_DUMMY_MOVE = 2, STEP_FIGHT = 3, STEP_DONE = 4;
     private int step = -1;
     private int dummyAlive;
+    private List<CharacterMainController> enemies = new List<CharacterMainController>();
 
     void Start()
     {
@@ -49,17 +52,21 @@ public class TUT_TutController : MonoBehaviour
                 dummyAlive = dummies.Length;
                 foreach (TUT_Dummy dummy in dummies)
                 {
-                    dummy.onDie = OnDummyDie;
-                    dummy.gameObject.SetActive(true);
+                    ShowDummy(dummy);
                 }
                 break;
             case STEP_DUMMY_MOVE:
                 // The path on the moving dummy plays when it is shown.
                 dummyAlive = 1;
-                dummyMove.GetComponentInChildren<TUT_Dummy>(true).onDie = OnDummyDie;
                 dummyMove.gameObject.SetActive(true);
+                ShowDummy(dummyMove.GetComponentInChildren<TUT_Dummy>(true));
                 break;
             case STEP_FIGHT:
+                // Offline bots stand still and shoot back (GameRule_Tut keeps them so).
+                for (int i = 0; i < enemyHeroes.Length; i++)
+                {
+                    enemies.Add(PvPManager.Instance.SpawnOfflineBot(enemyHeroes[i], i, PvPGameConfig.PlayerProperties_Me.infor));
+                }
                 CheckEnemyTeamDown();
                 break;
             case STEP_DONE:
@@ -67,6 +74,28 @@ public class TUT_TutController : MonoBehaviour
                 StartCoroutine(DoBackToLobby());
                 break;
         }
+    }
+
+    /// <summary>
+    /// A dummy's health only counts down: its BaseHealth has no character behind it.
+    /// </summary>
+    void ShowDummy(TUT_Dummy dummy)
+    {
+        BaseHealth health = dummy.baseHealth;
+        health.currentHealth = health.initHealth;
+        health.CanTakeDamage = true;
+        dummy.textHealth.text = health.initHealth.ToString();
+        health.onTakeDamage = (damage, objectDamage) =>
+        {
+            health.currentHealth = Mathf.Max(0, health.currentHealth - damage);
+            dummy.textHealth.text = ((int)health.currentHealth).ToString();
+            if (health.currentHealth <= 0)
+            {
+                health.onDie();
+            }
+        };
+        dummy.onDie = OnDummyDie;
+        dummy.gameObject.SetActive(true);
     }
 
     void OnMoveComplete()
@@ -88,7 +117,7 @@ public class TUT_TutController : MonoBehaviour
 
     public void OnCharacterDie(GameEvent.PvPEvent.CharacterDie obj)
     {
-        if (step == STEP_FIGHT && !obj.character.isMainPlayer)
+        if (step == STEP_FIGHT && enemies.Contains(obj.character))
         {
             CheckEnemyTeamDown();
         }
@@ -99,7 +128,7 @@ public class TUT_TutController : MonoBehaviour
     /// </summary>
     void CheckEnemyTeamDown()
     {
-        foreach (CharacterMainController enemy in PvPManager.Instance.GetCharacterByTeam(PvPManager.Instance.MyTeamID, false))
+        foreach (CharacterMainController enemy in enemies)
         {
             if (enemy.gameObject.activeSelf)
                 return;

@@ -1,0 +1,189 @@
+// The first run and the tutorials as the editor holds them: the name panel and the menu's spotlight tutorials on the
+// lobby, the first-match reward popup, the tutorial match's controller prefab (marker, dummies, NPC popup) and the
+// in-match tutorial of the first real match.
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class TutAssets
+{
+    /// <summary>Lobby: the name panel (shown by the first spotlight while tutorial 1 is not done), the hero-screen
+    /// spotlight that follows it, the Test_Tut debug button and the first-match reward popup.</summary>
+    public static void AddToLobby(Transform canvas)
+    {
+        GameObject namePanel = Ui.Node("PanelNamePlayer", canvas, typeof(PanelNamePlayer));
+        PanelNamePlayer name = namePanel.GetComponent<PanelNamePlayer>();
+        name.inputFieldName = Ui.Add<InputField>(namePanel.transform, "inputFieldName");
+        name.buttonName = Ui.Button(namePanel.transform, "buttonName", null);
+        namePanel.SetActive(false);
+
+        PanelMenuController menu = canvas.GetComponentInChildren<PanelMenuController>(true);
+        TUT_CanvasTut menuTut = CanvasTut(canvas, "TUT_CanvasMenu", 3, new[]
+        {
+            "Open your hero here.", "Your weapons are in this tab.", "This is your Blaster.",
+            "Look at its details.", "You have cards enough: upgrade it!", "Close the details.", "Now back to the lobby!",
+        }, menu.buttonEquip.gameObject, canvas.Find("PanelMenu/PanelEquip/tabWeapon").gameObject);
+        menuTut.gameObject.SetActive(false);
+        TUT_CanvasTut nameTut = CanvasTut(canvas, "TUT_CanvasName", 1, new[] { "Welcome, hero! What is your name?" }, namePanel);
+        nameTut.nextTUT = menuTut;
+
+        LB_PanelLobbyController lobby = canvas.GetComponentInChildren<LB_PanelLobbyController>(true);
+        Ui.Button(lobby.transform, "Test_Tut", lobby.Test_Tut);
+        menu.panelCompleteFirstMatch = FirstMatchCompleted();
+    }
+
+    /// <summary>A spotlight tutorial: the catch button, the hand, the NPC popup; its steps are the given objects plus
+    /// those HE_PanelListWeapon adds.</summary>
+    static TUT_CanvasTut CanvasTut(Transform canvas, string name, int number, string[] texts, params GameObject[] steps)
+    {
+        GameObject root = Ui.Node(name, canvas, typeof(Canvas), typeof(VerticalLayoutGroup), typeof(TUT_CanvasTut));
+        TUT_CanvasTut tut = root.GetComponent<TUT_CanvasTut>();
+        tut.tutNumber = number;
+        tut.maxTut = texts.Length;
+        tut.stringTut = texts;
+        tut.isPanelOnTop = texts.Select(t => true).ToArray();
+        tut.objectTut = steps.ToList();
+        tut.button = Ui.Button(root.transform, "buttonTut", null);
+        tut.hand = Hand(root.transform);
+        tut.popupNPC = Popup(root.transform);
+        Ui.Filled(root);
+        tut.nextTUT = null;
+        return tut;
+    }
+
+    static GameObject Hand(Transform parent)
+    {
+        GameObject hand = Ui.Node("hand", parent);
+        Ui.Node("handImage", hand.transform, typeof(Image), typeof(Animator));
+        hand.SetActive(false);
+        return hand;
+    }
+
+    static TUT_NPCPopup Popup(Transform parent)
+    {
+        TUT_NPCPopup popup = Ui.Node("popupNPC", parent, typeof(HorizontalLayoutGroup), typeof(TUT_NPCPopup)).GetComponent<TUT_NPCPopup>();
+        popup.layout = popup.GetComponent<HorizontalLayoutGroup>();
+        popup.objNPC = Ui.Node("objNPC", popup.transform, typeof(Image)).transform;
+        popup.objPanelText = Ui.Node("objPanelText", popup.transform, typeof(Image)).transform;
+        popup.textTut = Ui.Add<TextMeshProUGUI>(popup.objPanelText, "textTut");
+        popup.gameObject.SetActive(false);
+        return popup;
+    }
+
+    /// <summary>The reward after tutorial 2: two packs, a new hero each, with a rare skill or an epic passive.</summary>
+    static GameObject FirstMatchCompleted()
+    {
+        GameDB db = GameDB.Instance;
+        return Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", panel =>
+        {
+            Transform t = panel.transform;
+            panel.gameObject.AddComponent<Canvas>();
+            PanelStarterPackController controller = panel.gameObject.AddComponent<PanelStarterPackController>();
+            PanelStarterPackInfo info = Ui.Add<PanelStarterPackInfo>(t, "PanelStarterPackInfo");
+            Ui.Button(info.transform, "buttonSelect", panel.SelectPack);
+            info.gameObject.SetActive(false);
+            panel.skillStatRare = db.skillStatManager.skillStats.Where(s => s.Rarity == RARITY.RARE).ToArray();
+            panel.passiveEpic = db.passiveStatManager.passives.Where(p => p.Rarity == RARITY.EPIC).ToArray();
+            panel.pack1 = Pack(t, "Pack1", db.heroStatManager.GetHeroByID(1), db.weaponStatManager.GetWeaponByID(1));
+            panel.pack2 = Pack(t, "Pack2", db.heroStatManager.GetHeroByID(2), db.weaponStatManager.GetWeaponByID(2));
+            Ui.Set(controller, "starterPacks", new[] { panel.pack1, panel.pack2 });
+            Ui.Button(t, "buttonSelect", controller.SelectPack).onClick.AddPersistentListener(panel.SelectPack);
+            Ui.Node("tranformPackInfo", t).transform.localPosition = new Vector3(0, 100, 0);
+            foreach (string hidden in new[] { "buttonSelect", "panelText" })
+            {
+                (t.Find(hidden) ?? Ui.Node(hidden, t).transform).gameObject.SetActive(false);
+            }
+        }).gameObject;
+    }
+
+    static PanelStarterPack Pack(Transform parent, string name, Hero hero, WeaponStat weapon)
+    {
+        PanelStarterPack pack = Ui.Add<PanelStarterPack>(parent, name);
+        Ui.Set(pack, "hero", hero);
+        Ui.Set(pack, "weapon", weapon);
+        Ui.Set(pack, "numberWeaponCard", 1);
+        pack.gameObject.SetActive(false);
+        return pack;
+    }
+
+    /// <summary>Match: the tutorial-match controller on the TUT rule, and the first real match's in-match tutorial
+    /// over the HUD (its Awake removes it in other matches).</summary>
+    public static void AddToMatch(GameObject canvas)
+    {
+        foreach (GameModeRule rule in GameDB.Instance.gameModeRuleManager.gameModeRules)
+        {
+            if (rule.GameRule is GameRule_Tut tut && tut.tutControllePrefab == null)
+            {
+                tut.tutControllePrefab = TutController();
+            }
+        }
+
+        GameObject root = Ui.Node("TUT_Ingame", canvas.transform, typeof(TUT_IngameController));
+        TUT_IngameController ingame = root.GetComponent<TUT_IngameController>();
+        ingame.panelTut = Ui.Node("panelTut", root.transform, typeof(VerticalLayoutGroup));
+        ingame.verticalLayout = ingame.panelTut.GetComponent<VerticalLayoutGroup>();
+        ingame.hand = Hand(ingame.panelTut.transform);
+        ingame.popupNPC = Popup(ingame.panelTut.transform);
+        ingame.buttonClose = Ui.Button(ingame.panelTut.transform, "buttonClose", ingame.HideTut);
+        ingame.panelRune = Ui.Node("panelRune", ingame.panelTut.transform);
+        ingame.imageRune = Ui.Add<Image>(ingame.panelRune.transform, "imageRune");
+        ingame.panelRune.SetActive(false);
+        ingame.panelTut.SetActive(false);
+        ingame.spriteRune1 = Ui.Blank("rune1");
+        ingame.spriteRune2 = Ui.Blank("rune2");
+        ingame.clock = canvas.GetComponentInChildren<ClockUIController>(true);
+        ingame.objectTut = new List<GameObject> { canvas.transform.Find("HUD_All/PanelAvatars").gameObject, ingame.clock.gameObject };
+        ingame.stringTut = new[]
+        {
+            "Your team and the enemies are up here.", "The match ends when the time runs out.|The team with most kills wins.",
+            "Runes appear in the middle of the arena.", "Take a rune and hold it to score for your team.",
+            "A rune has appeared!", "You have the rune. Stay alive!", "Your ultimate is ready: tap it!",
+        };
+    }
+
+    /// <summary>The tutorial match: the NPC's canvas, the marker, two standing dummies and a moving one.</summary>
+    static TUT_TutController TutController()
+    {
+        using (EngineLoop.AssetScope())
+        {
+            var root = new GameObject("TUT_TutController");
+            TUT_TutController tut = root.AddComponent<TUT_TutController>();
+            GameObject canvas = Ui.Node("CanvasTut", root.transform, typeof(Canvas), typeof(TUT_CanvasIngame));
+            tut.popupNPC = Popup(canvas.transform);
+            tut.stringTut = new[]
+            {
+                "Walk to the marker with the left joystick.", "Shoot the dummies with the right joystick.",
+                "This one moves. Shoot it too!", "Defeat the enemy!", "Well done! You are ready for the arena.",
+            };
+            tut.movePosition = MatchScene.Child(root, "MovePosition").AddComponent<TUT_MovePosition>();
+            tut.movePosition.transform.position = new Vector3(-3f, 1f, 0);
+            tut.dummies = new[] { Dummy(root, "Dummy1", new Vector3(0f, 1.5f, 0)), Dummy(root, "Dummy2", new Vector3(0f, -0.5f, 0)) };
+            tut.dummyMove = MatchScene.Child(root, "DummyMove").AddComponent<TUT_DummyMove>();
+            tut.dummyMove.dotPath = tut.dummyMove.gameObject.AddComponent<DG.Tweening.DOTweenPath>();
+            tut.dummyMove.transform.position = new Vector3(0f, 1f, 0);
+            Dummy(tut.dummyMove.gameObject, "Dummy3", Vector3.zero);
+            tut.enemyHeroes = new[] { 6 };
+            return tut;
+        }
+    }
+
+    static TUT_Dummy Dummy(GameObject parent, string name, Vector3 position)
+    {
+        GameObject go = MatchScene.Child(parent, name);
+        go.transform.localPosition = position;
+        go.layer = 11;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
+        go.AddComponent<MeshRenderer>();
+        TUT_Dummy dummy = go.AddComponent<TUT_Dummy>();
+        dummy.meshFilter = go.AddComponent<MeshFilter>();
+        dummy.baseHealth = go.AddComponent<BaseHealth>();
+        dummy.baseHealth.initHealth = 600;
+        GameObject shadow = MatchScene.Child(go, "shadow");
+        shadow.AddComponent<MeshRenderer>();
+        dummy.shadowFilter = shadow.AddComponent<MeshFilter>();
+        dummy.textHealth = MatchScene.Child(go, "textHealth").AddComponent<TextMeshPro>();
+        return dummy;
+    }
+}
