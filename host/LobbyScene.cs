@@ -84,9 +84,14 @@ public static class LobbyScene
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "index", i);
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "spriteFrameRarity", Ui.Sprites("frame", 4));
         }
-        Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", null));
+        Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", Hidden("buttonUnequip")));
         Ui.Set(Ui.Add<HE_PanelListWeapon>(t, "PanelListWeapon"), "buttonWeaponPrefab", Ui.Prefab<HE_ButtonWeapon>("WeaponCard", null));
-        Ui.Set(Ui.Add<HE_PanelListPassive>(t, "PanelListPassive"), "buttonPassivePrefab", Ui.Prefab<HE_ButtonPassive>("PassiveCard", null));
+        Ui.Set(Ui.Add<HE_PanelListPassive>(t, "PanelListPassive"), "buttonPassivePrefab", Ui.Prefab<HE_ButtonPassive>("PassiveCard", Hidden("buttonUnequip")));
+        Ui.Add<GridLayoutGroup>(t.Find("PanelListSkill"), "buttonContainer");
+        Ui.Add<GridLayoutGroup>(t.Find("PanelListPassive"), "buttonContainer");
+        Transform content = Ui.Node("content", t.Find("PanelListWeapon")).transform;
+        Ui.Add<GridLayoutGroup>(content, "buttonContainerEnable");
+        Ui.Add<GridLayoutGroup>(content, "buttonContainerDisable");
         Ui.Set(Ui.Add<HE_PanelListSkin>(t, "PanelListSkin"), "buttonSkinPrefab", Ui.Prefab<HE_ButtonSkin>("SkinCard", null));
         Ui.Set(Ui.Add<HE_PanelHeroStats>(t, "PanelHeroStats"), "panelDetails", Ui.Many<HE_InfoPanelDetail>(t.Find("PanelHeroStats"), "detail", 6));
         HE_PanelSkillInfo info = Ui.Add<HE_PanelSkillInfo>(t, "PanelSkillInfo");
@@ -100,6 +105,12 @@ public static class LobbyScene
         }
 
         screen.SetActive(false);
+    }
+
+    /// <summary>A prefab's button that the editor left hidden until the code shows it.</summary>
+    static System.Action<Component> Hidden(string button)
+    {
+        return card => Ui.Button(card.transform, button, null).gameObject.SetActive(false);
     }
 
     static void Shop(GameObject shop)

@@ -68,6 +68,22 @@ public static class UiCommands
 
     public static string Path(Transform t)
     {
-        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        return t.parent == null ? Name(t) : Path(t.parent) + "/" + Name(t);
+    }
+
+    /// <summary>A list entry (a spawned copy) goes by its label, the first text under it: "Health Up/buttonEquip".</summary>
+    public static string Name(Transform t)
+    {
+        if (t.name.EndsWith("(Clone)"))
+        {
+            foreach (Transform child in t)
+            {
+                if (child.GetComponent<Text>() is Text label && !string.IsNullOrEmpty(label.text))
+                {
+                    return label.text;
+                }
+            }
+        }
+        return t.name;
     }
 }

@@ -163,7 +163,6 @@ public class HE_ButtonSkill : MonoBehaviour
         var currentCard = DataManager.GetSkillCard(skillStat.ID);
         // The required cards are indexed by the current level; at max level this index is never
         // used, because that branch skips the progress math.
-        var totalCard = GameConst.numberCardEachLevel[level];
         var maxLevel = GameConst.maxLevelUpgrade[(int) skillStat.Rarity];
         if (level == maxLevel)
         {
@@ -177,6 +176,7 @@ public class HE_ButtonSkill : MonoBehaviour
         }
         else
         {
+            var totalCard = GameConst.numberCardEachLevel[level];
             // Cast to float to avoid integer division. For example, 3 of 10 cards gives a fill of
             // 0.3; the fill clamps at 1 when cards exceed the requirement.
             imageProcess.fillAmount = (float) currentCard / totalCard;

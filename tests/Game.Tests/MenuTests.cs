@@ -90,25 +90,60 @@ public class MenuTests
     }
 
     [Fact]
+    public void PassivesFillTheSlotsTheGradeOpensAndTheWeaponFollowsTheClass()
+    {
+        string data = NewData();
+        Open(data);
+        for (int id = 1; id <= 3; id++)
+        {
+            DataManager.SetPassiveLevel(id, 1);
+            DataManager.SetWeaponLevel(id, 1);
+        }
+        Tap("buttonEquip");
+        Tap("tabPassive");
+        Tap("Health Up/buttonEquip");
+        Tap("Armor Up/buttonEquip");
+        Tap("Move Speed Up/buttonEquip");
+        Tap("PassiveSlot3/buttonPassive");
+        Tap("PassiveSlot1/buttonPassive");
+        Assert.Equal(new[] { 3, 2 }, DataManager.GetCharacterData(5).passives.Where(p => p != null).Select(p => p.ID));
+        Tap("tabWeapon");
+        Tap("Hammer/buttonWeapon");
+        Assert.False(Find("Hammer/buttonEquip").activeSelf);
+        Tap("Twin Pistol/buttonWeapon");
+        Tap("Twin Pistol/buttonEquip");
+        Assert.Equal(3, DataManager.GetCharacterData(5).weapon.ID);
+
+        DataManager.SetHeroGrade(5, 4);
+        Open(data);
+        Tap("buttonEquip");
+        Tap("tabPassive");
+        Tap("Health Up/buttonEquip");
+        Assert.Equal(new[] { 3, 2, 1 }, DataManager.GetCharacterData(5).passives.Take(3).Select(p => p.ID));
+        Assert.Equal("1", Shown("PanelCharacterData/buttonSelectWeapon/textLevelWeapon"));
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
         Open(data);
         DataManager.SetGem(100);
         Tap("buttonShop");
-        Tap("ChestPack(Clone)/buttonPackage#1");
+        Tap("Silver Chest/buttonPackage");
         Tap("buttonUnlock");
         Assert.Equal(70, DataManager.GetGem());
         Assert.True(DataManager.GetGold() >= 50);
         Assert.True(DataManager.NumberNew > 0);
         DataManager.SetGem(10);
-        Tap("ChestPack(Clone)/buttonPackage#2");
+        Tap("Gold Chest/buttonPackage");
         Tap("buttonUnlock");
         Assert.Equal(10, DataManager.GetGem());
     }
 
     static GameObject Find(string name)
     {
-        return EngineLoop.SceneObjects.First(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith(name));
+        return EngineLoop.SceneObjects.First(o => o.transform.parent != null && o.transform.parent.gameObject.activeInHierarchy
+            && UiCommands.Path(o.transform).EndsWith(name));
     }
 }
