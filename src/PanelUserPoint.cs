@@ -178,10 +178,10 @@ public class PanelUserPoint : MonoBehaviour
     }
 
     /// <summary>
-    /// Handlers are removed when hidden but added only in Awake, so after re-enabling no events
-    /// arrive.
+    /// Handlers are added once in Awake and removed when the panel goes, so a hidden panel still
+    /// hears them after it is shown again.
     /// </summary>
-    private void OnDisable()
+    private void OnDestroy()
     {
         GameDelegate.onPointChanged -= RefreshPanel;
         GameDelegate.onPointChangedWithAnim -= OnPointChangeWithAnim;

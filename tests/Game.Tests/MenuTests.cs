@@ -124,6 +124,51 @@ public class MenuTests
     }
 
     [Fact]
+    public void CardUpgradeSpendsGoldAndCardsAndAwardsUserExp()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 3);
+        DataManager.SetGold(100);
+        Open(data);
+        Tap("buttonEquip");
+        Assert.Equal("1", Shown("PanelEquip/textUpgradeSkill"));
+        Tap("BtnSkill_Dash/buttonInfo");
+        Assert.Equal("UPGRADE", Shown("BtnSkill_Dash/buttonInfo/Text"));
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(3f);
+        Assert.Equal((95, 2, 1, 5), (DataManager.GetGold(), DataManager.GetSkillLevel(1), DataManager.GetSkillCard(1), DataManager.GetUserPoint()));
+        Assert.Equal("0", Shown("PanelEquip/textUpgradeSkill"));
+        Assert.Equal("5/80", Shown("PanelUserPoint/textProcess"));
+
+        Open(data);
+        Assert.Equal("95", Shown("PanelCoin/textCoin"));
+        Assert.Equal("5/80", Shown("PanelUserPoint/textProcess"));
+    }
+
+    [Fact]
+    public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 13);
+        DataManager.SetSkillLevel(2, 1);
+        DataManager.SetSkillCard(2, 2);
+        DataManager.SetGold(100);
+        Open(data);
+        GameObject counter = Find("PanelMenu/PanelUserPoint");
+        counter.SetActive(false);
+        counter.SetActive(true);
+        Tap("buttonEquip");
+        Assert.Equal("MAX", Shown("BtnSkill_Dash/textNumberCard"));
+        Tap("BtnSkill_Heal Bomb/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(3f);
+        Assert.Equal(5, DataManager.GetUserPoint());
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
