@@ -150,13 +150,12 @@ public class MenuTests
     [Fact]
     public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
     {
-        string data = NewData();
-        Open(data);
+        GameDelegate.onPointChangedWithAnim = null;
+        Open(NewData());
         DataManager.SetSkillLevel(1, 13);
         DataManager.SetSkillLevel(2, 1);
         DataManager.SetSkillCard(2, 2);
         DataManager.SetGold(100);
-        Open(data);
         GameObject counter = Find("PanelMenu/PanelUserPoint");
         counter.SetActive(false);
         counter.SetActive(true);
