@@ -74,6 +74,10 @@ public static class LobbyScene
         Ui.Set(data, "buttonSelectPassive", Ui.Many<HE_ButtonSelectPassive>(data.transform, "PassiveSlot", 4));
         Ui.Set(data, "circleGrade", System.Array.ConvertAll(Ui.Many<RectTransform>(data.transform, "grade", 5), r => r.gameObject));
         Ui.Set(data, "imageStarButtons", Ui.Many<Image>(data.transform, "upgradeStar", 5));
+        HE_HeroUpgrade upgrade = Ui.Add<HE_HeroUpgrade>(data.transform, "panelHeroUpgrade");
+        Ui.Set(upgrade, "currentStat", GradeStat(upgrade.transform, "currentStat"));
+        Ui.Set(upgrade, "nextGradeStat", GradeStat(upgrade.transform, "nextGradeStat"));
+        upgrade.gameObject.SetActive(false);
         for (int i = 0; i < 2; i++)
         {
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectSkill>()[i], "index", i);
@@ -105,6 +109,21 @@ public static class LobbyScene
         }
 
         screen.SetActive(false);
+    }
+
+    /// <summary>One column of the grade upgrade box: level, stars, passive slots, health, speed and ability.</summary>
+    static HE_HeroUpgrade.HeroGradeStat GradeStat(Transform parent, string name)
+    {
+        Transform column = Ui.Node(name, parent).transform;
+        var stat = new HE_HeroUpgrade.HeroGradeStat();
+        foreach (string text in new[] { "textLevel", "textHealth", "textSpeed", "textAbilityName" })
+        {
+            Ui.Set(stat, text, Ui.Text(column, text));
+        }
+        Ui.Set(stat, "stars", System.Array.ConvertAll(Ui.Many<Image>(column, "star", 5), i => i.gameObject));
+        Ui.Set(stat, "slots", System.Array.ConvertAll(Ui.Many<Image>(column, "slot", 4), i => i.gameObject));
+        Ui.Set(stat, "panelDetails", Ui.Many<HE_InfoPanelDetail>(column, "detail", 6));
+        return stat;
     }
 
     /// <summary>A prefab's button that the editor left hidden until the code shows it.</summary>

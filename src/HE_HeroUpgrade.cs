@@ -193,7 +193,7 @@ public class HE_HeroUpgrade : BaseBox
 
             // Hp is zero-based while levels start at 1, so the level must be 1 or more and no more
             // than Hp.Length.
-            textHealth.text = heroStat.Hp[level - 1] + string.Empty;
+            textHealth.text = heroStat.GetHeroData(level, grade).Hp + string.Empty;
             textSpeed.text = heroStat.MoveSpeed + string.Empty;
             textAbilityName.text = heroStat.ability.SkillName;
             listDatakey.Clear();

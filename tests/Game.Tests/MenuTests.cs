@@ -168,6 +168,27 @@ public class MenuTests
     }
 
     [Fact]
+    public void HeroGradeUpgradeSpendsGoldAndOpensAPassiveSlot()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetHeroLevel(5, 7);
+        DataManager.SetHeroEXP(5, 500);
+        DataManager.SetGold(3000);
+        Tap("buttonEquip");
+        Assert.False(Find("PassiveSlot3/buttonPassive").GetComponent<Button>().interactable);
+        Tap("buttonUpgradeHero");
+        Assert.Equal("1000", Shown("panelHeroUpgrade/textPrice"));
+        Tap("panelHeroUpgrade/buttonUpgrade");
+        EngineLoop.Run(3f);
+        Assert.Equal((4, 1, 2000, 50), (DataManager.GetHeroGrade(5), DataManager.GetHeroLevel(5), DataManager.GetGold(), DataManager.GetUserPoint()));
+        Assert.True(Find("PassiveSlot3/buttonPassive").GetComponent<Button>().interactable);
+
+        Open(data);
+        Assert.Equal(4, Enumerable.Range(1, 5).Count(i => Find("PanelLobby/star" + i).activeSelf));
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
