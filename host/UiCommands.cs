@@ -74,7 +74,7 @@ public static class UiCommands
     /// <summary>A list entry (a spawned copy) goes by its label, the first text under it: "Health Up/buttonEquip".</summary>
     public static string Name(Transform t)
     {
-        if (t.name.EndsWith("(Clone)"))
+        if (t.name.EndsWith("(Clone)") && t.parent != null)
         {
             foreach (Transform child in t)
             {

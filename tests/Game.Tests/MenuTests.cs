@@ -189,6 +189,35 @@ public class MenuTests
     }
 
     [Fact]
+    public void SkinsArePreviewedBoughtWithGoldOrGemsAndApplied()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetGold(3000);
+        Tap("buttonEquip");
+        Tap("tabSkin");
+        Tap("Remi Gold/buttonSkin");
+        Assert.Equal(Skin(1).spineSkinName, Object.FindObjectOfType<HE_HeroModel>().GetComponent<Spine.Unity.SkeletonAnimator>().initialSkinName);
+        Tap("Remi Gold/buttonBuy");
+        Tap("yesButton");
+        Assert.Equal(1000, DataManager.GetGold());
+        Tap("Remi Gold/buttonApply");
+        Tap("Remi Neon/buttonBuy");
+        Tap("yesButton");
+        Assert.Equal("You're out of gems. Go to shop to get some more!", Shown("messageLabel"));
+        Assert.False(DataManager.IsOwnSkin(5, 2));
+
+        Open(data);
+        Assert.Equal(1, DataManager.GetCharacterData(5).heroSkin);
+        Assert.True(DataManager.IsOwnSkin(5, 1));
+    }
+
+    static HeroSkin Skin(int id)
+    {
+        return GameDB.Instance.heroStatManager.heroes.First(h => h.ID == 5).heroSkinCollection.GetSkinByID(id);
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
