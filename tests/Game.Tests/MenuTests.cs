@@ -90,25 +90,154 @@ public class MenuTests
     }
 
     [Fact]
+    public void PassivesFillTheSlotsTheGradeOpensAndTheWeaponFollowsTheClass()
+    {
+        string data = NewData();
+        Open(data);
+        for (int id = 1; id <= 3; id++)
+        {
+            DataManager.SetPassiveLevel(id, 1);
+            DataManager.SetWeaponLevel(id, 1);
+        }
+        Tap("buttonEquip");
+        Tap("tabPassive");
+        Tap("Health Up/buttonEquip");
+        Tap("Armor Up/buttonEquip");
+        Tap("Move Speed Up/buttonEquip");
+        Tap("PassiveSlot3/buttonPassive");
+        Tap("PassiveSlot1/buttonPassive");
+        Assert.Equal(new[] { 3, 2 }, DataManager.GetCharacterData(5).passives.Where(p => p != null).Select(p => p.ID));
+        Tap("tabWeapon");
+        Tap("Hammer/buttonWeapon");
+        Assert.False(Find("Hammer/buttonEquip").activeSelf);
+        Tap("Twin Pistol/buttonWeapon");
+        Tap("Twin Pistol/buttonEquip");
+        Assert.Equal(3, DataManager.GetCharacterData(5).weapon.ID);
+
+        DataManager.SetHeroGrade(5, 4);
+        Open(data);
+        Tap("buttonEquip");
+        Tap("tabPassive");
+        Tap("Health Up/buttonEquip");
+        Assert.Equal(new[] { 3, 2, 1 }, DataManager.GetCharacterData(5).passives.Take(3).Select(p => p.ID));
+        Assert.Equal("1", Shown("PanelCharacterData/buttonSelectWeapon/textLevelWeapon"));
+    }
+
+    [Fact]
+    public void CardUpgradeSpendsGoldAndCardsAndAwardsUserExp()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 3);
+        DataManager.SetGold(100);
+        Open(data);
+        Tap("buttonEquip");
+        Assert.Equal("1", Shown("PanelEquip/textUpgradeSkill"));
+        Tap("BtnSkill_Dash/buttonInfo");
+        Assert.Equal("UPGRADE", Shown("BtnSkill_Dash/buttonInfo/Text"));
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(3f);
+        Assert.Equal((95, 2, 1, 5), (DataManager.GetGold(), DataManager.GetSkillLevel(1), DataManager.GetSkillCard(1), DataManager.GetUserPoint()));
+        Assert.Equal("0", Shown("PanelEquip/textUpgradeSkill"));
+        Assert.Equal("5/80", Shown("PanelUserPoint/textProcess"));
+
+        Open(data);
+        Assert.Equal("95", Shown("PanelCoin/textCoin"));
+        Assert.Equal("5/80", Shown("PanelUserPoint/textProcess"));
+    }
+
+    [Fact]
+    public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
+    {
+        GameDelegate.onPointChangedWithAnim = null;
+        Open(NewData());
+        DataManager.SetSkillLevel(1, 13);
+        DataManager.SetSkillLevel(2, 1);
+        DataManager.SetSkillCard(2, 2);
+        DataManager.SetGold(100);
+        GameObject counter = Find("PanelMenu/PanelUserPoint");
+        counter.SetActive(false);
+        counter.SetActive(true);
+        Tap("buttonEquip");
+        Assert.Equal("MAX", Shown("BtnSkill_Dash/textNumberCard"));
+        Tap("BtnSkill_Heal Bomb/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(3f);
+        Assert.Equal(5, DataManager.GetUserPoint());
+    }
+
+    [Fact]
+    public void HeroGradeUpgradeSpendsGoldAndOpensAPassiveSlot()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetHeroLevel(5, 7);
+        DataManager.SetHeroEXP(5, 500);
+        DataManager.SetGold(3000);
+        Tap("buttonEquip");
+        Assert.False(Find("PassiveSlot3/buttonPassive").GetComponent<Button>().interactable);
+        Tap("buttonUpgradeHero");
+        Assert.Equal("1000", Shown("panelHeroUpgrade/textPrice"));
+        Tap("panelHeroUpgrade/buttonUpgrade");
+        EngineLoop.Run(3f);
+        Assert.Equal((4, 1, 2000, 50), (DataManager.GetHeroGrade(5), DataManager.GetHeroLevel(5), DataManager.GetGold(), DataManager.GetUserPoint()));
+        Assert.True(Find("PassiveSlot3/buttonPassive").GetComponent<Button>().interactable);
+
+        Open(data);
+        Assert.Equal(4, Enumerable.Range(1, 5).Count(i => Find("PanelLobby/star" + i).activeSelf));
+    }
+
+    [Fact]
+    public void SkinsArePreviewedBoughtWithGoldOrGemsAndApplied()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetGold(3000);
+        Tap("buttonEquip");
+        Tap("tabSkin");
+        Tap("Remi Gold/buttonSkin");
+        Assert.Equal(Skin(1).spineSkinName, Object.FindObjectOfType<HE_HeroModel>().GetComponent<Spine.Unity.SkeletonAnimator>().initialSkinName);
+        Tap("Remi Gold/buttonBuy");
+        Tap("yesButton");
+        Assert.Equal(1000, DataManager.GetGold());
+        Tap("Remi Gold/buttonApply");
+        Tap("Remi Neon/buttonBuy");
+        Tap("yesButton");
+        Assert.Equal("You're out of gems. Go to shop to get some more!", Shown("messageLabel"));
+        Assert.False(DataManager.IsOwnSkin(5, 2));
+
+        Open(data);
+        Assert.Equal(1, DataManager.GetCharacterData(5).heroSkin);
+        Assert.True(DataManager.IsOwnSkin(5, 1));
+    }
+
+    static HeroSkin Skin(int id)
+    {
+        return GameDB.Instance.heroStatManager.heroes.First(h => h.ID == 5).heroSkinCollection.GetSkinByID(id);
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
         Open(data);
         DataManager.SetGem(100);
         Tap("buttonShop");
-        Tap("ChestPack(Clone)/buttonPackage#1");
+        Tap("Silver Chest/buttonPackage");
         Tap("buttonUnlock");
         Assert.Equal(70, DataManager.GetGem());
         Assert.True(DataManager.GetGold() >= 50);
         Assert.True(DataManager.NumberNew > 0);
         DataManager.SetGem(10);
-        Tap("ChestPack(Clone)/buttonPackage#2");
+        Tap("Gold Chest/buttonPackage");
         Tap("buttonUnlock");
         Assert.Equal(10, DataManager.GetGem());
     }
 
     static GameObject Find(string name)
     {
-        return EngineLoop.SceneObjects.First(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith(name));
+        return EngineLoop.SceneObjects.First(o => o.transform.parent != null && o.transform.parent.gameObject.activeInHierarchy
+            && UiCommands.Path(o.transform).EndsWith(name));
     }
 }
