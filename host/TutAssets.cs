@@ -120,6 +120,12 @@ public static class TutAssets
             }
         }
 
+        // The avatars show the two skill slots of the tutorial's loadout (to move to the match scene's avatars).
+        foreach (ButtonAvatar avatar in canvas.GetComponentsInChildren<ButtonAvatar>(true))
+        {
+            Ui.Set(avatar, "imageSkill", Ui.Many<Image>(avatar.transform, "imageSkill", 2));
+        }
+
         GameObject root = Ui.Node("TUT_Ingame", canvas.transform, typeof(TUT_IngameController));
         TUT_IngameController ingame = root.GetComponent<TUT_IngameController>();
         ingame.panelTut = Ui.Node("panelTut", root.transform, typeof(VerticalLayoutGroup));
@@ -154,17 +160,19 @@ public static class TutAssets
             tut.popupNPC = Popup(canvas.transform);
             tut.stringTut = new[]
             {
-                "Walk to the marker with the left joystick.", "Shoot the dummies with the right joystick.",
+                "Walk to the marker on your right.", "Shoot the two dummies on your right.",
                 "This one moves. Shoot it too!", "Defeat the enemy!", "Well done! You are ready for the arena.",
             };
             tut.movePosition = MatchScene.Child(root, "MovePosition").AddComponent<TUT_MovePosition>();
-            tut.movePosition.transform.position = new Vector3(-3f, 1f, 0);
-            tut.dummies = new[] { Dummy(root, "Dummy1", new Vector3(0f, 1.5f, 0)), Dummy(root, "Dummy2", new Vector3(0f, -0.5f, 0)) };
+            tut.movePosition.transform.position = new Vector3(-6f, 0.5f + GameConst.OFFSET_CHARACTER, 0);
+            tut.dummies = new[] { Dummy(root, "Dummy1", new Vector3(-4f, 0.6f, 0)), Dummy(root, "Dummy2", new Vector3(-4f, -0.6f, 0)) };
             tut.dummyMove = MatchScene.Child(root, "DummyMove").AddComponent<TUT_DummyMove>();
             tut.dummyMove.dotPath = tut.dummyMove.gameObject.AddComponent<DG.Tweening.DOTweenPath>();
-            tut.dummyMove.transform.position = new Vector3(0f, 1f, 0);
+            tut.dummyMove.transform.position = new Vector3(-3.5f, 0, 0);
             Dummy(tut.dummyMove.gameObject, "Dummy3", Vector3.zero);
             tut.enemyHeroes = new[] { 6 };
+            tut.enemyPoints = new[] { MatchScene.Child(root, "EnemyPoint").transform };
+            tut.enemyPoints[0].position = new Vector3(-3.5f, 0, 0);
             return tut;
         }
     }

@@ -15,6 +15,7 @@ public class TUT_TutController : MonoBehaviour
     public TUT_Dummy[] dummies;
     public TUT_DummyMove dummyMove;
     public int[] enemyHeroes;
+    public Transform[] enemyPoints;
     public float timeBackToLobby = 3;
 
     const int STEP_MOVE = 0, STEP_DUMMY = 1, STEP_DUMMY_MOVE = 2, STEP_FIGHT = 3, STEP_DONE = 4;
@@ -65,7 +66,10 @@ public class TUT_TutController : MonoBehaviour
                 // Offline bots stand still and shoot back (GameRule_Tut keeps them so).
                 for (int i = 0; i < enemyHeroes.Length; i++)
                 {
-                    enemies.Add(PvPManager.Instance.SpawnOfflineBot(enemyHeroes[i], i, PvPGameConfig.PlayerProperties_Me.infor));
+                    CharacterMainController enemy = PvPManager.Instance.SpawnOfflineBot(enemyHeroes[i], i, PvPGameConfig.PlayerProperties_Me.infor);
+                    PvPManager.Instance.SpawnCharacter(enemy);
+                    enemy.transform.position = enemyPoints[i].position;
+                    enemies.Add(enemy);
                 }
                 CheckEnemyTeamDown();
                 break;
