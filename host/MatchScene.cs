@@ -99,6 +99,7 @@ public static class MatchScene
         gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
         Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
 
+        TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
         pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();
         pvp.photonPvPManager.photonView = pvp.photonPvPManager.gameObject.AddComponent<PhotonView>();
@@ -127,7 +128,6 @@ public static class MatchScene
                 Child(panel, "Player" + i).AddComponent<PanelBattlePlayerInfor>();
             }
         }
-        TutAssets.AddToMatch(canvas);
         builder.polygonCollider.pathCount = 0;
         builder.polygonCollider.pathCount = 16;
         foreach (GameObject root in roots)

@@ -109,7 +109,8 @@ public static class TutAssets
     }
 
     /// <summary>Match: the tutorial-match controller on the TUT rule, and the first real match's in-match tutorial
-    /// over the HUD (its Awake removes it in other matches).</summary>
+    /// over the HUD (its Awake removes it in other matches; made before the PvPManager, whose offline start raises
+    /// StartGame from its Start; its clock is the scene's, wired at the end).</summary>
     public static void AddToMatch(GameObject canvas)
     {
         foreach (GameModeRule rule in GameDB.Instance.gameModeRuleManager.gameModeRules)
@@ -139,11 +140,10 @@ public static class TutAssets
         ingame.panelTut.SetActive(false);
         ingame.spriteRune1 = Ui.Blank("rune1");
         ingame.spriteRune2 = Ui.Blank("rune2");
-        ingame.clock = canvas.GetComponentInChildren<ClockUIController>(true);
-        ingame.objectTut = new List<GameObject> { canvas.transform.Find("HUD_All/PanelAvatars").gameObject, ingame.clock.gameObject };
+        ingame.objectTut = new List<GameObject> { canvas.transform.Find("HUD_All/PanelAvatars").gameObject, canvas.transform.Find("HUD_All/MiniMap").gameObject };
         ingame.stringTut = new[]
         {
-            "Your team and the enemies are up here.", "The match ends when the time runs out.|The team with most kills wins.",
+            "Your team and the enemies are up here.", "The map in the corner shows|where everyone is.",
             "Runes appear in the middle of the arena.", "Take a rune and hold it to score for your team.",
             "A rune has appeared!", "You have the rune. Stay alive!", "Your ultimate is ready: tap it!",
         };

@@ -1,0 +1,132 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class TutTests
+{
+    /// <summary>A first start on a new data folder (the sign-in and the next scene are static).</summary>
+    static void Start()
+    {
+        PlayfabController.isInitData = false;
+        LoadingSceneManager.LoadScene("LobbyGame");
+        Time.timeScale = 1;
+        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        EngineLoop.Run(1f);
+    }
+
+    static void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Commands.Run(command);
+        }
+    }
+
+    /// <summary>The first run: the name panel refuses a name under three characters, then saves one and loads the
+    /// tutorial match.</summary>
+    [Fact]
+    public void FirstRunAsksForANameThenLoadsTheTutorialMatch()
+    {
+        Start();
+        Assert.Contains("Welcome, hero! What is your name?", Commands.Screen());
+        Run("type inputFieldName Al", "tap buttonName", "wait 2");
+        Assert.Contains("Not Valid Name", Commands.Screen());
+        Assert.False(DataManager.IsSetPlayerName());
+        Run("tap yesButton", "type inputFieldName Alex", "tap buttonName", "wait 3");
+        Assert.Equal("PvP_Map1", SceneManager.GetActiveScene().name);
+        Assert.Equal("Alex", DataManager.PlayerName);
+        Assert.True(DataManager.IsSetPlayerName());
+        Assert.Equal(PvPManager.PvPGameMode.TUT, PvPManager.Instance.MyPvPGameMode);
+    }
+
+    /// <summary>The tutorial match: walk to the marker, shoot the dummies, then the bot; it records tutorial 1 and
+    /// returns to the lobby, where the menu spotlight begins.</summary>
+    [Fact]
+    public void TutorialMatchEndsInTheLobbyWithTutorialOneDone()
+    {
+        Start();
+        Run("type inputFieldName Alex", "tap buttonName", "wait 6", "move 1 0", "wait 0.4", "move 0 0");
+        Assert.Contains("Shoot the two dummies", Commands.Screen());
+        foreach (string dir in new[] { "2 0.1", "2 0.1", "2 -1.1", "2 -1.1", "2 -1.1" })
+        {
+            Run("fire " + dir, "wait 1.5");
+        }
+        Assert.Contains("This one moves", Commands.Screen());
+        for (int i = 0; i < 60 && SceneManager.GetActiveScene().name == "PvP_Map1"; i++)
+        {
+            Run("fire 2.7 -0.5", "wait 0.6");
+        }
+        Assert.Equal("LobbyGame", SceneManager.GetActiveScene().name);
+        Assert.True(DataManager.IsCompleleTut(1));
+        Assert.Contains("Open your hero here.", Commands.Screen());
+    }
+
+    /// <summary>The menu spotlight walks the hero screen: weapon tab, the Blaster, its upgrade, back to the lobby.</summary>
+    [Fact]
+    public void MenuTutorialUpgradesTheBlasterAndIsRecorded()
+    {
+        Start();
+        DataManager.CompleteTut(1);
+        SceneManager.LoadScene("LobbyGame");
+        Run("wait 1");
+        for (int i = 0; i < 12 && GameObject.Find("TUT_CanvasMenu") != null; i++)
+        {
+            Run("tap buttonTut", "wait 0.5");
+        }
+        Assert.True(DataManager.IsCompleleTut(3));
+        Assert.Equal(1, DataManager.GetWeaponLevel(5));
+        Assert.DoesNotContain("objPanelText/textTut", Commands.Screen());
+    }
+
+    /// <summary>Test_Tut replays the tutorial match; once tutorial 1 is done the in-match tutorial starts with the
+    /// offline start (StartGame) and pauses the game on its first step.</summary>
+    [Fact]
+    public void InMatchTutorialStartsOfflineAfterTutorialOne()
+    {
+        Start();
+        DataManager.CompleteTut(1);
+        DataManager.SetSkillLevel(1, 1);
+        SceneManager.LoadScene("LobbyGame");
+        Run("wait 1", "tap Test_Tut", "wait 6");
+        Assert.Equal(PvPManager.PvPGameMode.TUT, PvPManager.Instance.MyPvPGameMode);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("Your team and the enemies are up here.", Commands.Screen());
+        for (int i = 0; i < 4; i++)
+        {
+            Run("tap buttonClose");
+        }
+        Assert.True(DataManager.IsCompleleTut(2));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    /// <summary>A death before the rule spawned its controller is ignored; a tutorial enemy stays down.</summary>
+    [Fact]
+    public void TutorialDeathsBeforeTheControllerAndOfEnemiesStayQuiet()
+    {
+        Start();
+        var rule = new GameObject("Rule").AddComponent<GameRule_Tut>();
+        GameUtils.EventHandlerIni();
+        rule.Init(null);
+        GameEvent.PvPEvent.CharacterDie.Instance.character = null;
+        GameUtils.RaiseMessage(GameEvent.PvPEvent.CharacterDie.Instance);
+
+        Run("type inputFieldName Alex", "tap buttonName", "wait 6", "move 1 0", "wait 0.4", "move 0 0");
+        foreach (string dir in new[] { "2 0.1", "2 0.1", "2 -1.1", "2 -1.1", "2 -1.1" })
+        {
+            Run("fire " + dir, "wait 1.5");
+        }
+        CharacterMainController bot = null;
+        for (int i = 0; i < 60 && bot == null; i++)
+        {
+            Run("fire 2.7 -0.5", "wait 0.6");
+            bot = PvPManager.OtherPlayer.Count > 0 ? PvPManager.OtherPlayer[0] : null;
+        }
+        for (int i = 0; i < 40 && bot.gameObject.activeSelf; i++)
+        {
+            Run("fire 2.7 -0.5", "wait 0.6");
+        }
+        Run("wait 2");
+        Assert.False(bot != null && bot.gameObject.activeSelf);
+    }
+}
