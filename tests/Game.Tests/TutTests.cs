@@ -98,35 +98,45 @@ public class TutTests
         }
         Assert.True(DataManager.IsCompleleTut(2));
         Assert.Equal(1f, Time.timeScale);
+
+        // The rune steps: the camera goes to a rune that appears, then the player takes it.
+        ItemRune rune = new GameObject("Rune").AddComponent<ItemRune>();
+        GameEvent.PvPEvent.RuneAppear.Instance.Rune = rune;
+        GameUtils.RaiseMessage(GameEvent.PvPEvent.RuneAppear.Instance);
+        Run("wait 1.5");
+        Assert.Contains("A rune has appeared!", Commands.Screen());
+        Run("tap buttonClose");
+        GameEvent.PvPEvent.ItemRuneUpdateTaker.Instance.itemRune = rune;
+        GameEvent.PvPEvent.ItemRuneUpdateTaker.Instance.character = PvPManager.MyPlayer;
+        GameUtils.RaiseMessage(GameEvent.PvPEvent.ItemRuneUpdateTaker.Instance);
+        Assert.Contains("You have the rune. Stay alive!", Commands.Screen());
     }
 
-    /// <summary>A death before the rule spawned its controller is ignored; a tutorial enemy stays down.</summary>
+    /// <summary>A death before the rule spawned its controller is ignored; in the tutorial match the player
+    /// respawns once and an enemy stays down.</summary>
     [Fact]
-    public void TutorialDeathsBeforeTheControllerAndOfEnemiesStayQuiet()
+    public void TutorialDeathsRespawnThePlayerOnceAndNoEnemy()
     {
         Start();
         var rule = new GameObject("Rule").AddComponent<GameRule_Tut>();
         GameUtils.EventHandlerIni();
         rule.Init(null);
-        GameEvent.PvPEvent.CharacterDie.Instance.character = null;
         GameUtils.RaiseMessage(GameEvent.PvPEvent.CharacterDie.Instance);
 
-        Run("type inputFieldName Alex", "tap buttonName", "wait 6", "move 1 0", "wait 0.4", "move 0 0");
-        foreach (string dir in new[] { "2 0.1", "2 0.1", "2 -1.1", "2 -1.1", "2 -1.1" })
+        Run("type inputFieldName Alex", "tap buttonName", "wait 6");
+        CharacterMainController me = PvPManager.MyPlayer;
+        CharacterMainController bot = PvPManager.Instance.SpawnOfflineBot(6, 0, PvPGameConfig.PlayerProperties_Me.infor);
+        int mySpawns = 0, botSpawns = 0;
+        GameUtils.AddHandler<GameEvent.PvPEvent.CharacterSpawn>(e =>
         {
-            Run("fire " + dir, "wait 1.5");
-        }
-        CharacterMainController bot = null;
-        for (int i = 0; i < 60 && bot == null; i++)
-        {
-            Run("fire 2.7 -0.5", "wait 0.6");
-            bot = PvPManager.OtherPlayer.Count > 0 ? PvPManager.OtherPlayer[0] : null;
-        }
-        for (int i = 0; i < 40 && bot.gameObject.activeSelf; i++)
-        {
-            Run("fire 2.7 -0.5", "wait 0.6");
-        }
-        Run("wait 2");
-        Assert.False(bot != null && bot.gameObject.activeSelf);
+            mySpawns += e.character == me ? 1 : 0;
+            botSpawns += e.character == bot ? 1 : 0;
+        });
+        bot.Die(me);
+        me.Die(bot);
+        Run("wait 8");
+        Assert.Equal(1, mySpawns);
+        Assert.Equal(0, botSpawns);
+        Assert.False(bot.gameObject.activeSelf);
     }
 }
