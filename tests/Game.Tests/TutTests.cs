@@ -3,8 +3,17 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class TutTests
+public class TutTests : System.IDisposable
 {
+    /// <summary>The next test starts from the sign-in again, not in the scene these tests left for.</summary>
+    public void Dispose()
+    {
+        PlayfabController.isInitData = false;
+        LoadingSceneManager.LoadScene("LobbyGame");
+        Time.timeScale = 1;
+        GameContext.isDisableEscape = false;
+    }
+
     /// <summary>A first start on a new data folder (the sign-in and the next scene are static).</summary>
     static void Start()
     {
