@@ -89,12 +89,13 @@ public static class TutAssets
             panel.pack1 = Pack(t, "Pack1", db.heroStatManager.GetHeroByID(1), db.weaponStatManager.GetWeaponByID(1));
             panel.pack2 = Pack(t, "Pack2", db.heroStatManager.GetHeroByID(2), db.weaponStatManager.GetWeaponByID(2));
             Ui.Set(controller, "starterPacks", new[] { panel.pack1, panel.pack2 });
-            Ui.Button(t, "buttonSelect", controller.SelectPack).onClick.AddPersistentListener(panel.SelectPack);
+            Button selectAll = Ui.Button(t, "buttonSelect", controller.SelectPack);
+            selectAll.onClick.AddPersistentListener(panel.SelectPack);
+            selectAll.gameObject.SetActive(false);
+            Ui.Set(controller, "buttonSelect", selectAll);
+            Ui.Set(controller, "panelInfo", info);
+            Ui.Node("panelText", t).SetActive(false);
             Ui.Node("tranformPackInfo", t).transform.localPosition = new Vector3(0, 100, 0);
-            foreach (string hidden in new[] { "buttonSelect", "panelText" })
-            {
-                (t.Find(hidden) ?? Ui.Node(hidden, t).transform).gameObject.SetActive(false);
-            }
         }).gameObject;
     }
 

@@ -85,6 +85,7 @@ public class TutTests : System.IDisposable
         }
         Assert.True(DataManager.IsCompleleTut(3));
         Assert.Equal(1, DataManager.GetWeaponLevel(5));
+        Assert.DoesNotContain("Pack1/buttonPack", Commands.Screen());
         Assert.DoesNotContain("objPanelText/textTut", Commands.Screen());
     }
 
@@ -119,6 +120,22 @@ public class TutTests : System.IDisposable
         GameEvent.PvPEvent.ItemRuneUpdateTaker.Instance.character = PvPManager.MyPlayer;
         GameUtils.RaiseMessage(GameEvent.PvPEvent.ItemRuneUpdateTaker.Instance);
         Assert.Contains("You have the rune. Stay alive!", Commands.Screen());
+    }
+
+    /// <summary>After tutorial 2 the lobby offers the first-match reward once: a pack picked grants its hero.</summary>
+    [Fact]
+    public void FirstMatchRewardGrantsThePickedHeroOnce()
+    {
+        Start();
+        DataManager.CompleteTut(1);
+        DataManager.CompleteTut(2);
+        DataManager.CompleteTut(3);
+        SceneManager.LoadScene("LobbyGame");
+        Run("wait 2", "tap Pack1/buttonPack", "wait 2", "tap PanelStarterPackInfo/buttonSelect", "wait 3");
+        Assert.True(DataManager.IsGetStarterPack);
+        Assert.True(DataManager.GetHeroOwned(1));
+        Assert.Equal("LobbyGame", SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain("Pack1/buttonPack", Commands.Screen());
     }
 
     /// <summary>A death before the rule spawned its controller is ignored; in the tutorial match the player
