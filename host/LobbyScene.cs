@@ -59,6 +59,14 @@ public static class LobbyScene
         Ui.Set(controller, "stars", System.Array.ConvertAll(Ui.Many<Image>(lobby, "star", 5), i => i.gameObject));
         ButtonBoxController boxes = Ui.Add<ButtonBoxController>(lobby, "ChestSlots");
         boxes.buttonBoxes = Ui.Many<ButtonBoxMainMenu>(boxes.transform, "ChestSlot", 4);
+        foreach (ButtonBoxMainMenu slot in boxes.buttonBoxes)
+        {
+            Transform data = Ui.Node("panelBoxData", slot.transform).transform;
+            Ui.Text(data, "textTapToOpen");
+            Ui.Text(Ui.Node("panelTimeRemaining", data).transform, "textRemaining");
+            Ui.Text(Ui.Node("panelOpenNow", data).transform, "textPriceOpenNow");
+            Ui.Text(Ui.Node("panelBoxTime", data).transform, "textBoxTime");
+        }
         Ui.Add<ButtonFreeBox>(boxes.transform, "FreeChest");
         Ui.Add<ButtonGameQuest>(lobby, "ButtonQuest");
     }

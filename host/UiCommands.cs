@@ -1,4 +1,4 @@
-// Typed commands of the start (see README): tap and type on the active UI.
+// Typed commands of the start (see README): tap and type on the active UI; a bare tap clicks the screen.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,9 +9,18 @@ public static class UiCommands
 {
     public static void Run(string[] words)
     {
+        if (words.Length < 2 && words[0] == "tap")
+        {
+            Input.SetMouseButton(0, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Frame();
+            Console.WriteLine("Tapped the screen");
+            return;
+        }
         if (words.Length < 2)
         {
-            Console.WriteLine("Usage: tap NAME | type NAME TEXT");
+            Console.WriteLine("Usage: tap [NAME] | type NAME TEXT");
             return;
         }
         if (words[0] == "type")

@@ -14,7 +14,8 @@ public static class Wiring
     /// <summary>Fills every empty public/[SerializeField] Object field of the game's components under root: a child of
     /// the owner named after the field or the owner's own component, else (game types) the object of that type already
     /// built, else a blank one made under the owner (in a prefab, game behaviours outside it stay empty: the code sets
-    /// them); null arrays and lists become empty. Stand-ins' own fields are left alone.</summary>
+    /// them); null arrays and lists become empty and other serializable classes (events) are made, as the serializer
+    /// does. Stand-ins' own fields are left alone.</summary>
     public static void Fill(GameObject root)
     {
         var done = new HashSet<Component>();
@@ -54,6 +55,11 @@ public static class Wiring
             f.SetValue(owner, Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]));
         }
         else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType && value == null && !type.IsInterface)
+        {
+            f.SetValue(owner, Activator.CreateInstance(type));
+        }
+        else if (value == null && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(type)
+            && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
         {
             f.SetValue(owner, Activator.CreateInstance(type));
         }

@@ -218,6 +218,60 @@ public class MenuTests
     }
 
     [Fact]
+    public void ChestsUnlockCountDownOpenEarlyWithGemsOrWhenReadyAndRevealTheirCards()
+    {
+        string data = NewData();
+        Open(data);
+        GameDB.Instance.chestCycleRegularManager.GetNextChest(out _);
+        GameDB.Instance.chestCycleRegularManager.GetNextChest(out _);
+        DataManager.SetGem(100);
+        Open(data);
+        Assert.Equal("TAP TO UNLOCK", Shown("ChestSlot2/panelBoxData/textTapToOpen"));
+        Tap("ChestSlot1/buttonOpenBox");
+        Tap("buttonUnlock");
+        Assert.True(GameContext.GetPlayerChestInfo()[1].isUnlocking);
+        Assert.Equal("2h 59m", Shown("ChestSlot1/panelBoxData/panelTimeRemaining/textRemaining"));
+        EngineLoop.Run(60f);
+        Assert.Equal("2h 58m", Shown("ChestSlot1/panelBoxData/panelTimeRemaining/textRemaining"));
+        Tap("ChestSlot1/buttonOpenBox");
+        Assert.Equal("18", Shown("PanelBoxInfo(Clone)/textPrice"));
+        Tap("buttonUnlock");
+        Assert.Equal(82, DataManager.GetGem());
+        EngineLoop.Run(3f);
+        Assert.Equal("GOLD", Shown("panelCardInfo/textCardName"));
+        for (int i = 0; i < 6; i++)
+        {
+            Commands.Run("tap");
+            EngineLoop.Run(1f);
+        }
+        Assert.True(Find("PanelOpenBox(Clone)/buttonClose").activeInHierarchy);
+        int cards = new[] { 1, 2, 3, 4, 5, 6 }.Sum(id => DataManager.GetSkillCard(id) + DataManager.GetPassiveCard(id) + DataManager.GetWeaponCard(id));
+        Assert.Equal(5, cards);
+        Assert.InRange(DataManager.GetGold(), 45, 55);
+        Tap("PanelOpenBox(Clone)/buttonClose");
+
+        GameContext.LoadPlayerChestInfo();
+        PlayerChestInfo[] chests = GameContext.GetPlayerChestInfo();
+        chests[0].timeStartUnlock = chests[1].timeStartUnlock = System.DateTime.Now.AddHours(-5);
+        chests[1].isUnlocking = true;
+        GameContext.SaveChestInfo(chests);
+        Open(data);
+        Assert.Equal("TAP TO OPEN", Shown("ChestSlot2/panelBoxData/textTapToOpen"));
+        int gold = DataManager.GetGold();
+        Tap("ChestSlot2/buttonOpenBox");
+        Assert.True(DataManager.GetGold() > gold);
+        gold = DataManager.GetGold();
+        Assert.Equal("OPEN NOW", Shown("FreeChest/textFreeBox"));
+        Tap("FreeChest/buttonBox");
+        Assert.Equal("UNLOCK IN", Shown("FreeChest/textFreeBox"));
+        Assert.True(DataManager.GetGold() > gold);
+
+        Open(data);
+        Assert.Equal(new[] { 0 }, GameContext.GetPlayerChestInfo().Select(c => c.index));
+        Assert.Equal("UNLOCK IN", Shown("FreeChest/textFreeBox"));
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
