@@ -1,5 +1,6 @@
 // Builds the "LobbyGame" scene (the menu) as the editor would hold it: the tab bar and its five panels,
 // the counters, the chest slots, the hero screen, the shop and the scene singletons.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -46,10 +47,13 @@ public static class LobbyScene
         rename.SetActive(false);
 
         Ui.Add<SpawnCurrrency>(canvas, "SpawnCurrency");
-        Ui.Node("IAPController", null, typeof(IAPController));
         Ui.Node("FirebaseManager", null, typeof(FirebaseManager));
         Wiring.Fill(canvas.gameObject);
-        Wiring.Fill(GameObject.Find("IAPController"));
+        var iap = new GameObject("IAPController");
+        iap.SetActive(false);
+        iap.AddComponent<IAPController>().listInappItem = GameDB.Instance.shopItemManager.gemItems.Select(g => g.inappConfig).ToList();
+        Wiring.Fill(iap);
+        iap.SetActive(true);
         menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", null).gameObject;
     }
 

@@ -71,7 +71,7 @@ public static class UiCommands
     {
         string[] parts = name.Split('#');
         var found = EngineLoop.SceneObjects.Where(go => go.activeInHierarchy && can(go)
-            && (go.name == parts[0] || Path(go.transform).EndsWith("/" + parts[0]))).ToList();
+            && (go.name == parts[0] || ("/" + Path(go.transform)).EndsWith("/" + parts[0]))).ToList();
         return parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1]) - 1) : found.LastOrDefault();
     }
 

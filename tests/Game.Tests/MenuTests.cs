@@ -289,6 +289,28 @@ public class MenuTests
         Assert.Equal(10, DataManager.GetGem());
     }
 
+    [Fact]
+    public void ShopSellsGoldForGemsAndAGemPackIsNotPaidByTheBillingStandIn()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetGem(100);
+        Tap("buttonShop");
+        Tap("Pile of Gold/buttonPackage");
+        Tap("buttonBuy");
+        EngineLoop.Run(3f);
+        Assert.Equal((150, 80), (DataManager.GetGold(), DataManager.GetGem()));
+        Assert.Equal("$0.99", Shown("Pile of Gems/textPrice"));
+        Tap("Pile of Gems/buttonPack");
+        EngineLoop.Run(3f);
+        Assert.Equal(80, DataManager.GetGem());
+        UnityEngine.Purchasing.UnityPurchasing.TestApproveNextPurchase = true;
+        Tap("Pile of Gems/buttonPack");
+        EngineLoop.Run(3f);
+        Assert.Equal(160, DataManager.GetGem());
+        Assert.Equal("160", Shown("PanelGem/textGem"));
+    }
+
     static GameObject Find(string name)
     {
         return EngineLoop.SceneObjects.First(o => o.transform.parent != null && o.transform.parent.gameObject.activeInHierarchy
