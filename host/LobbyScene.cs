@@ -54,7 +54,36 @@ public static class LobbyScene
         iap.AddComponent<IAPController>().listInappItem = GameDB.Instance.shopItemManager.gemItems.Select(g => g.inappConfig).ToList();
         Wiring.Fill(iap);
         iap.SetActive(true);
-        menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", null).gameObject;
+        menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", FirstMatchReward).gameObject;
+    }
+
+    /// <summary>The reward after the first match: two starter packs (a hero with its weapon), one with a rare skill
+    /// card, one with an epic passive; selecting one in the info box takes it.</summary>
+    static void FirstMatchReward(PanelFirstMatchCompleted reward)
+    {
+        GameDB db = GameDB.Instance;
+        reward.gameObject.AddComponent<Canvas>();
+        PanelStarterPackController controller = reward.gameObject.AddComponent<PanelStarterPackController>();
+        reward.skillStatRare = db.skillStatManager.skillStats.Where(s => s.Rarity == RARITY.RARE).ToArray();
+        reward.passiveEpic = db.passiveStatManager.passives.Where(p => p.Rarity == RARITY.EPIC).ToArray();
+        reward.pack1 = StarterPack(reward.transform, "pack1", db.heroStatManager.heroes[1]);
+        reward.pack2 = StarterPack(reward.transform, "pack2", db.heroStatManager.heroes[2]);
+        Ui.Set(controller, "starterPacks", new[] { reward.pack1, reward.pack2 });
+        Ui.Node("panelText", reward.transform).SetActive(false);
+        Ui.Button(reward.transform, "buttonSelect", null).gameObject.SetActive(false);
+        PanelStarterPackInfo info = Ui.Add<PanelStarterPackInfo>(reward.transform, "panelInfo");
+        Ui.Button(info.transform, "buttonSelect", reward.SelectPack);
+        info.gameObject.SetActive(false);
+    }
+
+    static PanelStarterPack StarterPack(Transform parent, string name, Hero hero)
+    {
+        PanelStarterPack pack = Ui.Add<PanelStarterPack>(parent, name);
+        Ui.Set(pack, "hero", hero);
+        Ui.Set(pack, "weapon", GameDB.Instance.weaponStatManager.weaponStats.First(w => w.HeroClass == hero.Class));
+        Ui.Set(pack, "numberWeaponCard", 1);
+        pack.gameObject.SetActive(false);
+        return pack;
     }
 
     static void Lobby(Transform lobby)

@@ -105,7 +105,7 @@ public class PanelStarterPackInfo : BaseBox
         // follow the enum order.
         iconClass.sprite = GameConfigurations.Instance.iconClasses[(int)heroStat.Class];
         imageTextClass.sprite = GameConfigurations.Instance.textClasses[(int)heroStat.Class];
-        textHealth.text = hero.Hp[0] + "";
+        textHealth.text = hero.GetHeroData(1, GameConst.GRADE_DEFAULT).Hp + "";
         // Move speed is shown multiplied by 100. Example: 0.35 shows as 35.
         textSpeed.text = (hero.MoveSpeed * 100) + "";
 

@@ -311,6 +311,25 @@ public class MenuTests
         Assert.Equal("160", Shown("PanelGem/textGem"));
     }
 
+    [Fact]
+    public void AfterTheFirstMatchOneStarterPackIsTakenOnce()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.CompleteTut(2);
+        Open(data);
+        Tap("pack2/buttonPack");
+        EngineLoop.Run(2f);
+        Assert.Equal("Lumi", Shown("panelInfo/textHeroName"));
+        Assert.Equal("2800", Shown("panelInfo/textHealth"));
+        Tap("panelInfo/buttonSelect");
+        EngineLoop.Run(3f);
+        Assert.True(DataManager.GetHeroOwned(2) && DataManager.IsGetStarterPack);
+        Assert.Equal((1, 1, 1), (DataManager.GetWeaponLevel(2), DataManager.GetPassiveLevel(4), DataManager.GetPassiveCard(4)));
+        Assert.Equal("LobbyGame", SceneManager.GetActiveScene().name);
+        Assert.Null(Object.FindObjectOfType<PanelFirstMatchCompleted>());
+    }
+
     static GameObject Find(string name)
     {
         return EngineLoop.SceneObjects.First(o => o.transform.parent != null && o.transform.parent.gameObject.activeInHierarchy
