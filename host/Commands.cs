@@ -63,7 +63,7 @@ public static class Commands
         text.Append("scene ").Append(SceneManager.GetActiveScene().name).Append('\n');
         foreach (GameObject go in EngineLoop.SceneObjects.Where(o => o.activeInHierarchy))
         {
-            string name = go.transform.parent == null ? go.name : UiCommands.Name(go.transform.parent) + "/" + go.name;
+            string name = go.transform.parent == null ? go.name : UiCommands.Name(go.transform.parent) + "/" + UiCommands.Name(go.transform);
             if (go.GetComponent<Button>() is Button b && b.enabled)
             {
                 text.Append("  button ").Append(name).Append(b.interactable ? "" : " (off)").Append('\n');

@@ -25,8 +25,13 @@ public static class LobbyScene
         Ui.Add<PanelCoin>(menu, "PanelCoin");
         Ui.Add<PanelGem>(menu, "PanelGem");
         Ui.Add<PanelTrophy>(menu, "PanelTrophy");
-        PanelUserLevelUnlock unlock = Ui.Add<PanelUserLevelUnlock>(Ui.Add<PanelUserPoint>(menu, "PanelUserPoint").transform, "panelUserUnlock");
+        PanelUserPoint userPoint = Ui.Add<PanelUserPoint>(menu, "PanelUserPoint");
+        Ui.Button(userPoint.transform, "panelLevel", userPoint.ShowCardUnlock);
+        PanelUserLevelUnlock unlock = Ui.Add<PanelUserLevelUnlock>(userPoint.transform, "panelUserUnlock");
         unlock.level = 13;
+        unlock.panelPrefab = Ui.Prefab<PanelLevelDetail>("PanelLevelDetail", d => Ui.Set(d, "cardPrefab", Ui.Prefab<PanelCardDetail>("PanelCardDetail", MenuAssets.Card)));
+        Ui.Set(unlock, "panelInfo", SkillInfo(unlock.transform));
+        Ui.Button(unlock.transform, "buttonClose", unlock.OnClickCloseButton);
         unlock.gameObject.SetActive(false);
         LB_PanelPlayerName playerName = Ui.Add<LB_PanelPlayerName>(menu, "PanelPlayerName");
         Ui.Button(playerName.transform, "buttonRename", playerName.OnClickRename);
@@ -139,9 +144,12 @@ public static class LobbyScene
         Ui.Add<GridLayoutGroup>(content, "buttonContainerDisable");
         Ui.Set(Ui.Add<HE_PanelListSkin>(t, "PanelListSkin"), "buttonSkinPrefab", Ui.Prefab<HE_ButtonSkin>("SkinCard", null));
         Ui.Set(Ui.Add<HE_PanelHeroStats>(t, "PanelHeroStats"), "panelDetails", Ui.Many<HE_InfoPanelDetail>(t.Find("PanelHeroStats"), "detail", 6));
-        HE_PanelSkillInfo info = Ui.Add<HE_PanelSkillInfo>(t, "PanelSkillInfo");
-        Ui.Set(info, "panelInfoDetails", Ui.Many<HE_InfoPanelDetail>(info.transform, "detail", 6));
-        info.gameObject.SetActive(false);
+        HE_PanelSkillInfo info = SkillInfo(t);
+        Ui.Set(equipment, "panelInfo", info);
+        foreach (MonoBehaviour list in new MonoBehaviour[] { t.GetComponentInChildren<HE_PanelListSkill>(), t.GetComponentInChildren<HE_PanelListWeapon>(), t.GetComponentInChildren<HE_PanelListPassive>() })
+        {
+            Ui.Set(list, "panelSkillInfo", info);
+        }
         foreach (string tab in new[] { "tabSkill", "tabPassive", "tabStat", "tabSkin", "tabWeapon" })
         {
             Toggle toggle = Ui.Toggle(t, tab, tab == "tabSkill");
@@ -150,6 +158,15 @@ public static class LobbyScene
         }
 
         screen.SetActive(false);
+    }
+
+    /// <summary>The card info box (stats at this level and the next, upgrade), hidden until a card is shown.</summary>
+    public static HE_PanelSkillInfo SkillInfo(Transform parent)
+    {
+        HE_PanelSkillInfo info = Ui.Add<HE_PanelSkillInfo>(parent, "PanelSkillInfo");
+        Ui.Set(info, "panelInfoDetails", Ui.Many<HE_InfoPanelDetail>(info.transform, "detail", 6));
+        info.gameObject.SetActive(false);
+        return info;
     }
 
     /// <summary>One column of the grade upgrade box: level, stars, passive slots, health, speed and ability.</summary>

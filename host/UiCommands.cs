@@ -87,9 +87,10 @@ public static class UiCommands
         {
             foreach (Transform child in t)
             {
-                if (child.GetComponent<Text>() is Text label && !string.IsNullOrEmpty(label.text))
+                string label = child.GetComponent<Text>()?.text ?? child.GetComponent<TMPro.TMP_Text>()?.text;
+                if (!string.IsNullOrEmpty(label))
                 {
-                    return label.text;
+                    return label;
                 }
             }
         }

@@ -330,6 +330,36 @@ public class MenuTests
         Assert.Null(Object.FindObjectOfType<PanelFirstMatchCompleted>());
     }
 
+    [Fact]
+    public void UserLevelUpShowsTheCardsTheLevelUnlocksAndTheLevelListHoldsThem()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 2);
+        DataManager.SetGold(100);
+        DataManager.SetUserPoint(78);
+        Tap("buttonEquip");
+        Tap("BtnSkill_Dash/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(5f);
+        Assert.Equal("2", Shown("PanelUserLevelUp(Clone)/textLevel"));
+        string[] unlocked = { "Shotgun", "Shield", "Snare Bomb", "Move Speed Up" };
+        Assert.Equal(unlocked.OrderBy(n => n), Object.FindObjectsOfType<PanelCardUnlock>().Select(c => c.GetComponentInChildren<Text>(true).text).OrderBy(n => n));
+        Tap("Shotgun");
+        Assert.Equal("Shotgun", Shown("PanelUserLevelUp(Clone)/PanelSkillInfo/textName"));
+        Tap("PanelUserLevelUp(Clone)/buttonClose");
+        EngineLoop.Run(2f);
+        Assert.Equal((2, 3), (DataManager.GetUserLevel(), DataManager.GetUserPoint()));
+        Assert.Equal("3/180", Shown("PanelUserPoint/textProcess"));
+
+        Open(data);
+        Assert.Equal("2", Shown("PanelUserPoint/textLevel"));
+        Tap("panelLevel");
+        EngineLoop.Run(1f);
+        Assert.Equal(4, EngineLoop.SceneObjects.Count(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith("Level 2/gridLayout/PanelCardDetail(Clone)")));
+    }
+
     static GameObject Find(string name)
     {
         return EngineLoop.SceneObjects.First(o => o.transform.parent != null && o.transform.parent.gameObject.activeInHierarchy
