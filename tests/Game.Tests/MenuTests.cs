@@ -12,9 +12,14 @@ public class MenuTests
         return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     }
 
-    /// <summary>Starts the program on the data folder and runs until the lobby is open.</summary>
+    /// <summary>Starts the program on the data folder, as a new process (no listeners left on the game's static events),
+    /// and runs until the lobby is open.</summary>
     static void Open(string data)
     {
+        foreach (var f in typeof(GameDelegate).GetFields().Concat(typeof(GameContext).GetFields()).Where(f => f.IsStatic && typeof(System.Delegate).IsAssignableFrom(f.FieldType)))
+        {
+            f.SetValue(null, null);
+        }
         Game.Start(data);
         EngineLoop.Run(1f);
     }
@@ -150,7 +155,6 @@ public class MenuTests
     [Fact]
     public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
     {
-        GameDelegate.onPointChangedWithAnim = null;
         Open(NewData());
         DataManager.SetSkillLevel(1, 13);
         DataManager.SetSkillLevel(2, 1);
