@@ -26,6 +26,7 @@ public static class Commands
                 break;
             case "tap":
             case "type":
+            case "key":
                 UiCommands.Run(words);
                 break;
             case "move":

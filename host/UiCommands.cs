@@ -1,4 +1,5 @@
-// Typed commands of the start (see README): tap and type on the active UI; a bare tap clicks the screen.
+// Typed commands of the start (see README): tap and type on the active UI; a bare tap clicks the screen, key presses
+// a key for a frame.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -20,7 +21,17 @@ public static class UiCommands
         }
         if (words.Length < 2)
         {
-            Console.WriteLine("Usage: tap [NAME] | type NAME TEXT");
+            Console.WriteLine("Usage: tap [NAME] | type NAME TEXT | key NAME");
+            return;
+        }
+        if (words[0] == "key")
+        {
+            KeyCode key = Enum.Parse<KeyCode>(words[1], true);
+            Input.SetKey(key, true);
+            EngineLoop.Frame();
+            Input.SetKey(key, false);
+            EngineLoop.Frame();
+            Console.WriteLine("Pressed " + key);
             return;
         }
         if (words[0] == "type")

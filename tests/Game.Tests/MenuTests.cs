@@ -364,6 +364,58 @@ public class MenuTests
         Assert.Equal(4, EngineLoop.SceneObjects.Count(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith("Level 2/gridLayout/PanelCardDetail(Clone)")));
     }
 
+    [Fact]
+    public void SettingsAreSavedRenameChecksTheNameAndThePopupsAnswer()
+    {
+        string data = NewData();
+        Open(data);
+        Tap("ButtonSetting");
+        Tap("buttonSound");
+        Tap("buttonMusic");
+        Assert.Equal("SOUND : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textSound"));
+        Tap("PanelSettingMenu(Clone)/buttonClose");
+        PanelSetting.InstanceIngame();
+        EngineLoop.Frame();
+        Tap("buttonRadar");
+        Tap("buttonControl");
+        Tap("PanelSettingIngame(Clone)/buttonClose");
+        Assert.Equal((false, false, false), (DataManager.IsSoundOn, DataManager.IsMusicOn, DataManager.IsRadarOn));
+        bool joystick = DataManager.IsJoystickOn;
+
+        Tap("buttonRename");
+        Commands.Run("type inputFieldName Al");
+        Tap("buttonName");
+        Assert.Equal("Not Valid Name", Shown("messageLabel"));
+        Tap("yesButton");
+        Commands.Run("type inputFieldName Alice");
+        Tap("buttonName");
+        Tap("buttonRename");
+        Assert.Equal("You've already changed your name", Shown("messageLabel"));
+        Tap("yesButton");
+        Tap("buttonQuest");
+        Assert.Equal("Coming soon!", Shown("messageLabel"));
+        Tap("yesButton");
+        Commands.Run("key Escape");
+        Assert.StartsWith("Are you sure you want to exit", Shown("messageLabel"));
+        Tap("noButton");
+
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 2);
+        Tap("buttonEquip");
+        Tap("BtnSkill_Dash/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        Assert.Equal("You're out of gold. Go to shop to get some more!", Shown("messageLabel"));
+        Tap("yesButton");
+        Assert.True(Find("PanelMenu/PanelShop").activeInHierarchy);
+        Assert.Equal(1, DataManager.GetSkillLevel(1));
+
+        Open(data);
+        Assert.Equal("Alice", Shown("PanelPlayerName/textPlayerName"));
+        Tap("ButtonSetting");
+        Assert.Equal("MUSIC : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textMusic"));
+        Assert.Equal((false, joystick), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
+    }
+
     static GameObject Find(string name)
     {
         return EngineLoop.SceneObjects.First(o => o.transform.parent != null && o.transform.parent.gameObject.activeInHierarchy
