@@ -1,5 +1,5 @@
 // The first run and the tutorials as the editor holds them: the name panel and the menu's spotlight tutorials on the
-// lobby, the first-match reward popup, the tutorial match's controller prefab (marker, dummies, NPC popup) and the
+// lobby, the tutorial match's controller prefab (marker, dummies, NPC popup) and the
 // in-match tutorial of the first real match.
 using System.Collections.Generic;
 using System.Linq;
@@ -10,13 +10,13 @@ using UnityEngine.UI;
 public static class TutAssets
 {
     /// <summary>Lobby: the name panel (shown by the first spotlight while tutorial 1 is not done), the hero-screen
-    /// spotlight that follows it, the Test_Tut debug button and the first-match reward popup.</summary>
+    /// spotlight that follows it and the Test_Tut debug button.</summary>
     public static void AddToLobby(Transform canvas)
     {
         GameObject namePanel = Ui.Node("PanelNamePlayer", canvas, typeof(PanelNamePlayer));
         PanelNamePlayer name = namePanel.GetComponent<PanelNamePlayer>();
-        name.inputFieldName = Ui.Add<InputField>(namePanel.transform, "inputFieldName");
-        name.buttonName = Ui.Button(namePanel.transform, "buttonName", null);
+        name.inputFieldName = Ui.Add<InputField>(namePanel.transform, "inputPlayerName");
+        name.buttonName = Ui.Button(namePanel.transform, "buttonPlayerName", null);
         namePanel.SetActive(false);
 
         PanelMenuController menu = canvas.GetComponentInChildren<PanelMenuController>(true);
@@ -31,7 +31,6 @@ public static class TutAssets
 
         LB_PanelLobbyController lobby = canvas.GetComponentInChildren<LB_PanelLobbyController>(true);
         Ui.Button(lobby.transform, "Test_Tut", lobby.Test_Tut);
-        menu.panelCompleteFirstMatch = FirstMatchCompleted();
     }
 
     /// <summary>A spotlight tutorial: the catch button, the hand, the NPC popup; its steps are the given objects plus
@@ -70,43 +69,6 @@ public static class TutAssets
         popup.textTut = Ui.Add<TextMeshProUGUI>(popup.objPanelText, "textTut");
         popup.gameObject.SetActive(false);
         return popup;
-    }
-
-    /// <summary>The reward after tutorial 2: two packs, a new hero each, with a rare skill or an epic passive.</summary>
-    static GameObject FirstMatchCompleted()
-    {
-        GameDB db = GameDB.Instance;
-        return Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", panel =>
-        {
-            Transform t = panel.transform;
-            panel.gameObject.AddComponent<Canvas>();
-            PanelStarterPackController controller = panel.gameObject.AddComponent<PanelStarterPackController>();
-            PanelStarterPackInfo info = Ui.Add<PanelStarterPackInfo>(t, "PanelStarterPackInfo");
-            Ui.Button(info.transform, "buttonSelect", panel.SelectPack);
-            info.gameObject.SetActive(false);
-            panel.skillStatRare = db.skillStatManager.skillStats.Where(s => s.Rarity == RARITY.RARE).ToArray();
-            panel.passiveEpic = db.passiveStatManager.passives.Where(p => p.Rarity == RARITY.EPIC).ToArray();
-            panel.pack1 = Pack(t, "Pack1", db.heroStatManager.GetHeroByID(1), db.weaponStatManager.GetWeaponByID(1));
-            panel.pack2 = Pack(t, "Pack2", db.heroStatManager.GetHeroByID(2), db.weaponStatManager.GetWeaponByID(2));
-            Ui.Set(controller, "starterPacks", new[] { panel.pack1, panel.pack2 });
-            Button selectAll = Ui.Button(t, "buttonSelect", controller.SelectPack);
-            selectAll.onClick.AddPersistentListener(panel.SelectPack);
-            selectAll.gameObject.SetActive(false);
-            Ui.Set(controller, "buttonSelect", selectAll);
-            Ui.Set(controller, "panelInfo", info);
-            Ui.Node("panelText", t).SetActive(false);
-            Ui.Node("tranformPackInfo", t).transform.localPosition = new Vector3(0, 100, 0);
-        }).gameObject;
-    }
-
-    static PanelStarterPack Pack(Transform parent, string name, Hero hero, WeaponStat weapon)
-    {
-        PanelStarterPack pack = Ui.Add<PanelStarterPack>(parent, name);
-        Ui.Set(pack, "hero", hero);
-        Ui.Set(pack, "weapon", weapon);
-        Ui.Set(pack, "numberWeaponCard", 1);
-        pack.gameObject.SetActive(false);
-        return pack;
     }
 
     /// <summary>Match: the tutorial-match controller on the TUT rule, and the first real match's in-match tutorial

@@ -12,9 +12,14 @@ public class MenuTests
         return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     }
 
-    /// <summary>Starts the program on the data folder and runs until the lobby is open.</summary>
+    /// <summary>Starts the program on the data folder, as a new process (no listeners left on the game's static events),
+    /// and runs until the lobby is open.</summary>
     static void Open(string data)
     {
+        foreach (var f in typeof(GameDelegate).GetFields().Concat(typeof(GameContext).GetFields()).Where(f => f.IsStatic && typeof(System.Delegate).IsAssignableFrom(f.FieldType)))
+        {
+            f.SetValue(null, null);
+        }
         Game.Start(data);
         EngineLoop.Run(1f);
     }
@@ -150,7 +155,6 @@ public class MenuTests
     [Fact]
     public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
     {
-        GameDelegate.onPointChangedWithAnim = null;
         Open(NewData());
         DataManager.SetSkillLevel(1, 13);
         DataManager.SetSkillLevel(2, 1);
@@ -218,6 +222,60 @@ public class MenuTests
     }
 
     [Fact]
+    public void ChestsUnlockCountDownOpenEarlyWithGemsOrWhenReadyAndRevealTheirCards()
+    {
+        string data = NewData();
+        Open(data);
+        GameDB.Instance.chestCycleRegularManager.GetNextChest(out _);
+        GameDB.Instance.chestCycleRegularManager.GetNextChest(out _);
+        DataManager.SetGem(100);
+        Open(data);
+        Assert.Equal("TAP TO UNLOCK", Shown("ChestSlot2/panelBoxData/textTapToOpen"));
+        Tap("ChestSlot1/buttonOpenBox");
+        Tap("buttonUnlock");
+        Assert.True(GameContext.GetPlayerChestInfo()[1].isUnlocking);
+        Assert.Equal("2h 59m", Shown("ChestSlot1/panelBoxData/panelTimeRemaining/textRemaining"));
+        EngineLoop.Run(60f);
+        Assert.Equal("2h 58m", Shown("ChestSlot1/panelBoxData/panelTimeRemaining/textRemaining"));
+        Tap("ChestSlot1/buttonOpenBox");
+        Assert.Equal("18", Shown("PanelBoxInfo(Clone)/textPrice"));
+        Tap("buttonUnlock");
+        Assert.Equal(82, DataManager.GetGem());
+        EngineLoop.Run(3f);
+        Assert.Equal("GOLD", Shown("panelCardInfo/textCardName"));
+        for (int i = 0; i < 6; i++)
+        {
+            Commands.Run("tap");
+            EngineLoop.Run(1f);
+        }
+        Assert.True(Find("PanelOpenBox(Clone)/buttonClose").activeInHierarchy);
+        int cards = new[] { 1, 2, 3, 4, 5, 6 }.Sum(id => DataManager.GetSkillCard(id) + DataManager.GetPassiveCard(id) + DataManager.GetWeaponCard(id));
+        Assert.Equal(5, cards);
+        Assert.InRange(DataManager.GetGold(), 45, 55);
+        Tap("PanelOpenBox(Clone)/buttonClose");
+
+        GameContext.LoadPlayerChestInfo();
+        PlayerChestInfo[] chests = GameContext.GetPlayerChestInfo();
+        chests[0].timeStartUnlock = chests[1].timeStartUnlock = System.DateTime.Now.AddHours(-5);
+        chests[1].isUnlocking = true;
+        GameContext.SaveChestInfo(chests);
+        Open(data);
+        Assert.Equal("TAP TO OPEN", Shown("ChestSlot2/panelBoxData/textTapToOpen"));
+        int gold = DataManager.GetGold();
+        Tap("ChestSlot2/buttonOpenBox");
+        Assert.True(DataManager.GetGold() > gold);
+        gold = DataManager.GetGold();
+        Assert.Equal("OPEN NOW", Shown("FreeChest/textFreeBox"));
+        Tap("FreeChest/buttonBox");
+        Assert.Equal("UNLOCK IN", Shown("FreeChest/textFreeBox"));
+        Assert.True(DataManager.GetGold() > gold);
+
+        Open(data);
+        Assert.Equal(new[] { 0 }, GameContext.GetPlayerChestInfo().Select(c => c.index));
+        Assert.Equal("UNLOCK IN", Shown("FreeChest/textFreeBox"));
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
@@ -233,6 +291,129 @@ public class MenuTests
         Tap("Gold Chest/buttonPackage");
         Tap("buttonUnlock");
         Assert.Equal(10, DataManager.GetGem());
+    }
+
+    [Fact]
+    public void ShopSellsGoldForGemsAndAGemPackIsNotPaidByTheBillingStandIn()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetGem(100);
+        Tap("buttonShop");
+        Tap("Pile of Gold/buttonPackage");
+        Tap("buttonBuy");
+        EngineLoop.Run(3f);
+        Assert.Equal((150, 80), (DataManager.GetGold(), DataManager.GetGem()));
+        Assert.Equal("$0.99", Shown("Pile of Gems/textPrice"));
+        Tap("Pile of Gems/buttonPack");
+        EngineLoop.Run(3f);
+        Assert.Equal(80, DataManager.GetGem());
+        UnityEngine.Purchasing.UnityPurchasing.TestApproveNextPurchase = true;
+        Tap("Pile of Gems/buttonPack");
+        EngineLoop.Run(3f);
+        Assert.Equal(160, DataManager.GetGem());
+        Assert.Equal("160", Shown("PanelGem/textGem"));
+    }
+
+    [Fact]
+    public void AfterTheFirstMatchOneStarterPackIsTakenOnce()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.CompleteTut(2);
+        Open(data);
+        Tap("pack2/buttonPack");
+        EngineLoop.Run(2f);
+        Assert.Equal("Lumi", Shown("panelInfo/textHeroName"));
+        Assert.Equal("2800", Shown("panelInfo/textHealth"));
+        Tap("panelInfo/buttonSelect");
+        EngineLoop.Run(3f);
+        Assert.True(DataManager.GetHeroOwned(2) && DataManager.IsGetStarterPack);
+        Assert.Equal((1, 1, 1), (DataManager.GetWeaponLevel(2), DataManager.GetPassiveLevel(4), DataManager.GetPassiveCard(4)));
+        Assert.Equal("LobbyGame", SceneManager.GetActiveScene().name);
+        Assert.Null(Object.FindObjectOfType<PanelFirstMatchCompleted>());
+    }
+
+    [Fact]
+    public void UserLevelUpShowsTheCardsTheLevelUnlocksAndTheLevelListHoldsThem()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 2);
+        DataManager.SetGold(100);
+        DataManager.SetUserPoint(78);
+        Tap("buttonEquip");
+        Tap("BtnSkill_Dash/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(5f);
+        Assert.Equal("2", Shown("PanelUserLevelUp(Clone)/textLevel"));
+        string[] unlocked = { "Shotgun", "Shield", "Snare Bomb", "Move Speed Up" };
+        Assert.Equal(unlocked.OrderBy(n => n), Object.FindObjectsOfType<PanelCardUnlock>().Select(c => c.GetComponentInChildren<Text>(true).text).OrderBy(n => n));
+        Tap("Shotgun");
+        Assert.Equal("Shotgun", Shown("PanelUserLevelUp(Clone)/PanelSkillInfo/textName"));
+        Tap("PanelUserLevelUp(Clone)/buttonClose");
+        EngineLoop.Run(2f);
+        Assert.Equal((2, 3), (DataManager.GetUserLevel(), DataManager.GetUserPoint()));
+        Assert.Equal("3/180", Shown("PanelUserPoint/textProcess"));
+
+        Open(data);
+        Assert.Equal("2", Shown("PanelUserPoint/textLevel"));
+        Tap("panelLevel");
+        EngineLoop.Run(1f);
+        Assert.Equal(4, EngineLoop.SceneObjects.Count(o => o.activeInHierarchy && UiCommands.Path(o.transform).EndsWith("Level 2/gridLayout/PanelCardDetail(Clone)")));
+    }
+
+    [Fact]
+    public void SettingsAreSavedRenameChecksTheNameAndThePopupsAnswer()
+    {
+        string data = NewData();
+        Open(data);
+        Tap("ButtonSetting");
+        Tap("buttonSound");
+        Tap("buttonMusic");
+        Assert.Equal("SOUND : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textSound"));
+        Tap("PanelSettingMenu(Clone)/buttonClose");
+        PanelSetting.InstanceIngame();
+        EngineLoop.Frame();
+        Tap("buttonRadar");
+        Tap("buttonControl");
+        Tap("PanelSettingIngame(Clone)/buttonClose");
+        Assert.Equal((false, false, false), (DataManager.IsSoundOn, DataManager.IsMusicOn, DataManager.IsRadarOn));
+        bool joystick = DataManager.IsJoystickOn;
+
+        Tap("buttonRename");
+        Commands.Run("type inputFieldName Al");
+        Tap("buttonName");
+        Assert.Equal("Not Valid Name", Shown("messageLabel"));
+        Tap("yesButton");
+        Commands.Run("type inputFieldName Alice");
+        Tap("buttonName");
+        Tap("buttonRename");
+        Assert.Equal("You've already changed your name", Shown("messageLabel"));
+        Tap("yesButton");
+        Tap("buttonQuest");
+        Assert.Equal("Coming soon!", Shown("messageLabel"));
+        Tap("yesButton");
+        Commands.Run("key Escape");
+        Assert.StartsWith("Are you sure you want to exit", Shown("messageLabel"));
+        Tap("noButton");
+
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 2);
+        Tap("buttonEquip");
+        Tap("BtnSkill_Dash/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        Assert.Equal("You're out of gold. Go to shop to get some more!", Shown("messageLabel"));
+        Tap("yesButton");
+        Assert.True(Find("PanelMenu/PanelShop").activeInHierarchy);
+        Assert.Equal(1, DataManager.GetSkillLevel(1));
+
+        Open(data);
+        Assert.Equal("Alice", Shown("PanelPlayerName/textPlayerName"));
+        Tap("ButtonSetting");
+        Assert.Equal("MUSIC : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textMusic"));
+        Assert.Equal((false, joystick), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
     }
 
     static GameObject Find(string name)

@@ -39,10 +39,10 @@ public class TutTests : System.IDisposable
     {
         Start();
         Assert.Contains("Welcome, hero! What is your name?", Commands.Screen());
-        Run("type inputFieldName Al", "tap buttonName", "wait 2");
+        Run("type inputPlayerName Al", "tap buttonPlayerName", "wait 2");
         Assert.Contains("Not Valid Name", Commands.Screen());
         Assert.False(DataManager.IsSetPlayerName());
-        Run("tap yesButton", "type inputFieldName Alex", "tap buttonName", "wait 3");
+        Run("tap yesButton", "type inputPlayerName Alex", "tap buttonPlayerName", "wait 3");
         Assert.Equal("PvP_Map1", SceneManager.GetActiveScene().name);
         Assert.Equal("Alex", DataManager.PlayerName);
         Assert.True(DataManager.IsSetPlayerName());
@@ -55,7 +55,7 @@ public class TutTests : System.IDisposable
     public void TutorialMatchEndsInTheLobbyWithTutorialOneDone()
     {
         Start();
-        Run("type inputFieldName Alex", "tap buttonName", "wait 6", "move 1 0", "wait 0.4", "move 0 0");
+        Run("type inputPlayerName Alex", "tap buttonPlayerName", "wait 6", "move 1 0", "wait 0.4", "move 0 0");
         Assert.Contains("Shoot the two dummies", Commands.Screen());
         foreach (string dir in new[] { "2 0.1", "2 0.1", "2 -1.1", "2 -1.1", "2 -1.1" })
         {
@@ -85,7 +85,7 @@ public class TutTests : System.IDisposable
         }
         Assert.True(DataManager.IsCompleleTut(3));
         Assert.Equal(1, DataManager.GetWeaponLevel(5));
-        Assert.DoesNotContain("Pack1/buttonPack", Commands.Screen());
+        Assert.DoesNotContain("pack1/buttonPack", Commands.Screen());
         Assert.DoesNotContain("objPanelText/textTut", Commands.Screen());
     }
 
@@ -131,11 +131,11 @@ public class TutTests : System.IDisposable
         DataManager.CompleteTut(2);
         DataManager.CompleteTut(3);
         SceneManager.LoadScene("LobbyGame");
-        Run("wait 2", "tap Pack1/buttonPack", "wait 2", "tap PanelStarterPackInfo/buttonSelect", "wait 3");
+        Run("wait 2", "tap pack1/buttonPack", "wait 2", "tap panelInfo/buttonSelect", "wait 3");
         Assert.True(DataManager.IsGetStarterPack);
         Assert.True(DataManager.GetHeroOwned(1));
         Assert.Equal("LobbyGame", SceneManager.GetActiveScene().name);
-        Assert.DoesNotContain("Pack1/buttonPack", Commands.Screen());
+        Assert.DoesNotContain("pack1/buttonPack", Commands.Screen());
     }
 
     /// <summary>A death before the rule spawned its controller is ignored; in the tutorial match the player
@@ -149,7 +149,7 @@ public class TutTests : System.IDisposable
         rule.Init(null);
         GameUtils.RaiseMessage(GameEvent.PvPEvent.CharacterDie.Instance);
 
-        Run("type inputFieldName Alex", "tap buttonName", "wait 6");
+        Run("type inputPlayerName Alex", "tap buttonPlayerName", "wait 6");
         CharacterMainController me = PvPManager.MyPlayer;
         CharacterMainController bot = PvPManager.Instance.SpawnOfflineBot(6, 0, PvPGameConfig.PlayerProperties_Me.infor);
         int mySpawns = 0, botSpawns = 0;
