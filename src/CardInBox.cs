@@ -296,6 +296,6 @@ public class CardInBox : MonoBehaviour
 
     private void OnDisable()
     {
-        GameContext.isDisableEscape = true;
+        GameContext.isDisableEscape = false;
     }
 }

@@ -20,6 +20,7 @@ public class MenuTests
         {
             f.SetValue(null, null);
         }
+        GameContext.isDisableEscape = false;
         Game.Start(data);
         EngineLoop.Run(1f);
     }
@@ -253,6 +254,10 @@ public class MenuTests
         Assert.Equal(5, cards);
         Assert.InRange(DataManager.GetGold(), 45, 55);
         Tap("PanelOpenBox(Clone)/buttonClose");
+        EngineLoop.Run(0.1f);
+        Commands.Run("key Escape");
+        Assert.StartsWith("Are you sure you want to exit", Shown("messageLabel"));
+        Tap("noButton");
 
         GameContext.LoadPlayerChestInfo();
         PlayerChestInfo[] chests = GameContext.GetPlayerChestInfo();
