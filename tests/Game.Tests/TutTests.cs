@@ -55,12 +55,14 @@ public class TutTests : System.IDisposable
     public void TutorialMatchEndsInTheLobbyWithTutorialOneDone()
     {
         Start();
-        Run("type inputPlayerName Alex", "tap buttonPlayerName", "wait 6", "move 1 0", "wait 0.4", "move 0 0");
+        Run("type inputPlayerName Alex", "tap buttonPlayerName", "wait 6");
+        Assert.Contains("Walk to the marker", Commands.Screen());
+        Run("move 1 0", "wait 0.4", "move 0 0");
         Assert.Contains("Shoot the two dummies", Commands.Screen());
-        foreach (string dir in new[] { "2 0.1", "2 0.1", "2 -1.1", "2 -1.1", "2 -1.1" })
-        {
-            Run("fire " + dir, "wait 1.5");
-        }
+        Run("fire 2 0.1", "wait 1.5", "fire 2 0.1", "wait 1.5");
+        Assert.DoesNotContain("Dummy1/textHealth", Commands.Screen());
+        Assert.Contains("Shoot the two dummies", Commands.Screen());
+        Run("fire 2 -1.1", "wait 1.5", "fire 2 -1.1", "wait 1.5", "fire 2 -1.1", "wait 1.5");
         Assert.Contains("This one moves", Commands.Screen());
         for (int i = 0; i < 60 && SceneManager.GetActiveScene().name == "PvP_Map1"; i++)
         {
