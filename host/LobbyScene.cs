@@ -1,5 +1,6 @@
 // Builds the "LobbyGame" scene (the menu) as the editor would hold it: the tab bar and its five panels,
 // the counters, the chest slots, the hero screen, the shop and the scene singletons.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -24,8 +25,13 @@ public static class LobbyScene
         Ui.Add<PanelCoin>(menu, "PanelCoin");
         Ui.Add<PanelGem>(menu, "PanelGem");
         Ui.Add<PanelTrophy>(menu, "PanelTrophy");
-        PanelUserLevelUnlock unlock = Ui.Add<PanelUserLevelUnlock>(Ui.Add<PanelUserPoint>(menu, "PanelUserPoint").transform, "panelUserUnlock");
+        PanelUserPoint userPoint = Ui.Add<PanelUserPoint>(menu, "PanelUserPoint");
+        Ui.Button(userPoint.transform, "panelLevel", userPoint.ShowCardUnlock);
+        PanelUserLevelUnlock unlock = Ui.Add<PanelUserLevelUnlock>(userPoint.transform, "panelUserUnlock");
         unlock.level = 13;
+        unlock.panelPrefab = Ui.Prefab<PanelLevelDetail>("PanelLevelDetail", d => Ui.Set(d, "cardPrefab", Ui.Prefab<PanelCardDetail>("PanelCardDetail", MenuAssets.Card)));
+        Ui.Set(unlock, "panelInfo", SkillInfo(unlock.transform));
+        Ui.Button(unlock.transform, "buttonClose", unlock.OnClickCloseButton);
         unlock.gameObject.SetActive(false);
         LB_PanelPlayerName playerName = Ui.Add<LB_PanelPlayerName>(menu, "PanelPlayerName");
         Ui.Button(playerName.transform, "buttonRename", playerName.OnClickRename);
@@ -46,11 +52,44 @@ public static class LobbyScene
         rename.SetActive(false);
 
         Ui.Add<SpawnCurrrency>(canvas, "SpawnCurrency");
-        Ui.Node("IAPController", null, typeof(IAPController));
         Ui.Node("FirebaseManager", null, typeof(FirebaseManager));
         Wiring.Fill(canvas.gameObject);
-        Wiring.Fill(GameObject.Find("IAPController"));
-        menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", null).gameObject;
+        var iap = new GameObject("IAPController");
+        iap.SetActive(false);
+        iap.AddComponent<IAPController>().listInappItem = GameDB.Instance.shopItemManager.gemItems.Select(g => g.inappConfig).ToList();
+        Wiring.Fill(iap);
+        iap.SetActive(true);
+        menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", FirstMatchReward).gameObject;
+        TutAssets.AddToLobby(canvas);
+    }
+
+    /// <summary>The reward after the first match: two starter packs (a hero with its weapon), one with a rare skill
+    /// card, one with an epic passive; selecting one in the info box takes it.</summary>
+    static void FirstMatchReward(PanelFirstMatchCompleted reward)
+    {
+        GameDB db = GameDB.Instance;
+        reward.gameObject.AddComponent<Canvas>();
+        PanelStarterPackController controller = reward.gameObject.AddComponent<PanelStarterPackController>();
+        reward.skillStatRare = db.skillStatManager.skillStats.Where(s => s.Rarity == RARITY.RARE).ToArray();
+        reward.passiveEpic = db.passiveStatManager.passives.Where(p => p.Rarity == RARITY.EPIC).ToArray();
+        reward.pack1 = StarterPack(reward.transform, "pack1", db.heroStatManager.heroes[1]);
+        reward.pack2 = StarterPack(reward.transform, "pack2", db.heroStatManager.heroes[2]);
+        Ui.Set(controller, "starterPacks", new[] { reward.pack1, reward.pack2 });
+        Ui.Node("panelText", reward.transform).SetActive(false);
+        Ui.Button(reward.transform, "buttonSelect", null).gameObject.SetActive(false);
+        PanelStarterPackInfo info = Ui.Add<PanelStarterPackInfo>(reward.transform, "panelInfo");
+        Ui.Button(info.transform, "buttonSelect", reward.SelectPack);
+        info.gameObject.SetActive(false);
+    }
+
+    static PanelStarterPack StarterPack(Transform parent, string name, Hero hero)
+    {
+        PanelStarterPack pack = Ui.Add<PanelStarterPack>(parent, name);
+        Ui.Set(pack, "hero", hero);
+        Ui.Set(pack, "weapon", GameDB.Instance.weaponStatManager.weaponStats.First(w => w.HeroClass == hero.Class));
+        Ui.Set(pack, "numberWeaponCard", 1);
+        pack.gameObject.SetActive(false);
+        return pack;
     }
 
     static void Lobby(Transform lobby)
@@ -59,6 +98,14 @@ public static class LobbyScene
         Ui.Set(controller, "stars", System.Array.ConvertAll(Ui.Many<Image>(lobby, "star", 5), i => i.gameObject));
         ButtonBoxController boxes = Ui.Add<ButtonBoxController>(lobby, "ChestSlots");
         boxes.buttonBoxes = Ui.Many<ButtonBoxMainMenu>(boxes.transform, "ChestSlot", 4);
+        foreach (ButtonBoxMainMenu slot in boxes.buttonBoxes)
+        {
+            Transform data = Ui.Node("panelBoxData", slot.transform).transform;
+            Ui.Text(data, "textTapToOpen");
+            Ui.Text(Ui.Node("panelTimeRemaining", data).transform, "textRemaining");
+            Ui.Text(Ui.Node("panelOpenNow", data).transform, "textPriceOpenNow");
+            Ui.Text(Ui.Node("panelBoxTime", data).transform, "textBoxTime");
+        }
         Ui.Add<ButtonFreeBox>(boxes.transform, "FreeChest");
         Ui.Add<ButtonGameQuest>(lobby, "ButtonQuest");
     }
@@ -74,6 +121,10 @@ public static class LobbyScene
         Ui.Set(data, "buttonSelectPassive", Ui.Many<HE_ButtonSelectPassive>(data.transform, "PassiveSlot", 4));
         Ui.Set(data, "circleGrade", System.Array.ConvertAll(Ui.Many<RectTransform>(data.transform, "grade", 5), r => r.gameObject));
         Ui.Set(data, "imageStarButtons", Ui.Many<Image>(data.transform, "upgradeStar", 5));
+        HE_HeroUpgrade upgrade = Ui.Add<HE_HeroUpgrade>(data.transform, "panelHeroUpgrade");
+        Ui.Set(upgrade, "currentStat", GradeStat(upgrade.transform, "currentStat"));
+        Ui.Set(upgrade, "nextGradeStat", GradeStat(upgrade.transform, "nextGradeStat"));
+        upgrade.gameObject.SetActive(false);
         for (int i = 0; i < 2; i++)
         {
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectSkill>()[i], "index", i);
@@ -84,14 +135,22 @@ public static class LobbyScene
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "index", i);
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "spriteFrameRarity", Ui.Sprites("frame", 4));
         }
-        Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", null));
+        Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", Hidden("buttonUnequip")));
         Ui.Set(Ui.Add<HE_PanelListWeapon>(t, "PanelListWeapon"), "buttonWeaponPrefab", Ui.Prefab<HE_ButtonWeapon>("WeaponCard", null));
-        Ui.Set(Ui.Add<HE_PanelListPassive>(t, "PanelListPassive"), "buttonPassivePrefab", Ui.Prefab<HE_ButtonPassive>("PassiveCard", null));
+        Ui.Set(Ui.Add<HE_PanelListPassive>(t, "PanelListPassive"), "buttonPassivePrefab", Ui.Prefab<HE_ButtonPassive>("PassiveCard", Hidden("buttonUnequip")));
+        Ui.Add<GridLayoutGroup>(t.Find("PanelListSkill"), "buttonContainer");
+        Ui.Add<GridLayoutGroup>(t.Find("PanelListPassive"), "buttonContainer");
+        Transform content = Ui.Node("content", t.Find("PanelListWeapon")).transform;
+        Ui.Add<GridLayoutGroup>(content, "buttonContainerEnable");
+        Ui.Add<GridLayoutGroup>(content, "buttonContainerDisable");
         Ui.Set(Ui.Add<HE_PanelListSkin>(t, "PanelListSkin"), "buttonSkinPrefab", Ui.Prefab<HE_ButtonSkin>("SkinCard", null));
         Ui.Set(Ui.Add<HE_PanelHeroStats>(t, "PanelHeroStats"), "panelDetails", Ui.Many<HE_InfoPanelDetail>(t.Find("PanelHeroStats"), "detail", 6));
-        HE_PanelSkillInfo info = Ui.Add<HE_PanelSkillInfo>(t, "PanelSkillInfo");
-        Ui.Set(info, "panelInfoDetails", Ui.Many<HE_InfoPanelDetail>(info.transform, "detail", 6));
-        info.gameObject.SetActive(false);
+        HE_PanelSkillInfo info = SkillInfo(t);
+        Ui.Set(equipment, "panelInfo", info);
+        foreach (MonoBehaviour list in new MonoBehaviour[] { t.GetComponentInChildren<HE_PanelListSkill>(), t.GetComponentInChildren<HE_PanelListWeapon>(), t.GetComponentInChildren<HE_PanelListPassive>() })
+        {
+            Ui.Set(list, "panelSkillInfo", info);
+        }
         foreach (string tab in new[] { "tabSkill", "tabPassive", "tabStat", "tabSkin", "tabWeapon" })
         {
             Toggle toggle = Ui.Toggle(t, tab, tab == "tabSkill");
@@ -100,6 +159,36 @@ public static class LobbyScene
         }
 
         screen.SetActive(false);
+    }
+
+    /// <summary>The card info box (stats at this level and the next, upgrade), hidden until a card is shown.</summary>
+    public static HE_PanelSkillInfo SkillInfo(Transform parent)
+    {
+        HE_PanelSkillInfo info = Ui.Add<HE_PanelSkillInfo>(parent, "PanelSkillInfo");
+        Ui.Set(info, "panelInfoDetails", Ui.Many<HE_InfoPanelDetail>(info.transform, "detail", 6));
+        info.gameObject.SetActive(false);
+        return info;
+    }
+
+    /// <summary>One column of the grade upgrade box: level, stars, passive slots, health, speed and ability.</summary>
+    static HE_HeroUpgrade.HeroGradeStat GradeStat(Transform parent, string name)
+    {
+        Transform column = Ui.Node(name, parent).transform;
+        var stat = new HE_HeroUpgrade.HeroGradeStat();
+        foreach (string text in new[] { "textLevel", "textHealth", "textSpeed", "textAbilityName" })
+        {
+            Ui.Set(stat, text, Ui.Text(column, text));
+        }
+        Ui.Set(stat, "stars", System.Array.ConvertAll(Ui.Many<Image>(column, "star", 5), i => i.gameObject));
+        Ui.Set(stat, "slots", System.Array.ConvertAll(Ui.Many<Image>(column, "slot", 4), i => i.gameObject));
+        Ui.Set(stat, "panelDetails", Ui.Many<HE_InfoPanelDetail>(column, "detail", 6));
+        return stat;
+    }
+
+    /// <summary>A prefab's button that the editor left hidden until the code shows it.</summary>
+    static System.Action<Component> Hidden(string button)
+    {
+        return card => Ui.Button(card.transform, button, null).gameObject.SetActive(false);
     }
 
     static void Shop(GameObject shop)

@@ -103,6 +103,7 @@ public static class MatchScene
         gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
         Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
 
+        TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
         pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();
         pvp.photonPvPManager.photonView = pvp.photonPvPManager.gameObject.AddComponent<PhotonView>();

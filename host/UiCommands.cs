@@ -1,4 +1,5 @@
-// Typed commands of the start (see README): tap and type on the active UI.
+// Typed commands of the start (see README): tap and type on the active UI; a bare tap clicks the screen, key presses
+// a key for a frame.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,9 +10,28 @@ public static class UiCommands
 {
     public static void Run(string[] words)
     {
+        if (words.Length < 2 && words[0] == "tap")
+        {
+            Input.SetMouseButton(0, true);
+            EngineLoop.Frame();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Frame();
+            Console.WriteLine("Tapped the screen");
+            return;
+        }
         if (words.Length < 2)
         {
-            Console.WriteLine("Usage: tap NAME | type NAME TEXT");
+            Console.WriteLine("Usage: tap [NAME] | type NAME TEXT | key NAME");
+            return;
+        }
+        if (words[0] == "key")
+        {
+            KeyCode key = Enum.Parse<KeyCode>(words[1], true);
+            Input.SetKey(key, true);
+            EngineLoop.Frame();
+            Input.SetKey(key, false);
+            EngineLoop.Frame();
+            Console.WriteLine("Pressed " + key);
             return;
         }
         if (words[0] == "type")
@@ -62,12 +82,29 @@ public static class UiCommands
     {
         string[] parts = name.Split('#');
         var found = EngineLoop.SceneObjects.Where(go => go.activeInHierarchy && can(go)
-            && (go.name == parts[0] || Path(go.transform).EndsWith("/" + parts[0]))).ToList();
+            && (go.name == parts[0] || ("/" + Path(go.transform)).EndsWith("/" + parts[0]))).ToList();
         return parts.Length > 1 ? found.ElementAtOrDefault(int.Parse(parts[1]) - 1) : found.LastOrDefault();
     }
 
     public static string Path(Transform t)
     {
-        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        return t.parent == null ? Name(t) : Path(t.parent) + "/" + Name(t);
+    }
+
+    /// <summary>A list entry (a spawned copy) goes by its label, the first text under it: "Health Up/buttonEquip".</summary>
+    public static string Name(Transform t)
+    {
+        if (t.name.EndsWith("(Clone)") && t.parent != null)
+        {
+            foreach (Transform child in t)
+            {
+                string label = child.GetComponent<Text>()?.text ?? child.GetComponent<TMPro.TMP_Text>()?.text;
+                if (!string.IsNullOrEmpty(label))
+                {
+                    return label;
+                }
+            }
+        }
+        return t.name;
     }
 }
