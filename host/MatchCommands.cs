@@ -93,7 +93,7 @@ public static class MatchCommands
             var hp = c.GetComponent<CharacterHealthController>();
             var p = c.transform.position;
             text.Append(string.Format(CultureInfo.InvariantCulture, "[{0}] {1} team {2} HP {3}/{4} at ({5:0.0}, {6:0.0})\n",
-                c.isMainPlayer ? "you" : c.AIController != null ? "bot" : "hero", info.DisplayName ?? c.name, info.TeamCode,
+                c.isMainPlayer ? "you" : c.AIController != null ? "bot" : "hero", string.IsNullOrEmpty(info.DisplayName) ? c.name : info.DisplayName, info.TeamCode,
                 hp.currentHealth, hp.initHealth, p.x, p.y));
         }
     }

@@ -11,11 +11,18 @@ public class MatchTests
     /// <summary>Starts the program on a new player and presses "play solo" with no players; the match is on after its intro.</summary>
     static void PlaySolo(int seconds)
     {
-        Game.Start(RulesFixture.Fresh());
-        EngineLoop.Run(1f);
+        Open();
         DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = seconds;
         Commands.Run("tap buttonPlay_solo_noPlayer");
         EngineLoop.Run(8f);
+    }
+
+    /// <summary>Starts the program on a new player, as a fresh run does, and runs until the lobby is open.</summary>
+    static void Open()
+    {
+        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
+        Game.Start(RulesFixture.Fresh());
+        EngineLoop.Run(1f);
     }
 
     static string Shown(string name)
@@ -171,5 +178,35 @@ public class MatchTests
         Assert.True(bot.gameObject.activeSelf);
         Assert.Equal(hp.initHealth, hp.currentHealth);
         Assert.Equal(PvPManager.Instance.SpawnPosRights[0].position.x, bot.transform.position.x, 1);
+    }
+
+    [Fact]
+    public void TrainingFromTheDebugButtonHasThreeStandingBotsAndAMirrorBot_AKilledBotRespawnsOnceAtItsPoint()
+    {
+        Open();
+        Commands.Run("call LB_PanelLobbyController.Test_SoloTest");
+        EngineLoop.Run(3f);
+        Assert.Equal("PvP_Map1", SceneManager.GetActiveScene().name);
+        var bots = UnityEngine.Object.FindObjectsOfType<OnlineBotAIMainController>();
+        Assert.Equal(4, bots.Length);
+        Assert.Equal(3, bots.Count(b => !b.CanMove));
+        CharacterMainController me = PvPManager.MyPlayer;
+        Vector3 point = PvPManager.Instance.SpawnPosSolo[0].position;
+        CharacterMainController bot = bots.Select(b => b.CharacterController).Single(c => ((Vector2)(c.transform.position - point)).magnitude < 0.1f);
+        int spawns = 0;
+        GameUtils.AddHandler<GameEvent.PvPEvent.CharacterSpawn>(e => spawns += e.character == bot ? 1 : 0);
+
+        for (int i = 0; i < 80 && bot.gameObject.activeSelf; i++)
+        {
+            me.transform.position = bot.transform.position + new Vector3(-2.5f, 0, 0);
+            Commands.Run("fire 1 0");
+            EngineLoop.Run(0.3f);
+        }
+        Assert.False(bot.gameObject.activeSelf);
+        EngineLoop.Run(8f);
+        Assert.True(bot.gameObject.activeSelf);
+        Assert.Equal(1, spawns);
+        Assert.Equal(point.x, bot.transform.position.x, 2);
+        Assert.Equal(point.y, bot.transform.position.y, 2);
     }
 }
