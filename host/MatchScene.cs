@@ -101,7 +101,14 @@ public static class MatchScene
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
         gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
-        Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
+        var emotions = Ui.Button(gui.HUD_All.transform, "ButtonEmotions", null).gameObject.AddComponent<ButtonEmotions>();
+        emotions.GetComponent<Button>().onClick.AddPersistentListener(emotions.ShowOnOffEmotion);
+        emotions.panelEmotion = Child(emotions.gameObject, "panelEmotion");
+        foreach (EmotionID id in System.Enum.GetValues(typeof(EmotionID)))
+        {
+            Ui.Button(emotions.panelEmotion.transform, "Emotion_" + id, () => emotions.SendEmotion((int)id));
+        }
+        emotions.panelEmotion.SetActive(false);
 
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
         pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();

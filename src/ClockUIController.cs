@@ -53,6 +53,7 @@ public class ClockUIController : MonoBehaviour
 
         this.onDone = onDone;
         _showEndingSoon = false;
+        lastTime = (int)targetTime;
 
 
         Text_time.text = string.Empty;

@@ -209,4 +209,52 @@ public class MatchTests
         Assert.Equal(point.x, bot.transform.position.x, 2);
         Assert.Equal(point.y, bot.transform.position.y, 2);
     }
+
+    static GameObject Found(string path)
+    {
+        return EngineLoop.SceneObjects.First(o => UiCommands.Path(o.transform).EndsWith(path));
+    }
+
+    [Fact]
+    public void EmotesShowOnTheAvatars_AKilledBotsAvatarCountsItsRespawn_TheClockWarnsOnlyInTheLastTenSeconds()
+    {
+        Open();
+        DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = 20;
+        Commands.Run("tap buttonPlay_solo_noPlayer");
+        EngineLoop.Run(2f);
+        int endingSoon = 0;
+        float warnedAt = 0;
+        GameUtils.AddHandler<GameEvent.PvPEvent.GameEndingSoon>(e => { endingSoon++; warnedAt = PvPManager.Instance.UI_clock.GetTime_Current; });
+        EngineLoop.Run(6f);
+        Assert.Equal("00:1", Shown("Clock/Text_time").Substring(0, 4));
+        Assert.Equal(0, endingSoon);
+
+        Commands.Run("tap ButtonEmotions");
+        Commands.Run("tap Emotion_CRY");
+        Assert.True(Found("Ally0/panelEmotion").activeSelf);
+        Assert.Equal("CRY", Found("Ally0/animatorEmotion").GetComponent<Animator>().runtimeAnimatorController.name);
+        Assert.False(Found("HUD_All/ButtonEmotions").GetComponent<Button>().interactable);
+
+        CharacterMainController me = PvPManager.MyPlayer;
+        me.transform.position = new Vector3(-7.5f, -0.16f, -0.16f);
+        CharacterMainController bot = StillBot(new Vector3(-4.5f, -0.16f, -0.16f));
+        for (int i = 0; i < 60 && bot.gameObject.activeSelf; i++)
+        {
+            Commands.Run("fire 1 0");
+            EngineLoop.Run(0.3f);
+        }
+        Assert.False(bot.gameObject.activeSelf);
+        Assert.True(Found("Enemy0/panelRespawn").activeSelf);
+        EngineLoop.Run(1.1f);
+        Assert.Equal("1", Shown("Enemy0/textTimeRespawn"));
+        EngineLoop.Run(3f);
+        Assert.False(Found("Enemy0/panelRespawn").activeSelf);
+
+        for (int i = 0; i < 40 && endingSoon == 0; i++)
+        {
+            EngineLoop.Run(0.5f);
+        }
+        Assert.Equal(1, endingSoon);
+        Assert.InRange(warnedAt, 8f, 10f);
+    }
 }
