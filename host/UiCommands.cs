@@ -52,6 +52,7 @@ public static class UiCommands
         catch (Exception e)
         {
             Debug.LogException(e.InnerException ?? e);
+            done = true;
         }
         Console.WriteLine(done ? "Tapped " + Path(target.transform) : (target == null ? "No active button " : "Not interactable: ") + name);
         EngineLoop.Frame();
