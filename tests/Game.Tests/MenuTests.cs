@@ -140,12 +140,14 @@ public class MenuTests
         Open(data);
         Tap("buttonEquip");
         Assert.Equal("1", Shown("PanelEquip/textUpgradeSkill"));
+        Assert.Equal("1", Shown("PanelMenu/textNotiUpgrade"));
         Tap("BtnSkill_Dash/buttonInfo");
         Assert.Equal("UPGRADE", Shown("BtnSkill_Dash/buttonInfo/Text"));
         Tap("PanelSkillInfo/buttonUpgrade");
         EngineLoop.Run(3f);
         Assert.Equal((95, 2, 1, 5), (DataManager.GetGold(), DataManager.GetSkillLevel(1), DataManager.GetSkillCard(1), DataManager.GetUserPoint()));
         Assert.Equal("0", Shown("PanelEquip/textUpgradeSkill"));
+        Assert.Equal("0", Shown("PanelMenu/textNotiUpgrade"));
         Assert.Equal("5/80", Shown("PanelUserPoint/textProcess"));
 
         Open(data);
@@ -250,6 +252,8 @@ public class MenuTests
             EngineLoop.Run(1f);
         }
         Assert.True(Find("PanelOpenBox(Clone)/buttonClose").activeInHierarchy);
+        Assert.Equal(DataManager.NumberNew.ToString(), Shown("PanelMenu/textNotiNew"));
+        Assert.True(DataManager.NumberNew > 0);
         int cards = new[] { 1, 2, 3, 4, 5, 6 }.Sum(id => DataManager.GetSkillCard(id) + DataManager.GetPassiveCard(id) + DataManager.GetWeaponCard(id));
         Assert.Equal(5, cards);
         Assert.InRange(DataManager.GetGold(), 45, 55);
