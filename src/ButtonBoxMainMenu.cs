@@ -136,7 +136,7 @@ public class ButtonBoxMainMenu : MonoBehaviour
                 // unlocking.
                 PanelBoxInfo.Instance().SetData(indexBox, chestData, timeWaiting, false, buttonBoxUnlocking == null);  
             }
-            else if (timeWaiting == 0)
+            else if (timeWaiting == 0 || isBoxUnlocked)
             {
                 PanelOpenBox.Instance().SetData(chestData);
                 GameContext.LoadPlayerChestInfo();

@@ -285,6 +285,24 @@ public class MenuTests
     }
 
     [Fact]
+    public void AChestThatBecomesReadyWhileTheLobbyIsOpenOpensOnATap()
+    {
+        string data = NewData();
+        Open(data);
+        GameDB.Instance.chestCycleRegularManager.GetNextChest(out _);
+        PlayerChestInfo[] chests = GameContext.GetPlayerChestInfo();
+        chests[1].isUnlocking = true;
+        chests[1].timeStartUnlock = System.DateTime.Now.AddMinutes(-180).AddSeconds(2);
+        GameContext.SaveChestInfo(chests);
+        Open(data);
+        EngineLoop.Run(3f);
+        Assert.Equal("TAP TO OPEN", Shown("ChestSlot1/panelBoxData/textTapToOpen"));
+        Tap("ChestSlot1/buttonOpenBox");
+        Assert.True(DataManager.GetGold() > 0);
+        Assert.Single(GameContext.GetPlayerChestInfo().Where(c => c != null));
+    }
+
+    [Fact]
     public void ShopChestIsPaidWithGemsAndGrantsGoldAndCards()
     {
         string data = NewData();
