@@ -60,6 +60,7 @@ public static class LobbyScene
         Wiring.Fill(iap);
         iap.SetActive(true);
         menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", FirstMatchReward).gameObject;
+        TutAssets.AddToLobby(canvas);
     }
 
     /// <summary>The reward after the first match: two starter packs (a hero with its weapon), one with a rare skill

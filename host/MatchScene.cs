@@ -110,6 +110,7 @@ public static class MatchScene
         }
         emotions.panelEmotion.SetActive(false);
 
+        TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
         pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();
         pvp.photonPvPManager.photonView = pvp.photonPvPManager.gameObject.AddComponent<PhotonView>();
