@@ -222,6 +222,7 @@ public class MatchTests
         DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = 20;
         Commands.Run("tap buttonPlay_solo_noPlayer");
         EngineLoop.Run(2f);
+        Assert.Equal("Comet", Shown("PanelEnemy/Player0/Text_HeroName"));
         int endingSoon = 0;
         float warnedAt = 0;
         GameUtils.AddHandler<GameEvent.PvPEvent.GameEndingSoon>(e => { endingSoon++; warnedAt = PvPManager.Instance.UI_clock.GetTime_Current; });

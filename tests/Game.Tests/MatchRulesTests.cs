@@ -1,0 +1,104 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Rules of a running match, through the scene as the program builds it: damage after armor, shields
+/// and spawn immunity, rune capture, and the end box's trophies and rewards.
+/// </summary>
+public class MatchRulesTests
+{
+    static CharacterMainController StartSoloWithStillBot(Vector3 botAt)
+    {
+        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
+        Game.Start(RulesFixture.Fresh());
+        EngineLoop.Run(1f);
+        Commands.Run("tap buttonPlay_solo_noPlayer");
+        EngineLoop.Run(8f);
+        CharacterMainController bot = PvPManager.OtherPlayer.Single();
+        bot.GetComponent<OnlineBotAIMainController>().CanUpdate = false;
+        bot.MoveController.StopMove();
+        bot.transform.position = botAt;
+        return bot;
+    }
+
+    static float HitOnce(CharacterMainController bot)
+    {
+        var hp = bot.GetComponent<CharacterHealthController>();
+        float before = hp.currentHealth;
+        var weapon = PvPManager.MyPlayer.GetComponent<CharacterWeaponController>();
+        while (!weapon.CanShoot())
+        {
+            EngineLoop.Frame();
+        }
+        Commands.Run("fire 1 0");
+        EngineLoop.Run(0.4f);
+        return before - hp.currentHealth;
+    }
+
+    [Fact]
+    public void ABulletDealsItsDamageLessArmor_NothingThroughAShieldOrWhileImmune()
+    {
+        CharacterMainController bot = StartSoloWithStillBot(new Vector3(-4.5f, -0.16f, -0.16f));
+        PvPManager.MyPlayer.transform.position = new Vector3(-7.5f, -0.16f, -0.16f);
+        var hp = bot.GetComponent<CharacterHealthController>();
+        int damage = PvPManager.MyPlayer.GetComponent<CharacterWeaponController>().weaponStat.DamagePerBullet;
+
+        hp.SetArmor(100);
+        Assert.Equal(damage - 100, HitOnce(bot));
+        hp.SetArmor(damage);
+        Assert.Equal(0, HitOnce(bot));
+        hp.SetArmor(0);
+        hp.isShieldProtecting = true;
+        Assert.Equal(0, HitOnce(bot));
+        hp.isShieldProtecting = false;
+        bot.SetCanTakeDamage(false);
+        Assert.Equal(0, HitOnce(bot));
+        bot.SetCanTakeDamage(true);
+        Assert.Equal(damage, HitOnce(bot));
+    }
+
+    [Fact]
+    public void TheRuneGoesToTheOneInItsAreaAfterTheCaptureTimeAndScoresItsValue()
+    {
+        StartSoloWithStillBot(new Vector3(7.5f, -3.16f, -3.16f));
+        PvPManager.MyPlayer.transform.position = new Vector3(-1.5f, -0.16f, -0.16f);
+        for (int i = 0; i < 100 && Object.FindObjectOfType<ItemRune>() == null; i++)
+        {
+            EngineLoop.Run(0.1f);
+        }
+        ItemRune rune = Object.FindObjectOfType<ItemRune>();
+        Assert.NotNull(rune);
+        EngineLoop.Run(0.2f);
+        Assert.Equal(PvPManager.MyPlayer, rune.CurrentTaker);
+        EngineLoop.Run(2.5f);
+        Assert.Equal(0, PvPManager.Instance.GetMyTeamScore());
+        EngineLoop.Run(0.5f);
+        Assert.False(rune.gameObject.activeSelf);
+        Assert.Equal(PvPManager.MyPlayer, ItemRune.CharacterOwner);
+        Assert.Equal(3, PvPManager.Instance.GetMyTeamScore());
+        Assert.Equal(0, PvPManager.Instance.GetOtherTeamScore());
+    }
+
+    [Fact]
+    public void TheEndBoxSavesTheNewTrophiesAndPaysGoldAndAChestOnlyForAWin()
+    {
+        StartSoloWithStillBot(new Vector3(7.5f, -3.16f, -3.16f));
+        DataManager.SetUserTrophy(100);
+        PanelEndGameBox box = PanelEndGameBox.Instance();
+        box.SetStatus(1, 3, 90);
+        Assert.Equal(90, DataManager.GetUserTrophy());
+        Assert.Equal(0, DataManager.GetGold());
+        box.SetStatus(2, 2, -1);
+        Assert.Equal(90, DataManager.GetUserTrophy());
+        Assert.Equal(0, DataManager.GetGold());
+        GameContext.LoadPlayerChestInfo();
+        int chests = GameContext.GetPlayerChestInfo().Length;
+        box.SetStatus(3, 1, 110);
+        Assert.Equal(110, DataManager.GetUserTrophy());
+        Assert.Equal(GameConst.GoldGain_Base + GameConst.GoldGain_BonusPerUserLevel * DataManager.GetUserLevel(), DataManager.GetGold());
+        GameContext.LoadPlayerChestInfo();
+        Assert.Equal(chests + 1, GameContext.GetPlayerChestInfo().Length);
+    }
+}
