@@ -143,6 +143,7 @@ public static class MatchScene
                 Child(panel, "Player" + i).AddComponent<PanelBattlePlayerInfor>();
             }
         }
+        pvp.Panel_introIngame.gameObject.SetActive(false);
         builder.polygonCollider.pathCount = 0;
         builder.polygonCollider.pathCount = 16;
         foreach (GameObject root in roots)

@@ -9,6 +9,7 @@ public class GameRule_Training : GameRule
     public override void Init(PvPManager pvpManager)
     {
         base.Init(pvpManager);
+        pvpManager.LoadGameModeConfig(gameModeData);
 
       
         GameUtils.AddHandler<GameEvent.PvPEvent.CharacterDie>(this.OnCharacterDieEvent);

@@ -190,6 +190,7 @@ public class MatchTests
         var bots = UnityEngine.Object.FindObjectsOfType<OnlineBotAIMainController>();
         Assert.Equal(4, bots.Length);
         Assert.Equal(3, bots.Count(b => !b.CanMove));
+        Assert.DoesNotContain("Button_Confirm", Commands.Screen());
         CharacterMainController me = PvPManager.MyPlayer;
         Vector3 point = PvPManager.Instance.SpawnPosSolo[0].position;
         CharacterMainController bot = bots.Select(b => b.CharacterController).Single(c => ((Vector2)(c.transform.position - point)).magnitude < 0.1f);
