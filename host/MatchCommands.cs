@@ -56,13 +56,19 @@ public static class MatchCommands
         }
     }
 
-    /// <summary>The finger on the attack joystick: press, drag to dir, and on fire lift it there.</summary>
+    /// <summary>The finger on the attack joystick: press, drag to dir, and on fire lift it there; a fire without a
+    /// direction is a tap, which shoots at the nearest enemy.</summary>
     static void Drag(SkillJoystick stick, Vector2 dir, bool fire)
     {
         stick.OnPressed(Vector2.zero);
         stick.OnJoystickValue(dir);
         EngineLoop.Frame();
-        if (fire)
+        if (fire && dir == Vector2.zero)
+        {
+            stick.OnClickAsButton(dir);
+            EngineLoop.Frame();
+        }
+        else if (fire)
         {
             stick.OnJoystickEndDrag(dir);
             stick.OnReleased(dir);

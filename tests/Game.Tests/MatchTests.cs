@@ -144,6 +144,12 @@ public class MatchTests
         EngineLoop.Run(weapon.weaponStat.AmmoRechargeTime + 0.5f);
         Assert.True(weapon.CanShoot());
         Assert.Equal(hp.initHealth - ammo * weapon.weaponStat.DamagePerBullet, hp.currentHealth);
+
+        // A tap on the attack joystick aims itself at the nearest enemy.
+        bot.transform.position = new Vector3(-7.5f, -2.16f, -2.16f);
+        Commands.Run("fire");
+        EngineLoop.Run(0.5f);
+        Assert.Equal(hp.initHealth - (ammo + 1) * weapon.weaponStat.DamagePerBullet, hp.currentHealth);
     }
 
     [Fact]
