@@ -57,6 +57,7 @@ public static class LobbyScene
         var iap = new GameObject("IAPController");
         iap.SetActive(false);
         iap.AddComponent<IAPController>().listInappItem = GameDB.Instance.shopItemManager.gemItems.Select(g => g.inappConfig).ToList();
+        iap.GetComponent<IAPController>().panelShopController = menu.GetComponentInChildren<PanelShopController>(true);
         Wiring.Fill(iap);
         iap.SetActive(true);
         menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", FirstMatchReward).gameObject;
