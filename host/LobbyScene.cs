@@ -54,12 +54,10 @@ public static class LobbyScene
         Ui.Add<SpawnCurrrency>(canvas, "SpawnCurrency");
         Ui.Node("FirebaseManager", null, typeof(FirebaseManager));
         Wiring.Fill(canvas.gameObject);
-        var iap = new GameObject("IAPController");
-        iap.SetActive(false);
-        iap.AddComponent<IAPController>().listInappItem = GameDB.Instance.shopItemManager.gemItems.Select(g => g.inappConfig).ToList();
-        iap.GetComponent<IAPController>().panelShopController = menu.GetComponentInChildren<PanelShopController>(true);
-        Wiring.Fill(iap);
-        iap.SetActive(true);
+        IAPController iap = Ui.Node("IAPController", null, typeof(IAPController)).GetComponent<IAPController>();
+        iap.listInappItem = GameDB.Instance.shopItemManager.gemItems.Select(g => g.inappConfig).ToList();
+        iap.panelShopController = menu.GetComponentInChildren<PanelShopController>(true);
+        Wiring.Fill(iap.gameObject);
         menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", FirstMatchReward).gameObject;
     }
 
