@@ -59,6 +59,7 @@ public static class LobbyScene
         iap.panelShopController = menu.GetComponentInChildren<PanelShopController>(true);
         Wiring.Fill(iap.gameObject);
         menuController.panelCompleteFirstMatch = Ui.Prefab<PanelFirstMatchCompleted>("PanelFirstMatchCompleted", FirstMatchReward).gameObject;
+        TutAssets.AddToLobby(canvas);
     }
 
     /// <summary>The reward after the first match: two starter packs (a hero with its weapon), one with a rare skill

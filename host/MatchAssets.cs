@@ -13,6 +13,7 @@ public static class MatchAssets
     public static void Register()
     {
         made.Clear();
+        Commands.PrintMatch = MatchCommands.Screen;
         EngineLoop.Resetting -= made.Clear;
         EngineLoop.Resetting += made.Clear;
     }
@@ -31,6 +32,7 @@ public static class MatchAssets
         }
         foreach (WeaponStat weapon in db.weaponStatManager.weaponStats)
         {
+            Serialized(weapon);
             weapon.weapon ??= Gun();
             weapon.baseAmmor ??= Ammo(weapon.ShootType, weapon.BulletType);
         }
@@ -192,6 +194,19 @@ public static class MatchAssets
         });
     }
 
+    /// <summary>The end-of-match box: a canvas whose reward panel sits in its own row, and the level-up panel it spawns.</summary>
+    public static PanelEndGameBox EndGameBox()
+    {
+        return Made("PanelEndGameBox", () =>
+        {
+            var box = Ui.Node("PanelEndGameBox", null, typeof(Canvas), typeof(PanelEndGameBox)).GetComponent<PanelEndGameBox>();
+            Ui.Set(box, "Panel_reward", Ui.Node("Panel_reward", Ui.Node("Rewards", box.transform).transform));
+            Ui.Set(box, "panelHeroLevelUpPrefab", Ui.Prefab<PanelHeroLevelUp>("PanelHeroLevelUp", null));
+            Fill(box.gameObject);
+            return box;
+        });
+    }
+
     /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
     static GameObject HeroPrefab(Hero hero)
     {
@@ -205,7 +220,8 @@ public static class MatchAssets
         move.colliderMove = go.GetComponent<BoxCollider2D>();
         move.raycastLength = 0.5f;
         move.layerNoMove = 1 << 12;
-        go.AddComponent<CharacterShootController>();
+        move.canLookonMove = true;
+        var shoot = go.AddComponent<CharacterShootController>();
         var weapon = go.AddComponent<CharacterWeaponController>();
         go.AddComponent<CharacterHealthController>();
         go.AddComponent<CharacterHealerController>();
@@ -216,17 +232,23 @@ public static class MatchAssets
         go.AddComponent<RendersController>();
         go.AddComponent<CharacterCheckStatus>();
         var view = MatchScene.Child(go, "MainView");
-        view.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
         main.characterMainView = view;
         main.frontAnimator = Animated(view, "Front");
         main.backAnimator = Animated(view, "Back");
         main.frontRenderer = main.frontAnimator.GetComponent<MeshRenderer>();
         main.backRenderer = main.backAnimator.GetComponent<MeshRenderer>();
+        shoot.characterFront = main.frontAnimator.gameObject;
+        shoot.characterBack = main.backAnimator.gameObject;
         weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
         weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
         weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
+        weapon.bulletCount = MatchScene.Child(MatchScene.Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
         Fill(go);
-        Serialized(go);
+        weapon.targetObj.lineRender.positionCount = 2;
+        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
+        {
+            Serialized(c);
+        }
         return go;
     }
 
@@ -234,23 +256,21 @@ public static class MatchAssets
     public static void Fill(GameObject go)
     {
         Wiring.Fill(go);
-        foreach (var blank in go.GetComponentsInChildren<CharacterMainController>(true).Where(c => c.gameObject != go).ToList())
+        foreach (var blank in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != null && c.gameObject != go
+            && (c is CharacterMainController || c is CharacterComponent && c.GetComponent<CharacterMainController>() == null)).ToList())
         {
             UnityEngine.Object.DestroyImmediate(blank.gameObject);
         }
     }
 
-    /// <summary>Unity's serializer gives every [Serializable] class field of a game component an object.</summary>
-    static void Serialized(GameObject go)
+    /// <summary>Unity's serializer gives every [Serializable] class field of a component or table row an object.</summary>
+    static void Serialized(object c)
     {
-        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
+        foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
         {
-            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
             {
-                if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                }
+                f.SetValue(c, Activator.CreateInstance(f.FieldType));
             }
         }
     }
@@ -265,5 +285,4 @@ public static class MatchAssets
         animator.runtimeAnimatorController = controller;
         return animator;
     }
-
 }

@@ -44,12 +44,17 @@ public static class MatchScene
         builder.collection = MatchAssets.Tiles;
         builder.polygonCollider = Child(map, "Walls").AddComponent<PolygonCollider2D>();
         builder.polygonCollider.gameObject.layer = 12;
+        builder.isLoadSpawnPos = true;
         builder.brushManager = Child(map, "Brushes").AddComponent<MapBrushManager>();
         builder.brushManager.maxAlphaColor = 1f;
         builder.brushManager.minAlphaColor = 0.5f;
 
         var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
         pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
+        pool.textDamage.timeScaleUp = pool.textDamage.timeScaleDown = 0.1f;
+        pool.textDamage.timeFlyup = 0.5f;
+        pool.textDamage.speedScaleUp = pool.textDamage.speedScaleDown = 2f;
+        pool.textDamage.speedFlyup = 1f;
         pool.trickserEffect = MatchAssets.Prefab<TrickserEffect>("TrickserEffect");
         pool.effectAllyDie = MatchAssets.Effect("EffectAllyDie");
         pool.effectEnemyDie = MatchAssets.Effect("EffectEnemyDie");
@@ -61,7 +66,7 @@ public static class MatchScene
         var gui = canvas.AddComponent<GUIManager>();
         gui.HUD_All = Child(canvas, "HUD_All");
         gui.HUD_Cotroller = Child(gui.HUD_All, "HUD_Controller");
-        var input = gui.HUD_Cotroller.AddComponent<InputController>();
+        var input = canvas.AddComponent<InputController>();
         input.joyStickMove = Child(gui.HUD_Cotroller, "JoystickMove").AddComponent<ETCJoystick>();
         input.joyStickMove.onMove.AddListener(input.JoystickValue);
         input.joyStickMove.onTouchStart.AddListener(input.OnTouchStart);
@@ -70,6 +75,7 @@ public static class MatchScene
         gui.shootingJoystick = Child(gui.HUD_Cotroller, "JoystickShoot");
         gui.shootingJoystick.AddComponent<CanvasGroup>();
         gui.shootingJoystick.AddComponent<SkillJoystick>().radius = 1f;
+        gui.buttonShoot = gui.shootingJoystick;
         gui.buttonSkillManager = Child(gui.HUD_Cotroller, "ButtonSkills").AddComponent<ButtonSkillManager>();
         gui.buttonSkillManager.listButtonSkill = new System.Collections.Generic.List<ButtonSkill>();
         for (int i = 1; i <= 2; i++)
@@ -81,22 +87,44 @@ public static class MatchScene
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
         gui.miniMap = Child(gui.HUD_All, "MiniMap").AddComponent<MinimapObjectController>();
+        foreach (string arrow in new[] { "playerArrowPrefab", "enemyArrowPrefab" })
+        {
+            typeof(MinimapObjectController).GetField(arrow, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(gui.miniMap, MatchAssets.Prefab<Image>(arrow).gameObject.AddComponent<PvP_MiniMapObject>());
+        }
+        var config = GameConfigurations.Instance;
+        if (config.animEmotion.Length == 0)
+        {
+            config.animEmotion = System.Enum.GetNames(typeof(EmotionID)).Select(n => new RuntimeAnimatorController { name = n }).ToArray();
+        }
         gui.panelAvatarController = Child(gui.HUD_All, "PanelAvatars").AddComponent<PanelAvatarController>();
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
         gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
         Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
 
+        TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
         pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();
         pvp.photonPvPManager.photonView = pvp.photonPvPManager.gameObject.AddComponent<PhotonView>();
         pvp.ObjectMoveController = pvp.gameObject.AddComponent<ObjectMoveController>();
         pvp.SpawnPosLefts = Points(pvp.gameObject, "Left", -6f);
         pvp.SpawnPosRights = Points(pvp.gameObject, "Right", 6f);
-        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 4f);
+        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 3f);
         pvp.UI_clock = Child(gui.HUD_All, "Clock").AddComponent<ClockUIController>();
         pvp.notiMyTeam = Child(gui.HUD_All, "NotifMyTeam").AddComponent<NotifPanelController>();
         pvp.notiEnemyTeam = Child(gui.HUD_All, "NotifEnemyTeam").AddComponent<NotifPanelController>();
+        foreach (var notif in new[] { pvp.notiMyTeam, pvp.notiEnemyTeam })
+        {
+            Ui.Set(notif, "Prefab_Image_perTurn", Ui.Prefab<Image>("KillLine", line => line.gameObject.AddComponent<NotiContent>()));
+        }
+        foreach (string text in new[] { "Text_scoreL", "Text_scoreR", "textCountDown", "Text_mainText", "Text_mainText2" })
+        {
+            Ui.Set(pvp, text, Ui.Text(gui.HUD_All.transform, text));
+        }
+        Ui.Set(pvp, "Text_Ingame_Object", Child(gui.HUD_All, "TextInGame"));
+        Root("UICamera").AddComponent<Camera>();
+        PopupManager.Instance.panelEndGameBox = MatchAssets.EndGameBox();
         pvp.Panel_cd = Child(canvas, "Panel_cd");
         pvp.Text_cd = Child(pvp.Panel_cd, "Text_cd").AddComponent<Text>();
         pvp.Panel_introIngame = Child(canvas, "PanelIntroIngame").AddComponent<PanelIntroIngame>();
