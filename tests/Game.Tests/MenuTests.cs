@@ -7,9 +7,15 @@ using Xunit;
 
 public class MenuTests
 {
+    /// <summary>A new data folder of a player who has been through the name and hero-screen tutorials.</summary>
     static string NewData()
     {
-        return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Game.Start(data);
+        DataManager.CompleteTut(1);
+        DataManager.CompleteTut(3);
+        PlayerPrefs.Save();
+        return data;
     }
 
     /// <summary>Starts the program on the data folder, as a new process (no listeners left on the game's static events),
