@@ -57,7 +57,7 @@ public static class Commands
     /// <summary>Printed after the UI by the match (each character's name, team, HP and position).</summary>
     public static Action<StringBuilder> PrintMatch;
 
-    /// <summary>The active UI: texts, buttons, toggles and input fields, one line each.</summary>
+    /// <summary>The active UI: texts, buttons (with their caption), toggles and input fields, one line each.</summary>
     public static string Screen()
     {
         var text = new StringBuilder();
@@ -67,7 +67,8 @@ public static class Commands
             string name = go.transform.parent == null ? go.name : UiCommands.Name(go.transform.parent) + "/" + UiCommands.Name(go.transform);
             if (go.GetComponent<Button>() is Button b && b.enabled)
             {
-                text.Append("  button ").Append(name).Append(b.interactable ? "" : " (off)").Append('\n');
+                string caption = go.transform.Find("Text")?.GetComponent<Text>()?.text;
+                text.Append("  button ").Append(name).Append(string.IsNullOrEmpty(caption) ? "" : " \"" + caption + "\"").Append(b.interactable ? "" : " (off)").Append('\n');
             }
             if (go.GetComponent<Toggle>() is Toggle t && t.enabled)
             {
@@ -77,7 +78,8 @@ public static class Commands
             {
                 text.Append("  input  ").Append(name).Append(" = \"").Append(f.text).Append("\"\n");
             }
-            if (go.GetComponent<Text>() is Text label && label.enabled && !string.IsNullOrEmpty(label.text))
+            if (go.GetComponent<Text>() is Text label && label.enabled && !string.IsNullOrEmpty(label.text)
+                && !(go.name == "Text" && go.transform.parent != null && go.transform.parent.GetComponent<Button>() != null))
             {
                 text.Append("  text   ").Append(name).Append(" = ").Append(label.text.Replace("\n", " ")).Append('\n');
             }
