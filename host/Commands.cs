@@ -64,7 +64,7 @@ public static class Commands
         text.Append("scene ").Append(SceneManager.GetActiveScene().name).Append('\n');
         foreach (GameObject go in EngineLoop.SceneObjects.Where(o => o.activeInHierarchy))
         {
-            string name = go.transform.parent == null ? go.name : UiCommands.Name(go.transform.parent) + "/" + UiCommands.Name(go.transform);
+            string name = Name(go.transform);
             if (go.GetComponent<Button>() is Button b && b.enabled)
             {
                 string caption = go.transform.Find("Text")?.GetComponent<Text>()?.text;
@@ -90,5 +90,25 @@ public static class Commands
         }
         PrintMatch?.Invoke(text);
         return text.ToString();
+    }
+
+    /// <summary>The path from the nearest object above that holds a game component (a list entry, a chest slot, a
+    /// popup), or else from the parent: "Twin Pistol/panelCard/textNumberCard".</summary>
+    static string Name(Transform t)
+    {
+        if (t.parent == null)
+        {
+            return t.name;
+        }
+        Transform owner = t.parent;
+        while (owner.parent != null && !owner.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly == typeof(GameDB).Assembly))
+        {
+            owner = owner.parent;
+        }
+        if (!owner.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly == typeof(GameDB).Assembly))
+        {
+            owner = t.parent;
+        }
+        return UiCommands.Name(owner) + UiCommands.Path(t).Substring(UiCommands.Path(owner).Length);
     }
 }

@@ -22,6 +22,7 @@ public static class LobbyScene
             Ui.Set(menuController, "text" + tab, Ui.Text(menu, "text" + tab));
         }
         Ui.Text(menu, "textEquip").gameObject.SetActive(false);
+        Badges(menu, "notiNew", "textNotiNew", "notiUpgrade", "textNotiUpgrade");
         Ui.Add<PanelCoin>(menu, "PanelCoin");
         Ui.Add<PanelGem>(menu, "PanelGem");
         Ui.Add<PanelTrophy>(menu, "PanelTrophy");
@@ -113,6 +114,8 @@ public static class LobbyScene
     {
         Transform t = screen.transform;
         HE_PanelHeroEquipment equipment = screen.GetComponent<HE_PanelHeroEquipment>();
+        Badges(t, "notiWeapon", "textNewWeapon", "notiSkill", "textNewSkill", "notiPassive", "textNewPassive", "notiUpgradeWeapon", "textUpgradeWeapon",
+            "notiUpgradeSkill", "textUpgradeSkill", "notiUpgradePassive", "textUpgradePassive", "notiMenu", "textNotiMenu");
         Ui.Set(equipment, "buttonHeroPrefab", Ui.Prefab<HE_ButtonSelectHero>("HeroButton", b => Ui.Set(b, "objStars", Ui.Many<Image>(b.transform, "star", 5))));
         equipment.buttonLockedHeroPrefab = Ui.Prefab<HE_ButtonSelectHero>("LockedHeroButton", b => Ui.Set(b, "objStars", Ui.Many<Image>(b.transform, "star", 5)));
         HE_PanelCharacterData data = Ui.Add<HE_PanelCharacterData>(t, "PanelCharacterData");
@@ -134,9 +137,9 @@ public static class LobbyScene
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "index", i);
             Ui.Set(data.GetComponentsInChildren<HE_ButtonSelectPassive>()[i], "spriteFrameRarity", Ui.Sprites("frame", 4));
         }
-        Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", Hidden("buttonUnequip")));
-        Ui.Set(Ui.Add<HE_PanelListWeapon>(t, "PanelListWeapon"), "buttonWeaponPrefab", Ui.Prefab<HE_ButtonWeapon>("WeaponCard", null));
-        Ui.Set(Ui.Add<HE_PanelListPassive>(t, "PanelListPassive"), "buttonPassivePrefab", Ui.Prefab<HE_ButtonPassive>("PassiveCard", Hidden("buttonUnequip")));
+        Ui.Set(Ui.Add<HE_PanelListSkill>(t, "PanelListSkill"), "buttonSkillPrefab", Ui.Prefab<HE_ButtonSkill>("SkillCard", ListCard("textLevelSkill", "buttonUnequip")));
+        Ui.Set(Ui.Add<HE_PanelListWeapon>(t, "PanelListWeapon"), "buttonWeaponPrefab", Ui.Prefab<HE_ButtonWeapon>("WeaponCard", ListCard("textLevelWeapon", null)));
+        Ui.Set(Ui.Add<HE_PanelListPassive>(t, "PanelListPassive"), "buttonPassivePrefab", Ui.Prefab<HE_ButtonPassive>("PassiveCard", ListCard("textLevelPassive", "buttonUnequip")));
         Ui.Add<GridLayoutGroup>(t.Find("PanelListSkill"), "buttonContainer");
         Ui.Add<GridLayoutGroup>(t.Find("PanelListPassive"), "buttonContainer");
         Transform content = Ui.Node("content", t.Find("PanelListWeapon")).transform;
@@ -184,10 +187,30 @@ public static class LobbyScene
         return stat;
     }
 
-    /// <summary>A prefab's button that the editor left hidden until the code shows it.</summary>
-    static System.Action<Component> Hidden(string button)
+    /// <summary>Badges: each pair names a badge and its count text inside it.</summary>
+    static void Badges(Transform parent, params string[] pairs)
     {
-        return card => Ui.Button(card.transform, button, null).gameObject.SetActive(false);
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            Ui.Text(Ui.Node(pairs[i], parent).transform, pairs[i + 1]);
+        }
+    }
+
+    /// <summary>A list card as the editor holds it: its level and card count inside the panels the code shows only for
+    /// owned cards, and a button (if any) left hidden until the code shows it.</summary>
+    static System.Action<Component> ListCard(string levelText, string hiddenButton)
+    {
+        return card =>
+        {
+            Ui.Text(Ui.Node("panelLevel", card.transform).transform, levelText);
+            Transform count = Ui.Node("panelCard", card.transform).transform;
+            Ui.Add<Image>(count, "imageProcess");
+            Ui.Text(count, "textNumberCard");
+            if (hiddenButton != null)
+            {
+                Ui.Button(card.transform, hiddenButton, null).gameObject.SetActive(false);
+            }
+        };
     }
 
     static void Shop(GameObject shop)

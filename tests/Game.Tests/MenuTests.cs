@@ -145,15 +145,15 @@ public class MenuTests
         DataManager.SetGold(100);
         Open(data);
         Tap("buttonEquip");
-        Assert.Equal("1", Shown("PanelEquip/textUpgradeSkill"));
-        Assert.Equal("1", Shown("PanelMenu/textNotiUpgrade"));
+        Assert.Equal("1", Shown("PanelEquip/notiUpgradeSkill/textUpgradeSkill"));
+        Assert.Equal("1", Shown("PanelMenu/notiUpgrade/textNotiUpgrade"));
         Tap("BtnSkill_Dash/buttonInfo");
         Assert.Equal("UPGRADE", Shown("BtnSkill_Dash/buttonInfo/Text"));
         Tap("PanelSkillInfo/buttonUpgrade");
         EngineLoop.Run(3f);
         Assert.Equal((95, 2, 1, 5), (DataManager.GetGold(), DataManager.GetSkillLevel(1), DataManager.GetSkillCard(1), DataManager.GetUserPoint()));
-        Assert.Equal("0", Shown("PanelEquip/textUpgradeSkill"));
-        Assert.Equal("0", Shown("PanelMenu/textNotiUpgrade"));
+        Assert.False(Find("PanelEquip/notiUpgradeSkill").activeSelf);
+        Assert.False(Find("PanelMenu/notiUpgrade").activeSelf);
         Assert.Equal("5/80", Shown("PanelUserPoint/textProcess"));
 
         Open(data);
@@ -173,7 +173,7 @@ public class MenuTests
         counter.SetActive(false);
         counter.SetActive(true);
         Tap("buttonEquip");
-        Assert.Equal("MAX", Shown("BtnSkill_Dash/textNumberCard"));
+        Assert.Equal("MAX", Shown("BtnSkill_Dash/panelCard/textNumberCard"));
         Tap("BtnSkill_Heal Bomb/buttonInfo");
         Tap("PanelSkillInfo/buttonUpgrade");
         EngineLoop.Run(3f);
@@ -258,7 +258,7 @@ public class MenuTests
             EngineLoop.Run(1f);
         }
         Assert.True(Find("PanelOpenBox(Clone)/buttonClose").activeInHierarchy);
-        Assert.Equal(DataManager.NumberNew.ToString(), Shown("PanelMenu/textNotiNew"));
+        Assert.Equal(DataManager.NumberNew.ToString(), Shown("PanelMenu/notiNew/textNotiNew"));
         Assert.True(DataManager.NumberNew > 0);
         int cards = new[] { 1, 2, 3, 4, 5, 6 }.Sum(id => DataManager.GetSkillCard(id) + DataManager.GetPassiveCard(id) + DataManager.GetWeaponCard(id));
         Assert.Equal(5, cards);
