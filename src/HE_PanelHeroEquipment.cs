@@ -229,7 +229,7 @@ public class HE_PanelHeroEquipment : MonoBehaviour {
 		// Zero still writes "0"; the badge is just hidden.
 		textNotiMenu.text = num + string.Empty;
 		DataManager.NumberUpgrade = num;
-		GameContext.CheckNumberCardUpgrade();
+		GameContext.GetCardUpdate?.Invoke();
 		return num;
 	}
 
