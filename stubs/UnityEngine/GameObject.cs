@@ -90,12 +90,12 @@ namespace UnityEngine
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
 
-        /// <summary>Only components on active objects, unless includeInactive.</summary>
+        /// <summary>Only components on active objects, unless includeInactive; GetComponentsInChildren always searches the object itself.</summary>
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)InChildren(typeof(T), includeInactive).FirstOrDefault();
         public Component GetComponentInChildren(Type type) => InChildren(type, false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive, true).Cast<T>().ToArray();
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
         public Component GetComponentInParent(Type type)
         {
@@ -104,13 +104,13 @@ namespace UnityEngine
             return null;
         }
 
-        IEnumerable<Component> InChildren(Type type, bool includeInactive)
+        IEnumerable<Component> InChildren(Type type, bool includeInactive, bool self = false)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
+            if (!includeInactive && !self && !activeInHierarchy) yield break;
             foreach (var c in GetComponents(type)) yield return c;
             foreach (var child in m_Transform.children.ToArray())
                 if (includeInactive || child.gameObject.m_Active)
-                    foreach (var c in child.gameObject.InChildren(type, includeInactive)) yield return c;
+                    foreach (var c in child.gameObject.InChildren(type, includeInactive, self)) yield return c;
         }
 
         /// <summary>Active object by name, or by path "a/b" (a leading '/' means a root object).</summary>
