@@ -86,6 +86,12 @@ public static class MatchScene
         }
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
+        gui.buttonAbility.joystick = Child(gui.HUD_Cotroller, "JoystickAbility");
+        gui.buttonAbility.joystick.AddComponent<CanvasGroup>();
+        var abilityStick = gui.buttonAbility.joystick.AddComponent<JoystickAbility>();
+        abilityStick.radius = 1f;
+        abilityStick.buttonToActive = gui.buttonAbility.GetComponent<Button>();
+        gui.buttonAbility.joystick.SetActive(false);
         gui.miniMap = Child(gui.HUD_All, "MiniMap").AddComponent<MinimapObjectController>();
         foreach (string arrow in new[] { "playerArrowPrefab", "enemyArrowPrefab" })
         {
