@@ -21,5 +21,6 @@ public class ObjectMoveController : MonoBehaviour
     /// </summary>
     public void AddObjectMove (CharacterMoveController characterMoveController) {
         mapBrushController.AddObjectMove(characterMoveController);
+        minimapController.AddObjectMove(characterMoveController);
     }
 }

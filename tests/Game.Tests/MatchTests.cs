@@ -176,7 +176,7 @@ public class MatchTests
         }
         Assert.False(bot.gameObject.activeSelf);
         Assert.Equal("02", Shown("HUD_All/Text_scoreL"));
-        Assert.Equal("Comet", UnityEngine.Object.FindObjectOfType<NotiContent>().nameP2.text);
+        Assert.Equal(bot.OnlineController.playerData.PlayerInfor.DisplayName, UnityEngine.Object.FindObjectOfType<NotiContent>().nameP2.text);
 
         EngineLoop.Run(2.5f);
         Assert.False(bot.gameObject.activeSelf);
@@ -229,7 +229,9 @@ public class MatchTests
         DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = 20;
         Commands.Run("tap buttonPlay_solo_noPlayer");
         EngineLoop.Run(2f);
-        Assert.Equal("Comet", Shown("PanelEnemy/Player0/Text_HeroName"));
+        Assert.Equal(PvPManager.OtherPlayer.Single().OnlineController.playerData.PlayerInfor.DisplayName, Shown("PanelEnemy/Player0/Text_HeroName"));
+        Assert.Single(GUIManager.Instance.miniMap.listAllies);
+        Assert.Single(GUIManager.Instance.miniMap.listEnemies);
         int endingSoon = 0;
         float warnedAt = 0;
         GameUtils.AddHandler<GameEvent.PvPEvent.GameEndingSoon>(e => { endingSoon++; warnedAt = PvPManager.Instance.UI_clock.GetTime_Current; });
