@@ -144,6 +144,12 @@ public class MatchTests
         EngineLoop.Run(weapon.weaponStat.AmmoRechargeTime + 0.5f);
         Assert.True(weapon.CanShoot());
         Assert.Equal(hp.initHealth - ammo * weapon.weaponStat.DamagePerBullet, hp.currentHealth);
+
+        // A tap on the attack joystick aims itself at the nearest enemy.
+        bot.transform.position = new Vector3(-7.5f, -2.16f, -2.16f);
+        Commands.Run("fire");
+        EngineLoop.Run(0.5f);
+        Assert.Equal(hp.initHealth - (ammo + 1) * weapon.weaponStat.DamagePerBullet, hp.currentHealth);
     }
 
     [Fact]
@@ -170,7 +176,7 @@ public class MatchTests
         }
         Assert.False(bot.gameObject.activeSelf);
         Assert.Equal("02", Shown("HUD_All/Text_scoreL"));
-        Assert.Equal("Comet", UnityEngine.Object.FindObjectOfType<NotiContent>().nameP2.text);
+        Assert.Equal(bot.OnlineController.playerData.PlayerInfor.DisplayName, UnityEngine.Object.FindObjectOfType<NotiContent>().nameP2.text);
 
         EngineLoop.Run(2.5f);
         Assert.False(bot.gameObject.activeSelf);
@@ -190,6 +196,7 @@ public class MatchTests
         var bots = UnityEngine.Object.FindObjectsOfType<OnlineBotAIMainController>();
         Assert.Equal(4, bots.Length);
         Assert.Equal(3, bots.Count(b => !b.CanMove));
+        Assert.DoesNotContain("Button_Confirm", Commands.Screen());
         CharacterMainController me = PvPManager.MyPlayer;
         Vector3 point = PvPManager.Instance.SpawnPosSolo[0].position;
         CharacterMainController bot = bots.Select(b => b.CharacterController).Single(c => ((Vector2)(c.transform.position - point)).magnitude < 0.1f);
@@ -222,7 +229,9 @@ public class MatchTests
         DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = 20;
         Commands.Run("tap buttonPlay_solo_noPlayer");
         EngineLoop.Run(2f);
-        Assert.Equal("Comet", Shown("PanelEnemy/Player0/Text_HeroName"));
+        Assert.Equal(PvPManager.OtherPlayer.Single().OnlineController.playerData.PlayerInfor.DisplayName, Shown("PanelEnemy/Player0/Text_HeroName"));
+        Assert.Single(GUIManager.Instance.miniMap.listAllies);
+        Assert.Single(GUIManager.Instance.miniMap.listEnemies);
         int endingSoon = 0;
         float warnedAt = 0;
         GameUtils.AddHandler<GameEvent.PvPEvent.GameEndingSoon>(e => { endingSoon++; warnedAt = PvPManager.Instance.UI_clock.GetTime_Current; });
