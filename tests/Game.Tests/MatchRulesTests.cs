@@ -82,7 +82,7 @@ public class MatchRulesTests
     }
 
     [Fact]
-    public void TheEndBoxSavesTheNewTrophiesAndPaysGoldAndAChestOnlyForAWin()
+    public void TheEndBoxSavesTheNewTrophiesPaysGoldAndAChestOnlyForAWinAndLevelsTheHeroUp()
     {
         StartSoloWithStillBot(new Vector3(7.5f, -3.16f, -3.16f));
         DataManager.SetUserTrophy(100);
@@ -100,5 +100,14 @@ public class MatchRulesTests
         Assert.Equal(GameConst.GoldGain_Base + GameConst.GoldGain_BonusPerUserLevel * DataManager.GetUserLevel(), DataManager.GetGold());
         GameContext.LoadPlayerChestInfo();
         Assert.Equal(chests + 1, GameContext.GetPlayerChestInfo().Length);
+
+        // EXP past the level's need raises the hero one level and keeps the rest, with the level-up panel.
+        Hero hero = GameDB.Instance.heroStatManager.GetHeroByID(DataManager.GetHeroSelected());
+        DataManager.SetHeroEXP(hero.ID, 90);
+        box.UpdateHero(hero, 30);
+        EngineLoop.Run(3f);
+        Assert.Equal(2, DataManager.GetHeroLevel(hero.ID));
+        Assert.Equal(20, DataManager.GetHeroEXP(hero.ID));
+        Assert.NotNull(Object.FindObjectOfType<PanelHeroLevelUp>());
     }
 }
