@@ -9,11 +9,12 @@ using Xunit;
 /// </summary>
 public class MatchRulesTests
 {
-    static CharacterMainController StartSoloWithStillBot(Vector3 botAt)
+    static CharacterMainController StartSoloWithStillBot(Vector3 botAt, int seconds = 90)
     {
         typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
         Game.Start(RulesFixture.Fresh());
         EngineLoop.Run(1f);
+        DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = seconds;
         Commands.Run("tap buttonPlay_solo_noPlayer");
         EngineLoop.Run(8f);
         CharacterMainController bot = PvPManager.OtherPlayer.Single();
@@ -109,5 +110,22 @@ public class MatchRulesTests
         Assert.Equal(2, DataManager.GetHeroLevel(hero.ID));
         Assert.Equal(20, DataManager.GetHeroEXP(hero.ID));
         Assert.NotNull(Object.FindObjectOfType<PanelHeroLevelUp>());
+    }
+
+    [Fact]
+    public void ATieAtTheEndGoesToOvertime_ATieThenEndsTheMatchAsADraw()
+    {
+        StartSoloWithStillBot(new Vector3(7.5f, -3.16f, -3.16f), 8);
+        EngineLoop.Run(8f);
+        Assert.Equal(0, PvPManager.Instance.GetMyTeamScore());
+        Assert.Contains("COUNTDOWN", PvPManager.Instance.UI_clock.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+        Assert.InRange(PvPManager.Instance.UI_clock.GetTime_Current, 15f, 20f);
+        Assert.Null(Object.FindObjectOfType<PanelEndGameBox>());
+        EngineLoop.Run(24f);
+        Assert.True(Commands.Screen().Contains("Button_Confirm"));
+        Commands.Run("tap Button_Confirm");
+        EngineLoop.Run(1f);
+        Assert.NotNull(Object.FindObjectOfType<PanelEndGameBox>());
+        Assert.Equal(0, DataManager.GetGold());
     }
 }
