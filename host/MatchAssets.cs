@@ -46,6 +46,7 @@ public static class MatchAssets
             rule.GameRule ??= Rule(rule.GameMode);
             rule.mapFile ??= Resources.Load<TextAsset>(MapPath);
         }
+        SkillAssets.Link(db);
     }
 
     /// <summary>The arena's map file, as ConvertMapToFile writes it.</summary>
