@@ -264,6 +264,7 @@ public static class MatchAssets
     {
         var go = MatchScene.Child(parent, name);
         go.AddComponent<MeshRenderer>();
+        go.AddComponent<MeshFilter>();
         var controller = new RuntimeAnimatorController();
         controller.animationClips = new[] { "Idle", "Run", "Attack", "Win", "Lose" }.Select(n => new AnimationClip { name = n }).ToArray();
         var animator = go.AddComponent<Animator>();

@@ -50,7 +50,7 @@ public static class MatchCommands
                         Console.WriteLine("No skill button " + n);
                         return;
                     }
-                    Press(buttons[n - 1].gameObject, dir, null);
+                    Press(buttons[n - 1].gameObject, dir, buttons[n - 1].joystick);
                 }
                 break;
         }

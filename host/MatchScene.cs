@@ -78,6 +78,9 @@ public static class MatchScene
             var button = Child(gui.buttonSkillManager.gameObject, "ButtonSkill" + i);
             button.AddComponent<Button>();
             gui.buttonSkillManager.listButtonSkill.Add(button.AddComponent<ButtonSkill>());
+            var skillStick = Child(button, "joystick").AddComponent<SkillJoystick>();
+            skillStick.buttonToActive = button.GetComponent<Button>();
+            skillStick.radius = 1f;
         }
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
@@ -137,6 +140,7 @@ public static class MatchScene
         for (int i = 0; i < 3; i++)
         {
             buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
+            typeof(ButtonAvatar).GetField("imageSkill", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(buttons[i], new[] { Child(buttons[i].gameObject, "imageSkill0").AddComponent<Image>(), Child(buttons[i].gameObject, "imageSkill1").AddComponent<Image>() });
         }
         typeof(PanelAvatarController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, buttons);
     }

@@ -18,9 +18,12 @@ public static class SkillAssets
             EngineLoop.Resetting -= made.Clear;
             EngineLoop.Resetting += made.Clear;
         }
-        // The project's collision matrix: a barrier (20 player side, 21 enemy side) stops only the other side's shots.
+        // The project's collision matrix: a barrier (20 player side, 21 enemy side) stops only the other side's shots, and
+        // shots and skills pass the characters' view parts (default layer).
         Physics2D.IgnoreLayerCollision(9, 20);
         Physics2D.IgnoreLayerCollision(14, 21);
+        Physics2D.IgnoreLayerCollision(0, 9);
+        Physics2D.IgnoreLayerCollision(0, 14);
         db.bonusEffectManager ??= MenuAssets.Table<BonusEffectManager>("BonusEffects");
         foreach (SkillStat skill in db.skillStatManager.skillStats)
         {
@@ -68,6 +71,7 @@ public static class SkillAssets
             {
                 prefab = Build(key);
                 built.ForEach(MatchAssets.Fill);
+                built.ForEach(Serialized);
                 built.Clear();
             }
             made[key] = prefab;
@@ -167,6 +171,21 @@ public static class SkillAssets
                 return Node<IcyTornado>("IcyTornado", 1.5f);
         }
         return null;
+    }
+
+    /// <summary>Unity's serializer gives every [Serializable] class field of a game component a blank object (SkillData).</summary>
+    static void Serialized(GameObject go)
+    {
+        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
+        {
+            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+            {
+                if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(c, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(f.FieldType));
+                }
+            }
+        }
     }
 
     /// <summary>An object with a sprite and the component; with a radius, a trigger circle on its own kinematic body (it

@@ -31,37 +31,62 @@ public class SkillTests
         GameContext.isLoadLoobyGame = true;
         PvPGameConfig.PvP_current_gameMode.Clone(GameDB.Instance.gameModeRuleManager.GetGameModeByEnum(PvPManager.PvPGameMode.PLAY_SOLO, out _));
         PvPGameConfig.PvP_current_gameMode.AllowPlayer = false;
+        PhotonNetwork.ConnectUsingSettings("1");
+        EngineLoop.Frame();
+        PhotonNetwork.CreateRoom(null, new RoomOptions(), null);
+        EngineLoop.Frame();
         new GameObject("Lobby").AddComponent<PhotonLobbyEzController>().SetupData();
         SceneManager.LoadScene("PvP_Map1");
         EngineLoop.Frame();
-        EngineLoop.Run(12f);
+        EngineLoop.Run(15f);
         return PvPManager.MyPlayer;
     }
 
-    /// <summary>An enemy bot with the player's loadout, spawned as the training mode does, standing at (x, y) from the
-    /// player; without its AI it stands still.</summary>
-    static CharacterMainController Enemy(CharacterMainController me, float x, float y, bool ai = false)
+    /// <summary>The solo match's enemy bot, without its AI (standing still), put at (x, y) from the player, who is
+    /// moved to the open bottom lane of the arena.</summary>
+    static CharacterMainController Enemy(CharacterMainController me, float x, float y)
     {
-        var bot = PvPManager.Instance.SpawnOfflineBot(5, 0, PvPGameConfig.PlayerProperties_Me.infor);
-        bot.GetComponent<OnlineBotAIMainController>().enabled = ai;
-        bot.transform.position = me.transform.position + new Vector3(x, y, 0);
-        EngineLoop.Frame();
+        var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
+        bot.GetComponent<OnlineBotAIMainController>().enabled = false;
+        Put(me, -3f, -4.5f);
+        Put(bot, -3f + x, -4.5f + y);
         return bot;
     }
 
-    static CharacterMainController[] Bots()
+    static void Put(CharacterMainController c, float x, float y)
     {
-        return Object.FindObjectsOfType<CharacterMainController>().Where(c => c.gameObject.layer == 11).ToArray();
+        c.transform.position = new Vector3(x, y, y);
+    }
+
+    static void Type(string line)
+    {
+        Commands.Run(line);
     }
 
     [Fact]
-    public void Explore()
+    public void ShockPistolAndFreezeShotHitStunAndChangeTheDamageTaken()
     {
-        var me = StartMatch(5, new[] { 7, 3 });
-        foreach (var c in Object.FindObjectsOfType<CharacterMainController>()) System.Console.Error.WriteLine("char " + c.name + " layer " + c.gameObject.layer + " " + c.transform.position);
-        System.Console.Error.WriteLine("others " + PvPManager.OtherPlayer.Count + " scene " + SceneManager.GetActiveScene().name);
-        var bot = Enemy(me, 2, 0);
-        foreach (var c in Object.FindObjectsOfType<CharacterMainController>()) System.Console.Error.WriteLine("char " + c.name + " layer " + c.gameObject.layer + " " + c.transform.position);
-        System.Console.WriteLine("me " + me.transform.position + " bot " + bot.transform.position + " bot hp " + bot.HealthController.currentHealth);
+        var me = StartMatch(5, new[] { 7, 6 });
+        var enemy = Enemy(me, 3, 0);
+        float hp = enemy.HealthController.currentHealth;
+        Type("skill 1 1 0");
+        EngineLoop.Run(0.4f);
+        Assert.Equal(hp - 250, enemy.HealthController.currentHealth);
+        Assert.True(enemy.MoveController.isShock);
+        Assert.False(enemy.ShootController.canControl);
+        Assert.Equal(-0.2f, enemy.HealthController.bonusDamageEffect, 3);
+        EngineLoop.Run(1f);
+        Assert.False(enemy.MoveController.isShock);
+        Assert.True(enemy.ShootController.canControl);
+        Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
+
+        Type("skill 2 1 0");
+        EngineLoop.Run(0.4f);
+        Assert.Equal(hp - 250 - 300, enemy.HealthController.currentHealth);
+        Assert.True(enemy.MoveController.isFreeze);
+        Assert.Equal(0.5f, enemy.HealthController.bonusDamageEffect, 3);
+        EngineLoop.Run(1.5f);
+        Assert.False(enemy.MoveController.isFreeze);
+        Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
     }
 }
