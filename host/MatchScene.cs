@@ -48,6 +48,7 @@ public static class MatchScene
         builder.brushManager.maxAlphaColor = 1f;
         builder.brushManager.minAlphaColor = 0.5f;
 
+        Root("BezierCurve").AddComponent<BezierCurve>();
         var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
         pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
         pool.trickserEffect = MatchAssets.Prefab<TrickserEffect>("TrickserEffect");

@@ -62,10 +62,6 @@ public class Freeze : BaseSkill {
         {
             SimplePool.Spawn(destroyEffect, transform.position, Quaternion.identity, true);
         }
-        // Despawned before any hit is handled; a reflection below keeps it flying on the same
-        // object.
-        SimplePool.Despawn(gameObject);
-
         if (collision.GetComponent<Reflection>() != null) {
             CharacterMainController PlayerReflect = null;
             Vector3 newDirection = collision.GetComponent<Reflection>().GetReflectDirection(direction, this.gameObject, ref PlayerReflect);
@@ -76,6 +72,8 @@ public class Freeze : BaseSkill {
                 return;
             }
         }
+        // Despawned on any other contact, before the hit is handled.
+        SimplePool.Despawn(gameObject);
         CharacterMainController temp = collision.GetComponent<CharacterMainController>();
 
         if (temp != null)

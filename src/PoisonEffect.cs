@@ -25,8 +25,8 @@ public class PoisonEffect : ObjectGiveDamage
         // tickRate must be above zero; e.g. 2 gives a tick every 0.5 s.
         timePerTick = 1f / tickRate;
         timeLastEffect = Time.time + timePerTick;
-        healthController.TakeDamage(power, this);
         InitObjectGiveDamage();
+        healthController.TakeDamage(power, this);
     }
 
     public override void InitObjectGiveDamage()

@@ -73,9 +73,6 @@ public class SockPistol : BaseSkill
         {
             SimplePool.Spawn(destroyEffect, transform.position, Quaternion.identity, true);
         }
-        // Returns to the pool on any contact, before it checks for a reflection or for damage.
-        SimplePool.Despawn(gameObject);
-
         if(collision.GetComponent<Reflection>() != null)
         {
             CharacterMainController newCharacter = null;
@@ -90,6 +87,8 @@ public class SockPistol : BaseSkill
                 return;
             }
         }
+        // Returns to the pool on any other contact, before it checks for damage.
+        SimplePool.Despawn(gameObject);
 
         CharacterMainController temp = collision.GetComponent<CharacterMainController>();
         if (temp != null)

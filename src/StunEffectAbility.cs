@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Stun is applied only when ActiveStunEffect is called, not by Active.
+/// Active stuns the target for the effect's duration.
 /// </summary>
 public class StunEffectAbility : BaseBonusEffect
 {
@@ -17,7 +17,7 @@ public class StunEffectAbility : BaseBonusEffect
     {
     }
 
-    public void ActiveStunEffect()
+    public override void Active()
     {
         characterTarget.Stun(bonusEffectData.EffectDuration);
         // The object returns to the pool right away, because the stun timing is handled by the

@@ -19,7 +19,7 @@ public class TrapPoisonExplosion : ObjectGiveDamage
 
     public override void InitObjectGiveDamage()
     {
-        InitData(GIVE_DAMAGE_TYPE.EFFECT_NORMAL, true, 0f, 0f, targetCharacter);
+        InitData(GIVE_DAMAGE_TYPE.EFFECT_NORMAL, true, 0f, damage, targetCharacter);
     }
 
     public void SetData(CharacterMainController shootController, float damage, int tickRate, int tickCount, int damagePerTick)
@@ -108,7 +108,7 @@ public class TrapPoisonExplosion : ObjectGiveDamage
         }
 
         PoisonEffect poison = SimplePool.Spawn<PoisonEffect>(poisonEffectPrefab);
-        poison.SetupData(targetCharacter, temp, tickRate, tickCount, damagePerTick, 0);
+        poison.SetupData(targetCharacter, temp, tickRate, tickCount, damagePerTick, (int)damage);
         poison.transform.parent = temp.CharacterController.RendersController.effectContainer;
         poison.transform.localPosition = Vector3.zero;
     }

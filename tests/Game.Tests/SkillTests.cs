@@ -12,6 +12,7 @@ public class SkillTests
     /// </summary>
     static CharacterMainController StartMatch(int hero, int[] skills, int[] passives = null)
     {
+        PlayfabController.isInitData = false;
         Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
         EngineLoop.Run(1f);
         DataManager.SetHeroOwned(hero);
@@ -31,10 +32,13 @@ public class SkillTests
         GameContext.isLoadLoobyGame = true;
         PvPGameConfig.PvP_current_gameMode.Clone(GameDB.Instance.gameModeRuleManager.GetGameModeByEnum(PvPManager.PvPGameMode.PLAY_SOLO, out _));
         PvPGameConfig.PvP_current_gameMode.AllowPlayer = false;
+        PhotonNetwork.Disconnect();
+        EngineLoop.Frame();
         PhotonNetwork.ConnectUsingSettings("1");
         EngineLoop.Frame();
         PhotonNetwork.CreateRoom(null, new RoomOptions(), null);
         EngineLoop.Frame();
+        PvPGameConfig.ResetAllData();
         new GameObject("Lobby").AddComponent<PhotonLobbyEzController>().SetupData();
         SceneManager.LoadScene("PvP_Map1");
         EngineLoop.Frame();
@@ -88,5 +92,69 @@ public class SkillTests
         EngineLoop.Run(1.5f);
         Assert.False(enemy.MoveController.isFreeze);
         Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
+    }
+
+    [Fact]
+    public void BurnAndSnareGrenadesLandAtTheAimedRangeAndHitWhoIsThere()
+    {
+        var me = StartMatch(5, new[] { 3, 5 });
+        var enemy = Enemy(me, 5, 0);
+        float hp = enemy.HealthController.currentHealth, speed = enemy.MoveController.speed;
+        Type("skill 1 1 0");
+        EngineLoop.Run(3f);
+        Assert.Equal(hp - 4 * 100, enemy.HealthController.currentHealth);
+
+        Type("skill 2 1 0");
+        EngineLoop.Run(1f);
+        Assert.Equal(hp - 400 - 200, enemy.HealthController.currentHealth);
+        Assert.Equal(speed * 0.6f, enemy.MoveController.speed, 3);
+        EngineLoop.Run(2f);
+        Assert.Equal(speed, enemy.MoveController.speed, 3);
+    }
+
+    [Fact]
+    public void HealBombAndHealBlastHealTheCasterAtOnceAndThenEachTick()
+    {
+        var me = StartMatch(2, new[] { 2, 8 });
+        var skills = me.SkillController;
+        var health = me.HealthController;
+        health.currentHealth = 1000;
+        skills.DoSkill(skills.GetSkillData()[0], Vector2.right, me.transform.position);
+        EngineLoop.Run(1f);
+        Assert.Equal(1000 + 300, health.currentHealth);
+        EngineLoop.Run(3f);
+        Assert.Equal(1000 + 300 + 3 * 50, health.currentHealth);
+
+        Type("skill 2 1 0");
+        EngineLoop.Run(0.2f);
+        Assert.Equal(1450 + 200, health.currentHealth);
+        EngineLoop.Run(3f);
+        Assert.Equal(1650 + 3 * 50, health.currentHealth);
+    }
+
+    [Fact]
+    public void TrapsArmThenGoOffUnderAnEnemyWithShockOrPoison()
+    {
+        var me = StartMatch(5, new[] { 9, 10 });
+        var enemy = Enemy(me, 4, 0);
+        float hp = enemy.HealthController.currentHealth;
+        Type("skill 1 1 0");
+        EngineLoop.Run(1.5f);
+        Put(enemy, -3f, -4.5f);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(hp, enemy.HealthController.currentHealth);
+        EngineLoop.Run(0.7f);
+        Assert.Equal(hp - 300, enemy.HealthController.currentHealth);
+        Assert.True(enemy.MoveController.isShock);
+
+        Put(enemy, 1f, -4.5f);
+        EngineLoop.Run(2f);
+        Type("skill 2 1 0");
+        EngineLoop.Run(1.5f);
+        Put(enemy, -3f, -4.5f);
+        EngineLoop.Run(1.2f);
+        Assert.Equal(hp - 300 - 150, enemy.HealthController.currentHealth);
+        EngineLoop.Run(4.5f);
+        Assert.Equal(hp - 450 - 4 * 60, enemy.HealthController.currentHealth);
     }
 }
