@@ -402,12 +402,13 @@ public class CharacterMoveController : CharacterComponent
     {
         canMove = false;
         if(isFreeze) return;
-        characterBody.velocity = direction.normalized * force;
         KnockbackEffect = effect;
         if (hasStun)
         {
             CharacterController.Stun(0.3f);
         }
+        // Set after the stun, which stops the character.
+        characterBody.velocity = direction.normalized * force;
         // Coroutines cannot start on an inactive object. In that case movement and velocity are
         // not restored here.
         if (gameObject.activeSelf)

@@ -42,7 +42,13 @@ public class SkillTests
         new GameObject("Lobby").AddComponent<PhotonLobbyEzController>().SetupData();
         SceneManager.LoadScene("PvP_Map1");
         EngineLoop.Frame();
-        EngineLoop.Run(15f);
+        EngineLoop.Run(10f);
+        var gui = Object.FindObjectOfType<GUIManager>();
+        for (int i = 0; i < 40 && !(gui.HUD_Cotroller.activeInHierarchy && gui.buttonSkillManager.listButtonSkill.Take(skills.Length).All(b => b.GetCanSpawn())); i++)
+        {
+            EngineLoop.Run(0.5f);
+        }
+        EngineLoop.Frame();
         return PvPManager.MyPlayer;
     }
 
@@ -52,6 +58,7 @@ public class SkillTests
     {
         var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
         bot.GetComponent<OnlineBotAIMainController>().enabled = false;
+        bot.MoveController.StopMove();
         Put(me, -3f, -4.5f);
         Put(bot, -3f + x, -4.5f + y);
         return bot;
@@ -156,5 +163,70 @@ public class SkillTests
         Assert.Equal(hp - 300 - 150, enemy.HealthController.currentHealth);
         EngineLoop.Run(4.5f);
         Assert.Equal(hp - 450 - 4 * 60, enemy.HealthController.currentHealth);
+    }
+
+    /// <summary>The enemy aims at the player and fires its gun, as a bot's shot does.</summary>
+    static void EnemyFires(CharacterMainController enemy, CharacterMainController me)
+    {
+        enemy.ShootController.ShootTarget(me.transform.position);
+        enemy.Shoot(false);
+        EngineLoop.Run(0.5f);
+    }
+
+    [Fact]
+    public void ShieldAndReflectionBarriersStopTheEnemysShots()
+    {
+        var me = StartMatch(1, new[] { 4, 15 });
+        var enemy = Enemy(me, 2.5f, 0);
+        float hp = me.HealthController.currentHealth, enemyHp = enemy.HealthController.currentHealth;
+        Type("skill 1");
+        var shield = Object.FindObjectOfType<ShieldHealth>();
+        Assert.True(me.HealthController.isShieldProtecting);
+        EnemyFires(enemy, me);
+        Assert.Equal(hp, me.HealthController.currentHealth);
+        Assert.True(shield.currentHealth < 1000);
+        EngineLoop.Run(3f);
+        Assert.False(me.HealthController.isShieldProtecting);
+        EnemyFires(enemy, me);
+        Assert.True(me.HealthController.currentHealth < hp);
+
+        hp = me.HealthController.currentHealth;
+        Type("skill 2");
+        EngineLoop.Run(1.5f);
+        EnemyFires(enemy, me);
+        Assert.Equal(hp, me.HealthController.currentHealth);
+        Assert.True(enemy.HealthController.currentHealth < enemyHp);
+    }
+
+    [Fact]
+    public void SpeedBuffAndPowerUpCapsuleRaiseSpeedAndGunDamageForAWhile()
+    {
+        var me = StartMatch(2, new[] { 12, 13 });
+        float speed = me.MoveController.speed;
+        var ammo = me.WeaponController.GetCurrentAmmor();
+        int damage = ammo.currentDamage;
+        Type("skill 1");
+        Assert.Equal(speed * 1.5f, me.MoveController.speed, 3);
+        Type("skill 2");
+        Assert.Equal((int)(damage * 1.5f), ammo.currentDamage);
+        EngineLoop.Run(3.5f);
+        Assert.Equal(speed, me.MoveController.speed, 3);
+        Assert.Equal((int)(damage * 1.5f), ammo.currentDamage);
+        EngineLoop.Run(1f);
+        Assert.Equal(damage, ammo.currentDamage);
+    }
+
+    [Fact]
+    public void BlinkMovesTheCasterAndKnockBackBlastPushesAndHurtsTheEnemy()
+    {
+        var me = StartMatch(1, new[] { 11, 14 });
+        var enemy = Enemy(me, 5f, 0);
+        Type("skill 1 1 0");
+        Assert.Equal(1f, me.transform.position.x, 1);
+        float hp = enemy.HealthController.currentHealth;
+        Type("skill 2");
+        EngineLoop.Run(0.5f);
+        Assert.Equal(hp - 200, enemy.HealthController.currentHealth);
+        Assert.True(enemy.transform.position.x > 2.5f);
     }
 }
