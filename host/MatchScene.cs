@@ -85,6 +85,9 @@ public static class MatchScene
         }
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
+        var abilityStick = Child(gui.buttonAbility.gameObject, "joystick").AddComponent<SkillJoystick>();
+        abilityStick.buttonToActive = gui.buttonAbility.GetComponent<Button>();
+        abilityStick.radius = 1f;
         gui.miniMap = Child(gui.HUD_All, "MiniMap").AddComponent<MinimapObjectController>();
         foreach (string arrow in new[] { "playerArrowPrefab", "enemyArrowPrefab" })
         {

@@ -164,7 +164,7 @@ public static class SkillAssets
                 typeof(KnockbackGrenade).GetField("knockBackEffectPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(grenade, effect);
                 return grenade;
             case "wallrush":
-                var rush = Node<WallRush>("WallRush", 0.6f);
+                var rush = Node<WallRush>("WallRush", 0.45f);
                 rush.effectDestroy = Node<WallRushEffect>("WallRushBlast", 1.5f, 0.5f).gameObject;
                 return rush;
             case "icytornado":

@@ -229,4 +229,70 @@ public class SkillTests
         Assert.Equal(hp - 200, enemy.HealthController.currentHealth);
         Assert.True(enemy.transform.position.x > 2.5f);
     }
+
+    /// <summary>Runs until the ultimate's meter is full.</summary>
+    static void Charge(CharacterMainController me)
+    {
+        for (int i = 0; i < 60 && !me.AbilityController.IsAbilityAvailable(); i++)
+        {
+            EngineLoop.Run(0.5f);
+        }
+        EngineLoop.Frame();
+    }
+
+    [Fact]
+    public void MeterChargesOverTimeAndFromDamageThenKnockbackGrenadeHurtsPushesAndSlows()
+    {
+        var me = StartMatch(5, new[] { 7 });
+        var enemy = Enemy(me, 6f, 0);
+        var meter = me.AbilityController;
+        float points = meter.currentAbilityPoint;
+        Assert.True(points > 0);
+        Type("skill 1 1 0");
+        EngineLoop.Run(1f);
+        Assert.True(meter.currentAbilityPoint >= points + 250);
+        Charge(me);
+        Put(enemy, 3.5f, -4.5f);
+        float hp = enemy.HealthController.currentHealth, speed = enemy.MoveController.speed;
+        Type("skill 3 1 0");
+        EngineLoop.Run(1.2f);
+        Assert.Equal(hp - meter.GetAbilityData().power, enemy.HealthController.currentHealth);
+        Assert.True(enemy.transform.position.x > 4.5f);
+        Assert.Equal(speed * 0.5f, enemy.MoveController.speed, 3);
+        Assert.False(meter.IsAbilityAvailable());
+    }
+
+    [Fact]
+    public void WallRushRunsIntoTheEnemyThenHurtsStunsAndSlowsIt()
+    {
+        var me = StartMatch(1, new int[0]);
+        var enemy = Enemy(me, 3f, 0);
+        float hp = enemy.HealthController.currentHealth, speed = enemy.MoveController.speed;
+        Charge(me);
+        Type("skill 3 1 0");
+        EngineLoop.Run(0.6f);
+        Assert.True(me.transform.position.x > -1.5f);
+        Assert.Equal(hp - me.AbilityController.GetAbilityData().power, enemy.HealthController.currentHealth);
+        Assert.False(enemy.ShootController.canControl);
+        Assert.Equal(speed * 0.5f, enemy.MoveController.speed, 3);
+        Assert.True(me.ShootController.canControl);
+    }
+
+    [Fact]
+    public void IcyTornadoSpeedsAndShieldsTheCasterAndHitsNearbyEnemiesEachWindow()
+    {
+        var me = StartMatch(2, new int[0]);
+        var enemy = Enemy(me, 1f, 0);
+        float hp = enemy.HealthController.currentHealth, speed = me.MoveController.speed;
+        Charge(me);
+        Type("skill 3");
+        EngineLoop.Run(0.2f);
+        Assert.Equal(speed * 1.3f, me.MoveController.speed, 3);
+        Assert.Equal(0.3f, me.HealthController.bonusDamageEffect, 3);
+        EngineLoop.Run(2.5f);
+        Assert.Equal(hp - 3 * me.AbilityController.GetAbilityData().power, enemy.HealthController.currentHealth);
+        EngineLoop.Run(1f);
+        Assert.Equal(speed, me.MoveController.speed, 3);
+        Assert.Equal(0f, me.HealthController.bonusDamageEffect, 3);
+    }
 }
