@@ -295,4 +295,49 @@ public class SkillTests
         Assert.Equal(speed, me.MoveController.speed, 3);
         Assert.Equal(0f, me.HealthController.bonusDamageEffect, 3);
     }
+
+    [Fact]
+    public void HealthArmorMoveSpeedAndFireRatePassivesApplyAtSpawn()
+    {
+        var me = StartMatch(5, new int[0], new[] { 1, 2, 3, 4 });
+        Hero hero = GameDB.Instance.heroStatManager.GetHeroByID(5);
+        WeaponStat gun = GameDB.Instance.weaponStatManager.GetWeaponByID(5);
+        Assert.Equal((int)(hero.GetHeroData(1, 1).Hp * 1.05f), me.HealthController.initHealth);
+        Assert.Equal(20f, me.HealthController.armor);
+        Assert.Equal(hero.MoveSpeed + 0.1f, me.MoveController.baseSpeed, 3);
+        Assert.Equal(gun.ShootDuration * 0.95f, me.WeaponController.GetWeaponData().fireRate, 3);
+    }
+
+    [Fact]
+    public void ReloadReachSkillDamageAndCooldownPassivesChangeTheGunAndSkills()
+    {
+        var me = StartMatch(5, new[] { 7, 6 }, new[] { 5, 6, 8, 9 });
+        WeaponStat gun = GameDB.Instance.weaponStatManager.GetWeaponByID(5);
+        Assert.Equal(gun.AmmoRechargeTime * 0.9f, me.WeaponController.GetWeaponData().reloadTime, 3);
+        Assert.Equal(gun.LifetimeDuration * 1.1f, me.WeaponController.GetWeaponData().lifeTime, 3);
+        Assert.Equal(275, me.SkillController.GetSkillData()[0].power);
+        Assert.Equal(8f * 0.9f, me.SkillController.GetSkillData()[0].coolDown, 3);
+        var enemy = Enemy(me, 3, 0);
+        float hp = enemy.HealthController.currentHealth;
+        Type("skill 1 1 0");
+        EngineLoop.Run(0.4f);
+        Assert.Equal(hp - (275 - enemy.HealthController.armor), enemy.HealthController.currentHealth);
+    }
+
+    [Fact]
+    public void TricksterFirstShotAndLifeStealAndAbilityDamagePassives()
+    {
+        var me = StartMatch(5, new int[0], new[] { 7, 10, 11, 12 });
+        Hero hero = GameDB.Instance.heroStatManager.GetHeroByID(5);
+        Assert.Equal((int)(hero.ability.GetAbilityData(1, 1).power * 1.1f), me.AbilityController.GetAbilityData().power);
+        var enemy = Enemy(me, 3, 0);
+        me.HealthController.currentHealth = 2000;
+        float hp = enemy.HealthController.currentHealth;
+        int damage = me.WeaponController.GetWeaponData().damage;
+        Type("fire 1 0");
+        EngineLoop.Run(0.5f);
+        float dealt = hp - enemy.HealthController.currentHealth;
+        Assert.Equal((int)(damage * 1.5f) - enemy.HealthController.armor, dealt);
+        Assert.Equal(2000 + (int)(dealt * 0.2f), me.HealthController.currentHealth);
+    }
 }
