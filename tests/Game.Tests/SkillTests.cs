@@ -340,4 +340,28 @@ public class SkillTests
         Assert.Equal((int)(damage * 1.5f) - enemy.HealthController.armor, dealt);
         Assert.Equal(2000 + (int)(dealt * 0.2f), me.HealthController.currentHealth);
     }
+
+    [Fact]
+    public void ABotCastsItsSkillsAndItsUltimateAtThePlayer()
+    {
+        var me = StartMatch(5, new[] { 7, 9 });
+        var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
+        float[] ready = bot.SkillController.timeSkillAvailable.ToArray();
+        int ultimates = 0;
+        bot.AbilityController.OnAbilityReset += () => ultimates++;
+        for (int i = 0; i < 60 && (ready.SequenceEqual(bot.SkillController.timeSkillAvailable) || ultimates == 0); i++)
+        {
+            // The solo rule's bots go for capture points and stop attacking (a match matter); the test lets them fight,
+            // and keeps the player alive and, once the ultimate is ready, next to the bot.
+            bot.AIController.CanUpdateAttack = true;
+            me.HealthController.currentHealth = me.HealthController.initHealth;
+            if (bot.AbilityController.IsAbilityAvailable())
+            {
+                Put(me, bot.transform.position.x - 1.5f, bot.transform.position.y);
+            }
+            EngineLoop.Run(0.5f);
+        }
+        Assert.NotEqual(ready, bot.SkillController.timeSkillAvailable);
+        Assert.True(ultimates > 0);
+    }
 }
