@@ -195,6 +195,19 @@ public static class MatchAssets
         });
     }
 
+    /// <summary>The end-of-match box: a canvas whose reward panel sits in its own row, and the level-up panel it spawns.</summary>
+    public static PanelEndGameBox EndGameBox()
+    {
+        return Made("PanelEndGameBox", () =>
+        {
+            var box = Ui.Node("PanelEndGameBox", null, typeof(Canvas), typeof(PanelEndGameBox)).GetComponent<PanelEndGameBox>();
+            Ui.Set(box, "Panel_reward", Ui.Node("Panel_reward", Ui.Node("Rewards", box.transform).transform));
+            Ui.Set(box, "panelHeroLevelUpPrefab", Ui.Prefab<PanelHeroLevelUp>("PanelHeroLevelUp", null));
+            Fill(box.gameObject);
+            return box;
+        });
+    }
+
     /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
     static GameObject HeroPrefab(Hero hero)
     {
@@ -208,7 +221,8 @@ public static class MatchAssets
         move.colliderMove = go.GetComponent<BoxCollider2D>();
         move.raycastLength = 0.5f;
         move.layerNoMove = 1 << 12;
-        go.AddComponent<CharacterShootController>();
+        move.canLookonMove = true;
+        var shoot = go.AddComponent<CharacterShootController>();
         var weapon = go.AddComponent<CharacterWeaponController>();
         go.AddComponent<CharacterHealthController>();
         go.AddComponent<CharacterHealerController>();
@@ -219,15 +233,17 @@ public static class MatchAssets
         go.AddComponent<RendersController>();
         go.AddComponent<CharacterCheckStatus>();
         var view = MatchScene.Child(go, "MainView");
-        view.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
         main.characterMainView = view;
         main.frontAnimator = Animated(view, "Front");
         main.backAnimator = Animated(view, "Back");
         main.frontRenderer = main.frontAnimator.GetComponent<MeshRenderer>();
         main.backRenderer = main.backAnimator.GetComponent<MeshRenderer>();
+        shoot.characterFront = main.frontAnimator.gameObject;
+        shoot.characterBack = main.backAnimator.gameObject;
         weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
         weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
         weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
+        weapon.bulletCount = MatchScene.Child(MatchScene.Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
         Fill(go);
         weapon.targetObj.lineRender.positionCount = 2;
         foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))

@@ -44,6 +44,7 @@ public static class MatchScene
         builder.collection = MatchAssets.Tiles;
         builder.polygonCollider = Child(map, "Walls").AddComponent<PolygonCollider2D>();
         builder.polygonCollider.gameObject.layer = 12;
+        builder.isLoadSpawnPos = true;
         builder.brushManager = Child(map, "Brushes").AddComponent<MapBrushManager>();
         builder.brushManager.maxAlphaColor = 1f;
         builder.brushManager.minAlphaColor = 0.5f;
@@ -51,6 +52,10 @@ public static class MatchScene
         Root("BezierCurve").AddComponent<BezierCurve>();
         var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
         pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
+        pool.textDamage.timeScaleUp = pool.textDamage.timeScaleDown = 0.1f;
+        pool.textDamage.timeFlyup = 0.5f;
+        pool.textDamage.speedScaleUp = pool.textDamage.speedScaleDown = 2f;
+        pool.textDamage.speedFlyup = 1f;
         pool.trickserEffect = MatchAssets.Prefab<TrickserEffect>("TrickserEffect");
         pool.effectAllyDie = MatchAssets.Effect("EffectAllyDie");
         pool.effectEnemyDie = MatchAssets.Effect("EffectEnemyDie");
@@ -103,18 +108,37 @@ public static class MatchScene
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
         gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
-        Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
+        var emotions = Ui.Button(gui.HUD_All.transform, "ButtonEmotions", null).gameObject.AddComponent<ButtonEmotions>();
+        emotions.GetComponent<Button>().onClick.AddPersistentListener(emotions.ShowOnOffEmotion);
+        emotions.panelEmotion = Child(emotions.gameObject, "panelEmotion");
+        foreach (EmotionID id in System.Enum.GetValues(typeof(EmotionID)))
+        {
+            Ui.Button(emotions.panelEmotion.transform, "Emotion_" + id, () => emotions.SendEmotion((int)id));
+        }
+        emotions.panelEmotion.SetActive(false);
 
+        TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
         pvp.photonPvPManager = Root("PhotonPvPManager").AddComponent<PhotonPvPManager>();
         pvp.photonPvPManager.photonView = pvp.photonPvPManager.gameObject.AddComponent<PhotonView>();
         pvp.ObjectMoveController = pvp.gameObject.AddComponent<ObjectMoveController>();
         pvp.SpawnPosLefts = Points(pvp.gameObject, "Left", -6f);
         pvp.SpawnPosRights = Points(pvp.gameObject, "Right", 6f);
-        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 4f);
+        pvp.SpawnPosSolo = Points(pvp.gameObject, "Solo", 3f);
         pvp.UI_clock = Child(gui.HUD_All, "Clock").AddComponent<ClockUIController>();
         pvp.notiMyTeam = Child(gui.HUD_All, "NotifMyTeam").AddComponent<NotifPanelController>();
         pvp.notiEnemyTeam = Child(gui.HUD_All, "NotifEnemyTeam").AddComponent<NotifPanelController>();
+        foreach (var notif in new[] { pvp.notiMyTeam, pvp.notiEnemyTeam })
+        {
+            Ui.Set(notif, "Prefab_Image_perTurn", Ui.Prefab<Image>("KillLine", line => line.gameObject.AddComponent<NotiContent>()));
+        }
+        foreach (string text in new[] { "Text_scoreL", "Text_scoreR", "textCountDown", "Text_mainText", "Text_mainText2" })
+        {
+            Ui.Set(pvp, text, Ui.Text(gui.HUD_All.transform, text));
+        }
+        Ui.Set(pvp, "Text_Ingame_Object", Child(gui.HUD_All, "TextInGame"));
+        Root("UICamera").AddComponent<Camera>();
+        PopupManager.Instance.panelEndGameBox = MatchAssets.EndGameBox();
         pvp.Panel_cd = Child(canvas, "Panel_cd");
         pvp.Text_cd = Child(pvp.Panel_cd, "Text_cd").AddComponent<Text>();
         pvp.Panel_introIngame = Child(canvas, "PanelIntroIngame").AddComponent<PanelIntroIngame>();

@@ -352,7 +352,7 @@ public class PvPManager : MonoBehaviour {
         {
             case PvPGameMode.TRAINING:
                 RespawnCharacterOffline(obj.character, Time.time);
-                break;
+                return;
             case PvPGameMode.TUT:
                 // In the tutorial only the local player respawns, so enemies stay down once
                 // killed.
@@ -361,7 +361,7 @@ public class PvPManager : MonoBehaviour {
                     RespawnCharacterOffline(obj.character, Time.time);
                 }
                 Debug.Log("EnemyDie");
-                break;
+                return;
             case  PvPGameMode.PLAY:
                 break;
             case PvPGameMode.PLAY_SOLO:
@@ -921,6 +921,7 @@ public class PvPManager : MonoBehaviour {
             ObjectMoveController.AddObjectMove(bot.MoveController);
         }
 
+        GameUtils.RaiseMessage(GameEvent.PvPEvent.StartGame.Instance);
         if (GameRuleController != null) {
             GameRuleController.StartGameRule();
         }
