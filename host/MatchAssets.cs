@@ -233,6 +233,7 @@ public static class MatchAssets
         go.AddComponent<RendersController>();
         go.AddComponent<CharacterCheckStatus>();
         var view = MatchScene.Child(go, "MainView");
+        view.AddComponent<BoxCollider2D>().isTrigger = true;
         main.characterMainView = view;
         main.frontAnimator = Animated(view, "Front");
         main.backAnimator = Animated(view, "Back");

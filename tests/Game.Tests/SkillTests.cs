@@ -351,13 +351,13 @@ public class SkillTests
         bot.AbilityController.OnAbilityReset += () => ultimates++;
         for (int i = 0; i < 60 && (ready.SequenceEqual(bot.SkillController.timeSkillAvailable) || ultimates == 0); i++)
         {
-            // The solo rule's bots go for capture points and stop attacking (a match matter); the test lets them fight,
-            // and keeps the player alive and, once the ultimate is ready, next to the bot.
-            bot.AIController.CanUpdateAttack = true;
+            // A bot that holds the rune casts nothing; the test keeps it off the rune, the player alive and, once the
+            // ultimate is ready, next to the bot (an ultimate cast around the bot waits for an enemy that close).
+            bot.GetComponent<OnlineBotAIMainController>().SetCaptureMode(false);
             me.HealthController.currentHealth = me.HealthController.initHealth;
             if (bot.AbilityController.IsAbilityAvailable())
             {
-                Put(me, bot.transform.position.x - 1.5f, bot.transform.position.y);
+                Put(me, bot.transform.position.x - 0.4f, bot.transform.position.y);
             }
             EngineLoop.Run(0.5f);
         }
