@@ -39,6 +39,13 @@ public static class SkillAssets
                 hero.ability.abilityPrefab = prefab;
             }
         }
+        foreach (WeaponStat weapon in db.weaponStatManager.weaponStats)
+        {
+            if (Made("Gun " + weapon.CodeName) is BaseAmmor ammo)
+            {
+                weapon.baseAmmor = ammo;
+            }
+        }
         foreach (Passive passive in db.passiveStatManager.passives)
         {
             passive.passivePrefab ??= MatchAssets.Prefab<BasePassive>(passive.Effective, GameType(passive.Effective, typeof(BasePassive)));
@@ -169,8 +176,87 @@ public static class SkillAssets
                 return rush;
             case "icytornado":
                 return Node<IcyTornado>("IcyTornado", 1.5f);
+            case "gunbouncer":
+                return Ammo(typeof(StraightAmmor), typeof(BounceWall), BULLET_TYPE.BOUNCE_WALL, b =>
+                {
+                    var body = b.gameObject.AddComponent<CircleCollider2D>();
+                    body.radius = 0.1f;
+                    body.sharedMaterial = new PhysicsMaterial2D("Bouncy") { bounciness = 1f };
+                    b.layerWall = 1 << 12;
+                    typeof(BounceWall).GetField("bounceWallEffect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(b, MatchAssets.Effect("BounceSpark"));
+                });
+            case "gunchaingun":
+                return Ammo(typeof(StraightAmmor), typeof(BounceEnemy), BULLET_TYPE.BOUNCE_ENEMY);
+            case "gunrocket":
+                return Ammo(typeof(StraightAmmor), typeof(AOEBullet), BULLET_TYPE.AOE, b => ((AOEBullet)b).aoePrefab = Blast(b.gameObject.layer));
+            case "gunvenom":
+                return Ammo(typeof(StraightAmmor), typeof(OvertimeBullet), BULLET_TYPE.OVERTIME, b => ((OvertimeBullet)b).effectDamage = MatchAssets.Prefab<BulletOverTimeEffect>("VenomEffect"));
+            case "gunpiercer":
+                return Ammo(typeof(StraightAmmor), typeof(PenatrateBullet), BULLET_TYPE.PENATRATE);
+            case "gunscatter":
+                return Ammo(typeof(StraightAmmor), typeof(SpreadBullet), BULLET_TYPE.SPREAD, b => ((SpreadBullet)b).bulletChild = Bullet(typeof(BaseBullet), BULLET_TYPE.NORMAL, b.gameObject.layer));
+            case "gunflamer":
+                return Ammo(typeof(FlameThrower), typeof(PenatrateBullet), BULLET_TYPE.PENATRATE, b =>
+                {
+                    b.gameObject.AddComponent<FlameThrowerBullet>().bullet = (PenatrateBullet)b;
+                    Reach(b, 0.5f);
+                });
+            case "gunmortar":
+                return Ammo(typeof(HurlAmmor), typeof(HurlBullet), BULLET_TYPE.AOE, b =>
+                {
+                    ((HurlBullet)b).aoePrefab = Blast(b.gameObject.layer);
+                    var animator = b.gameObject.AddComponent<Animator>();
+                    animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Warning" } } };
+                });
+            case "gunwavegun":
+                return Ammo(typeof(WaveAmmor), typeof(PenatrateBullet), BULLET_TYPE.PENATRATE, b => Reach(b, 1.5f));
         }
         return null;
+    }
+
+    /// <summary>A gun's ammo with its player-side (layer 9) and enemy-side (14) bullets; fit adds a kind's own parts.</summary>
+    static BaseAmmor Ammo(Type ammoType, Type bulletType, BULLET_TYPE kind, Action<BaseBullet> fit = null)
+    {
+        var go = new GameObject("Ammo" + kind);
+        built.Add(go);
+        var ammo = (BaseAmmor)go.AddComponent(ammoType);
+        ammo.bulletPlayerPrefab = Bullet(bulletType, kind, 9, fit);
+        ammo.bulletEnemyPrefab = Bullet(bulletType, kind, 14, fit);
+        ammo.bulletPrefab = ammo.bulletPlayerPrefab;
+        return ammo;
+    }
+
+    static BaseBullet Bullet(Type type, BULLET_TYPE kind, int layer, Action<BaseBullet> fit = null)
+    {
+        var go = new GameObject(type.Name + layer);
+        built.Add(go);
+        go.layer = layer;
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Rigidbody2D>();
+        var circle = go.AddComponent<CircleCollider2D>();
+        circle.isTrigger = true;
+        circle.radius = 0.15f;
+        var bullet = (BaseBullet)go.AddComponent(type);
+        bullet.bulletType = kind;
+        bullet.AutoDel = type != typeof(HurlBullet);
+        fit?.Invoke(bullet);
+        return bullet;
+    }
+
+    /// <summary>A shot that is an area in front of the muzzle (a flame, a wave): its circle reaches 2r forward.</summary>
+    static void Reach(BaseBullet bullet, float r)
+    {
+        var circle = bullet.GetComponent<CircleCollider2D>();
+        circle.radius = r;
+        circle.offset = new Vector2(r, 0);
+    }
+
+    /// <summary>The blast of an exploding shot: a half-unit area (scaled to the shot's radius) that hits all inside.</summary>
+    static BaseBullet Blast(int layer)
+    {
+        var blast = Bullet(typeof(PenatrateBullet), BULLET_TYPE.PENATRATE, layer);
+        blast.GetComponent<CircleCollider2D>().radius = 0.5f;
+        return blast;
     }
 
     /// <summary>Unity's serializer gives every [Serializable] class field of a game component a blank object (SkillData).</summary>

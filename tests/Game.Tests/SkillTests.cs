@@ -4,13 +4,20 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class SkillTests
+public class SkillTests : System.IDisposable
 {
+    /// <summary>Leaves the room the match was played in, so the next test starts offline as the program does.</summary>
+    public void Dispose()
+    {
+        PhotonNetwork.Disconnect();
+        EngineLoop.Frame();
+    }
+
     /// <summary>
     /// Equips the hero in the player's data as the hero screen saves it (skills and passives at level 1), opens a solo
     /// match against a bot as the lobby does, and runs until the bot is in.
     /// </summary>
-    static CharacterMainController StartMatch(int hero, int[] skills, int[] passives = null)
+    static CharacterMainController StartMatch(int hero, int[] skills, int[] passives = null, int weapon = 0)
     {
         PlayfabController.isInitData = false;
         Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
@@ -27,6 +34,11 @@ public class SkillTests
         {
             DataManager.SetPassiveLevel(passives[i], 1);
             data.passives[i] = GameDB.Instance.passiveStatManager.GetPassiveById(passives[i]);
+        }
+        if (weapon > 0)
+        {
+            DataManager.SetWeaponLevel(weapon, 1);
+            data.weapon = GameDB.Instance.weaponStatManager.GetWeaponByID(weapon);
         }
         DataManager.SetCharacterData(hero, data);
         GameContext.isLoadLoobyGame = true;
@@ -363,5 +375,24 @@ public class SkillTests
         }
         Assert.NotEqual(ready, bot.SkillController.timeSkillAvailable);
         Assert.True(ultimates > 0);
+    }
+
+    [Fact]
+    public void EveryGunKindHitsAnEnemyInItsWay()
+    {
+        // weapon, enemy's distance (negative: on the left, fired at leftwards), damage at once, damage after 3 s
+        var guns = new[] { (6, 3f, 250, 250), (7, 3f, 220, 220), (8, 3f, 400, 400), (9, 3f, 200, 400), (10, 3f, 280, 280),
+            (11, 3f, 200, 200), (12, -2.5f, 150, 150), (13, 6f, 0, 350), (14, 3f, 200, 200) };
+        foreach (var (id, x, first, total) in guns)
+        {
+            var me = StartMatch(5, new int[0], null, id);
+            var enemy = Enemy(me, x, 0);
+            float hp = enemy.HealthController.currentHealth;
+            Type("fire " + Mathf.Sign(x) + " 0");
+            EngineLoop.Run(0.5f);
+            Assert.Equal(hp - first, enemy.HealthController.currentHealth);
+            EngineLoop.Run(2.5f);
+            Assert.Equal(hp - total, enemy.HealthController.currentHealth);
+        }
     }
 }
