@@ -38,7 +38,7 @@ public static class LobbyScene
         Ui.Button(playerName.transform, "buttonRename", playerName.OnClickRename);
         Ui.Set(Ui.Node("ButtonSetting", menu, typeof(Button), typeof(ButtonSetting)).GetComponent<ButtonSetting>(), "isMenu", true);
 
-        Lobby(Ui.Node("PanelLobby", menu, typeof(LB_PanelLobbyController), typeof(PhotonView)).transform);
+        Lobby(Ui.Node("PanelLobby", menu, typeof(LB_PanelLobbyController), typeof(PhotonView), typeof(PhotonLobbyEzController)).transform);
         HeroScreen(Ui.Node("PanelEquip", menu, typeof(ToggleGroup), typeof(HE_PanelHeroEquipment)));
         Shop(Ui.Node("PanelShop", menu, typeof(PanelShopController)));
         Ui.Node("PanelClan", menu, typeof(PanelClanController)).SetActive(false);

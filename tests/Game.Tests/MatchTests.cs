@@ -75,6 +75,18 @@ public class MatchTests
         Assert.Equal(30, DataManager.GetHeroEXP(DataManager.GetHeroSelected()));
     }
 
+    [Fact]
+    public void QuickMatchFindsNoPlayerAndFillsBothTeamsWithBotsAtTheSearchTimeout()
+    {
+        Open();
+        Commands.Run("tap buttonPlay");
+        EngineLoop.Run(12f);
+        Assert.Equal("PvP_Map1", SceneManager.GetActiveScene().name);
+        var teams = PvPManager.OtherPlayer.Append(PvPManager.MyPlayer).GroupBy(c => c.OnlineController.playerData.PlayerInfor.TeamCode);
+        Assert.Equal(new[] { 3, 3 }, teams.Select(t => t.Count()));
+        Assert.Equal(5, PvPManager.OtherPlayer.Count(c => c.OnlineController.playerData.PlayerInfor.isBot));
+    }
+
     /// <summary>Holds the bot still at a place, as its AI would stand.</summary>
     static CharacterMainController StillBot(Vector3 at)
     {
