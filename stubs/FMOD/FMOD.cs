@@ -43,7 +43,7 @@ namespace FMOD
 
 namespace FMOD.Studio
 {
-    public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
+    public enum STOP_MODE { ALLOWFADEOUT }
 
     /// <summary>A handle to one event; default(EventInstance) is not valid.</summary>
     public struct EventInstance

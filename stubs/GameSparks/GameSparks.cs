@@ -56,7 +56,7 @@ namespace GameSparks.RT
 {
     public class GameSparksRT
     {
-        public enum DeliveryIntent { RELIABLE, UNRELIABLE, UNRELIABLE_SEQUENCED }
+        public enum DeliveryIntent { RELIABLE, UNRELIABLE }
     }
 
     /// <summary>Indexed values of a real-time packet.</summary>
@@ -84,7 +84,6 @@ namespace GameSparks.RT
 
     public class RTPacket
     {
-        public int OpCode;
         public int Sender;
         public RTData Data;
     }
@@ -110,14 +109,6 @@ public class RTSessionInfo
         public string displayName;
         public string id;
         public int peerId;
-        public bool isOnline;
-
-        public RTPlayer(string displayName, string id, int peerId)
-        {
-            this.displayName = displayName;
-            this.id = id;
-            this.peerId = peerId;
-        }
     }
 }
 

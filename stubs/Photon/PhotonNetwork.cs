@@ -183,40 +183,6 @@ public static class PhotonNetwork
         return Math.Max(localPlayer.ID, 0) * MAX_VIEW_IDS + lastViewId;
     }
 
-    /// <summary>Instantiates the Resources prefab; its PhotonViews get new ids owned by this client before Awake runs.</summary>
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data = null)
-    {
-        if (currentRoom == null)
-        {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room.");
-            return null;
-        }
-        var prefab = Resources.Load(prefabName) as GameObject;
-        if (prefab == null)
-        {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder.");
-            return null;
-        }
-        var views = prefab.GetComponentsInChildren<PhotonView>(true);
-        if (views.Length == 0)
-        {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Prefab must have a PhotonView component.");
-            return null;
-        }
-        foreach (var view in views)
-        {
-            view.viewID = AllocateViewID();
-            view.instantiationData = data;
-        }
-        var copy = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
-        foreach (var view in views)
-        {
-            view.viewID = 0;
-            view.instantiationData = null;
-        }
-        return copy;
-    }
-
     // ---- RPCs ----
 
     internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)

@@ -80,7 +80,7 @@ public class RoomOptions
 
 public enum LobbyType : byte
 {
-    Default = 0, SqlLobby = 2, AsyncRandomLobby = 3
+    Default = 0, SqlLobby = 2
 }
 
 public class TypedLobby
@@ -97,10 +97,9 @@ public class TypedLobby
 
 public enum MatchmakingMode : byte
 {
-    FillRoom = 0, SerialMatching = 1, RandomMatching = 2
+    FillRoom = 0
 }
 
 public enum DisconnectCause
 {
-    DisconnectByServerUserLimit, ExceptionOnConnect, DisconnectByServerTimeout, DisconnectByServerLogic, Exception, InvalidAuthentication, MaxCcuReached, InvalidRegion, SecurityExceptionOnConnect, DisconnectByClientTimeout, InternalReceiveException, AuthenticationTicketExpired
 }

@@ -7,7 +7,6 @@ public class PhotonView : Photon.MonoBehaviour
 {
     [SerializeField] int viewIdField;
     public int ownerId;
-    public object[] instantiationData;
 
     /// <summary>Setting the id also sets the owner: id / MAX_VIEW_IDS (0 for a scene view).</summary>
     public int viewID
@@ -45,7 +44,7 @@ public class PunRPC : Attribute
 
 public enum PhotonTargets
 {
-    All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer
+    All, Others, MasterClient, AllBuffered, AllViaServer, AllBufferedViaServer
 }
 
 public interface IPunObservable

@@ -12,9 +12,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
     public class ProCamera2D : MonoBehaviour
     {
-        private static ProCamera2D instance;
-        public static ProCamera2D Instance => instance != null ? instance : instance = FindObjectOfType<ProCamera2D>();
-
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
         /// <summary>Offsets from the targets' centre, as fractions of the camera's half height.</summary>
         public float OffsetX;
@@ -28,11 +25,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             CameraTarget target = new CameraTarget { TargetTransform = targetTransform, TargetOffset = targetOffset };
             CameraTargets.Add(target);
             return target;
-        }
-
-        public void RemoveCameraTarget(Transform targetTransform, float duration = 0f)
-        {
-            CameraTargets.RemoveAll(t => t.TargetTransform == targetTransform);
         }
 
         void LateUpdate()
@@ -70,7 +62,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
     public class ProCamera2DNumericBoundaries : MonoBehaviour
     {
-        public bool UseLeftBoundary = true, UseRightBoundary = true, UseTopBoundary = true, UseBottomBoundary = true;
         public float LeftBoundary, RightBoundary, TopBoundary, BottomBoundary;
     }
 }

@@ -30,8 +30,6 @@ namespace Spine.Unity
         public string initialSkinName;
         protected Skeleton skeleton;
 
-        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
-
         /// <summary>Builds the skeleton with initialSkinName; overwrite rebuilds an existing one.</summary>
         public virtual void Initialize(bool overwrite)
         {
@@ -75,7 +73,6 @@ namespace Spine.Unity
         private Skeleton skeleton;
         private Spine.AnimationState animationState;
 
-        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
         public Spine.AnimationState AnimationState { get { Initialize(false); return animationState; } }
 
         public void Initialize(bool overwrite)

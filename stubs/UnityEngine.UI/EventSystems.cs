@@ -21,8 +21,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public int pointerId;
-        public Vector2 position;
-        public Vector2 delta;
         public GameObject pointerPress;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
@@ -41,7 +39,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { systems.Remove(this); systems.Add(this); }
         protected virtual void OnDisable() { systems.Remove(this); }
 
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
         public bool IsPointerOverGameObject(int pointerId) => pressed.Contains(pointerId);
 
         // --- host side: pointer input on a UI object (the receiver is the object or its nearest parent that handles the event) ---

@@ -32,7 +32,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { Add(call); }
         /// <summary>Host side: a listener wired as in the editor (kept by Instantiate).</summary>
         public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (UnityAction c in Snapshot()) c(); }
     }
 
@@ -40,9 +39,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        /// <summary>Host side: a listener wired as in the editor (kept by Instantiate).</summary>
-        public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
     }
 }

@@ -42,7 +42,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {

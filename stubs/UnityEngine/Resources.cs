@@ -27,7 +27,6 @@ namespace UnityEngine
     public partial class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         public TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text
         {
@@ -37,7 +36,6 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-        public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }
 
@@ -66,8 +64,6 @@ namespace UnityEngine
             return LoadFile(path);
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type type)
         {
             path = Norm(path);

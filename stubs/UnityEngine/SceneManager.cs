@@ -40,7 +40,6 @@ namespace UnityEngine.SceneManagement
             }
             pending = sceneName;
         }
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(names[sceneBuildIndex]);
 
         /// <summary>End of frame: destroy the scene's objects (not DontDestroyOnLoad ones), run the builder, then wake the new objects.</summary>
         internal static void RunPendingLoad()

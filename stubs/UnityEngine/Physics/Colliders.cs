@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Rigidbody2D, Collider2D, Box/Circle/Polygon/CapsuleCollider2D, PhysicsMaterial2D): bodies and shapes in world space for Physics2D.
+// Stand-in for UnityEngine (Rigidbody2D, Collider2D, Box/Circle/PolygonCollider2D, PhysicsMaterial2D): bodies and shapes in world space for Physics2D.
 using System;
 using System.Collections.Generic;
 
@@ -7,8 +7,6 @@ namespace UnityEngine
     public partial class PhysicsMaterial2D : Object
     {
         public float bounciness { get; set; }
-        public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
     public sealed partial class Rigidbody2D : Component
@@ -95,26 +93,6 @@ namespace UnityEngine
         {
             s.paths.Add(new[] { World(Vector2.zero) });
             s.radius = m_Radius * WorldScale;
-        }
-    }
-
-    public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
-
-    public partial class CapsuleCollider2D : Collider2D
-    {
-        Vector2 m_Size = new Vector2(0.5f, 1f);
-        CapsuleDirection2D m_Direction;
-        public Vector2 size { get => m_Size; set => m_Size = value; }
-        public CapsuleDirection2D direction { get => m_Direction; set => m_Direction = value; }
-
-        internal override void BuildShape(Shape2D s)
-        {
-            bool v = m_Direction == CapsuleDirection2D.Vertical;
-            float r = Mathf.Min(v ? m_Size.x : m_Size.y, v ? m_Size.y : m_Size.x) / 2;
-            float half = Mathf.Max(0, (v ? m_Size.y : m_Size.x) / 2 - r);
-            var axis = v ? Vector2.up : Vector2.right;
-            s.paths.Add(new[] { World(-axis * half), World(axis * half) });
-            s.radius = r * WorldScale;
         }
     }
 

@@ -39,7 +39,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
     }
@@ -63,7 +62,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => m_Params[name] = value;
         public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Params[name] = value;
-        public float GetFloat(string name) => m_Params.TryGetValue(name, out var v) && v is float f ? f : 0f;
         /// <summary>A trigger stays set (no transition consumes it).</summary>
         public void SetTrigger(string name) => m_Params[name] = true;
 

@@ -44,11 +44,6 @@ namespace UnityEngine
             return new Vector3((p.x - c.x) / h.x / 2 + 0.5f, (p.y - c.y) / h.y / 2 + 0.5f, p.z - c.z);
         }
         public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            var v = WorldToViewportPoint(p);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
     }
 
     public partial class ParticleSystem : Component
@@ -61,8 +56,6 @@ namespace UnityEngine
 
         /// <summary>A non-looping system stops by itself after its duration.</summary>
         public bool isPlaying => m_Playing && (m_Loop || Time.time - m_Started < m_Duration);
-        public bool loop { get => m_Loop; set => m_Loop = value; }
-        public float duration { get => m_Duration; set => m_Duration = value; }
         [Obsolete] public Color startColor { get => m_StartColor; set => m_StartColor = value; }
         public void Play() => Play(true);
         public void Play(bool withChildren)

@@ -25,18 +25,15 @@ namespace UnityEngine
         Sprite() { }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { m_Texture = texture, m_Rect = rect };
         public Texture2D texture => m_Texture ??= new Texture2D((int)m_Rect.width, (int)m_Rect.height);
-        public Rect rect => m_Rect;
     }
 
     public partial class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public partial class Material : Object
     {
         Material() { }
-        public Material(Shader shader) { this.shader = shader; }
         public Shader shader { get; set; }
         public Vector2 mainTextureOffset { get; set; }
     }
@@ -102,7 +99,6 @@ namespace UnityEngine
     public partial class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 
     public static partial class Gizmos
