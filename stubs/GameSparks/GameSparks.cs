@@ -106,9 +106,7 @@ public class RTSessionInfo
     [Serializable]
     public class RTPlayer
     {
-        public string displayName;
         public string id;
-        public int peerId;
     }
 }
 

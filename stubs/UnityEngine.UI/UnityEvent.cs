@@ -22,7 +22,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
         protected void AddPersistent(Delegate call) { if (call != null) Persistent.Add(call); }
-        protected void Remove(Delegate call) { Calls.Remove(call); }
         protected Delegate[] Snapshot() { var all = new List<Delegate>(Persistent); all.AddRange(Calls); return all.ToArray(); }
     }
 

@@ -64,25 +64,6 @@ namespace UnityEngine
             return LoadFile(path);
         }
 
-        public static Object[] LoadAll(string path, Type type)
-        {
-            path = Norm(path);
-            bool Under(string k) => path == "" || k.Equals(path, StringComparison.OrdinalIgnoreCase) || k.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase);
-            var keys = assets.Keys.Concat(factories.Keys).Where(Under).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(k => k, StringComparer.Ordinal).ToList();
-            var result = keys.Select(k => Match(Registered(k), type)).Where(o => o != null).ToList();
-            var dir = Path.Combine(Folder, path);
-            if (type.IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir))
-                foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                {
-                    var rel = Path.GetRelativePath(Folder, f).Replace('\\', '/');
-                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if (keys.Contains(rel, StringComparer.OrdinalIgnoreCase)) continue;
-                    var t = LoadFile(rel);
-                    if (t != null) result.Add(t);
-                }
-            return result.ToArray();
-        }
-
         static Object Registered(string path)
         {
             if (assets.TryGetValue(path, out var a) && (object)a != null && !a.isDestroyed) return a;

@@ -37,12 +37,6 @@ namespace UnityEngine
             var h = HalfExtent;
             return new Vector3(c.x + (p.x * 2 - 1) * h.x, c.y + (p.y * 2 - 1) * h.y, c.z + p.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var c = transform.position;
-            var h = HalfExtent;
-            return new Vector3((p.x - c.x) / h.x / 2 + 0.5f, (p.y - c.y) / h.y / 2 + 0.5f, p.z - c.z);
-        }
         public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
     }
 

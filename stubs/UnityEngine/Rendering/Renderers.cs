@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Renderer, SpriteRenderer, MeshRenderer, MeshFilter, Mesh, LineRenderer, TextMesh, Material,
-// MaterialPropertyBlock, Shader, Texture, Sprite, Gizmos): hold their values and draw nothing.
+// MaterialPropertyBlock, Texture, Sprite, Gizmos): hold their values and draw nothing.
 using System;
 using System.Collections.Generic;
 
@@ -27,14 +27,9 @@ namespace UnityEngine
         public Texture2D texture => m_Texture ??= new Texture2D((int)m_Rect.width, (int)m_Rect.height);
     }
 
-    public partial class Shader : Object
-    {
-    }
-
     public partial class Material : Object
     {
         Material() { }
-        public Shader shader { get; set; }
         public Vector2 mainTextureOffset { get; set; }
     }
 
