@@ -12,32 +12,26 @@ namespace DG.Tweening
         static Tweener Make<T>(object target, ValuePlugin<T> plugin, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration)
             => DOTween.To(plugin, getter, setter, endValue, duration).SetTarget(target);
 
+        /// <summary>Tweens the x (or else y) of a vector property.</summary>
+        static Tweener Axis(object target, bool x, DOGetter<Vector3> get, DOSetter<Vector3> set, float endValue, float duration, bool snapping)
+            => Make(target, ValuePlugin.Floats(snapping), () => x ? get().x : get().y, v =>
+            {
+                Vector3 p = get();
+                if (x) p.x = v; else p.y = v;
+                set(p);
+            }, endValue, duration);
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => Make(target, ValuePlugin.Vector3s(snapping), () => target.position, x => target.position = x, endValue, duration);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, ValuePlugin.Floats(snapping), () => target.position.y, y =>
-            {
-                Vector3 p = target.position;
-                p.y = y;
-                target.position = p;
-            }, endValue, duration);
+            => Axis(target, false, () => target.position, p => target.position = p, endValue, duration, snapping);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, ValuePlugin.Floats(snapping), () => target.localPosition.x, x =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = x;
-                target.localPosition = p;
-            }, endValue, duration);
+            => Axis(target, true, () => target.localPosition, p => target.localPosition = p, endValue, duration, snapping);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => Make(target, ValuePlugin.Floats(snapping), () => target.localPosition.y, y =>
-            {
-                Vector3 p = target.localPosition;
-                p.y = y;
-                target.localPosition = p;
-            }, endValue, duration);
+            => Axis(target, false, () => target.localPosition, p => target.localPosition = p, endValue, duration, snapping);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
             => Make(target, ValuePlugin.Vector3s(false), () => target.localScale, x => target.localScale = x, endValue, duration);
@@ -56,20 +50,10 @@ namespace DG.Tweening
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
-            => Make(target, ValuePlugin.Floats(snapping), () => target.anchoredPosition.x, x =>
-            {
-                Vector2 p = target.anchoredPosition;
-                p.x = x;
-                target.anchoredPosition = p;
-            }, endValue, duration);
+            => Axis(target, true, () => target.anchoredPosition, p => target.anchoredPosition = p, endValue, duration, snapping);
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
-            => Make(target, ValuePlugin.Floats(snapping), () => target.anchoredPosition.y, y =>
-            {
-                Vector2 p = target.anchoredPosition;
-                p.y = y;
-                target.anchoredPosition = p;
-            }, endValue, duration);
+            => Axis(target, false, () => target.anchoredPosition, p => target.anchoredPosition = p, endValue, duration, snapping);
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
             => Make(target, ValuePlugin.Float, () => target.orthographicSize, x => target.orthographicSize = x, endValue, duration);
