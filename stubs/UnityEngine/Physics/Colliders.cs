@@ -7,6 +7,8 @@ namespace UnityEngine
     public partial class PhysicsMaterial2D : Object
     {
         public float bounciness { get; set; }
+        public PhysicsMaterial2D() { }
+        public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
     public sealed partial class Rigidbody2D : Component
