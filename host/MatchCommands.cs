@@ -50,19 +50,25 @@ public static class MatchCommands
                         Console.WriteLine("No skill button " + n);
                         return;
                     }
-                    Press(buttons[n - 1].gameObject, dir, null);
+                    Press(buttons[n - 1].gameObject, dir, buttons[n - 1].joystick);
                 }
                 break;
         }
     }
 
-    /// <summary>The finger on the attack joystick: press, drag to dir, and on fire lift it there.</summary>
+    /// <summary>The finger on the attack joystick: press, drag to dir, and on fire lift it there; a fire without a
+    /// direction is a tap, which shoots at the nearest enemy.</summary>
     static void Drag(SkillJoystick stick, Vector2 dir, bool fire)
     {
         stick.OnPressed(Vector2.zero);
         stick.OnJoystickValue(dir);
         EngineLoop.Frame();
-        if (fire)
+        if (fire && dir == Vector2.zero)
+        {
+            stick.OnClickAsButton(dir);
+            EngineLoop.Frame();
+        }
+        else if (fire)
         {
             stick.OnJoystickEndDrag(dir);
             stick.OnReleased(dir);
@@ -93,7 +99,7 @@ public static class MatchCommands
             var hp = c.GetComponent<CharacterHealthController>();
             var p = c.transform.position;
             text.Append(string.Format(CultureInfo.InvariantCulture, "[{0}] {1} team {2} HP {3}/{4} at ({5:0.0}, {6:0.0})\n",
-                c.isMainPlayer ? "you" : c.AIController != null ? "bot" : "hero", info.DisplayName ?? c.name, info.TeamCode,
+                c.isMainPlayer ? "you" : c.AIController != null ? "bot" : "hero", string.IsNullOrEmpty(info.DisplayName) ? c.name : info.DisplayName, info.TeamCode,
                 hp.currentHealth, hp.initHealth, p.x, p.y));
         }
     }

@@ -49,6 +49,7 @@ public static class MatchScene
         builder.brushManager.maxAlphaColor = 1f;
         builder.brushManager.minAlphaColor = 0.5f;
 
+        Root("BezierCurve").AddComponent<BezierCurve>();
         var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
         pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
         pool.textDamage.timeScaleUp = pool.textDamage.timeScaleDown = 0.1f;
@@ -83,9 +84,18 @@ public static class MatchScene
             var button = Child(gui.buttonSkillManager.gameObject, "ButtonSkill" + i);
             button.AddComponent<Button>();
             gui.buttonSkillManager.listButtonSkill.Add(button.AddComponent<ButtonSkill>());
+            var skillStick = Child(button, "joystick").AddComponent<SkillJoystick>();
+            skillStick.buttonToActive = button.GetComponent<Button>();
+            skillStick.radius = 1f;
         }
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
+        gui.buttonAbility.joystick = Child(gui.HUD_Cotroller, "JoystickAbility");
+        gui.buttonAbility.joystick.AddComponent<CanvasGroup>();
+        var abilityStick = gui.buttonAbility.joystick.AddComponent<JoystickAbility>();
+        abilityStick.radius = 1f;
+        abilityStick.buttonToActive = gui.buttonAbility.GetComponent<Button>();
+        gui.buttonAbility.joystick.SetActive(false);
         gui.miniMap = Child(gui.HUD_All, "MiniMap").AddComponent<MinimapObjectController>();
         foreach (string arrow in new[] { "playerArrowPrefab", "enemyArrowPrefab" })
         {
@@ -101,7 +111,14 @@ public static class MatchScene
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
         gui.button_quitGame = Child(gui.HUD_All, "ButtonQuitGame").AddComponent<Button>();
-        Child(gui.HUD_All, "ButtonEmotions").AddComponent<ButtonEmotions>();
+        var emotions = Ui.Button(gui.HUD_All.transform, "ButtonEmotions", null).gameObject.AddComponent<ButtonEmotions>();
+        emotions.GetComponent<Button>().onClick.AddPersistentListener(emotions.ShowOnOffEmotion);
+        emotions.panelEmotion = Child(emotions.gameObject, "panelEmotion");
+        foreach (EmotionID id in System.Enum.GetValues(typeof(EmotionID)))
+        {
+            Ui.Button(emotions.panelEmotion.transform, "Emotion_" + id, () => emotions.SendEmotion((int)id));
+        }
+        emotions.panelEmotion.SetActive(false);
 
         TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
@@ -136,6 +153,7 @@ public static class MatchScene
                 Child(panel, "Player" + i).AddComponent<PanelBattlePlayerInfor>();
             }
         }
+        pvp.Panel_introIngame.gameObject.SetActive(false);
         builder.polygonCollider.pathCount = 0;
         builder.polygonCollider.pathCount = 16;
         foreach (GameObject root in roots)
@@ -154,6 +172,7 @@ public static class MatchScene
         for (int i = 0; i < 3; i++)
         {
             buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
+            typeof(ButtonAvatar).GetField("imageSkill", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(buttons[i], new[] { Child(buttons[i].gameObject, "imageSkill0").AddComponent<Image>(), Child(buttons[i].gameObject, "imageSkill1").AddComponent<Image>() });
         }
         typeof(PanelAvatarController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, buttons);
     }
