@@ -27,7 +27,6 @@ namespace UnityEngine
     public partial class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         public TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text
         {
@@ -37,7 +36,6 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-        public byte[] bytes => m_Bytes;
         public override string ToString() => text;
     }
 
@@ -64,27 +62,6 @@ namespace UnityEngine
             if (a != null) return Match(a, systemTypeInstance);
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             return LoadFile(path);
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static Object[] LoadAll(string path, Type type)
-        {
-            path = Norm(path);
-            bool Under(string k) => path == "" || k.Equals(path, StringComparison.OrdinalIgnoreCase) || k.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase);
-            var keys = assets.Keys.Concat(factories.Keys).Where(Under).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(k => k, StringComparer.Ordinal).ToList();
-            var result = keys.Select(k => Match(Registered(k), type)).Where(o => o != null).ToList();
-            var dir = Path.Combine(Folder, path);
-            if (type.IsAssignableFrom(typeof(TextAsset)) && Directory.Exists(dir))
-                foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                {
-                    var rel = Path.GetRelativePath(Folder, f).Replace('\\', '/');
-                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    if (keys.Contains(rel, StringComparer.OrdinalIgnoreCase)) continue;
-                    var t = LoadFile(rel);
-                    if (t != null) result.Add(t);
-                }
-            return result.ToArray();
         }
 
         static Object Registered(string path)
