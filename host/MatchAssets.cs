@@ -47,6 +47,7 @@ public static class MatchAssets
             rule.GameRule ??= Rule(rule.GameMode);
             rule.mapFile ??= Resources.Load<TextAsset>(MapPath);
         }
+        SkillAssets.Link(db);
     }
 
     /// <summary>The arena's map file, as ConvertMapToFile writes it.</summary>
@@ -232,6 +233,7 @@ public static class MatchAssets
         go.AddComponent<RendersController>();
         go.AddComponent<CharacterCheckStatus>();
         var view = MatchScene.Child(go, "MainView");
+        view.AddComponent<BoxCollider2D>().isTrigger = true;
         main.characterMainView = view;
         main.frontAnimator = Animated(view, "Front");
         main.backAnimator = Animated(view, "Back");
@@ -279,6 +281,7 @@ public static class MatchAssets
     {
         var go = MatchScene.Child(parent, name);
         go.AddComponent<MeshRenderer>();
+        go.AddComponent<MeshFilter>();
         var controller = new RuntimeAnimatorController();
         controller.animationClips = new[] { "Idle", "Run", "Attack", "Win", "Lose" }.Select(n => new AnimationClip { name = n }).ToArray();
         var animator = go.AddComponent<Animator>();

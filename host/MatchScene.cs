@@ -49,6 +49,7 @@ public static class MatchScene
         builder.brushManager.maxAlphaColor = 1f;
         builder.brushManager.minAlphaColor = 0.5f;
 
+        Root("BezierCurve").AddComponent<BezierCurve>();
         var pool = Root("IngamePoolObject").AddComponent<IngamePoolObject>();
         pool.textDamage = MatchAssets.Prefab<TextDamage>("TextDamage");
         pool.textDamage.timeScaleUp = pool.textDamage.timeScaleDown = 0.1f;
@@ -83,6 +84,9 @@ public static class MatchScene
             var button = Child(gui.buttonSkillManager.gameObject, "ButtonSkill" + i);
             button.AddComponent<Button>();
             gui.buttonSkillManager.listButtonSkill.Add(button.AddComponent<ButtonSkill>());
+            var skillStick = Child(button, "joystick").AddComponent<SkillJoystick>();
+            skillStick.buttonToActive = button.GetComponent<Button>();
+            skillStick.radius = 1f;
         }
         gui.buttonAbility = Child(gui.HUD_Cotroller, "ButtonAbility").AddComponent<ButtonAbility>();
         gui.buttonAbility.gameObject.AddComponent<Button>();
@@ -168,6 +172,7 @@ public static class MatchScene
         for (int i = 0; i < 3; i++)
         {
             buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
+            typeof(ButtonAvatar).GetField("imageSkill", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(buttons[i], new[] { Child(buttons[i].gameObject, "imageSkill0").AddComponent<Image>(), Child(buttons[i].gameObject, "imageSkill1").AddComponent<Image>() });
         }
         typeof(PanelAvatarController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, buttons);
     }
