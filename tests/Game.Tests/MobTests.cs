@@ -38,6 +38,11 @@ public class MobTests : MobMatch
     public void AMobAddedInATrainingMatchHurtsThePlayer()
     {
         AddMob(0);
+        // The mob stands in the pocket at the arena's centre; the player walks up and along the top lane into its view.
+        foreach (string line in new[] { "move 0 1", "wait 1.5", "move 1 0", "wait 2", "move 0 0" })
+        {
+            Commands.Run(line);
+        }
         var health = PvPManager.MyPlayer.GetComponent<CharacterHealthController>();
         for (int i = 0; i < 30 && health.currentHealth == health.initHealth; i++)
         {
