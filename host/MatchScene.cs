@@ -172,9 +172,14 @@ public static class MatchScene
         for (int i = 0; i < 3; i++)
         {
             buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
-            typeof(ButtonAvatar).GetField("imageSkill", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(buttons[i], new[] { Child(buttons[i].gameObject, "imageSkill0").AddComponent<Image>(), Child(buttons[i].gameObject, "imageSkill1").AddComponent<Image>() });
+            Ui.Set(buttons[i], "imageSkill", Ui.Many<Image>(buttons[i].transform, "imageSkill", 2));
+            var respawn = Child(buttons[i].gameObject, "panelRespawn");
+            Ui.Set(buttons[i], "panelRespawn", respawn);
+            Ui.Set(buttons[i], "textTimeRespawn", Child(respawn, "textTimeRespawn").AddComponent<Text>());
+            respawn.SetActive(false);
+            buttons[i].gameObject.SetActive(false);
         }
-        typeof(PanelAvatarController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, buttons);
+        Ui.Set(panel, field, buttons);
     }
 
     static Transform[] Points(GameObject owner, string name, float x)

@@ -84,12 +84,6 @@ public static class TutAssets
             }
         }
 
-        // The avatars show the two skill slots of the tutorial's loadout (to move to the match scene's avatars).
-        foreach (ButtonAvatar avatar in canvas.GetComponentsInChildren<ButtonAvatar>(true))
-        {
-            Ui.Set(avatar, "imageSkill", Ui.Many<Image>(avatar.transform, "imageSkill", 2));
-        }
-
         GameObject root = Ui.Node("TUT_Ingame", canvas.transform, typeof(TUT_IngameController));
         TUT_IngameController ingame = root.GetComponent<TUT_IngameController>();
         ingame.panelTut = Ui.Node("panelTut", root.transform, typeof(VerticalLayoutGroup));

@@ -13,6 +13,7 @@ public class GameRule_Tut : GameRule
     public override void Init(PvPManager pvpManager)
     {
         base.Init(pvpManager);
+        pvpManager.LoadGameModeConfig(gameModeData);
         GameUtils.AddHandler<GameEvent.PvPEvent.CharacterDie>(this.OnCharacterDieEvent);
         GameUtils.AddHandler<GameEvent.PvPEvent.CharacterSpawn>(this.OnCharacterSpawnEvent);
     }

@@ -926,9 +926,9 @@ public class PvPManager : MonoBehaviour {
             GameRuleController.StartGameRule();
         }
 
+        Singleton<GUIManager>.Instance.miniMap.ActiveMap();
         // The enemy avatar takes the local player's name and skills, with no character attached.
         Singleton<GUIManager>.Instance.panelAvatarController.AddEnemyAvatar(infor.DisplayName, null, infor.SelectCharacter, infor.idSkills);
-        Singleton<GUIManager>.Instance.miniMap.ActiveMap();
     }
 
     /// <summary>

@@ -244,6 +244,7 @@ public class MatchTests
         Assert.Equal(PvPManager.OtherPlayer.Single().OnlineController.playerData.PlayerInfor.DisplayName, Shown("PanelEnemy/Player0/Text_HeroName"));
         Assert.Single(GUIManager.Instance.miniMap.listAllies);
         Assert.Single(GUIManager.Instance.miniMap.listEnemies);
+        Assert.False(Found("PanelAvatars/Ally1").activeSelf);
         int endingSoon = 0;
         float warnedAt = 0;
         GameUtils.AddHandler<GameEvent.PvPEvent.GameEndingSoon>(e => { endingSoon++; warnedAt = PvPManager.Instance.UI_clock.GetTime_Current; });
@@ -268,7 +269,7 @@ public class MatchTests
         Assert.False(bot.gameObject.activeSelf);
         Assert.True(Found("Enemy0/panelRespawn").activeSelf);
         EngineLoop.Run(1.1f);
-        Assert.Equal("1", Shown("Enemy0/textTimeRespawn"));
+        Assert.Equal("1", Shown("Enemy0/panelRespawn/textTimeRespawn"));
         EngineLoop.Run(3f);
         Assert.False(Found("Enemy0/panelRespawn").activeSelf);
 

@@ -102,6 +102,7 @@ public class TutTests : System.IDisposable
         SceneManager.LoadScene("LobbyGame");
         Run("wait 1", "tap Test_Tut", "wait 6");
         Assert.Equal(PvPManager.PvPGameMode.TUT, PvPManager.Instance.MyPvPGameMode);
+        Assert.Equal(PvPManager.MyPlayer.MoveController, GUIManager.Instance.miniMap.playerMove);
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("Your team and the enemies are up here.", Commands.Screen());
         for (int i = 0; i < 4; i++)
@@ -141,14 +142,15 @@ public class TutTests : System.IDisposable
     }
 
     /// <summary>A death before the rule spawned its controller is ignored; in the tutorial match the player
-    /// respawns once and an enemy stays down.</summary>
+    /// respawns once (its avatar counts it down) and an enemy stays down.</summary>
     [Fact]
     public void TutorialDeathsRespawnThePlayerOnceAndNoEnemy()
     {
         Start();
-        var rule = new GameObject("Rule").AddComponent<GameRule_Tut>();
+        var rule = new GameObject("Rule");
+        rule.SetActive(false);
         GameUtils.EventHandlerIni();
-        rule.Init(null);
+        rule.AddComponent<GameRule_Tut>().Init(rule.AddComponent<PvPManager>());
         GameUtils.RaiseMessage(GameEvent.PvPEvent.CharacterDie.Instance);
 
         Run("type inputPlayerName Alex", "tap buttonPlayerName", "wait 6");
@@ -161,8 +163,11 @@ public class TutTests : System.IDisposable
             botSpawns += e.character == bot ? 1 : 0;
         });
         bot.Die(me);
-        me.Die(bot);
+        me.HealthController.Die();
+        Run("wait 0.1");
+        Assert.Contains("Ally0/panelRespawn/textTimeRespawn = 2", Commands.Screen());
         Run("wait 8");
+        Assert.DoesNotContain("textTimeRespawn", Commands.Screen());
         Assert.Equal(1, mySpawns);
         Assert.Equal(0, botSpawns);
         Assert.False(bot.gameObject.activeSelf);
