@@ -62,7 +62,7 @@ public class CharacterSkillController : MonoBehaviour
 			{
 				skillPrefabs[i] = skillStats[i].skillPrefabEnemy;
 			}
-			this.skillDatas[i] = skillStats[i].GetSkillData(levels[i] - 1);
+			this.skillDatas[i] = skillStats[i].GetSkillData(Mathf.Max(levels[i], 1) - 1);
 			// Every skill starts on cooldown, so none is available straight after setup.
 			timeSkillAvailable[i] = skillDatas[i].coolDown + Time.time;
 		}

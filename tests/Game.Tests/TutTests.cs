@@ -91,14 +91,13 @@ public class TutTests : System.IDisposable
         Assert.DoesNotContain("objPanelText/textTut", Commands.Screen());
     }
 
-    /// <summary>Test_Tut replays the tutorial match; once tutorial 1 is done the in-match tutorial starts with the
-    /// offline start (StartGame) and pauses the game on its first step.</summary>
+    /// <summary>Test_Tut replays the tutorial match (its Dash not owned: saved level 0); once tutorial 1 is done the
+    /// in-match tutorial starts with the offline start (StartGame) and pauses the game on its first step.</summary>
     [Fact]
     public void InMatchTutorialStartsOfflineAfterTutorialOne()
     {
         Start();
         DataManager.CompleteTut(1);
-        DataManager.SetSkillLevel(1, 1);
         SceneManager.LoadScene("LobbyGame");
         Run("wait 1", "tap Test_Tut", "wait 6");
         Assert.Equal(PvPManager.PvPGameMode.TUT, PvPManager.Instance.MyPvPGameMode);
