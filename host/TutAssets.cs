@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class TutAssets
 {
     /// <summary>Lobby: the name panel (shown by the first spotlight while tutorial 1 is not done), the hero-screen
-    /// spotlight that follows it and the Test_Tut debug button.</summary>
+    /// spotlight that follows it and the debug buttons Test_Tut and Test_SoloTest (training).</summary>
     public static void AddToLobby(Transform canvas)
     {
         GameObject namePanel = Ui.Node("PanelNamePlayer", canvas, typeof(PanelNamePlayer));
@@ -31,6 +31,7 @@ public static class TutAssets
 
         LB_PanelLobbyController lobby = canvas.GetComponentInChildren<LB_PanelLobbyController>(true);
         Ui.Button(lobby.transform, "Test_Tut", lobby.Test_Tut);
+        Ui.Button(lobby.transform, "Test_SoloTest", lobby.Test_SoloTest);
     }
 
     /// <summary>A spotlight tutorial: the catch button, the hand, the NPC popup; its steps are the given objects plus

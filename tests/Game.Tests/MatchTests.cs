@@ -202,7 +202,7 @@ public class MatchTests
     public void TrainingFromTheDebugButtonHasThreeStandingBotsAndAMirrorBot_AKilledBotRespawnsOnceAtItsPoint()
     {
         Open();
-        Commands.Run("call LB_PanelLobbyController.Test_SoloTest");
+        Commands.Run("tap Test_SoloTest");
         EngineLoop.Run(3f);
         Assert.Equal("PvP_Map1", SceneManager.GetActiveScene().name);
         var bots = UnityEngine.Object.FindObjectsOfType<OnlineBotAIMainController>();
