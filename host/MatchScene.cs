@@ -166,18 +166,27 @@ public static class MatchScene
         }
     }
 
+    /// <summary>Avatar slots (shown as players join): ability icon, respawn count, skills (shown on a tap), emote.</summary>
     static void Avatars(PanelAvatarController panel, string field, string name)
     {
         var buttons = new ButtonAvatar[3];
         for (int i = 0; i < 3; i++)
         {
-            buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
-            Ui.Set(buttons[i], "imageSkill", Ui.Many<Image>(buttons[i].transform, "imageSkill", 2));
-            var respawn = Child(buttons[i].gameObject, "panelRespawn");
-            Ui.Set(buttons[i], "panelRespawn", respawn);
-            Ui.Set(buttons[i], "textTimeRespawn", Child(respawn, "textTimeRespawn").AddComponent<Text>());
-            respawn.SetActive(false);
-            buttons[i].gameObject.SetActive(false);
+            GameObject slot = Child(panel.gameObject, name + i);
+            buttons[i] = slot.AddComponent<ButtonAvatar>();
+            var parts = new Dictionary<string, GameObject>();
+            foreach (string part in new[] { "iconAbility", "panelRespawn", "panelSkill", "panelEmotion" })
+            {
+                parts[part] = Child(slot, part);
+                Ui.Set(buttons[i], part, parts[part]);
+                parts[part].SetActive(false);
+            }
+            Ui.Set(buttons[i], "imageSkill", Ui.Many<Image>(parts["panelSkill"].transform, "imageSkill", 2));
+            Ui.Set(buttons[i], "textTimeRespawn", Child(parts["panelRespawn"], "textTimeRespawn").AddComponent<Text>());
+            GameObject icon = Child(parts["panelEmotion"], "animatorEmotion");
+            icon.AddComponent<IconEmotion>();
+            Ui.Set(buttons[i], "animatorEmotion", icon.AddComponent<Animator>());
+            slot.SetActive(false);
         }
         Ui.Set(panel, field, buttons);
     }

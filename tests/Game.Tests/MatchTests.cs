@@ -245,6 +245,8 @@ public class MatchTests
         Assert.Single(GUIManager.Instance.miniMap.listAllies);
         Assert.Single(GUIManager.Instance.miniMap.listEnemies);
         Assert.False(Found("PanelAvatars/Ally1").activeSelf);
+        Assert.False(Found("Ally0/panelEmotion").activeSelf);
+        Assert.False(Found("Ally0/iconAbility").activeSelf);
         int endingSoon = 0;
         float warnedAt = 0;
         GameUtils.AddHandler<GameEvent.PvPEvent.GameEndingSoon>(e => { endingSoon++; warnedAt = PvPManager.Instance.UI_clock.GetTime_Current; });
@@ -255,7 +257,7 @@ public class MatchTests
         Commands.Run("tap ButtonEmotions");
         Commands.Run("tap Emotion_CRY");
         Assert.True(Found("Ally0/panelEmotion").activeSelf);
-        Assert.Equal("CRY", Found("Ally0/animatorEmotion").GetComponent<Animator>().runtimeAnimatorController.name);
+        Assert.Equal("CRY", Found("Ally0/panelEmotion/animatorEmotion").GetComponent<Animator>().runtimeAnimatorController.name);
         Assert.False(Found("HUD_All/ButtonEmotions").GetComponent<Button>().interactable);
 
         CharacterMainController me = PvPManager.MyPlayer;
@@ -267,6 +269,7 @@ public class MatchTests
             EngineLoop.Run(0.3f);
         }
         Assert.False(bot.gameObject.activeSelf);
+        Assert.True(Found("Ally0/iconAbility").activeSelf);
         Assert.True(Found("Enemy0/panelRespawn").activeSelf);
         EngineLoop.Run(1.1f);
         Assert.Equal("1", Shown("Enemy0/panelRespawn/textTimeRespawn"));
