@@ -93,7 +93,7 @@ public class PanelCardInboxInfo : MonoBehaviour
             if (numberCards == 0)
                 level = 0;
             textLevel.text = DataManager.GetPassiveLevel(id) + string.Empty;
-            cardNeedToUpgrade = GameConst.numberCardEachLevel[level];
+            cardNeedToUpgrade = GameConst.numberCardEachLevel[Mathf.Min(level, GameConst.numberCardEachLevel.Length - 1)];
         }
 
         if (cardType == CARD_TYPE.SKILL)
@@ -105,7 +105,7 @@ public class PanelCardInboxInfo : MonoBehaviour
 
             imageCardRarity.sprite = GameConfigurations.Instance.textRarities[(int)skill.Rarity];
             textLevel.text = DataManager.GetSkillLevel(id) + string.Empty;
-            cardNeedToUpgrade = GameConst.numberCardEachLevel[DataManager.GetSkillLevel(id)];
+            cardNeedToUpgrade = GameConst.numberCardEachLevel[Mathf.Min(DataManager.GetSkillLevel(id), GameConst.numberCardEachLevel.Length - 1)];
         }
 
         if (cardType == CARD_TYPE.WEAPON)
@@ -117,7 +117,7 @@ public class PanelCardInboxInfo : MonoBehaviour
 
             imageCardRarity.sprite = GameConfigurations.Instance.textRarities[(int)weapon.Rarity];
             textLevel.text = DataManager.GetWeaponLevel(id) + string.Empty;
-            cardNeedToUpgrade = GameConst.numberCardEachLevel[DataManager.GetWeaponLevel(id)];
+            cardNeedToUpgrade = GameConst.numberCardEachLevel[Mathf.Min(DataManager.GetWeaponLevel(id), GameConst.numberCardEachLevel.Length - 1)];
         }
 
         // Counts at amount per second, so a full count takes about one second, but at least 5 per

@@ -162,7 +162,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
+    public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMaxAndComesFromAChest()
     {
         Open(NewData());
         DataManager.SetSkillLevel(1, 13);
@@ -178,6 +178,26 @@ public class MenuTests
         Tap("PanelSkillInfo/buttonUpgrade");
         EngineLoop.Run(3f);
         Assert.Equal(5, DataManager.GetUserPoint());
+
+        string[] commons = { "Blaster", "Hammer", "Wand", "Dash", "Heal Bomb", "Health Up", "Armor Up" };
+        foreach (int id in new[] { 1, 2, 5 })
+        {
+            DataManager.SetWeaponLevel(id, 13);
+        }
+        for (int id = 1; id <= 2; id++)
+        {
+            DataManager.SetSkillLevel(id, 13);
+            DataManager.SetPassiveLevel(id, 13);
+            DataManager.SetPassiveCard(id, 9);
+        }
+        DataManager.SetGem(100);
+        Tap("buttonShop");
+        Tap("Silver Chest/buttonPackage");
+        Tap("buttonUnlock");
+        EngineLoop.Run(3f);
+        Commands.Run("tap");
+        EngineLoop.Run(1f);
+        Assert.Contains(Shown("panelCardInfo/textCardName"), commons);
     }
 
     [Fact]
