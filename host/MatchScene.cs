@@ -119,6 +119,7 @@ public static class MatchScene
             Ui.Button(emotions.panelEmotion.transform, "Emotion_" + id, () => emotions.SendEmotion((int)id));
         }
         emotions.panelEmotion.SetActive(false);
+        Ui.Node("ButtonSetting", gui.HUD_All.transform, typeof(Image), typeof(Button), typeof(ButtonSetting));
 
         TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();

@@ -46,6 +46,7 @@ public class GUIManager : Singleton<GUIManager>
     private void Awake()
     {
         GameDelegate.onControlChanged += ControlChanged;
+        GameDelegate.onRadarChange += RadarChanged;
         // The quit button exists only in training, and the avatar panel only outside it.
         button_quitGame.gameObject.SetActive(PvPGameConfig.PvP_current_gameMode.GameMode == PvPManager.PvPGameMode.TRAINING);
         panelAvatarController.gameObject.SetActive(!(PvPGameConfig.PvP_current_gameMode.GameMode == PvPManager.PvPGameMode.TRAINING));

@@ -27,6 +27,7 @@ public class MenuTests
             f.SetValue(null, null);
         }
         GameContext.isDisableEscape = false;
+        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
         Game.Start(data);
         EngineLoop.Run(1f);
     }
@@ -427,13 +428,7 @@ public class MenuTests
         Tap("buttonMusic");
         Assert.Equal("SOUND : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textSound"));
         Tap("PanelSettingMenu(Clone)/buttonClose");
-        PanelSetting.InstanceIngame();
-        EngineLoop.Frame();
-        Tap("buttonRadar");
-        Tap("buttonControl");
-        Tap("PanelSettingIngame(Clone)/buttonClose");
-        Assert.Equal((false, false, false), (DataManager.IsSoundOn, DataManager.IsMusicOn, DataManager.IsRadarOn));
-        bool joystick = DataManager.IsJoystickOn;
+        Assert.Equal((false, false), (DataManager.IsSoundOn, DataManager.IsMusicOn));
 
         Tap("buttonRename");
         Commands.Run("type inputFieldName Al");
@@ -462,11 +457,22 @@ public class MenuTests
         Assert.True(Find("PanelMenu/PanelShop").activeInHierarchy);
         Assert.Equal(1, DataManager.GetSkillLevel(1));
 
+        Tap("buttonLobby");
+        Tap("buttonPlay_solo_noPlayer");
+        EngineLoop.Run(8f);
+        Tap("HUD_All/ButtonSetting");
+        Tap("buttonRadar");
+        Tap("buttonControl");
+        Tap("buttonControl");
+        Assert.False(GUIManager.Instance.miniMap.gameObject.activeSelf);
+        Assert.False(GUIManager.Instance.shootingJoystick.activeSelf);
+        Assert.True(InputController.Instance.isUsingMouse);
+
         Open(data);
         Assert.Equal("Alice", Shown("PanelPlayerName/textPlayerName"));
         Tap("ButtonSetting");
         Assert.Equal("MUSIC : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textMusic"));
-        Assert.Equal((false, joystick), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
+        Assert.Equal((false, false), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
     }
 
     static GameObject Find(string name)
