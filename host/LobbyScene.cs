@@ -145,7 +145,7 @@ public static class LobbyScene
         Transform content = Ui.Node("content", t.Find("PanelListWeapon")).transform;
         Ui.Add<GridLayoutGroup>(content, "buttonContainerEnable");
         Ui.Add<GridLayoutGroup>(content, "buttonContainerDisable");
-        Ui.Set(Ui.Add<HE_PanelListSkin>(t, "PanelListSkin"), "buttonSkinPrefab", Ui.Prefab<HE_ButtonSkin>("SkinCard", null));
+        Ui.Set(Ui.Add<HE_PanelListSkin>(t, "PanelListSkin"), "buttonSkinPrefab", Ui.Prefab<HE_ButtonSkin>("SkinCard", SkinCard));
         Ui.Set(Ui.Add<HE_PanelHeroStats>(t, "PanelHeroStats"), "panelDetails", Ui.Many<HE_InfoPanelDetail>(t.Find("PanelHeroStats"), "detail", 6));
         HE_PanelSkillInfo info = SkillInfo(t);
         Ui.Set(equipment, "panelInfo", info);
@@ -161,6 +161,14 @@ public static class LobbyScene
         }
 
         screen.SetActive(false);
+    }
+
+    /// <summary>A skin's entry: its price and currency sit on the buy button, hidden with it once the skin is owned.</summary>
+    static void SkinCard(HE_ButtonSkin card)
+    {
+        Button buy = Ui.Button(card.transform, "buttonBuy", null);
+        Ui.Text(buy.transform, "textPrice");
+        Ui.Add<Image>(buy.transform, "iconCurrency");
     }
 
     /// <summary>The card info box (stats at this level and the next, upgrade), hidden until a card is shown.</summary>

@@ -185,8 +185,8 @@ public class HE_ButtonPassive : MonoBehaviour
             iconUpgrade.SetActive(false);
 
             buttonInfo.image.sprite = GameConfigurations.Instance.buttonPurpleNoShadow;
-            buttonInfo.GetComponentInChildren<Text>().text = GameString.INFO;
-            buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnBlue;
+            buttonInfo.GetComponentInChildren<Text>(true).text = GameString.INFO;
+            buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnBlue;
         }
         else
         {
@@ -204,14 +204,14 @@ public class HE_ButtonPassive : MonoBehaviour
             if (numberCardOwned >= numberCardCanUpgrade)
             {
                 buttonInfo.image.sprite = GameConfigurations.Instance.greenButtonNoShadow;
-                buttonInfo.GetComponentInChildren<Text>().text = GameString.UPGRADE;
-                buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnGreen;
+                buttonInfo.GetComponentInChildren<Text>(true).text = GameString.UPGRADE;
+                buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnGreen;
             }
             else
             {
                 buttonInfo.image.sprite = GameConfigurations.Instance.buttonPurpleNoShadow;
-                buttonInfo.GetComponentInChildren<Text>().text = GameString.INFO;
-                buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnBlue;
+                buttonInfo.GetComponentInChildren<Text>(true).text = GameString.INFO;
+                buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnBlue;
             }
         }
 

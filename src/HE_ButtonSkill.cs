@@ -171,8 +171,8 @@ public class HE_ButtonSkill : MonoBehaviour
             textNumberCard.text = "MAX";
             iconUpgrade.SetActive(false);
             buttonInfo.image.sprite = GameConfigurations.Instance.buttonPurpleNoShadow;
-            buttonInfo.GetComponentInChildren<Text>().text = GameString.INFO;
-            buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnBlue;
+            buttonInfo.GetComponentInChildren<Text>(true).text = GameString.INFO;
+            buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnBlue;
         }
         else
         {
@@ -190,14 +190,14 @@ public class HE_ButtonSkill : MonoBehaviour
             if (currentCard >= totalCard)
             {
                 buttonInfo.image.sprite = GameConfigurations.Instance.greenButtonNoShadow;
-                buttonInfo.GetComponentInChildren<Text>().text = GameString.UPGRADE;
-                buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnGreen;
+                buttonInfo.GetComponentInChildren<Text>(true).text = GameString.UPGRADE;
+                buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnGreen;
             }
             else
             {
                 buttonInfo.image.sprite = GameConfigurations.Instance.buttonPurpleNoShadow;
-                buttonInfo.GetComponentInChildren<Text>().text = GameString.INFO;
-                buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnBlue;
+                buttonInfo.GetComponentInChildren<Text>(true).text = GameString.INFO;
+                buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnBlue;
             }
         }
 

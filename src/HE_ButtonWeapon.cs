@@ -167,8 +167,8 @@ public class HE_ButtonWeapon : MonoBehaviour
             textNumberCard.text = "MAX";
             iconUpgrade.SetActive(false);
             buttonInfo.image.sprite = GameConfigurations.Instance.buttonPurpleNoShadow;
-            buttonInfo.GetComponentInChildren<Text>().text = GameString.INFO;
-            buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnBlue;
+            buttonInfo.GetComponentInChildren<Text>(true).text = GameString.INFO;
+            buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnBlue;
         }
         else
         {
@@ -187,14 +187,14 @@ public class HE_ButtonWeapon : MonoBehaviour
             if (currentCard >= totalCard)
             {
                 buttonInfo.image.sprite = GameConfigurations.Instance.greenButtonNoShadow;
-                buttonInfo.GetComponentInChildren<Text>().text = GameString.UPGRADE;
-                buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnGreen;
+                buttonInfo.GetComponentInChildren<Text>(true).text = GameString.UPGRADE;
+                buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnGreen;
             }
             else
             {
                 buttonInfo.image.sprite = GameConfigurations.Instance.buttonPurpleNoShadow;
-                buttonInfo.GetComponentInChildren<Text>().text = GameString.INFO;
-                buttonInfo.GetComponentInChildren<Text>().color = GameConfigurations.Instance.colorOnBlue;
+                buttonInfo.GetComponentInChildren<Text>(true).text = GameString.INFO;
+                buttonInfo.GetComponentInChildren<Text>(true).color = GameConfigurations.Instance.colorOnBlue;
             }
         }
     }

@@ -148,6 +148,8 @@ public class MenuTests
         Tap("buttonEquip");
         Assert.Equal("1", Shown("PanelEquip/notiUpgradeSkill/textUpgradeSkill"));
         Assert.Equal("1", Shown("PanelMenu/notiUpgrade/textNotiUpgrade"));
+        Tap("tabPassive");
+        Tap("tabSkill");
         Tap("BtnSkill_Dash/buttonInfo");
         Assert.Equal("UPGRADE", Shown("BtnSkill_Dash/buttonInfo/Text"));
         Tap("PanelSkillInfo/buttonUpgrade");
@@ -235,6 +237,7 @@ public class MenuTests
         Tap("Remi Gold/buttonBuy");
         Tap("yesButton");
         Assert.Equal(1000, DataManager.GetGold());
+        Assert.DoesNotContain(Commands.Screen().Split('\n'), l => l.Contains("Remi Gold/") && l.Contains("textPrice"));
         Tap("Remi Gold/buttonApply");
         Tap("Remi Neon/buttonBuy");
         Tap("yesButton");
