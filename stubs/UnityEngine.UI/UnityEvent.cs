@@ -22,7 +22,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
         protected void AddPersistent(Delegate call) { if (call != null) Persistent.Add(call); }
-        protected void Remove(Delegate call) { Calls.Remove(call); }
         protected Delegate[] Snapshot() { var all = new List<Delegate>(Persistent); all.AddRange(Calls); return all.ToArray(); }
     }
 
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { Add(call); }
         /// <summary>Host side: a listener wired as in the editor (kept by Instantiate).</summary>
         public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (UnityAction c in Snapshot()) c(); }
     }
 
@@ -40,9 +38,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        /// <summary>Host side: a listener wired as in the editor (kept by Instantiate).</summary>
-        public void AddPersistentListener(UnityAction<T0> call) { AddPersistent(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
     }
 }
