@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    /// <summary>Runs one typed command; false when the program should end.</summary>
+    /// <summary>Runs one typed command; false when the program should end (quit, or the game called Application.Quit).</summary>
     public static bool Run(string line)
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -46,7 +46,7 @@ public static class Commands
                 Console.WriteLine("Unknown command: " + words[0]);
                 break;
         }
-        return true;
+        return !Application.quitRequested;
     }
 
     public static float Number(string[] words, int index, float fallback)

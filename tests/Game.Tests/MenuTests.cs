@@ -476,6 +476,10 @@ public class MenuTests
         Tap("ButtonSetting");
         Assert.Equal("MUSIC : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textMusic"));
         Assert.Equal((false, false), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
+        Tap("PanelSettingMenu(Clone)/buttonClose");
+        Commands.Run("key Escape");
+        Tap("yesButton");
+        Assert.False(Commands.Run("wait 1"));
     }
 
     static GameObject Find(string name)
