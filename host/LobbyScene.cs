@@ -146,7 +146,7 @@ public static class LobbyScene
         Ui.Add<GridLayoutGroup>(content, "buttonContainerEnable");
         Ui.Add<GridLayoutGroup>(content, "buttonContainerDisable");
         Ui.Set(Ui.Add<HE_PanelListSkin>(t, "PanelListSkin"), "buttonSkinPrefab", Ui.Prefab<HE_ButtonSkin>("SkinCard", SkinCard));
-        Ui.Set(Ui.Add<HE_PanelHeroStats>(t, "PanelHeroStats"), "panelDetails", Ui.Many<HE_InfoPanelDetail>(t.Find("PanelHeroStats"), "detail", 6));
+        Ui.Set(Ui.Add<HE_PanelHeroStats>(t, "PanelHeroStats"), "panelDetails", Details(t.Find("PanelHeroStats")));
         HE_PanelSkillInfo info = SkillInfo(t);
         Ui.Set(equipment, "panelInfo", info);
         foreach (MonoBehaviour list in new MonoBehaviour[] { t.GetComponentInChildren<HE_PanelListSkill>(), t.GetComponentInChildren<HE_PanelListWeapon>(), t.GetComponentInChildren<HE_PanelListPassive>() })
@@ -175,7 +175,7 @@ public static class LobbyScene
     public static HE_PanelSkillInfo SkillInfo(Transform parent)
     {
         HE_PanelSkillInfo info = Ui.Add<HE_PanelSkillInfo>(parent, "PanelSkillInfo");
-        Ui.Set(info, "panelInfoDetails", Ui.Many<HE_InfoPanelDetail>(info.transform, "detail", 6));
+        Ui.Set(info, "panelInfoDetails", Details(info.transform));
         info.gameObject.SetActive(false);
         return info;
     }
@@ -191,8 +191,20 @@ public static class LobbyScene
         }
         Ui.Set(stat, "stars", System.Array.ConvertAll(Ui.Many<Image>(column, "star", 5), i => i.gameObject));
         Ui.Set(stat, "slots", System.Array.ConvertAll(Ui.Many<Image>(column, "slot", 4), i => i.gameObject));
-        Ui.Set(stat, "panelDetails", Ui.Many<HE_InfoPanelDetail>(column, "detail", 6));
+        Ui.Set(stat, "panelDetails", Details(column));
         return stat;
+    }
+
+    /// <summary>Six stat rows; each lists the stat titles it can show, with their icons, as the editor holds them.</summary>
+    static HE_InfoPanelDetail[] Details(Transform parent)
+    {
+        string[] titles = { "DAMAGE", "DAMAGE PER SEC", "FIRERATE", "COOLDOWN", "AMMO", "RELOAD", "RADIUS", "RANGE", "DURATION", "POWER", "EFFECT", "SUMMON" };
+        HE_InfoPanelDetail[] rows = Ui.Many<HE_InfoPanelDetail>(parent, "detail", 6);
+        foreach (HE_InfoPanelDetail row in rows)
+        {
+            row.listDetailData = titles.Select(title => new DetailData { title = title, sprite = Ui.Blank(title) }).ToList();
+        }
+        return rows;
     }
 
     /// <summary>Badges: each pair names a badge and its count text inside it.</summary>

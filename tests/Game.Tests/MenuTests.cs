@@ -73,6 +73,8 @@ public class MenuTests
         Tap("btHero_Bruno/toggleSelect");
         Assert.Equal(1, DataManager.GetHeroSelected());
         Assert.Equal("Bruno", Shown("PanelCharacterData/textNameHero"));
+        Tap("tabStat");
+        Assert.Equal(("DAMAGE", "RANGE"), (Shown("PanelHeroStats/detail1/textTitle"), Shown("PanelHeroStats/detail2/textTitle")));
         Tap("buttonLobby");
         Assert.Equal("Bruno", Shown("PanelLobby/textName"));
 
