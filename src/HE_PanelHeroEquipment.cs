@@ -183,6 +183,7 @@ public class HE_PanelHeroEquipment : MonoBehaviour {
 		// The character panel is filled before the lists so GameContext.currentHero is set first.
 		panelCharacterData.SetCharacterData(currentHeroStat, characterData);
 		UpdateWeaponData(weaponStat);
+		panelListSKill.RefreshSkillData();
 		UpdateSkillData(skills);
 		UpdatePassiveData(passives);
 		panelListSkin.GenerateSkin(currentHeroStat.heroSkinCollection, characterData.heroSkin);

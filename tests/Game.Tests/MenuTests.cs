@@ -73,6 +73,7 @@ public class MenuTests
         Tap("btHero_Bruno/toggleSelect");
         Assert.Equal(1, DataManager.GetHeroSelected());
         Assert.Equal("Bruno", Shown("PanelCharacterData/textNameHero"));
+        Assert.True(Find("BtnSkill_Shield/buttonEquip").GetComponent<Button>().interactable);
         Tap("tabStat");
         Assert.Equal(("DAMAGE", "RANGE"), (Shown("PanelHeroStats/detail1/textTitle"), Shown("PanelHeroStats/detail2/textTitle")));
         Tap("buttonLobby");
