@@ -27,6 +27,7 @@ public class MenuTests
             f.SetValue(null, null);
         }
         GameContext.isDisableEscape = false;
+        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
         Game.Start(data);
         EngineLoop.Run(1f);
     }
@@ -72,6 +73,9 @@ public class MenuTests
         Tap("btHero_Bruno/toggleSelect");
         Assert.Equal(1, DataManager.GetHeroSelected());
         Assert.Equal("Bruno", Shown("PanelCharacterData/textNameHero"));
+        Assert.True(Find("BtnSkill_Shield/buttonEquip").GetComponent<Button>().interactable);
+        Tap("tabStat");
+        Assert.Equal(("DAMAGE", "RANGE"), (Shown("PanelHeroStats/detail1/textTitle"), Shown("PanelHeroStats/detail2/textTitle")));
         Tap("buttonLobby");
         Assert.Equal("Bruno", Shown("PanelLobby/textName"));
 
@@ -147,6 +151,8 @@ public class MenuTests
         Tap("buttonEquip");
         Assert.Equal("1", Shown("PanelEquip/notiUpgradeSkill/textUpgradeSkill"));
         Assert.Equal("1", Shown("PanelMenu/notiUpgrade/textNotiUpgrade"));
+        Tap("tabPassive");
+        Tap("tabSkill");
         Tap("BtnSkill_Dash/buttonInfo");
         Assert.Equal("UPGRADE", Shown("BtnSkill_Dash/buttonInfo/Text"));
         Tap("PanelSkillInfo/buttonUpgrade");
@@ -162,7 +168,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMax()
+    public void UserExpIsSavedAfterTheCounterWasHiddenAndAMaxedCommonCardShowsMaxAndComesFromAChest()
     {
         Open(NewData());
         DataManager.SetSkillLevel(1, 13);
@@ -178,6 +184,26 @@ public class MenuTests
         Tap("PanelSkillInfo/buttonUpgrade");
         EngineLoop.Run(3f);
         Assert.Equal(5, DataManager.GetUserPoint());
+
+        string[] commons = { "Blaster", "Hammer", "Wand", "Dash", "Heal Bomb", "Health Up", "Armor Up" };
+        foreach (int id in new[] { 1, 2, 5 })
+        {
+            DataManager.SetWeaponLevel(id, 13);
+        }
+        for (int id = 1; id <= 2; id++)
+        {
+            DataManager.SetSkillLevel(id, 13);
+            DataManager.SetPassiveLevel(id, 13);
+            DataManager.SetPassiveCard(id, 9);
+        }
+        DataManager.SetGem(100);
+        Tap("buttonShop");
+        Tap("Silver Chest/buttonPackage");
+        Tap("buttonUnlock");
+        EngineLoop.Run(3f);
+        Commands.Run("tap");
+        EngineLoop.Run(1f);
+        Assert.Contains(Shown("panelCardInfo/textCardName"), commons);
     }
 
     [Fact]
@@ -214,6 +240,7 @@ public class MenuTests
         Tap("Remi Gold/buttonBuy");
         Tap("yesButton");
         Assert.Equal(1000, DataManager.GetGold());
+        Assert.DoesNotContain(Commands.Screen().Split('\n'), l => l.Contains("Remi Gold/") && l.Contains("textPrice"));
         Tap("Remi Gold/buttonApply");
         Tap("Remi Neon/buttonBuy");
         Tap("yesButton");
@@ -407,13 +434,7 @@ public class MenuTests
         Tap("buttonMusic");
         Assert.Equal("SOUND : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textSound"));
         Tap("PanelSettingMenu(Clone)/buttonClose");
-        PanelSetting.InstanceIngame();
-        EngineLoop.Frame();
-        Tap("buttonRadar");
-        Tap("buttonControl");
-        Tap("PanelSettingIngame(Clone)/buttonClose");
-        Assert.Equal((false, false, false), (DataManager.IsSoundOn, DataManager.IsMusicOn, DataManager.IsRadarOn));
-        bool joystick = DataManager.IsJoystickOn;
+        Assert.Equal((false, false), (DataManager.IsSoundOn, DataManager.IsMusicOn));
 
         Tap("buttonRename");
         Commands.Run("type inputFieldName Al");
@@ -442,11 +463,26 @@ public class MenuTests
         Assert.True(Find("PanelMenu/PanelShop").activeInHierarchy);
         Assert.Equal(1, DataManager.GetSkillLevel(1));
 
+        Tap("buttonLobby");
+        Tap("buttonPlay_solo_noPlayer");
+        EngineLoop.Run(8f);
+        Tap("HUD_All/ButtonSetting");
+        Tap("buttonRadar");
+        Tap("buttonControl");
+        Tap("buttonControl");
+        Assert.False(GUIManager.Instance.miniMap.gameObject.activeSelf);
+        Assert.False(GUIManager.Instance.shootingJoystick.activeSelf);
+        Assert.True(InputController.Instance.isUsingMouse);
+
         Open(data);
         Assert.Equal("Alice", Shown("PanelPlayerName/textPlayerName"));
         Tap("ButtonSetting");
         Assert.Equal("MUSIC : <color=grey>OFF</color>", Shown("PanelSettingMenu(Clone)/textMusic"));
-        Assert.Equal((false, joystick), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
+        Assert.Equal((false, false), (DataManager.IsRadarOn, DataManager.IsJoystickOn));
+        Tap("PanelSettingMenu(Clone)/buttonClose");
+        Commands.Run("key Escape");
+        Tap("yesButton");
+        Assert.False(Commands.Run("wait 1"));
     }
 
     static GameObject Find(string name)
