@@ -119,6 +119,7 @@ public static class MatchScene
             Ui.Button(emotions.panelEmotion.transform, "Emotion_" + id, () => emotions.SendEmotion((int)id));
         }
         emotions.panelEmotion.SetActive(false);
+        Ui.Node("ButtonSetting", gui.HUD_All.transform, typeof(Image), typeof(Button), typeof(ButtonSetting));
 
         TutAssets.AddToMatch(canvas);
         var pvp = Root("PvPManager").AddComponent<PvPManager>();
@@ -166,15 +167,29 @@ public static class MatchScene
         }
     }
 
+    /// <summary>Avatar slots (shown as players join): ability icon, respawn count, skills (shown on a tap), emote.</summary>
     static void Avatars(PanelAvatarController panel, string field, string name)
     {
         var buttons = new ButtonAvatar[3];
         for (int i = 0; i < 3; i++)
         {
-            buttons[i] = Child(panel.gameObject, name + i).AddComponent<ButtonAvatar>();
-            typeof(ButtonAvatar).GetField("imageSkill", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(buttons[i], new[] { Child(buttons[i].gameObject, "imageSkill0").AddComponent<Image>(), Child(buttons[i].gameObject, "imageSkill1").AddComponent<Image>() });
+            GameObject slot = Child(panel.gameObject, name + i);
+            buttons[i] = slot.AddComponent<ButtonAvatar>();
+            var parts = new Dictionary<string, GameObject>();
+            foreach (string part in new[] { "iconAbility", "panelRespawn", "panelSkill", "panelEmotion" })
+            {
+                parts[part] = Child(slot, part);
+                Ui.Set(buttons[i], part, parts[part]);
+                parts[part].SetActive(false);
+            }
+            Ui.Set(buttons[i], "imageSkill", Ui.Many<Image>(parts["panelSkill"].transform, "imageSkill", 2));
+            Ui.Set(buttons[i], "textTimeRespawn", Child(parts["panelRespawn"], "textTimeRespawn").AddComponent<Text>());
+            GameObject icon = Child(parts["panelEmotion"], "animatorEmotion");
+            icon.AddComponent<IconEmotion>();
+            Ui.Set(buttons[i], "animatorEmotion", icon.AddComponent<Animator>());
+            slot.SetActive(false);
         }
-        typeof(PanelAvatarController).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(panel, buttons);
+        Ui.Set(panel, field, buttons);
     }
 
     static Transform[] Points(GameObject owner, string name, float x)
