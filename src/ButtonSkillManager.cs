@@ -122,7 +122,7 @@ public class ButtonSkillManager : MonoBehaviour
 
     public void ChangeCoolDownDefault(float percent)
     {
-        for (int i = 0; i < listButtonSkill.Count; i++)
+        for (int i = 0; i < listSkillStat.Count; i++)
         {
             listButtonSkill[i].ChangeCooldownDefault(percent);
         }

@@ -323,7 +323,8 @@ public class SkillTests : System.IDisposable
     [Fact]
     public void ReloadReachSkillDamageAndCooldownPassivesChangeTheGunAndSkills()
     {
-        var me = StartMatch(5, new[] { 7, 6 }, new[] { 5, 6, 8, 9 });
+        // Fast Cooldown first, with one skill: the empty slot's button must not stop the other passives.
+        var me = StartMatch(5, new[] { 7 }, new[] { 9, 5, 6, 8 });
         WeaponStat gun = GameDB.Instance.weaponStatManager.GetWeaponByID(5);
         Assert.Equal(gun.AmmoRechargeTime * 0.9f, me.WeaponController.GetWeaponData().reloadTime, 3);
         Assert.Equal(gun.LifetimeDuration * 1.1f, me.WeaponController.GetWeaponData().lifeTime, 3);
