@@ -67,7 +67,7 @@ public class CharacterAbilityController : MonoBehaviour
     public void AddDamage(float damage)
     {
         // Example: pointGainPerDmgDealt 0.1 and 250 damage add 25 points.
-        currentAbilityPoint += abilityPointPerDmgDealt * damage;
+        currentAbilityPoint += (isPlayer ? GUIManager.Instance.buttonAbility.abilityPointPerDmgDealt : abilityPointPerDmgDealt) * damage;
         if (currentAbilityPoint >= abilityPointDefault)
         {
             currentAbilityPoint = abilityPointDefault;

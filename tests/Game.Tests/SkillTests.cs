@@ -347,11 +347,15 @@ public class SkillTests : System.IDisposable
         me.HealthController.currentHealth = 2000;
         float hp = enemy.HealthController.currentHealth;
         int damage = me.WeaponController.GetWeaponData().damage;
+        AbilityData ability = me.AbilityController.GetAbilityData();
+        me.AbilityController.currentAbilityPoint = 0;
         Type("fire 1 0");
         EngineLoop.Run(0.5f);
         float dealt = hp - enemy.HealthController.currentHealth;
         Assert.Equal((int)(damage * 1.5f) - enemy.HealthController.armor, dealt);
         Assert.Equal(2000 + (int)(dealt * 0.2f), me.HealthController.currentHealth);
+        // Quick Recharge: damage dealt charges the meter a fifth more (besides half a second's charge over time).
+        Assert.InRange(me.AbilityController.currentAbilityPoint - 0.5f * ability.pointGainPerSecond, dealt * ability.pointGainPerDmgDealt * 1.2f - 2, dealt * ability.pointGainPerDmgDealt * 1.2f + 2);
     }
 
     [Fact]
