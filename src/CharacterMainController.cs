@@ -1290,20 +1290,19 @@ public class CharacterMainController : BaseCharacter
 		animator.Initialize(true);
 	}
 
+	private Coroutine stunRoutine;
+
 	public void Stun(float timeOut)
 	{
 		if (base.gameObject.activeSelf)
 		{
-			StartCoroutine(IEStun(timeOut));
+			stunRoutine = StartCoroutine(IEStun(timeOut));
 		}
 	}
 
 	public void StopStun()
 	{
-		// StopCoroutine is given a fresh IEStun enumerator, not the one StartCoroutine received in
-		// Stun, so it does not match the running stun. That stun still runs its full wait and then
-		// re-enables animator, input, movement and shooting.
-		StopCoroutine(IEStun(0f));
+		StopCoroutine(stunRoutine);
 	}
 
 	private IEnumerator IEStun(float timeOut)

@@ -108,8 +108,16 @@ public class SkillTests : System.IDisposable
         Assert.Equal(hp - 250 - 300, enemy.HealthController.currentHealth);
         Assert.True(enemy.MoveController.isFreeze);
         Assert.Equal(0.5f, enemy.HealthController.bonusDamageEffect, 3);
+        // A second freeze on the frozen enemy stuns it anew, past the end of the first.
+        EngineLoop.Run(0.8f);
+        Object.FindObjectOfType<GUIManager>().buttonSkillManager.RefillAllSkill();
+        EngineLoop.Frame();
+        Type("skill 2 1 0");
+        EngineLoop.Run(1f);
+        Assert.False(enemy.ShootController.canControl);
         EngineLoop.Run(1.5f);
         Assert.False(enemy.MoveController.isFreeze);
+        Assert.True(enemy.ShootController.canControl);
         Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
     }
 
