@@ -49,7 +49,7 @@ public class WallRushEffect : ObjectGiveDamage
                 BaseBonusEffect bonusEffect = SimplePool.Spawn(bonus.bonusEffectPrefab).GetComponent<BaseBonusEffect>();
                 bonusEffect.transform.parent = controller.GetComponent<CharacterMainController>().RendersController.effectContainer;
                 bonusEffect.InitData(targetCharacter, controller.GetComponent<CharacterMainController>(), bonus, abilityData);
-                bonusEffect.transform.localPosition = Vector3.zero;
+                bonusEffect.transform.position = transform.position;
                 bonusEffect.Active();
             }
             // There is no hit list here, so the same character is hit again each time it re-enters

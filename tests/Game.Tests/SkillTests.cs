@@ -283,18 +283,22 @@ public class SkillTests : System.IDisposable
     }
 
     [Fact]
-    public void WallRushRunsIntoTheEnemyThenHurtsStunsAndSlowsIt()
+    public void WallRushRunsIntoTheEnemyThenHurtsStunsAndKnocksItBack()
     {
         var me = StartMatch(1, new int[0]);
         var enemy = Enemy(me, 3f, 0);
-        float hp = enemy.HealthController.currentHealth, speed = enemy.MoveController.speed;
+        float hp = enemy.HealthController.currentHealth;
         Charge(me);
         Type("skill 3 1 0");
-        EngineLoop.Run(0.6f);
-        Assert.True(me.transform.position.x > -1.5f);
+        for (int i = 0; i < 60 && enemy.HealthController.currentHealth == hp; i++)
+        {
+            EngineLoop.Frame();
+        }
         Assert.Equal(hp - me.AbilityController.GetAbilityData().power, enemy.HealthController.currentHealth);
         Assert.False(enemy.ShootController.canControl);
-        Assert.Equal(speed * 0.5f, enemy.MoveController.speed, 3);
+        EngineLoop.Run(0.5f);
+        Assert.True(me.transform.position.x > -1.5f);
+        Assert.True(enemy.transform.position.x > 2f);
         Assert.True(me.ShootController.canControl);
     }
 
