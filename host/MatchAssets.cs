@@ -243,6 +243,10 @@ public static class MatchAssets
         shoot.characterBack = main.backAnimator.gameObject;
         weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
         weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
+        // The aim turns the gun pivots; a gun's muzzle is its +x, mirrored with the body, and the back gun is drawn mirrored.
+        shoot.gunFront = weapon.gunParentFront.gameObject;
+        shoot.gunBehind = weapon.gunParentBehind.gameObject;
+        shoot.angleBonusDownRight = shoot.angleBonusUpRight = 180;
         weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
         weapon.bulletCount = MatchScene.Child(MatchScene.Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
         Fill(go);

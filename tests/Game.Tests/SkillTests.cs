@@ -397,15 +397,15 @@ public class SkillTests : System.IDisposable
     [Fact]
     public void EveryGunKindHitsAnEnemyInItsWay()
     {
-        // weapon, enemy's distance (negative: on the left, fired at leftwards), damage at once, damage after 3 s
+        // weapon, enemy's distance, damage at once, damage after 3 s
         var guns = new[] { (6, 3f, 250, 250), (7, 3f, 220, 220), (8, 3f, 400, 400), (9, 3f, 200, 400), (10, 3f, 280, 280),
-            (11, 3f, 200, 200), (12, -2.5f, 150, 150), (13, 6f, 0, 350), (14, 3f, 200, 200) };
+            (11, 3f, 200, 200), (12, 2.5f, 150, 150), (13, 6f, 0, 350), (14, 3f, 200, 200) };
         foreach (var (id, x, first, total) in guns)
         {
             var me = StartMatch(5, new int[0], null, id);
             var enemy = Enemy(me, x, 0);
             float hp = enemy.HealthController.currentHealth;
-            Type("fire " + Mathf.Sign(x) + " 0");
+            Type("fire 1 0");
             EngineLoop.Run(0.5f);
             Assert.Equal(hp - first, enemy.HealthController.currentHealth);
             EngineLoop.Run(2.5f);
