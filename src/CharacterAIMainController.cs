@@ -402,6 +402,7 @@ public abstract class CharacterAIMainController : MonoBehaviour
     public virtual void DiscapturePoint()
     {
         _isCapPoint = false;
+        _isAutoMove = false;
     }
 
     protected virtual bool CanMoveToAttackTarget()

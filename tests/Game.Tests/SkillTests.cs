@@ -371,23 +371,29 @@ public class SkillTests : System.IDisposable
     }
 
     [Fact]
-    public void ABotCastsItsSkillsAndItsUltimateAtThePlayer()
+    public void ABotTakesTheRuneThenFightsOnWithItsSkillsAndItsUltimate()
     {
         var me = StartMatch(5, new[] { 7, 9 });
         var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
         float[] ready = bot.SkillController.timeSkillAvailable.ToArray();
         int ultimates = 0;
         bot.AbilityController.OnAbilityReset += () => ultimates++;
-        for (int i = 0; i < 60 && (ready.SequenceEqual(bot.SkillController.timeSkillAvailable) || ultimates == 0); i++)
+        // The player stays out of the bot's sight while the bot takes the rune (on the block in the middle); then the bot
+        // goes its way instead of pressing on towards the rune's spot.
+        bool shown = false;
+        for (int i = 0; i < 60 && !(shown && Object.FindObjectOfType<ItemRune>() == null); i++)
         {
-            // A bot that holds the rune casts nothing; the test keeps it off the rune, the player alive and, once the
-            // ultimate is ready, next to the bot (an ultimate cast around the bot waits for an enemy that close).
-            bot.GetComponent<OnlineBotAIMainController>().SetCaptureMode(false);
+            shown |= Object.FindObjectOfType<ItemRune>() != null;
+            EngineLoop.Run(0.5f);
+        }
+        Vector3 at = bot.transform.position;
+        EngineLoop.Run(3f);
+        Assert.True(Vector2.Distance(at, bot.transform.position) > 1f);
+        // Then the player fights it from three units away (kept alive): the bot casts its skills and its ultimate.
+        for (int i = 0; i < 80 && (ready.SequenceEqual(bot.SkillController.timeSkillAvailable) || ultimates == 0); i++)
+        {
             me.HealthController.currentHealth = me.HealthController.initHealth;
-            if (bot.AbilityController.IsAbilityAvailable())
-            {
-                Put(me, bot.transform.position.x - 0.4f, bot.transform.position.y);
-            }
+            Put(me, bot.transform.position.x - 3f, bot.transform.position.y);
             EngineLoop.Run(0.5f);
         }
         Assert.NotEqual(ready, bot.SkillController.timeSkillAvailable);
