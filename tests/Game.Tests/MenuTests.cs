@@ -260,7 +260,7 @@ public class MenuTests
         Assert.True(Find("PanelOpenBox(Clone)/buttonClose").activeInHierarchy);
         Assert.Equal(DataManager.NumberNew.ToString(), Shown("PanelMenu/notiNew/textNotiNew"));
         Assert.True(DataManager.NumberNew > 0);
-        int cards = new[] { 1, 2, 3, 4, 5, 6 }.Sum(id => DataManager.GetSkillCard(id) + DataManager.GetPassiveCard(id) + DataManager.GetWeaponCard(id));
+        int cards = Enumerable.Range(1, 15).Sum(id => DataManager.GetSkillCard(id) + DataManager.GetPassiveCard(id) + DataManager.GetWeaponCard(id));
         Assert.Equal(5, cards);
         Assert.InRange(DataManager.GetGold(), 45, 55);
         Tap("PanelOpenBox(Clone)/buttonClose");

@@ -143,6 +143,7 @@ public class SkillTests : System.IDisposable
     public void HealBombAndHealBlastHealTheCasterAtOnceAndThenEachTick()
     {
         var me = StartMatch(2, new[] { 2, 8 });
+        Enemy(me, 8f, 0);
         var skills = me.SkillController;
         var health = me.HealthController;
         health.currentHealth = 1000;
@@ -398,6 +399,19 @@ public class SkillTests : System.IDisposable
         }
         Assert.NotEqual(ready, bot.SkillController.timeSkillAvailable);
         Assert.True(ultimates > 0);
+    }
+
+    [Fact]
+    public void EverySkillAndPassiveIsInTheChestsPoolAndSoInTheBotsPick()
+    {
+        PlayfabController.isInitData = false;
+        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        EngineLoop.Run(1f);
+        ChestContentManager cards = GameDB.Instance.chestContentManager;
+        Assert.Equal(GameDB.Instance.skillStatManager.skillStats.Select(s => s.ID).OrderBy(id => id),
+            cards.GetCardByUserLevelAndType(10, CARD_TYPE.SKILL).Select(c => c.TypeID).OrderBy(id => id));
+        Assert.Equal(GameDB.Instance.passiveStatManager.passives.Select(p => p.ID).OrderBy(id => id),
+            cards.GetCardByUserLevelAndType(10, CARD_TYPE.PASSIVE).Select(c => c.TypeID).OrderBy(id => id));
     }
 
     [Fact]
