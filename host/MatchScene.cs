@@ -16,6 +16,12 @@ public static class MatchScene
         Physics2D.IgnoreLayerCollision(9, 14);
         Physics2D.IgnoreLayerCollision(9, 9);
         Physics2D.IgnoreLayerCollision(14, 14);
+        // A barrier (20 player side, 21 enemy side) stops only the other side's shots; shots and skills pass the
+        // characters' view parts (default layer).
+        Physics2D.IgnoreLayerCollision(9, 20);
+        Physics2D.IgnoreLayerCollision(14, 21);
+        Physics2D.IgnoreLayerCollision(0, 9);
+        Physics2D.IgnoreLayerCollision(0, 14);
 
         var roots = new List<GameObject>();
         GameObject Root(string name)

@@ -18,12 +18,6 @@ public static class SkillAssets
             EngineLoop.Resetting -= made.Clear;
             EngineLoop.Resetting += made.Clear;
         }
-        // The project's collision matrix: a barrier (20 player side, 21 enemy side) stops only the other side's shots, and
-        // shots and skills pass the characters' view parts (default layer).
-        Physics2D.IgnoreLayerCollision(9, 20);
-        Physics2D.IgnoreLayerCollision(14, 21);
-        Physics2D.IgnoreLayerCollision(0, 9);
-        Physics2D.IgnoreLayerCollision(0, 14);
         db.bonusEffectManager ??= MenuAssets.Table<BonusEffectManager>("BonusEffects");
         foreach (SkillStat skill in db.skillStatManager.skillStats)
         {
