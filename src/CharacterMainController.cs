@@ -1290,13 +1290,14 @@ public class CharacterMainController : BaseCharacter
 		animator.Initialize(true);
 	}
 
-	private Coroutine stunRoutine;
+	private IEnumerator stunRoutine;
 
 	public void Stun(float timeOut)
 	{
 		if (base.gameObject.activeSelf)
 		{
-			stunRoutine = StartCoroutine(IEStun(timeOut));
+			stunRoutine = IEStun(timeOut);
+			StartCoroutine(stunRoutine);
 		}
 	}
 
