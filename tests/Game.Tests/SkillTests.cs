@@ -108,8 +108,16 @@ public class SkillTests : System.IDisposable
         Assert.Equal(hp - 250 - 300, enemy.HealthController.currentHealth);
         Assert.True(enemy.MoveController.isFreeze);
         Assert.Equal(0.5f, enemy.HealthController.bonusDamageEffect, 3);
+        // A second freeze on the frozen enemy stuns it anew, past the end of the first.
+        EngineLoop.Run(0.8f);
+        Object.FindObjectOfType<GUIManager>().buttonSkillManager.RefillAllSkill();
+        EngineLoop.Frame();
+        Type("skill 2 1 0");
+        EngineLoop.Run(1f);
+        Assert.False(enemy.ShootController.canControl);
         EngineLoop.Run(1.5f);
         Assert.False(enemy.MoveController.isFreeze);
+        Assert.True(enemy.ShootController.canControl);
         Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
     }
 
@@ -135,6 +143,7 @@ public class SkillTests : System.IDisposable
     public void HealBombAndHealBlastHealTheCasterAtOnceAndThenEachTick()
     {
         var me = StartMatch(2, new[] { 2, 8 });
+        Enemy(me, 8f, 0);
         var skills = me.SkillController;
         var health = me.HealthController;
         health.currentHealth = 1000;
@@ -275,18 +284,22 @@ public class SkillTests : System.IDisposable
     }
 
     [Fact]
-    public void WallRushRunsIntoTheEnemyThenHurtsStunsAndSlowsIt()
+    public void WallRushRunsIntoTheEnemyThenHurtsStunsAndKnocksItBack()
     {
         var me = StartMatch(1, new int[0]);
         var enemy = Enemy(me, 3f, 0);
-        float hp = enemy.HealthController.currentHealth, speed = enemy.MoveController.speed;
+        float hp = enemy.HealthController.currentHealth;
         Charge(me);
         Type("skill 3 1 0");
-        EngineLoop.Run(0.6f);
-        Assert.True(me.transform.position.x > -1.5f);
+        for (int i = 0; i < 60 && enemy.HealthController.currentHealth == hp; i++)
+        {
+            EngineLoop.Frame();
+        }
         Assert.Equal(hp - me.AbilityController.GetAbilityData().power, enemy.HealthController.currentHealth);
         Assert.False(enemy.ShootController.canControl);
-        Assert.Equal(speed * 0.5f, enemy.MoveController.speed, 3);
+        EngineLoop.Run(0.5f);
+        Assert.True(me.transform.position.x > -1.5f);
+        Assert.True(enemy.transform.position.x > 2f);
         Assert.True(me.ShootController.canControl);
     }
 
@@ -323,7 +336,8 @@ public class SkillTests : System.IDisposable
     [Fact]
     public void ReloadReachSkillDamageAndCooldownPassivesChangeTheGunAndSkills()
     {
-        var me = StartMatch(5, new[] { 7, 6 }, new[] { 5, 6, 8, 9 });
+        // Fast Cooldown first, with one skill: the empty slot's button must not stop the other passives.
+        var me = StartMatch(5, new[] { 7 }, new[] { 9, 5, 6, 8 });
         WeaponStat gun = GameDB.Instance.weaponStatManager.GetWeaponByID(5);
         Assert.Equal(gun.AmmoRechargeTime * 0.9f, me.WeaponController.GetWeaponData().reloadTime, 3);
         Assert.Equal(gun.LifetimeDuration * 1.1f, me.WeaponController.GetWeaponData().lifeTime, 3);
@@ -346,31 +360,41 @@ public class SkillTests : System.IDisposable
         me.HealthController.currentHealth = 2000;
         float hp = enemy.HealthController.currentHealth;
         int damage = me.WeaponController.GetWeaponData().damage;
+        AbilityData ability = me.AbilityController.GetAbilityData();
+        me.AbilityController.currentAbilityPoint = 0;
         Type("fire 1 0");
         EngineLoop.Run(0.5f);
         float dealt = hp - enemy.HealthController.currentHealth;
         Assert.Equal((int)(damage * 1.5f) - enemy.HealthController.armor, dealt);
         Assert.Equal(2000 + (int)(dealt * 0.2f), me.HealthController.currentHealth);
+        // Quick Recharge: damage dealt charges the meter a fifth more (besides half a second's charge over time).
+        Assert.InRange(me.AbilityController.currentAbilityPoint - 0.5f * ability.pointGainPerSecond, dealt * ability.pointGainPerDmgDealt * 1.2f - 2, dealt * ability.pointGainPerDmgDealt * 1.2f + 2);
     }
 
     [Fact]
-    public void ABotCastsItsSkillsAndItsUltimateAtThePlayer()
+    public void ABotTakesTheRuneThenFightsOnWithItsSkillsAndItsUltimate()
     {
         var me = StartMatch(5, new[] { 7, 9 });
         var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
         float[] ready = bot.SkillController.timeSkillAvailable.ToArray();
         int ultimates = 0;
         bot.AbilityController.OnAbilityReset += () => ultimates++;
-        for (int i = 0; i < 60 && (ready.SequenceEqual(bot.SkillController.timeSkillAvailable) || ultimates == 0); i++)
+        // The player stays out of the bot's sight while the bot takes the rune (on the block in the middle); then the bot
+        // goes its way instead of pressing on towards the rune's spot.
+        bool shown = false;
+        for (int i = 0; i < 60 && !(shown && Object.FindObjectOfType<ItemRune>() == null); i++)
         {
-            // A bot that holds the rune casts nothing; the test keeps it off the rune, the player alive and, once the
-            // ultimate is ready, next to the bot (an ultimate cast around the bot waits for an enemy that close).
-            bot.GetComponent<OnlineBotAIMainController>().SetCaptureMode(false);
+            shown |= Object.FindObjectOfType<ItemRune>() != null;
+            EngineLoop.Run(0.5f);
+        }
+        Vector3 at = bot.transform.position;
+        EngineLoop.Run(3f);
+        Assert.True(Vector2.Distance(at, bot.transform.position) > 1f);
+        // Then the player fights it from three units away (kept alive): the bot casts its skills and its ultimate.
+        for (int i = 0; i < 80 && (ready.SequenceEqual(bot.SkillController.timeSkillAvailable) || ultimates == 0); i++)
+        {
             me.HealthController.currentHealth = me.HealthController.initHealth;
-            if (bot.AbilityController.IsAbilityAvailable())
-            {
-                Put(me, bot.transform.position.x - 0.4f, bot.transform.position.y);
-            }
+            Put(me, bot.transform.position.x - 3f, bot.transform.position.y);
             EngineLoop.Run(0.5f);
         }
         Assert.NotEqual(ready, bot.SkillController.timeSkillAvailable);
@@ -378,17 +402,30 @@ public class SkillTests : System.IDisposable
     }
 
     [Fact]
+    public void EverySkillAndPassiveIsInTheChestsPoolAndSoInTheBotsPick()
+    {
+        PlayfabController.isInitData = false;
+        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        EngineLoop.Run(1f);
+        ChestContentManager cards = GameDB.Instance.chestContentManager;
+        Assert.Equal(GameDB.Instance.skillStatManager.skillStats.Select(s => s.ID).OrderBy(id => id),
+            cards.GetCardByUserLevelAndType(10, CARD_TYPE.SKILL).Select(c => c.TypeID).OrderBy(id => id));
+        Assert.Equal(GameDB.Instance.passiveStatManager.passives.Select(p => p.ID).OrderBy(id => id),
+            cards.GetCardByUserLevelAndType(10, CARD_TYPE.PASSIVE).Select(c => c.TypeID).OrderBy(id => id));
+    }
+
+    [Fact]
     public void EveryGunKindHitsAnEnemyInItsWay()
     {
-        // weapon, enemy's distance (negative: on the left, fired at leftwards), damage at once, damage after 3 s
+        // weapon, enemy's distance, damage at once, damage after 3 s
         var guns = new[] { (6, 3f, 250, 250), (7, 3f, 220, 220), (8, 3f, 400, 400), (9, 3f, 200, 400), (10, 3f, 280, 280),
-            (11, 3f, 200, 200), (12, -2.5f, 150, 150), (13, 6f, 0, 350), (14, 3f, 200, 200) };
+            (11, 3f, 200, 200), (12, 2.5f, 150, 150), (13, 6f, 0, 350), (14, 3f, 200, 200) };
         foreach (var (id, x, first, total) in guns)
         {
             var me = StartMatch(5, new int[0], null, id);
             var enemy = Enemy(me, x, 0);
             float hp = enemy.HealthController.currentHealth;
-            Type("fire " + Mathf.Sign(x) + " 0");
+            Type("fire 1 0");
             EngineLoop.Run(0.5f);
             Assert.Equal(hp - first, enemy.HealthController.currentHealth);
             EngineLoop.Run(2.5f);
