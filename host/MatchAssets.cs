@@ -208,23 +208,33 @@ public static class MatchAssets
         });
     }
 
-    /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
-    static GameObject HeroPrefab(Hero hero)
+    /// <summary>The body every fighter's prefab shares: hit box, view, controller, mover (stopped by walls), gun and health.</summary>
+    public static GameObject CharacterBody(string name, int layer, Vector2 size)
     {
-        var go = new GameObject("Hero" + hero.ID);
-        go.layer = 8;
+        var go = new GameObject(name);
+        go.layer = layer;
         go.AddComponent<Rigidbody2D>();
-        go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
+        go.AddComponent<BoxCollider2D>().size = size;
         go.AddComponent<PhotonView>();
-        var main = go.AddComponent<CharacterMainController>();
+        go.AddComponent<CharacterMainController>();
         var move = go.AddComponent<CharacterMoveController>();
         move.colliderMove = go.GetComponent<BoxCollider2D>();
         move.raycastLength = 0.5f;
         move.layerNoMove = 1 << 12;
-        move.canLookonMove = true;
-        var shoot = go.AddComponent<CharacterShootController>();
-        var weapon = go.AddComponent<CharacterWeaponController>();
+        go.AddComponent<CharacterShootController>();
+        go.AddComponent<CharacterWeaponController>();
         go.AddComponent<CharacterHealthController>();
+        return go;
+    }
+
+    /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
+    static GameObject HeroPrefab(Hero hero)
+    {
+        var go = CharacterBody("Hero" + hero.ID, 8, new Vector2(0.6f, 0.8f));
+        var main = go.GetComponent<CharacterMainController>();
+        go.GetComponent<CharacterMoveController>().canLookonMove = true;
+        var shoot = go.GetComponent<CharacterShootController>();
+        var weapon = go.GetComponent<CharacterWeaponController>();
         go.AddComponent<CharacterHealerController>();
         go.AddComponent<CharacterSkillController>();
         go.AddComponent<CharacterNetworkViewSync>();

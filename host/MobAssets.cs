@@ -74,19 +74,9 @@ public static class MobAssets
     {
         using (EngineLoop.AssetScope())
         {
-            var go = new GameObject(stat.Name);
-            go.layer = (int)LayerType.Enemy;
-            go.AddComponent<Rigidbody2D>();
-            go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-            go.AddComponent<PhotonView>();
-            var main = go.AddComponent<CharacterMainController>();
-            var move = go.AddComponent<CharacterMoveController>();
-            move.colliderMove = go.GetComponent<BoxCollider2D>();
-            move.raycastLength = 0.5f;
-            move.layerNoMove = 1 << 12;
-            go.AddComponent<CharacterShootController>();
-            var weapon = go.AddComponent<CharacterWeaponController>();
-            go.AddComponent<CharacterHealthController>();
+            var go = MatchAssets.CharacterBody(stat.Name, (int)LayerType.Enemy, new Vector2(0.8f, 0.8f));
+            var main = go.GetComponent<CharacterMainController>();
+            var weapon = go.GetComponent<CharacterWeaponController>();
             go.AddComponent<CharacterAbilityController>();
             go.AddComponent<CharacterNetworkViewSync>().playerData = new CharacterNetworkViewSyncData
             {
