@@ -116,6 +116,7 @@ public static class LobbyScene
         HE_PanelHeroEquipment equipment = screen.GetComponent<HE_PanelHeroEquipment>();
         Badges(t, "notiWeapon", "textNewWeapon", "notiSkill", "textNewSkill", "notiPassive", "textNewPassive", "notiUpgradeWeapon", "textUpgradeWeapon",
             "notiUpgradeSkill", "textUpgradeSkill", "notiUpgradePassive", "textUpgradePassive", "notiMenu", "textNotiMenu");
+        Ui.Node("heroButtonContainer", t, typeof(ToggleGroup));
         Ui.Set(equipment, "buttonHeroPrefab", Ui.Prefab<HE_ButtonSelectHero>("HeroButton", b => Ui.Set(b, "objStars", Ui.Many<Image>(b.transform, "star", 5))));
         equipment.buttonLockedHeroPrefab = Ui.Prefab<HE_ButtonSelectHero>("LockedHeroButton", b => Ui.Set(b, "objStars", Ui.Many<Image>(b.transform, "star", 5)));
         HE_PanelCharacterData data = Ui.Add<HE_PanelCharacterData>(t, "PanelCharacterData");
@@ -158,6 +159,10 @@ public static class LobbyScene
             Toggle toggle = Ui.Toggle(t, tab, tab == "tabSkill");
             toggle.group = t.GetComponent<ToggleGroup>();
             Ui.Set(equipment, tab, toggle);
+        }
+        foreach (string panel in new[] { "PanelListWeapon", "PanelListPassive", "PanelListSkin", "PanelHeroStats" })
+        {
+            t.Find(panel).gameObject.SetActive(false);
         }
 
         screen.SetActive(false);

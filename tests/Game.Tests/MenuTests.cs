@@ -84,6 +84,21 @@ public class MenuTests
     }
 
     [Fact]
+    public void OneTapOnAHeroSelectsItAndOnlyTheSelectedTabsListShows()
+    {
+        Open(NewData());
+        DataManager.SetHeroOwned(1);
+        DataManager.SetHeroOwned(5);
+        Tap("buttonEquip");
+        Assert.Equal(new[] { "PanelListSkill" }, new[] { "PanelListSkill", "PanelListWeapon", "PanelListPassive", "PanelListSkin", "PanelHeroStats" }
+            .Where(n => Find(n).activeSelf));
+        Tap("btHero_Bruno/toggleSelect");
+        Tap("btHero_Remi/toggleSelect");
+        Assert.Equal((5, "Remi"), (DataManager.GetHeroSelected(), Shown("PanelCharacterData/textNameHero")));
+        Assert.False(Find("btHero_Bruno/toggleSelect").GetComponent<Toggle>().isOn);
+    }
+
+    [Fact]
     public void SkillsArePutInTheTwoSlotsAndTakenOffPerHero()
     {
         string data = NewData();
