@@ -87,6 +87,11 @@ public static class EditorCommands
         }
         Component component = Components(name).FirstOrDefault(c => Method(c.GetType(), methodName, args.Length) != null);
         Type type = component != null ? component.GetType() : GameType(name);
+        if (typeof(UnityEngine.Purchasing.IStoreListener).IsAssignableFrom(type))
+        {
+            Console.WriteLine(type.Name + " is a store listener: gems come only from a purchase through the store, so call refuses its methods");
+            return null;
+        }
         MethodInfo method = type == null ? null : Method(type, methodName, args.Length);
         if (method == null || (component == null && !method.IsStatic))
         {
