@@ -36,8 +36,7 @@ public class GameRule_Tut : GameRule
     }
     void OnCharacterDieEvent(GameEvent.PvPEvent.CharacterDie obj)
     {
-        if (tutController != null)
-            tutController.OnCharacterDie(obj);
+        tutController.OnCharacterDie(obj);
     }
 
     void OnCharacterSpawnEvent(GameEvent.PvPEvent.CharacterSpawn obj)

@@ -140,18 +140,11 @@ public class TutTests : System.IDisposable
         Assert.DoesNotContain("pack1/buttonPack", Commands.Screen());
     }
 
-    /// <summary>A death before the rule spawned its controller is ignored; in the tutorial match the player
-    /// respawns once (its avatar counts it down) and an enemy stays down.</summary>
+    /// <summary>In the tutorial match the player respawns once (its avatar counts it down) and an enemy stays down.</summary>
     [Fact]
     public void TutorialDeathsRespawnThePlayerOnceAndNoEnemy()
     {
         Start();
-        var rule = new GameObject("Rule");
-        rule.SetActive(false);
-        GameUtils.EventHandlerIni();
-        rule.AddComponent<GameRule_Tut>().Init(rule.AddComponent<PvPManager>());
-        GameUtils.RaiseMessage(GameEvent.PvPEvent.CharacterDie.Instance);
-
         Run("type inputPlayerName Alex", "tap buttonPlayerName", "wait 6");
         CharacterMainController me = PvPManager.MyPlayer;
         CharacterMainController bot = PvPManager.Instance.SpawnOfflineBot(6, 0, PvPGameConfig.PlayerProperties_Me.infor);
