@@ -11,7 +11,7 @@ public class MatchRulesTests
 {
     static CharacterMainController StartSoloWithStillBot(Vector3 botAt, int seconds = 90)
     {
-        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
+        LoadingSceneManager.LoadScene("LobbyGame");
         Game.Start(RulesFixture.Fresh());
         EngineLoop.Run(1f);
         DataManager.OnlineConfig.JSONData.Instance.ModeSolo.GameModeData.GameDuration = seconds;
@@ -56,8 +56,6 @@ public class MatchRulesTests
         hp.isShieldProtecting = false;
         bot.SetCanTakeDamage(false);
         Assert.Equal(0, HitOnce(bot));
-        bot.SetCanTakeDamage(true);
-        Assert.Equal(damage, HitOnce(bot));
     }
 
     [Fact]

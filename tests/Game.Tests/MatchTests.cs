@@ -20,7 +20,7 @@ public class MatchTests
     /// <summary>Starts the program on a new player, as a fresh run does, and runs until the lobby is open.</summary>
     static void Open()
     {
-        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
+        LoadingSceneManager.LoadScene("LobbyGame");
         Game.Start(RulesFixture.Fresh());
         EngineLoop.Run(1f);
     }

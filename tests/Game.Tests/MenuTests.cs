@@ -27,7 +27,7 @@ public class MenuTests
             f.SetValue(null, null);
         }
         GameContext.isDisableEscape = false;
-        typeof(LoadingSceneManager).GetField("sceneToLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "LobbyGame");
+        LoadingSceneManager.LoadScene("LobbyGame");
         Game.Start(data);
         EngineLoop.Run(1f);
     }

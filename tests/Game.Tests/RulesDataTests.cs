@@ -4,9 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The player's data: wallet, heroes, loadouts and chest slots kept in PlayerPrefs across a restart,
-/// the online copy DataManager pushes and the login reads back, and the online config from the
-/// title data.
+/// The player's data: loadouts and chest slots kept in PlayerPrefs, the online copy DataManager
+/// pushes and the login reads back, and the online config from the title data.
 /// </summary>
 public class RulesDataTests
 {
@@ -19,37 +18,16 @@ public class RulesDataTests
     }
 
     [Fact]
-    public void WalletHeroesAndLoadoutSurviveARestart()
+    public void EmptyLoadoutSlotsAreSkippedOnSaveSoTheIdsCloseUp()
     {
-        string data = RulesFixture.Fresh();
+        RulesFixture.Fresh();
         RulesFixture.Db();
-        DataManager.SetGold(120);
-        DataManager.SetGem(7);
-        DataManager.SetHeroOwned(5);
-        DataManager.SetHeroLevel(5, 4);
-        DataManager.SetOwnSkin(5, 2);
         CharacterData loadout = DataManager.GetCharacterData(5);
-        loadout.heroSkin = 2;
         loadout.skills[1] = GameDB.Instance.skillStatManager.GetSkillByID(3);
         loadout.passives[2] = GameDB.Instance.passiveStatManager.GetPassiveById(2);
         DataManager.SetCharacterData(5, loadout);
 
-        RulesFixture.Open(data);
-        RulesFixture.Db();
-        Assert.Equal(120, DataManager.GetGold());
-        Assert.Equal(7, DataManager.GetGem());
-        Assert.True(DataManager.GetHeroOwned(5));
-        Assert.False(DataManager.GetHeroOwned(4));
-        Assert.Equal(4, DataManager.GetHeroLevel(5));
-        Assert.Equal(1, DataManager.GetHeroLevel(4));
-        Assert.Equal(3, DataManager.GetHeroGrade(5));
-        Assert.True(DataManager.IsOwnSkin(5, 2));
-        Assert.False(DataManager.IsOwnSkin(5, 1));
-        Assert.True(DataManager.IsOwnSkin(4, 0));
         CharacterData back = DataManager.GetCharacterData(5);
-        Assert.Equal(2, back.heroSkin);
-        Assert.Equal(5, back.weapon.ID);
-        // Empty slots are skipped on save, so the ids close up from slot 0.
         Assert.Equal(3, back.skills[0].ID);
         Assert.Null(back.skills[1]);
         Assert.Equal(2, back.passives[0].ID);

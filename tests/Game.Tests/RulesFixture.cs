@@ -1,5 +1,8 @@
 using System.IO;
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// A fresh engine and data folder for each rules test, and the game's data tables built as the

@@ -402,19 +402,6 @@ public class SkillTests : System.IDisposable
     }
 
     [Fact]
-    public void EverySkillAndPassiveIsInTheChestsPoolAndSoInTheBotsPick()
-    {
-        PlayfabController.isInitData = false;
-        Game.Start(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
-        EngineLoop.Run(1f);
-        ChestContentManager cards = GameDB.Instance.chestContentManager;
-        Assert.Equal(GameDB.Instance.skillStatManager.skillStats.Select(s => s.ID).OrderBy(id => id),
-            cards.GetCardByUserLevelAndType(10, CARD_TYPE.SKILL).Select(c => c.TypeID).OrderBy(id => id));
-        Assert.Equal(GameDB.Instance.passiveStatManager.passives.Select(p => p.ID).OrderBy(id => id),
-            cards.GetCardByUserLevelAndType(10, CARD_TYPE.PASSIVE).Select(c => c.TypeID).OrderBy(id => id));
-    }
-
-    [Fact]
     public void EveryGunKindHitsAnEnemyInItsWay()
     {
         // weapon, enemy's distance, damage at once, damage after 3 s

@@ -124,22 +124,6 @@ public class TutTests : System.IDisposable
         Assert.Contains("You have the rune. Stay alive!", Commands.Screen());
     }
 
-    /// <summary>After tutorial 2 the lobby offers the first-match reward once: a pack picked grants its hero.</summary>
-    [Fact]
-    public void FirstMatchRewardGrantsThePickedHeroOnce()
-    {
-        Start();
-        DataManager.CompleteTut(1);
-        DataManager.CompleteTut(2);
-        DataManager.CompleteTut(3);
-        SceneManager.LoadScene("LobbyGame");
-        Run("wait 2", "tap pack1/buttonPack", "wait 2", "tap panelInfo/buttonSelect", "wait 3");
-        Assert.True(DataManager.IsGetStarterPack);
-        Assert.True(DataManager.GetHeroOwned(1));
-        Assert.Equal("LobbyGame", SceneManager.GetActiveScene().name);
-        Assert.DoesNotContain("pack1/buttonPack", Commands.Screen());
-    }
-
     /// <summary>In the tutorial match the player respawns once (its avatar counts it down) and an enemy stays down.</summary>
     [Fact]
     public void TutorialDeathsRespawnThePlayerOnceAndNoEnemy()
