@@ -42,34 +42,9 @@ public static class EditorCommands
         go.name = type.Name;
         go.transform.position = new Vector3(x, y, 0f);
         Component component = go.GetComponent(type) ?? go.AddComponent(type);
-        Defaults(component);
+        Wiring.Serialized(component);
         Console.WriteLine("Added " + type.Name + " at (" + x + ", " + y + ")");
         return component;
-    }
-
-    /// <summary>What Unity's serializer gives a new component: empty arrays and lists, serializable classes made.</summary>
-    static void Defaults(Component component)
-    {
-        foreach (FieldInfo f in component.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(component) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || typeof(UnityEngine.Object).IsAssignableFrom(t))
-            {
-                continue;
-            }
-            if (t.IsArray)
-            {
-                f.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
-            }
-            else if (t == typeof(string))
-            {
-                f.SetValue(component, "");
-            }
-            else if (t.IsClass && (t.IsSerializable || t.IsGenericType) && t.GetConstructor(Type.EmptyTypes) != null)
-            {
-                f.SetValue(component, Activator.CreateInstance(t));
-            }
-        }
     }
 
     /// <summary>

@@ -1,10 +1,11 @@
-// Registers the match's assets: hero prefabs "HRs/Hero{id}", guns, ammo and bullets, skills, abilities, rule
-// prefabs, map tiles and effects; Link sets the data tables' prefab references.
+// Registers the match's assets: hero prefabs "HRs/Hero{id}", guns, rule prefabs, map tiles and effects; Link sets
+// the data tables' prefab references.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class MatchAssets
 {
@@ -25,22 +26,11 @@ public static class MatchAssets
         {
             Hero h = hero;
             Resources.RegisterFactory("HRs/Hero" + h.ID, () => HeroPrefab(h));
-            if (h.ability != null && h.ability.abilityPrefab == null)
-            {
-                h.ability.abilityPrefab = Prefab<BaseAbility>(h.ability.SkillName, Skill(h.ability.SkillName, typeof(BaseAbility)));
-            }
         }
         foreach (WeaponStat weapon in db.weaponStatManager.weaponStats)
         {
             Serialized(weapon);
             weapon.weapon ??= Gun();
-            weapon.baseAmmor ??= Ammo(weapon.ShootType, weapon.BulletType);
-        }
-        foreach (SkillStat skill in db.skillStatManager.skillStats)
-        {
-            skill.skillPrefab ??= Prefab<BaseSkill>(skill.CodeName, Skill(skill.CodeName, typeof(BaseSkill)));
-            skill.skillPrefabPlayer ??= skill.skillPrefab;
-            skill.skillPrefabEnemy ??= skill.skillPrefab;
         }
         foreach (GameModeRule rule in db.gameModeRuleManager.gameModeRules)
         {
@@ -113,15 +103,6 @@ public static class MatchAssets
         return Prefab<AutoDisable>(name).gameObject;
     }
 
-    /// <summary>The game class named by a table's code name ("Shield", "Dash"...), else null.</summary>
-    static Type Skill(string codeName, Type baseType)
-    {
-        string key = (codeName ?? "").Replace(" ", "").Replace("_", "").ToLowerInvariant();
-        var types = typeof(GameDB).Assembly.GetTypes().Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract && !typeof(BaseBOTSkill).IsAssignableFrom(t)).OrderBy(t => t.Name).ToList();
-        return types.FirstOrDefault(t => key.Length > 0 && (t.Name.ToLowerInvariant() == key || t.Name.ToLowerInvariant().StartsWith(key) || key.StartsWith(t.Name.ToLowerInvariant())))
-            ?? types.First();
-    }
-
     static CharacterWeapon Gun()
     {
         return Made("Gun", () =>
@@ -129,43 +110,11 @@ public static class MatchAssets
             var go = new GameObject("Gun");
             go.AddComponent<SpriteRenderer>();
             var gun = go.AddComponent<CharacterWeapon>();
-            MatchScene.Child(go, "attackPoint").transform.localPosition = new Vector3(0.5f, 0, 0);
-            MatchScene.Child(go, "gunEffect").AddComponent<AutoDisable>();
+            Child(go, "attackPoint").transform.localPosition = new Vector3(0.5f, 0, 0);
+            Child(go, "gunEffect").AddComponent<AutoDisable>();
             Fill(go);
             return gun;
         });
-    }
-
-    static readonly Type[] bulletTypes = { typeof(BaseBullet), typeof(BounceWall), typeof(BounceEnemy), typeof(AOEBullet), typeof(OvertimeBullet), typeof(PenatrateBullet), typeof(SpreadBullet), typeof(DelayBulletChild), typeof(BaseBullet) };
-
-    static BaseAmmor Ammo(SHOOT_TYPE shoot, BULLET_TYPE bullet)
-    {
-        return Made("Ammo" + shoot + bullet, () =>
-        {
-            Type ammoType = shoot == SHOOT_TYPE.HURL ? typeof(HurlAmmor) : shoot == SHOOT_TYPE.WAVE ? typeof(WaveAmmor) : typeof(StraightAmmor);
-            Type bulletType = shoot == SHOOT_TYPE.HURL ? typeof(HurlBullet) : bulletTypes[(int)bullet];
-            var go = new GameObject("Ammo" + shoot);
-            var ammo = (BaseAmmor)go.AddComponent(ammoType);
-            ammo.bulletPlayerPrefab = Bullet(bulletType, bullet, 9);
-            ammo.bulletEnemyPrefab = Bullet(bulletType, bullet, 14);
-            ammo.bulletPrefab = ammo.bulletPlayerPrefab;
-            Fill(go);
-            return ammo;
-        });
-    }
-
-    static BaseBullet Bullet(Type type, BULLET_TYPE kind, int layer)
-    {
-        var go = new GameObject("Bullet" + kind + layer);
-        go.layer = layer;
-        go.AddComponent<SpriteRenderer>();
-        go.AddComponent<Rigidbody2D>();
-        go.AddComponent<CircleCollider2D>().isTrigger = true;
-        go.GetComponent<CircleCollider2D>().radius = 0.15f;
-        var bullet = (BaseBullet)go.AddComponent(type);
-        bullet.bulletType = kind;
-        Fill(go);
-        return bullet;
     }
 
     static GameRule Rule(PvPManager.PvPGameMode mode)
@@ -242,7 +191,7 @@ public static class MatchAssets
         go.AddComponent<CharacterPassiveController>();
         go.AddComponent<RendersController>();
         go.AddComponent<CharacterCheckStatus>();
-        var view = MatchScene.Child(go, "MainView");
+        var view = Child(go, "MainView");
         view.AddComponent<BoxCollider2D>().isTrigger = true;
         main.characterMainView = view;
         main.frontAnimator = Animated(view, "Front");
@@ -251,20 +200,16 @@ public static class MatchAssets
         main.backRenderer = main.backAnimator.GetComponent<MeshRenderer>();
         shoot.characterFront = main.frontAnimator.gameObject;
         shoot.characterBack = main.backAnimator.gameObject;
-        weapon.gunParentFront = MatchScene.Child(main.frontAnimator.gameObject, "GunFront").transform;
-        weapon.gunParentBehind = MatchScene.Child(main.backAnimator.gameObject, "GunBack").transform;
+        weapon.gunParentFront = Child(main.frontAnimator.gameObject, "GunFront").transform;
+        weapon.gunParentBehind = Child(main.backAnimator.gameObject, "GunBack").transform;
         // The aim turns the gun pivots; a gun's muzzle is its +x, mirrored with the body, and the back gun is drawn mirrored.
         shoot.gunFront = weapon.gunParentFront.gameObject;
         shoot.gunBehind = weapon.gunParentBehind.gameObject;
         shoot.angleBonusDownRight = shoot.angleBonusUpRight = 180;
-        weapon.targetObj = MatchScene.Child(go, "Target").AddComponent<WeaponTargetController>();
-        weapon.bulletCount = MatchScene.Child(MatchScene.Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
+        weapon.targetObj = Child(go, "Target").AddComponent<WeaponTargetController>();
+        weapon.bulletCount = Child(Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
         Fill(go);
         weapon.targetObj.lineRender.positionCount = 2;
-        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
-        {
-            Serialized(c);
-        }
         return go;
     }
 
@@ -279,21 +224,9 @@ public static class MatchAssets
         }
     }
 
-    /// <summary>Unity's serializer gives every [Serializable] class field of a component or table row an object.</summary>
-    static void Serialized(object c)
-    {
-        foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
-        {
-            if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
-            {
-                f.SetValue(c, Activator.CreateInstance(f.FieldType));
-            }
-        }
-    }
-
     static Animator Animated(GameObject parent, string name)
     {
-        var go = MatchScene.Child(parent, name);
+        var go = Child(parent, name);
         go.AddComponent<MeshRenderer>();
         go.AddComponent<MeshFilter>();
         var controller = new RuntimeAnimatorController();

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class MatchScene
 {
@@ -207,16 +208,5 @@ public static class MatchScene
             points[i].position = new Vector3(x, 2f - 2f * i, 0);
         }
         return points;
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        if (parent.transform is RectTransform)
-        {
-            go.AddComponent<RectTransform>();
-        }
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class MobAssets
 {
@@ -109,13 +110,6 @@ public static class MobAssets
             ai.currentAttackTarget = null;
             return go;
         }
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }
 

@@ -1,16 +1,18 @@
-// The prefabs of the skills, abilities (ultimates), bonus effects and passives, as the editor holds them: the
-// skill object with its collider and the effect prefabs it spawns. Link sets the tables' references to them.
+// The prefabs of the skills, abilities (ultimates), guns' ammo, bonus effects and passives, as the editor holds them:
+// the skill object with its collider and the effect prefabs it spawns. Link sets the tables' references to them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Wiring;
 
 public static class SkillAssets
 {
     static readonly Dictionary<string, Component> made = new Dictionary<string, Component>();
     static readonly List<GameObject> built = new List<GameObject>();
 
-    /// <summary>Sets the prefab references of the skill, ability, passive and bonus-effect rows (after MatchAssets.Link).</summary>
+    /// <summary>Sets the prefab references of the skill, ability, weapon (a gun of no kind of its own shoots the plain
+    /// bullet), passive and bonus-effect rows (after MatchAssets.Link).</summary>
     public static void Link(GameDB db)
     {
         if (made.Count == 0)
@@ -35,10 +37,7 @@ public static class SkillAssets
         }
         foreach (WeaponStat weapon in db.weaponStatManager.weaponStats)
         {
-            if (Made("Gun " + weapon.CodeName) is BaseAmmor ammo)
-            {
-                weapon.baseAmmor = ammo;
-            }
+            weapon.baseAmmor = (BaseAmmor)(Made("Gun " + weapon.CodeName) ?? Made("Gun"));
         }
         foreach (Passive passive in db.passiveStatManager.passives)
         {
@@ -72,7 +71,6 @@ public static class SkillAssets
             {
                 prefab = Build(key);
                 built.ForEach(MatchAssets.Fill);
-                built.ForEach(Serialized);
                 built.Clear();
             }
             made[key] = prefab;
@@ -117,16 +115,16 @@ public static class SkillAssets
                 return blast;
             case "lightningtrap":
                 var trap = Node<LightningTrap>("LightningTrap", 0.5f);
-                trap.rangeObj = MatchScene.Child(trap.gameObject, "rangeObj");
-                trap.effect = MatchScene.Child(trap.gameObject, "effect");
+                trap.rangeObj = Child(trap.gameObject, "rangeObj");
+                trap.effect = Child(trap.gameObject, "effect");
                 trap.explosionPrefab = Node<LightningTrapExplosion>("LightningBlast", 1.5f, 0.5f);
                 trap.explosionPrefab.sockEffectPrefab = MatchAssets.Prefab<SockEffect>("SockEffect");
                 return trap;
             case "trappoison":
                 var poison = Node<TrapPoison>("TrapPoison", 0.5f);
-                poison.icon = MatchScene.Child(poison.gameObject, "icon");
+                poison.icon = Child(poison.gameObject, "icon");
                 poison.icon.AddComponent<SpriteRenderer>();
-                poison.rangeObj = MatchScene.Child(poison.gameObject, "rangeObj");
+                poison.rangeObj = Child(poison.gameObject, "rangeObj");
                 poison.poisonExplosionPrefab = Node<TrapPoisonExplosion>("PoisonBlast", 1.5f, 0.5f);
                 poison.poisonExplosionPrefab.poisonEffectPrefab = MatchAssets.Prefab<PoisonEffect>("PoisonEffect");
                 return poison;
@@ -134,7 +132,7 @@ public static class SkillAssets
                 var shield = Node<Shield>("Shield", 0.7f);
                 shield.shieldHealth = shield.gameObject.AddComponent<ShieldHealth>();
                 shield.shieldHealth.shield = shield;
-                shield.shieldHealth.healthProcess = MatchScene.Child(shield.gameObject, "healthProcess");
+                shield.shieldHealth.healthProcess = Child(shield.gameObject, "healthProcess");
                 return shield;
             case "blink":
                 var blink = Node<BlinkSkill>("Blink", 0f);
@@ -170,6 +168,8 @@ public static class SkillAssets
                 return rush;
             case "icytornado":
                 return Node<IcyTornado>("IcyTornado", 1.5f);
+            case "gun":
+                return Ammo(typeof(StraightAmmor), typeof(BaseBullet), BULLET_TYPE.NORMAL);
             case "gunbouncer":
                 return Ammo(typeof(StraightAmmor), typeof(BounceWall), BULLET_TYPE.BOUNCE_WALL, b =>
                 {
@@ -253,21 +253,6 @@ public static class SkillAssets
         return blast;
     }
 
-    /// <summary>Unity's serializer gives every [Serializable] class field of a game component a blank object (SkillData).</summary>
-    static void Serialized(GameObject go)
-    {
-        foreach (Component c in go.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == typeof(GameDB).Assembly))
-        {
-            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
-            {
-                if (f.GetValue(c) == null && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-                {
-                    f.SetValue(c, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(f.FieldType));
-                }
-            }
-        }
-    }
-
     /// <summary>An object with a sprite and the component; with a radius, a trigger circle on its own kinematic body (it
     /// may ride on a character); with a lifetime, an AutoDisable that puts the area out after it.</summary>
     static T Node<T>(string name, float radius, float lifetime = 0f) where T : Component
@@ -300,11 +285,11 @@ public static class SkillAssets
     /// <summary>The after-images of a dash: mesh copies that trail the hero's skeleton.</summary>
     static DashEffect Trail(DashSkill dash, string name)
     {
-        var trail = MatchScene.Child(dash.gameObject, name).AddComponent<DashEffect>();
+        var trail = Child(dash.gameObject, name).AddComponent<DashEffect>();
         trail.distanceFactor = 0.05f;
         trail.meshRenders = Enumerable.Range(0, 3).Select(i =>
         {
-            var copy = MatchScene.Child(trail.gameObject, "mesh" + i);
+            var copy = Child(trail.gameObject, "mesh" + i);
             copy.AddComponent<MeshFilter>();
             return copy.AddComponent<MeshRenderer>();
         }).ToArray();

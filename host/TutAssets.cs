@@ -6,6 +6,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class TutAssets
 {
@@ -121,15 +122,15 @@ public static class TutAssets
                 "Walk to the marker on your right.", "Shoot the two dummies on your right.",
                 "This one moves. Shoot it too!", "Defeat the enemy!", "Well done! You are ready for the arena.",
             };
-            tut.movePosition = MatchScene.Child(root, "MovePosition").AddComponent<TUT_MovePosition>();
+            tut.movePosition = Child(root, "MovePosition").AddComponent<TUT_MovePosition>();
             tut.movePosition.transform.position = new Vector3(-6f, 0.5f + GameConst.OFFSET_CHARACTER, 0);
             tut.dummies = new[] { Dummy(root, "Dummy1", new Vector3(-4f, 0.6f, 0)), Dummy(root, "Dummy2", new Vector3(-4f, -0.6f, 0)) };
-            tut.dummyMove = MatchScene.Child(root, "DummyMove").AddComponent<TUT_DummyMove>();
+            tut.dummyMove = Child(root, "DummyMove").AddComponent<TUT_DummyMove>();
             tut.dummyMove.dotPath = tut.dummyMove.gameObject.AddComponent<DG.Tweening.DOTweenPath>();
             tut.dummyMove.transform.position = new Vector3(-3.5f, 0, 0);
             Dummy(tut.dummyMove.gameObject, "Dummy3", Vector3.zero);
             tut.enemyHeroes = new[] { 6 };
-            tut.enemyPoints = new[] { MatchScene.Child(root, "EnemyPoint").transform };
+            tut.enemyPoints = new[] { Child(root, "EnemyPoint").transform };
             tut.enemyPoints[0].position = new Vector3(-3.5f, 0, 0);
             return tut;
         }
@@ -137,7 +138,7 @@ public static class TutAssets
 
     static TUT_Dummy Dummy(GameObject parent, string name, Vector3 position)
     {
-        GameObject go = MatchScene.Child(parent, name);
+        GameObject go = Child(parent, name);
         go.transform.localPosition = position;
         go.layer = 11;
         go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
@@ -146,10 +147,10 @@ public static class TutAssets
         dummy.meshFilter = go.AddComponent<MeshFilter>();
         dummy.baseHealth = go.AddComponent<BaseHealth>();
         dummy.baseHealth.initHealth = 600;
-        GameObject shadow = MatchScene.Child(go, "shadow");
+        GameObject shadow = Child(go, "shadow");
         shadow.AddComponent<MeshRenderer>();
         dummy.shadowFilter = shadow.AddComponent<MeshFilter>();
-        dummy.textHealth = MatchScene.Child(go, "textHealth").AddComponent<TextMeshPro>();
+        dummy.textHealth = Child(go, "textHealth").AddComponent<TextMeshPro>();
         return dummy;
     }
 }

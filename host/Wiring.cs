@@ -1,9 +1,11 @@
-// The editor's wiring: fills each serialized reference a builder left empty.
+// The editor's wiring: fills each serialized reference a builder left empty; and the serializer's defaults and the
+// new child object that the builders share.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public static class Wiring
@@ -28,15 +30,54 @@ public static class Wiring
             }
             foreach (Component c in todo)
             {
-                for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+                Serialized(c);
+                foreach (FieldInfo f in Saved(c).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
                 {
-                    foreach (FieldInfo f in t.GetFields(Fields))
-                    {
-                        if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
-                        {
-                            Fill(c, f, root);
-                        }
-                    }
+                    Fill(c, f, root);
+                }
+            }
+        }
+    }
+
+    /// <summary>What Unity's serializer gives the empty fields of an object it loads (a component, a table row): "" for
+    /// a string, empty arrays and lists, and an object of each [Serializable] class (made without a constructor where it
+    /// has no empty one).</summary>
+    public static void Serialized(object owner)
+    {
+        foreach (FieldInfo f in Saved(owner).Where(f => f.GetValue(owner) == null))
+        {
+            Type type = f.FieldType;
+            if (type == typeof(string))
+            {
+                f.SetValue(owner, "");
+            }
+            else if (type.IsArray)
+            {
+                f.SetValue(owner, Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]));
+            }
+            else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType && !type.IsInterface)
+            {
+                f.SetValue(owner, Activator.CreateInstance(type));
+            }
+            else if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false)
+                && !typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type))
+            {
+                f.SetValue(owner, type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type));
+            }
+        }
+    }
+
+    /// <summary>The fields Unity saves: public or [SerializeField], not readonly, const or [NonSerialized], of the game's
+    /// classes (stand-ins' own fields are left alone).</summary>
+    static IEnumerable<FieldInfo> Saved(object owner)
+    {
+        for (Type t = owner.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(Fields))
+            {
+                if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                {
+                    yield return f;
                 }
             }
         }
@@ -45,35 +86,18 @@ public static class Wiring
     static void Fill(Component owner, FieldInfo f, GameObject root)
     {
         Type type = f.FieldType;
-        object value = f.GetValue(owner);
-        if (value is UnityEngine.Object o && o != null)
+        if (f.GetValue(owner) is UnityEngine.Object o && o != null)
         {
             return;
         }
-        if (type.IsArray && value == null)
+        bool prefab = !EngineLoop.SceneObjects.Contains(root);
+        if (Find(owner, f.Name, type, root) is UnityEngine.Object found)
         {
-            f.SetValue(owner, Array.CreateInstance(type.GetElementType(), new int[type.GetArrayRank()]));
+            f.SetValue(owner, found);
         }
-        else if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType && value == null && !type.IsInterface)
+        else if (!(prefab && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
         {
-            f.SetValue(owner, Activator.CreateInstance(type));
-        }
-        else if (value == null && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(type)
-            && type.IsClass && type.GetConstructor(Type.EmptyTypes) != null)
-        {
-            f.SetValue(owner, Activator.CreateInstance(type));
-        }
-        else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
-        {
-            bool prefab = !EngineLoop.SceneObjects.Contains(root);
-            if (Find(owner, f.Name, type, root) is UnityEngine.Object found)
-            {
-                f.SetValue(owner, found);
-            }
-            else if (!(prefab && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
-            {
-                f.SetValue(owner, Make(owner, f.Name, type));
-            }
+            f.SetValue(owner, Make(owner, f.Name, type));
         }
     }
 
@@ -125,12 +149,7 @@ public static class Wiring
         }
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            var go = new GameObject(field);
-            if (owner.transform is RectTransform)
-            {
-                go.AddComponent<RectTransform>();
-            }
-            go.transform.SetParent(owner.transform, false);
+            var go = Child(owner.gameObject, field);
             if (typeof(UnityEngine.UI.Selectable).IsAssignableFrom(type))
             {
                 go.AddComponent<UnityEngine.UI.Image>();
@@ -144,5 +163,17 @@ public static class Wiring
         var blank = (UnityEngine.Object)Activator.CreateInstance(type, true);
         blank.name = field;
         return blank;
+    }
+
+    /// <summary>A new empty object under parent (with a RectTransform under a RectTransform).</summary>
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        if (parent.transform is RectTransform)
+        {
+            go.AddComponent<RectTransform>();
+        }
+        go.transform.SetParent(parent.transform, false);
+        return go;
     }
 }
