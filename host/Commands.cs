@@ -54,9 +54,6 @@ public static class Commands
         return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : fallback;
     }
 
-    /// <summary>Printed after the UI by the match (each character's name, team, HP and position).</summary>
-    public static Action<StringBuilder> PrintMatch;
-
     /// <summary>The active UI: texts, buttons (with their caption), toggles and input fields, one line each.</summary>
     public static string Screen()
     {
@@ -88,7 +85,7 @@ public static class Commands
                 text.Append("  text   ").Append(name).Append(" = ").Append(tmp.text.Replace("\n", " ")).Append('\n');
             }
         }
-        PrintMatch?.Invoke(text);
+        MatchCommands.Screen(text);
         return text.ToString();
     }
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using static Wiring;
 
 public static class MatchAssets
@@ -14,7 +13,6 @@ public static class MatchAssets
     public static void Register()
     {
         made.Clear();
-        Commands.PrintMatch = MatchCommands.Screen;
         EngineLoop.Resetting -= made.Clear;
         EngineLoop.Resetting += made.Clear;
     }
@@ -126,6 +124,10 @@ public static class MatchAssets
             Type type = mode == PvPManager.PvPGameMode.PLAY ? typeof(GameRule_Bounty) : mode == PvPManager.PvPGameMode.PLAY_SOLO ? typeof(GameRule_Solo)
                 : mode == PvPManager.PvPGameMode.TRAINING ? typeof(GameRule_Training) : typeof(GameRule_Tut);
             var rule = (GameRule)go.AddComponent(type);
+            if (rule is GameRule_Tut tut)
+            {
+                tut.tutControllePrefab = TutAssets.TutController();
+            }
             go.AddComponent<GameAIRule_Bounty>();
             var rune = Made("Rune", () =>
             {
@@ -141,19 +143,6 @@ public static class MatchAssets
             }
             Fill(go);
             return rule;
-        });
-    }
-
-    /// <summary>The end-of-match box: a canvas whose reward panel sits in its own row, and the level-up panel it spawns.</summary>
-    public static PanelEndGameBox EndGameBox()
-    {
-        return Made("PanelEndGameBox", () =>
-        {
-            var box = Ui.Node("PanelEndGameBox", null, typeof(Canvas), typeof(PanelEndGameBox)).GetComponent<PanelEndGameBox>();
-            Ui.Set(box, "Panel_reward", Ui.Node("Panel_reward", Ui.Node("Rewards", box.transform).transform));
-            Ui.Set(box, "panelHeroLevelUpPrefab", Ui.Prefab<PanelHeroLevelUp>("PanelHeroLevelUp", null));
-            Fill(box.gameObject);
-            return box;
         });
     }
 

@@ -1,7 +1,6 @@
 // Builds the scene "PvP_Map1" (the match) as the editor would hold it.
 using Com.LuisPedroFonseca.ProCamera2D;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -109,11 +108,6 @@ public static class MatchScene
             typeof(MinimapObjectController).GetField(arrow, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(gui.miniMap, MatchAssets.Prefab<Image>(arrow).gameObject.AddComponent<PvP_MiniMapObject>());
         }
-        var config = GameConfigurations.Instance;
-        if (config.animEmotion.Length == 0)
-        {
-            config.animEmotion = System.Enum.GetNames(typeof(EmotionID)).Select(n => new RuntimeAnimatorController { name = n }).ToArray();
-        }
         gui.panelAvatarController = Child(gui.HUD_All, "PanelAvatars").AddComponent<PanelAvatarController>();
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
@@ -149,7 +143,6 @@ public static class MatchScene
         }
         Ui.Set(pvp, "Text_Ingame_Object", Child(gui.HUD_All, "TextInGame"));
         Root("UICamera").AddComponent<Camera>();
-        PopupManager.Instance.panelEndGameBox = MatchAssets.EndGameBox();
         pvp.Panel_cd = Child(canvas, "Panel_cd");
         pvp.Text_cd = Child(pvp.Panel_cd, "Text_cd").AddComponent<Text>();
         pvp.Panel_introIngame = Child(canvas, "PanelIntroIngame").AddComponent<PanelIntroIngame>();

@@ -73,19 +73,11 @@ public static class TutAssets
         return popup;
     }
 
-    /// <summary>Match: the tutorial-match controller on the TUT rule, and the first real match's in-match tutorial
-    /// over the HUD (its Awake removes it in other matches; made before the PvPManager, whose offline start raises
-    /// StartGame from its Start; its clock is the scene's, wired at the end).</summary>
+    /// <summary>Match: the first real match's in-match tutorial over the HUD (its Awake removes it in other matches;
+    /// made before the PvPManager, whose offline start raises StartGame from its Start; its clock is the scene's, wired
+    /// at the end).</summary>
     public static void AddToMatch(GameObject canvas)
     {
-        foreach (GameModeRule rule in GameDB.Instance.gameModeRuleManager.gameModeRules)
-        {
-            if (rule.GameRule is GameRule_Tut tut && tut.tutControllePrefab == null)
-            {
-                tut.tutControllePrefab = TutController();
-            }
-        }
-
         GameObject root = Ui.Node("TUT_Ingame", canvas.transform, typeof(TUT_IngameController));
         TUT_IngameController ingame = root.GetComponent<TUT_IngameController>();
         ingame.panelTut = Ui.Node("panelTut", root.transform, typeof(VerticalLayoutGroup));
@@ -108,8 +100,9 @@ public static class TutAssets
         };
     }
 
-    /// <summary>The tutorial match: the NPC's canvas, the marker, two standing dummies and a moving one.</summary>
-    static TUT_TutController TutController()
+    /// <summary>The tutorial match's controller prefab (on the TUT rule): the NPC's canvas, the marker, two standing
+    /// dummies and a moving one.</summary>
+    public static TUT_TutController TutController()
     {
         using (EngineLoop.AssetScope())
         {
