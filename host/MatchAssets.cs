@@ -202,17 +202,6 @@ public static class MatchAssets
         return go;
     }
 
-    /// <summary>The editor's wiring; slots for a character (owner, target) stay empty, as in the editor.</summary>
-    public static void Fill(GameObject go)
-    {
-        Wiring.Fill(go);
-        foreach (var blank in go.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != null && c.gameObject != go
-            && (c is CharacterMainController || c is CharacterComponent && c.GetComponent<CharacterMainController>() == null)).ToList())
-        {
-            UnityEngine.Object.DestroyImmediate(blank.gameObject);
-        }
-    }
-
     static Animator Animated(GameObject parent, string name)
     {
         var go = Child(parent, name);

@@ -136,6 +136,7 @@ public static class MatchScene
         foreach (var notif in new[] { pvp.notiMyTeam, pvp.notiEnemyTeam })
         {
             Ui.Set(notif, "Prefab_Image_perTurn", Ui.Prefab<Image>("KillLine", line => line.gameObject.AddComponent<NotiContent>()));
+            notif.heroStatManager = GameDB.Instance.heroStatManager;
         }
         foreach (string text in new[] { "Text_scoreL", "Text_scoreR", "textCountDown", "Text_mainText", "Text_mainText2" })
         {
@@ -159,7 +160,7 @@ public static class MatchScene
         builder.polygonCollider.pathCount = 16;
         foreach (GameObject root in roots)
         {
-            MatchAssets.Fill(root);
+            Fill(root);
         }
         foreach (GameObject root in roots)
         {

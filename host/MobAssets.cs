@@ -105,9 +105,6 @@ public static class MobAssets
             trail.AddComponent<TrailDamange>();
             Ui.Filled(go);
             weapon.targetObj.lineRender.positionCount = 2;
-            var ai = go.GetComponent<BotAIMainController>();
-            UnityEngine.Object.Destroy(ai.currentAttackTarget.gameObject);
-            ai.currentAttackTarget = null;
             return go;
         }
     }

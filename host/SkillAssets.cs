@@ -70,7 +70,7 @@ public static class SkillAssets
             using (EngineLoop.AssetScope())
             {
                 prefab = Build(key);
-                built.ForEach(MatchAssets.Fill);
+                built.ForEach(Fill);
                 built.Clear();
             }
             made[key] = prefab;

@@ -50,7 +50,6 @@ public static class TutAssets
         tut.hand = Hand(root.transform);
         tut.popupNPC = Popup(root.transform);
         Ui.Filled(root);
-        tut.nextTUT = null; // set by the caller; Fill would have pointed it at the tutorial itself
         return tut;
     }
 

@@ -11,13 +11,14 @@ using UnityEngine;
 public static class Wiring
 {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-    static readonly Assembly engine = typeof(GameObject).Assembly;
+    static readonly Assembly engine = typeof(GameObject).Assembly, game = typeof(GameDB).Assembly;
 
     /// <summary>Fills every empty public/[SerializeField] Object field of the game's components under root: a child of
     /// the owner named after the field or the owner's own component, else (game types) the object of that type already
-    /// built, else a blank one made under the owner (in a prefab, game behaviours outside it stay empty: the code sets
-    /// them); null arrays and lists become empty and other serializable classes (events) are made, as the serializer
-    /// does. Stand-ins' own fields are left alone.</summary>
+    /// built, else a blank one made under the owner; null arrays and lists become empty and other serializable classes
+    /// (events) are made, as the serializer does. Stand-ins' own fields are left alone, and so are what the code or the
+    /// builder sets: the game's data (tables and their rows), a link to another of the owner's own kind (the next step),
+    /// a slot for a character (a character, its parts, the AI's target) and, in a prefab, game behaviours outside it.</summary>
     public static void Fill(GameObject root)
     {
         var done = new HashSet<Component>();
@@ -86,16 +87,19 @@ public static class Wiring
     static void Fill(Component owner, FieldInfo f, GameObject root)
     {
         Type type = f.FieldType;
-        if (f.GetValue(owner) is UnityEngine.Object o && o != null)
+        if (f.GetValue(owner) is UnityEngine.Object o && o != null || typeof(ScriptableObject).IsAssignableFrom(type) && type.Assembly == game
+            || type.IsInstanceOfType(owner))
         {
             return;
         }
         bool prefab = !EngineLoop.SceneObjects.Contains(root);
+        bool character = typeof(CharacterMainController).IsAssignableFrom(type) || typeof(CharacterComponent).IsAssignableFrom(type)
+            || f.DeclaringType == typeof(CharacterAIMainController);
         if (Find(owner, f.Name, type, root) is UnityEngine.Object found)
         {
             f.SetValue(owner, found);
         }
-        else if (!(prefab && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
+        else if (!character && !(prefab && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
         {
             f.SetValue(owner, Make(owner, f.Name, type));
         }
@@ -128,8 +132,7 @@ public static class Wiring
         {
             all = all.Concat(EngineLoop.SceneObjects);
         }
-        return all.Select(g => Pick(g, type)).FirstOrDefault(x => x != null)
-            ?? Resources.FindObjectsOfTypeAll<ScriptableObject>().FirstOrDefault(type.IsInstanceOfType);
+        return all.Select(g => Pick(g, type)).FirstOrDefault(x => x != null);
     }
 
     static UnityEngine.Object Pick(GameObject go, Type type)
