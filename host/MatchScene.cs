@@ -1,10 +1,10 @@
 // Builds the scene "PvP_Map1" (the match) as the editor would hold it.
 using Com.LuisPedroFonseca.ProCamera2D;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class MatchScene
 {
@@ -108,11 +108,6 @@ public static class MatchScene
             typeof(MinimapObjectController).GetField(arrow, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(gui.miniMap, MatchAssets.Prefab<Image>(arrow).gameObject.AddComponent<PvP_MiniMapObject>());
         }
-        var config = GameConfigurations.Instance;
-        if (config.animEmotion.Length == 0)
-        {
-            config.animEmotion = System.Enum.GetNames(typeof(EmotionID)).Select(n => new RuntimeAnimatorController { name = n }).ToArray();
-        }
         gui.panelAvatarController = Child(gui.HUD_All, "PanelAvatars").AddComponent<PanelAvatarController>();
         Avatars(gui.panelAvatarController, "allyAvatarButton", "Ally");
         Avatars(gui.panelAvatarController, "enemyAvatarButton", "Enemy");
@@ -141,6 +136,7 @@ public static class MatchScene
         foreach (var notif in new[] { pvp.notiMyTeam, pvp.notiEnemyTeam })
         {
             Ui.Set(notif, "Prefab_Image_perTurn", Ui.Prefab<Image>("KillLine", line => line.gameObject.AddComponent<NotiContent>()));
+            notif.heroStatManager = GameDB.Instance.heroStatManager;
         }
         foreach (string text in new[] { "Text_scoreL", "Text_scoreR", "textCountDown", "Text_mainText", "Text_mainText2" })
         {
@@ -148,7 +144,6 @@ public static class MatchScene
         }
         Ui.Set(pvp, "Text_Ingame_Object", Child(gui.HUD_All, "TextInGame"));
         Root("UICamera").AddComponent<Camera>();
-        PopupManager.Instance.panelEndGameBox = MatchAssets.EndGameBox();
         pvp.Panel_cd = Child(canvas, "Panel_cd");
         pvp.Text_cd = Child(pvp.Panel_cd, "Text_cd").AddComponent<Text>();
         pvp.Panel_introIngame = Child(canvas, "PanelIntroIngame").AddComponent<PanelIntroIngame>();
@@ -165,7 +160,7 @@ public static class MatchScene
         builder.polygonCollider.pathCount = 16;
         foreach (GameObject root in roots)
         {
-            MatchAssets.Fill(root);
+            Fill(root);
         }
         foreach (GameObject root in roots)
         {
@@ -207,16 +202,5 @@ public static class MatchScene
             points[i].position = new Vector3(x, 2f - 2f * i, 0);
         }
         return points;
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        if (parent.transform is RectTransform)
-        {
-            go.AddComponent<RectTransform>();
-        }
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }

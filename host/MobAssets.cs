@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class MobAssets
 {
@@ -104,18 +105,8 @@ public static class MobAssets
             trail.AddComponent<TrailDamange>();
             Ui.Filled(go);
             weapon.targetObj.lineRender.positionCount = 2;
-            var ai = go.GetComponent<BotAIMainController>();
-            UnityEngine.Object.Destroy(ai.currentAttackTarget.gameObject);
-            ai.currentAttackTarget = null;
             return go;
         }
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }
 

@@ -6,6 +6,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using static Wiring;
 
 public static class TutAssets
 {
@@ -49,7 +50,6 @@ public static class TutAssets
         tut.hand = Hand(root.transform);
         tut.popupNPC = Popup(root.transform);
         Ui.Filled(root);
-        tut.nextTUT = null; // set by the caller; Fill would have pointed it at the tutorial itself
         return tut;
     }
 
@@ -72,19 +72,11 @@ public static class TutAssets
         return popup;
     }
 
-    /// <summary>Match: the tutorial-match controller on the TUT rule, and the first real match's in-match tutorial
-    /// over the HUD (its Awake removes it in other matches; made before the PvPManager, whose offline start raises
-    /// StartGame from its Start; its clock is the scene's, wired at the end).</summary>
+    /// <summary>Match: the first real match's in-match tutorial over the HUD (its Awake removes it in other matches;
+    /// made before the PvPManager, whose offline start raises StartGame from its Start; its clock is the scene's, wired
+    /// at the end).</summary>
     public static void AddToMatch(GameObject canvas)
     {
-        foreach (GameModeRule rule in GameDB.Instance.gameModeRuleManager.gameModeRules)
-        {
-            if (rule.GameRule is GameRule_Tut tut && tut.tutControllePrefab == null)
-            {
-                tut.tutControllePrefab = TutController();
-            }
-        }
-
         GameObject root = Ui.Node("TUT_Ingame", canvas.transform, typeof(TUT_IngameController));
         TUT_IngameController ingame = root.GetComponent<TUT_IngameController>();
         ingame.panelTut = Ui.Node("panelTut", root.transform, typeof(VerticalLayoutGroup));
@@ -107,8 +99,9 @@ public static class TutAssets
         };
     }
 
-    /// <summary>The tutorial match: the NPC's canvas, the marker, two standing dummies and a moving one.</summary>
-    static TUT_TutController TutController()
+    /// <summary>The tutorial match's controller prefab (on the TUT rule): the NPC's canvas, the marker, two standing
+    /// dummies and a moving one.</summary>
+    public static TUT_TutController TutController()
     {
         using (EngineLoop.AssetScope())
         {
@@ -121,15 +114,15 @@ public static class TutAssets
                 "Walk to the marker on your right.", "Shoot the two dummies on your right.",
                 "This one moves. Shoot it too!", "Defeat the enemy!", "Well done! You are ready for the arena.",
             };
-            tut.movePosition = MatchScene.Child(root, "MovePosition").AddComponent<TUT_MovePosition>();
+            tut.movePosition = Child(root, "MovePosition").AddComponent<TUT_MovePosition>();
             tut.movePosition.transform.position = new Vector3(-6f, 0.5f + GameConst.OFFSET_CHARACTER, 0);
             tut.dummies = new[] { Dummy(root, "Dummy1", new Vector3(-4f, 0.6f, 0)), Dummy(root, "Dummy2", new Vector3(-4f, -0.6f, 0)) };
-            tut.dummyMove = MatchScene.Child(root, "DummyMove").AddComponent<TUT_DummyMove>();
+            tut.dummyMove = Child(root, "DummyMove").AddComponent<TUT_DummyMove>();
             tut.dummyMove.dotPath = tut.dummyMove.gameObject.AddComponent<DG.Tweening.DOTweenPath>();
             tut.dummyMove.transform.position = new Vector3(-3.5f, 0, 0);
             Dummy(tut.dummyMove.gameObject, "Dummy3", Vector3.zero);
             tut.enemyHeroes = new[] { 6 };
-            tut.enemyPoints = new[] { MatchScene.Child(root, "EnemyPoint").transform };
+            tut.enemyPoints = new[] { Child(root, "EnemyPoint").transform };
             tut.enemyPoints[0].position = new Vector3(-3.5f, 0, 0);
             return tut;
         }
@@ -137,7 +130,7 @@ public static class TutAssets
 
     static TUT_Dummy Dummy(GameObject parent, string name, Vector3 position)
     {
-        GameObject go = MatchScene.Child(parent, name);
+        GameObject go = Child(parent, name);
         go.transform.localPosition = position;
         go.layer = 11;
         go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
@@ -146,10 +139,10 @@ public static class TutAssets
         dummy.meshFilter = go.AddComponent<MeshFilter>();
         dummy.baseHealth = go.AddComponent<BaseHealth>();
         dummy.baseHealth.initHealth = 600;
-        GameObject shadow = MatchScene.Child(go, "shadow");
+        GameObject shadow = Child(go, "shadow");
         shadow.AddComponent<MeshRenderer>();
         dummy.shadowFilter = shadow.AddComponent<MeshFilter>();
-        dummy.textHealth = MatchScene.Child(go, "textHealth").AddComponent<TextMeshPro>();
+        dummy.textHealth = Child(go, "textHealth").AddComponent<TextMeshPro>();
         return dummy;
     }
 }
