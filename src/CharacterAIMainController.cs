@@ -128,7 +128,7 @@ public abstract class CharacterAIMainController : MonoBehaviour
 
     /// <summary>
     /// Keeps the current target while it is active and in vision; otherwise takes the nearest
-    /// active target.
+    /// active target. A target that is down stays current until an active one replaces it.
     /// </summary>
     void UpdateAttackTarget()
     {
@@ -147,7 +147,8 @@ public abstract class CharacterAIMainController : MonoBehaviour
                 nearest = t;
             }
         }
-        currentAttackTarget = nearest;
+        if (nearest != null)
+            currentAttackTarget = nearest;
     }
 
     /// <summary>

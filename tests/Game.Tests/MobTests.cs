@@ -50,6 +50,19 @@ public class MobTests : MobMatch
         }
         Assert.True(health.currentHealth < health.initHealth);
     }
+
+    [Fact]
+    public void AMobKeepsThePlayerAsItsTargetWhileThePlayerIsDown()
+    {
+        BotAIMainController mob = AddMob(1);
+        EngineLoop.Run(0.5f);
+        Transform player = PvPManager.MyPlayer.transform;
+        Assert.Same(player, mob.currentAttackTarget);
+        // Down: the character is inactive until it respawns.
+        player.gameObject.SetActive(false);
+        EngineLoop.Run(1f);
+        Assert.Same(player, mob.currentAttackTarget);
+    }
 }
 
 /// <summary>
