@@ -22,6 +22,7 @@ public abstract class CharacterAIMainController : MonoBehaviour
 
     const float RANDOM_MOVE_RADIUS = 3;
     const float ARRIVE_DISTANCE = 0.2f;
+    const float WANDER_LEG_TIME = 3;
 
     protected bool _canUpdate = true;
     protected bool _isCapPoint = false;
@@ -60,6 +61,7 @@ public abstract class CharacterAIMainController : MonoBehaviour
     Vector3 _autoMoveCenter;
     Vector2 _autoMoveArea;
     Vector3 _autoMovePoint;
+    float _temp_wanderLeg = StopValue;
 
     bool _hasRandomPoint;
     Vector3 _randomMovePoint;
@@ -193,7 +195,9 @@ public abstract class CharacterAIMainController : MonoBehaviour
 
         if ((CanAutoMove || isRetreat) && _isAutoMove)
         {
-            if (DistanceTo(_autoMovePoint) > ARRIVE_DISTANCE)
+            // A wander leg also ends when its time is up, as a random move does, so a point the bot
+            // can't reach (past the map's walls, in or behind a wall) doesn't hold it.
+            if (DistanceTo(_autoMovePoint) > ARRIVE_DISTANCE && !(_autoMoveLoop && ManualCountdown(ref _temp_wanderLeg) == (int)ManualCountDownState.END))
             {
                 MoveToPoint(_autoMovePoint);
                 return;
@@ -201,6 +205,7 @@ public abstract class CharacterAIMainController : MonoBehaviour
             if (_autoMoveLoop)
             {
                 _autoMovePoint = RandomPointInArea(_autoMoveCenter, _autoMoveArea);
+                _temp_wanderLeg = WANDER_LEG_TIME;
                 return;
             }
             _isAutoMove = false;
@@ -298,12 +303,13 @@ public abstract class CharacterAIMainController : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps wandering between random points of the area around the point.
+    /// Keeps wandering between random points of the area around the point, a few seconds to each.
     /// </summary>
     public void AutoMoveToAroundPoint(Vector3 point, Vector2 area)
     {
         AutoMoveToZone(point, area);
         _autoMoveLoop = true;
+        _temp_wanderLeg = WANDER_LEG_TIME;
     }
 
     /// <summary>

@@ -128,4 +128,29 @@ public class MatchRulesTests
         Assert.NotNull(Object.FindObjectOfType<PanelEndGameBox>());
         Assert.Equal(0, DataManager.GetGold());
     }
+
+    [Fact]
+    public void ABotWanderingTowardsPointsPastAWallGoesOnToItsNextPoint()
+    {
+        CharacterMainController bot = StartSoloWithStillBot(new Vector3(5f, 3.84f, 3.84f));
+        var ai = bot.GetComponent<OnlineBotAIMainController>();
+        Object.FindObjectOfType<GameRule_Solo>().Time_RuneShowUp = 0;
+        ai.CanUpdate = true;
+        bot.MoveCanMove = true;
+        PvPManager.MyPlayer.transform.position = new Vector3(-7.5f, -3.16f, -3.16f);
+        // Past the bot's own walk to the middle; then every point of the area lies in the top wall, as much of a
+        // retreat's area around a point near the walls does.
+        EngineLoop.Run(9f);
+        bot.transform.position = new Vector3(5f, 3.84f, 3.84f);
+        ai.AutoMoveToAroundPoint(new Vector3(5f, 5.5f, 0f), new Vector2(6f, 0f));
+        EngineLoop.Run(3f);
+        float walked = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 at = bot.transform.position;
+            EngineLoop.Frame();
+            walked += Vector2.Distance(at, bot.transform.position);
+        }
+        Assert.True(walked > 1, "walked " + walked);
+    }
 }
