@@ -149,6 +149,8 @@ public static class SkillAssets
             case "buffmovespeed":
                 var buff = Node<BuffMoveSpeed>("BuffMoveSpeed", 0f);
                 buff.skillEffectPrefab = MatchAssets.Effect("SpeedAura");
+                // Saved inactive: its OnDisable undoes the buff, so a copy runs it only after a cast.
+                buff.gameObject.SetActive(false);
                 return buff;
             case "powerupcapsule":
                 return Node<PowerUpCapsule>("PowerUpCapsule", 0f);

@@ -18,13 +18,14 @@ public static class SimplePool
     private static Dictionary<GameObject, Stack<GameObject>> _members = new Dictionary<GameObject, Stack<GameObject>>();
 
     /// <summary>
-    /// Makes qty copies ahead of use and keeps them despawned.
+    /// Makes qty copies ahead of use and keeps them despawned; they are never enabled, so a prefab
+    /// saved inactive runs no OnEnable or OnDisable until it is spawned.
     /// </summary>
     public static void Preload(GameObject prefab, int qty)
     {
         GameObject[] objs = new GameObject[qty];
         for (int i = 0; i < qty; i++)
-            objs[i] = Spawn(prefab);
+            objs[i] = Spawn(prefab, prefab.transform.position, prefab.transform.rotation, false);
         for (int i = 0; i < qty; i++)
             Despawn(objs[i]);
     }
