@@ -33,6 +33,12 @@ public static class MatchCommands
                 break;
             case "aim":
             case "fire":
+                // A joystick the game hides (the match intro, the control switch off) can't be touched.
+                if (!gui.shootingJoystick.activeInHierarchy)
+                {
+                    Console.WriteLine("Not shown: " + gui.shootingJoystick.name);
+                    return;
+                }
                 Drag(gui.shootingJoystick.GetComponent<SkillJoystick>(), dir.normalized, words[0] == "fire");
                 break;
             case "skill":
@@ -83,7 +89,8 @@ public static class MatchCommands
             Drag(stick, dir, true);
             return;
         }
-        if (!button.activeInHierarchy || !button.GetComponent<Button>().Press())
+        // A skill's joystick that the game hides can't be touched, nor its button in its place.
+        if (joystick != null || !button.activeInHierarchy || !button.GetComponent<Button>().Press())
         {
             Console.WriteLine("Not ready: " + button.name);
         }
