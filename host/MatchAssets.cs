@@ -118,8 +118,7 @@ public static class MatchAssets
     {
         string key = (codeName ?? "").Replace(" ", "").Replace("_", "").ToLowerInvariant();
         var types = typeof(GameDB).Assembly.GetTypes().Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract && !typeof(BaseBOTSkill).IsAssignableFrom(t)).OrderBy(t => t.Name).ToList();
-        return types.FirstOrDefault(t => key.Length > 0 && (t.Name.ToLowerInvariant() == key || t.Name.ToLowerInvariant().StartsWith(key) || key.StartsWith(t.Name.ToLowerInvariant())))
-            ?? types.First();
+        return types.FirstOrDefault(t => key.Length > 0 && (t.Name.ToLowerInvariant() == key || t.Name.ToLowerInvariant().StartsWith(key) || key.StartsWith(t.Name.ToLowerInvariant())));
     }
 
     static CharacterWeapon Gun()
