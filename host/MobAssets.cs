@@ -2,8 +2,10 @@
 // mob skill table names, and the BOTTest preview object the editor drops into a scene; Link loads the mob tables.
 using System;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class MobAssets
@@ -69,7 +71,8 @@ public static class MobAssets
     }
 
     /// <summary>A mob as its prefab holds it: a character on the enemy layer with the bot brain, its stat row, a base
-    /// weapon, a view ("View" spins when it rolls), a damage trail, and an animator whose states sk1..sk3 carry TestBe.</summary>
+    /// weapon, a view ("View" spins when it rolls), a damage trail, and an animator whose states sk1..sk3 carry TestBe;
+    /// the attack clip's event calls SpineEventCall on the animator's object, wired to the weapon's FireBullet(0).</summary>
     static GameObject MobPrefab(Mob_MobStat stat)
     {
         using (EngineLoop.AssetScope())
@@ -91,9 +94,16 @@ public static class MobAssets
             main.frontAnimator = Child(view, "Front").AddComponent<Animator>();
             var states = new RuntimeAnimatorController();
             states.animationClips = new[] { "idle", "attack", "sk1", "sk2", "sk3" }.Select(n => new AnimationClip { name = n }).ToArray();
-            states.behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<TestBe>() };
+            var attackEvent = ScriptableObject.CreateInstance<ClipEvents>();
+            attackEvent.state = "attack";
+            attackEvent.methods = new[] { "DoEvent" };
+            states.behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<TestBe>(), attackEvent };
             main.frontAnimator.runtimeAnimatorController = states;
-            main.frontAnimator.gameObject.AddComponent<SkillStates>().character = main;
+            main.frontAnimator.gameObject.AddComponent<SkillStates>();
+            var relay = main.frontAnimator.gameObject.AddComponent<SpineEventCall>();
+            relay.myEvent = new UnityEvent();
+            relay.myEvent.AddPersistentListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), weapon,
+                typeof(MobAssets).GetMethod(nameof(FireBullet), BindingFlags.NonPublic | BindingFlags.Static)));
             weapon.gunParentFront = Child(main.frontAnimator.gameObject, "GunFront").transform;
             weapon.bulletCount = Child(Child(go, "AmmoBar"), "bulletCount").AddComponent<SpriteRenderer>();
             weapon.targetObj = Child(go, "Target").AddComponent<WeaponTargetController>();
@@ -111,6 +121,12 @@ public static class MobAssets
         }
     }
 
+    /// <summary>The editor's call FireBullet(0), as a listener closed over the weapon (so a copy calls its own weapon).</summary>
+    static void FireBullet(CharacterWeaponController weapon)
+    {
+        weapon.FireBullet();
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         var go = new GameObject(name);
@@ -120,20 +136,13 @@ public static class MobAssets
 }
 
 /// <summary>The mob animator controller's transitions (the stand-in Animator has none): the state follows the
-/// character's skill number, sk1..sk3, else "attack" while the Attacking flag is on, else idle. The attack clip's
-/// event fires the bullet that a shot made with fireOnEvent waits for.</summary>
+/// Animator's own parameters, sk1..sk3 by SkillID, else "attack" while Attacking is on, else idle.</summary>
 public class SkillStates : MonoBehaviour
 {
-    public CharacterMainController character;
-
     void LateUpdate()
     {
         var animator = GetComponent<Animator>();
-        string state = character.Animator_SkillID > 0 ? "sk" + character.Animator_SkillID : animator.GetBool("Attacking") ? "attack" : "idle";
-        if (state == "attack" && !animator.GetCurrentAnimatorStateInfo(0).IsName(state))
-        {
-            character.GetComponent<CharacterWeaponController>().FireBullet();
-        }
-        animator.Play(state);
+        int skill = animator.GetInteger("SkillID");
+        animator.Play(skill > 0 ? "sk" + skill : animator.GetBool("Attacking") ? "attack" : "idle");
     }
 }

@@ -526,6 +526,7 @@ public class CharacterMainController : BaseCharacter
 		{
 			Debug.Log("<color=green>set skill value = </color>" + value);
 			skillID = value;
+			frontAnimator.SetInteger("SkillID", value);
 		}
 	}
 

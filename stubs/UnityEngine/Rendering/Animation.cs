@@ -62,6 +62,8 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => m_Params[name] = value;
         public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Params[name] = value;
+        public void SetInteger(string name, int value) => m_Params[name] = value;
+        public int GetInteger(string name) => m_Params.TryGetValue(name, out var v) && v is int i ? i : 0;
         /// <summary>A trigger stays set (no transition consumes it).</summary>
         public void SetTrigger(string name) => m_Params[name] = true;
 
