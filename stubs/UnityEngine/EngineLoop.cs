@@ -61,14 +61,12 @@ namespace UnityEngine
             RunPendingStarts();
             ForEachBehaviour("FixedUpdate");
             PhysicsStep?.Invoke();
-            RunCoroutines(Phase.Fixed);
             PreUpdate?.Invoke();
             ForEachBehaviour("Update");
-            RunCoroutines(Phase.Update);
+            RunCoroutines();
             RunInvokes();
             TweenUpdate?.Invoke();
             ForEachBehaviour("LateUpdate");
-            RunCoroutines(Phase.EndOfFrame);
             RunDestroys();
             SceneManagement.SceneManager.RunPendingLoad();
         }
@@ -234,8 +232,6 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        enum Phase { Update, Fixed, EndOfFrame }
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
@@ -288,13 +284,10 @@ namespace UnityEngine
             }
         }
 
-        static Phase PhaseOf(object y) => y is WaitForEndOfFrame ? Phase.EndOfFrame : y is WaitForFixedUpdate ? Phase.Fixed : Phase.Update;
-
         static bool Ready(Coroutine c)
         {
             switch (c.waiting)
             {
-                case WaitForEndOfFrame _: return true;
                 case WaitForSeconds _: return c.yieldFrame < Time.frameCount && Time.timeD + 1e-5 >= c.wakeTime;
                 case CustomYieldInstruction cy: return !cy.keepWaiting;
                 case Coroutine other: return c.yieldFrame < Time.frameCount && other.done;
@@ -302,11 +295,11 @@ namespace UnityEngine
             }
         }
 
-        static void RunCoroutines(Phase phase)
+        static void RunCoroutines()
         {
             foreach (var c in coroutines.ToArray())
             {
-                if (c.done || PhaseOf(c.waiting) != phase) continue;
+                if (c.done) continue;
                 if (c.owner.isDestroyed) { StopCoroutine(c); continue; }
                 if (Ready(c)) Step(c);
             }
