@@ -1,6 +1,5 @@
-// Stand-in for FMOD for Unity (FMODUnity, FMOD, FMOD.Studio): no sound; each event started or stopped is recorded in RuntimeManager.Calls and logged.
+// Stand-in for FMOD for Unity (FMODUnity, FMOD, FMOD.Studio): no sound; each event started or stopped is logged.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace FMODUnity
@@ -11,14 +10,9 @@ namespace FMODUnity
 
     public static class RuntimeManager
     {
-        /// <summary>Starts and stops in order, e.g. "start event:/UI/Click (volume 1)".</summary>
-        public static readonly List<string> Calls = new List<string>();
-
-        static RuntimeManager() { EngineLoop.Resetting += Calls.Clear; }
-
+        /// <summary>Logs a start or stop, e.g. "start event:/UI/Click (volume 1)".</summary>
         internal static void Record(string call)
         {
-            Calls.Add(call);
             Debug.Log("<FMOD> " + call);
         }
 

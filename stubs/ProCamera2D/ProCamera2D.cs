@@ -1,4 +1,4 @@
-// Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): the camera follows its targets plus an offset; shake and numeric boundaries hold their values.
+// Stand-in for ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): the camera follows its targets plus a vertical offset; shake does nothing; numeric boundaries hold their values.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,8 +13,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class ProCamera2D : MonoBehaviour
     {
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
-        /// <summary>Offsets from the targets' centre, as fractions of the camera's half height.</summary>
-        public float OffsetX;
+        /// <summary>Vertical offset from the targets' centre, as a fraction of the camera's half height.</summary>
         public float OffsetY;
         private Camera gameCamera;
 
@@ -41,23 +40,13 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             }
             centre /= CameraTargets.Count;
             float half = GameCamera != null ? GameCamera.orthographicSize : 1f;
-            transform.position = new Vector3(centre.x + OffsetX * half, centre.y + OffsetY * half, transform.position.z);
+            transform.position = new Vector3(centre.x, centre.y + OffsetY * half, transform.position.z);
         }
     }
 
     public class ProCamera2DShake : MonoBehaviour
     {
-        /// <summary>How many shakes were asked for, and the last one's duration and strength.</summary>
-        public int ShakeCount;
-        public float LastDuration;
-        public Vector2 LastStrength;
-
-        public void Shake(float duration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default, float smoothness = 0.1f, bool ignoreTimeScale = false)
-        {
-            ShakeCount++;
-            LastDuration = duration;
-            LastStrength = strength;
-        }
+        public void Shake(float duration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default, float smoothness = 0.1f, bool ignoreTimeScale = false) { }
     }
 
     public class ProCamera2DNumericBoundaries : MonoBehaviour

@@ -33,12 +33,10 @@ namespace UnityEngine
 
     public static partial class Debug
     {
-        /// <summary>Every logged line (type, text), for the host and tests; lines are also printed.</summary>
-        public static event Action<LogType, string> Logged;
+        /// <summary>Logged lines are printed.</summary>
         static void Write(LogType t, object m)
         {
             string s = m == null ? "Null" : m.ToString();
-            Logged?.Invoke(t, s);
             Console.WriteLine(t == LogType.Log ? s : t + ": " + s);
         }
         public static void Log(object message) => Write(LogType.Log, message);
