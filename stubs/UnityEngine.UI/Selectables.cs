@@ -117,34 +117,15 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-
         [SerializeField] private string m_Text = string.Empty;
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged ??= new OnChangeEvent(); set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit ??= new SubmitEvent(); set => m_OnEndEdit = value; }
+        public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
 
-        public string text
-        {
-            get => m_Text;
-            set
-            {
-                value ??= string.Empty;
-                if (m_Text == value) return;
-                m_Text = value;
-                onValueChanged.Invoke(m_Text);
-            }
-        }
-
-        /// <summary>The user types text and ends the edit (onValueChanged, then onEndEdit).</summary>
+        /// <summary>The user types text and ends the edit.</summary>
         public bool Type(string value)
         {
             if (!IsActive() || !IsInteractable()) return false;
             text = value;
-            onEndEdit.Invoke(m_Text);
             return true;
         }
     }

@@ -68,17 +68,14 @@ namespace UnityEngine
             FloatFormatHandling = FloatFormatHandling.DefaultValue,
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, Formatting.None, settings);
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            var obj = Activator.CreateInstance(type, true);
+            if (string.IsNullOrEmpty(json)) return default;
+            if (typeof(Object).IsAssignableFrom(typeof(T))) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + ".'");
+            var obj = Activator.CreateInstance(typeof(T), true);
             JsonConvert.PopulateObject(json, obj, settings);
-            return obj;
+            return (T)obj;
         }
 
         /// <summary>Unity's rules: public or [SerializeField] fields, not [NonSerialized]/static/readonly; nested classes need [Serializable]; no properties.</summary>

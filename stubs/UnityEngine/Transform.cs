@@ -128,7 +128,6 @@ namespace UnityEngine
             foreach (var part in n.Split('/'))
             {
                 if (part == "") continue;
-                if (part == "..") { t = t.parentInternal; if (t == null) return null; continue; }
                 Transform next = null;
                 foreach (var c in t.children) if (c.gameObject.name == part) { next = c; break; }
                 if (next == null) return null;

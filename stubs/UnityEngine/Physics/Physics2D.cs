@@ -10,13 +10,11 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public partial class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
         /// <summary>The other object: its Rigidbody2D's object if it has one, else its collider's.</summary>
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
@@ -24,9 +22,6 @@ namespace UnityEngine
 
     public static partial class Physics2D
     {
-        /// <summary>Project setting (Unity's default: on): raycasts also hit trigger colliders.</summary>
-        public static bool queriesHitTriggers { get; set; } = true;
-
         static readonly List<Collider2D> colliders = new List<Collider2D>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         /// <summary>Layer collision matrix: bit b of ignore[a] set = layers a and b do not meet. Project setting, kept across EngineLoop.Reset.</summary>
@@ -46,16 +41,15 @@ namespace UnityEngine
         internal static void Register(Collider2D c) => colliders.Add(c);
         internal static void Register(Rigidbody2D b) => bodies.Add(b);
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore) { Physics2D.ignore[layer1] |= 1 << layer2; Physics2D.ignore[layer2] |= 1 << layer1; }
-            else { Physics2D.ignore[layer1] &= ~(1 << layer2); Physics2D.ignore[layer2] &= ~(1 << layer1); }
+            ignore[layer1] |= 1 << layer2;
+            ignore[layer2] |= 1 << layer1;
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignore[layer1] & (1 << layer2)) != 0;
 
         // ---- queries ----
-        /// <summary>Nearest hit along the ray (a ray starting inside a collider hits it at distance 0); none for a zero direction.</summary>
+        /// <summary>Nearest hit along the ray, trigger colliders too (a ray starting inside a collider hits it at distance 0); none for a zero direction.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var best = new RaycastHit2D();
@@ -64,14 +58,14 @@ namespace UnityEngine
             float bestT = float.PositiveInfinity;
             foreach (var c in colliders.ToArray())
             {
-                if (!Alive(c) || (layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+                if (!Alive(c) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 var s = c.Shape();
                 if (s.paths.Count == 0 || !RayBox(origin, dir, Math.Min(distance, bestT), s)) continue;
                 float t = CastShape(s, origin, dir);
                 if (t <= distance && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
+                    best = new RaycastHit2D { collider = c, point = origin + dir * t };
                 }
             }
             return best;
@@ -287,8 +281,8 @@ namespace UnityEngine
                 Deliver(k.b, "OnTrigger" + phase + "2D", k.a);
                 return;
             }
-            Deliver(k.a, "OnCollision" + phase + "2D", new Collision2D { collider = k.b, otherCollider = k.a, rigidbody = k.b != null ? k.b.attachedRigidbody : null });
-            Deliver(k.b, "OnCollision" + phase + "2D", new Collision2D { collider = k.a, otherCollider = k.b, rigidbody = k.a != null ? k.a.attachedRigidbody : null });
+            Deliver(k.a, "OnCollision" + phase + "2D", new Collision2D { collider = k.b, rigidbody = k.b != null ? k.b.attachedRigidbody : null });
+            Deliver(k.b, "OnCollision" + phase + "2D", new Collision2D { collider = k.a, rigidbody = k.a != null ? k.a.attachedRigidbody : null });
         }
 
         /// <summary>To the scripts on the collider's object and, if elsewhere, on its Rigidbody2D's object (live, active objects only).</summary>

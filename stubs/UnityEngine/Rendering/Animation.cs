@@ -14,8 +14,8 @@ namespace UnityEngine
 {
     public partial class AnimationClip : Object
     {
-        /// <summary>Seconds; settable here so the host can give clips their lengths.</summary>
-        public float length { get; set; } = 1f;
+        /// <summary>Seconds; every clip here lasts one.</summary>
+        public float length => 1f;
     }
 
     /// <summary>Host-built controller: clips named after states (first one is the default state) and the state behaviours.</summary>
@@ -29,7 +29,6 @@ namespace UnityEngine
     {
         internal string stateName;
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
     }
 
@@ -38,7 +37,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
     }
@@ -66,17 +64,16 @@ namespace UnityEngine
         public void SetTrigger(string name) => m_Params[name] = true;
 
         public void Play(string stateName) => Play(stateName, -1);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName, int layer)
         {
             var old = GetCurrentAnimatorStateInfo(0);
             bool changed = State != stateName;
             m_State = stateName;
-            m_Elapsed = normalizedTime * Length(stateName);
+            m_Elapsed = 0f;
             m_Last = Time.time;
             if (!changed) return;
             var now = GetCurrentAnimatorStateInfo(0);
-            foreach (var b in Behaviours()) { b.OnStateExit(this, old, 0); b.OnStateExit(this, old, 0, default); }
+            foreach (var b in Behaviours()) b.OnStateExit(this, old, 0);
             foreach (var b in Behaviours()) { b.OnStateEnter(this, now, 0); b.OnStateEnter(this, now, 0, default); }
         }
 
@@ -84,7 +81,7 @@ namespace UnityEngine
         {
             Tick();
             float len = Length(State);
-            return new AnimatorStateInfo { stateName = State, length = len, normalizedTime = len > 0 ? m_Elapsed / len : 0 };
+            return new AnimatorStateInfo { stateName = State, length = len };
         }
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => Array.ConvertAll(Array.FindAll(Behaviours(), b => b is T), b => (T)b);

@@ -51,12 +51,12 @@ namespace UnityEngine
         /// <summary>A non-looping system stops by itself after its duration.</summary>
         public bool isPlaying => m_Playing && (m_Loop || Time.time - m_Started < m_Duration);
         [Obsolete] public Color startColor { get => m_StartColor; set => m_StartColor = value; }
-        public void Play() => Play(true);
-        public void Play(bool withChildren)
+        /// <summary>Plays the children's systems too.</summary>
+        public void Play()
         {
             m_Playing = true;
             m_Started = Time.time;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) { p.m_Playing = true; p.m_Started = Time.time; }
+            foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) { p.m_Playing = true; p.m_Started = Time.time; }
         }
     }
 }

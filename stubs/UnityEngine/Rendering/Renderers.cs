@@ -7,13 +7,12 @@ namespace UnityEngine
 {
     public partial class Texture : Object
     {
-        public int width { get; set; } = 100;
         public int height { get; set; } = 100;
     }
 
     public partial class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { this.height = height; }
     }
 
     /// <summary>Missing art is a blank sprite (100x100 pixels).</summary>
@@ -35,8 +34,7 @@ namespace UnityEngine
 
     public sealed partial class MaterialPropertyBlock
     {
-        internal readonly Dictionary<string, Vector4> values = new Dictionary<string, Vector4>();
-        public void SetVector(string name, Vector4 value) => values[name] = value;
+        public void SetVector(string name, Vector4 value) { }
     }
 
     public partial class Renderer : Component
@@ -45,17 +43,12 @@ namespace UnityEngine
         int m_SortingOrder;
         string m_SortingLayerName = "Default";
         Material[] m_Materials = new Material[0];
-        [NonSerialized] MaterialPropertyBlock m_Block;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
         public Material[] materials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            m_Block = new MaterialPropertyBlock();
-            if (properties != null) foreach (var kv in properties.values) m_Block.values[kv.Key] = kv.Value;
-        }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 
     public partial class SpriteRenderer : Renderer
@@ -83,9 +76,7 @@ namespace UnityEngine
     public partial class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[0];
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        [Obsolete] public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        [Obsolete] public void SetColors(Color start, Color end) { }
         public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
