@@ -21,7 +21,7 @@ namespace FMODUnity
 
     public static class RuntimeUtils
     {
-        public static FMOD.ATTRIBUTES_3D To3DAttributes(Vector3 position) => new FMOD.ATTRIBUTES_3D { position = position };
+        public static FMOD.ATTRIBUTES_3D To3DAttributes(Vector3 position) => new FMOD.ATTRIBUTES_3D();
     }
 }
 
@@ -29,10 +29,7 @@ namespace FMOD
 {
     public enum RESULT { OK }
 
-    public struct ATTRIBUTES_3D
-    {
-        public Vector3 position;
-    }
+    public struct ATTRIBUTES_3D { }
 }
 
 namespace FMOD.Studio

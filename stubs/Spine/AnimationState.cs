@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (Spine): AnimationState plays named animations on tracks by time; a non-looping one raises Complete after its duration; Skeleton holds its skin.
+// Stand-in for the Spine runtime (Spine): AnimationState plays named animations on tracks by time; a non-looping one raises Complete after its duration.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace Spine
 
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float Delay { get; set; }
@@ -101,19 +100,7 @@ namespace Spine
                 current.Add(null);
                 queued.Add(new Queue<TrackEntry>());
             }
-            return new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(name, duration(name)), Loop = loop };
+            return new TrackEntry { Animation = new Animation(name, duration(name)), Loop = loop };
         }
-    }
-
-    public class Skin
-    {
-        public string Name { get; }
-        public Skin(string name) { Name = name; }
-    }
-
-    public class Skeleton
-    {
-        public Skin Skin { get; private set; }
-        public void SetSkin(string skinName) { Skin = string.IsNullOrEmpty(skinName) ? null : new Skin(skinName); }
     }
 }

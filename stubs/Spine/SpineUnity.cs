@@ -1,5 +1,4 @@
-// Stand-in for the Spine Unity runtime (Spine.Unity): skeleton components hold skin and AnimationState; their Update advances it each frame, so Complete comes through the engine loop.
-using System.Collections.Generic;
+// Stand-in for the Spine Unity runtime (Spine.Unity): skeleton components hold an AnimationState; their Update advances it each frame, so Complete comes through the engine loop.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,20 +6,12 @@ namespace Spine.Unity
 {
     public class SkeletonDataAsset : ScriptableObject
     {
-        /// <summary>Length in seconds of named animations (set by the host where known); others last DefaultDuration.</summary>
-        public Dictionary<string, float> animationDurations = new Dictionary<string, float>();
+        /// <summary>Length in seconds of every animation.</summary>
         public const float DefaultDuration = 1f;
 
-        internal static Spine.AnimationState NewState(System.Func<SkeletonDataAsset> data)
+        internal static Spine.AnimationState NewState()
         {
-            return new Spine.AnimationState(name => data() != null && data().animationDurations.TryGetValue(name, out float t) ? t : DefaultDuration);
-        }
-
-        internal static Skeleton NewSkeleton(string skinName)
-        {
-            Skeleton skeleton = new Skeleton();
-            skeleton.SetSkin(skinName);
-            return skeleton;
+            return new Spine.AnimationState(name => DefaultDuration);
         }
     }
 
@@ -28,15 +19,12 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
-        protected Skeleton skeleton;
+        protected bool valid;
 
-        /// <summary>Builds the skeleton with initialSkinName; overwrite rebuilds an existing one.</summary>
+        /// <summary>Builds the skeleton (here nothing is held but that it is built).</summary>
         public virtual void Initialize(bool overwrite)
         {
-            if (skeleton == null || overwrite)
-            {
-                skeleton = SkeletonDataAsset.NewSkeleton(initialSkinName);
-            }
+            valid = true;
         }
     }
 
@@ -49,10 +37,10 @@ namespace Spine.Unity
 
         public override void Initialize(bool overwrite)
         {
-            if (skeleton == null || overwrite)
+            if (!valid || overwrite)
             {
                 base.Initialize(true);
-                animationState = SkeletonDataAsset.NewState(() => skeletonDataAsset);
+                animationState = SkeletonDataAsset.NewState();
             }
         }
 
@@ -60,7 +48,7 @@ namespace Spine.Unity
         public void Update(float deltaTime) { animationState?.Update(deltaTime); }
     }
 
-    /// <summary>Mecanim drives this one; it only holds the skeleton and skin.</summary>
+    /// <summary>Mecanim drives this one; it has no AnimationState.</summary>
     public class SkeletonAnimator : SkeletonRenderer
     {
         public void Update() { }
@@ -70,17 +58,17 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
-        private Skeleton skeleton;
+        private bool valid;
         private Spine.AnimationState animationState;
 
         public Spine.AnimationState AnimationState { get { Initialize(false); return animationState; } }
 
         public void Initialize(bool overwrite)
         {
-            if (skeleton == null || overwrite)
+            if (!valid || overwrite)
             {
-                skeleton = SkeletonDataAsset.NewSkeleton(initialSkinName);
-                animationState = SkeletonDataAsset.NewState(() => skeletonDataAsset);
+                valid = true;
+                animationState = SkeletonDataAsset.NewState();
             }
         }
 
