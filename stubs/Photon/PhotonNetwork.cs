@@ -18,7 +18,6 @@ public static class PhotonNetwork
     public static int sendRateOnSerialize = 10;
 
     static ServerSettings serverSettings;
-    static string version;
     static PhotonPlayer localPlayer = new PhotonPlayer(-1);
     static bool isConnected, connecting;
     static Room currentRoom, pendingRoom;
@@ -41,7 +40,6 @@ public static class PhotonNetwork
         BackgroundTimeout = 60f;
         sendRate = 20;
         sendRateOnSerialize = 10;
-        version = null;
         serverSettings = null;
         localPlayer = new PhotonPlayer(-1);
         isConnected = connecting = false;
@@ -78,7 +76,6 @@ public static class PhotonNetwork
             Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected.");
             return false;
         }
-        version = gameVersion;
         return Connect();
     }
 
@@ -99,14 +96,9 @@ public static class PhotonNetwork
     public static void Disconnect()
     {
         if (!isConnected && !connecting) return;
-        bool wasInRoom = currentRoom != null;
         isConnected = connecting = false;
         LeaveLocalRoom();
-        Answer(() =>
-        {
-            if (wasInRoom) Send("OnLeftRoom");
-            Send("OnDisconnectedFromPhoton");
-        });
+        Answer(() => Send("OnDisconnectedFromPhoton"));
     }
 
     /// <summary>No other client exists, so no room ever matches: OnPhotonRandomJoinFailed follows.</summary>
@@ -130,7 +122,6 @@ public static class PhotonNetwork
             pendingRoom = null;
             currentRoom = created;
             localPlayer.ID = 1;
-            Send("OnCreatedRoom");
             Send("OnJoinedRoom");
         });
         return true;
@@ -143,7 +134,7 @@ public static class PhotonNetwork
         return false;
     }
 
-    /// <summary>Leaving brings the client back to the master server: OnLeftRoom, then OnConnectedToMaster.</summary>
+    /// <summary>Leaving brings the client back to the master server: OnConnectedToMaster two frames later.</summary>
     public static bool LeaveRoom(bool becomeInactive = true)
     {
         if (currentRoom == null && pendingRoom == null)
@@ -154,14 +145,10 @@ public static class PhotonNetwork
         bool wasInRoom = currentRoom != null;
         LeaveLocalRoom();
         if (wasInRoom)
-            Answer(() =>
+            Answer(() => Answer(() =>
             {
-                Send("OnLeftRoom");
-                Answer(() =>
-                {
-                    if (isConnected && currentRoom == null && pendingRoom == null) Send("OnConnectedToMaster");
-                });
-            });
+                if (isConnected && currentRoom == null && pendingRoom == null) Send("OnConnectedToMaster");
+            }));
         return true;
     }
 
@@ -188,20 +175,7 @@ public static class PhotonNetwork
     internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
     {
         var args = (parameters ?? new object[0]).Select(PhotonPeer.Transfer).ToArray();
-        switch (target)
-        {
-            case PhotonTargets.All:
-            case PhotonTargets.AllBuffered:
-                ExecuteRpc(view, methodName, args);
-                break;
-            case PhotonTargets.AllViaServer:
-            case PhotonTargets.AllBufferedViaServer:
-                Answer(() => ExecuteRpc(view, methodName, args));
-                break;
-            case PhotonTargets.MasterClient:
-                if (isMasterClient) ExecuteRpc(view, methodName, args);
-                break;
-        }
+        if (target == PhotonTargets.All) ExecuteRpc(view, methodName, args);
     }
 
     internal static void ExecuteRpc(PhotonView view, string methodName, object[] args)
@@ -290,13 +264,8 @@ public class NetworkingPeer
 {
     public bool IsInitialConnect;
     public List<Region> AvailableRegions { get; private set; }
-    string appId, appVersion;
 
-    public void SetApp(string appId, string gameVersion)
-    {
-        this.appId = appId;
-        appVersion = gameVersion;
-    }
+    public void SetApp(string appId, string gameVersion) { }
 
     /// <summary>Everything is delivered locally at once, so nothing is ever left to send.</summary>
     public bool SendOutgoingCommands() => false;

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN: PhotonPlayer, Room/RoomInfo, RoomOptions, TypedLobby and the matchmaking enums; custom properties are kept and their callbacks raised.
+// Stand-in for Photon PUN: PhotonPlayer, Room/RoomInfo, RoomOptions, TypedLobby and the matchmaking enums; custom properties are kept, a player's with its callback.
 using System.Linq;
 using ExitGames.Client.Photon;
 
@@ -62,12 +62,11 @@ public class Room : RoomInfo
         if (options.CustomRoomProperties != null) Properties.Merge(CustomProperties, options.CustomRoomProperties);
     }
 
-    /// <summary>Merges the string keys (null removes a key) and raises OnPhotonCustomRoomPropertiesChanged.</summary>
+    /// <summary>Merges the string keys (null removes a key).</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
         Properties.Merge(CustomProperties, propertiesToSet);
-        PhotonNetwork.Send("OnPhotonCustomRoomPropertiesChanged", propertiesToSet);
     }
 }
 
@@ -80,19 +79,12 @@ public class RoomOptions
 
 public enum LobbyType : byte
 {
-    Default = 0, SqlLobby = 2
+    SqlLobby = 2
 }
 
 public class TypedLobby
 {
-    public string Name;
-    public LobbyType Type;
-
-    public TypedLobby(string name, LobbyType type)
-    {
-        Name = name;
-        Type = type;
-    }
+    public TypedLobby(string name, LobbyType type) { }
 }
 
 public enum MatchmakingMode : byte

@@ -1,6 +1,5 @@
 // Stand-in for Photon PUN: PhotonView (view id, owner, isMine, RPC), the PunRPC attribute, PhotonTargets, PhotonStream, PhotonMessageInfo, IPunObservable.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class PhotonView : Photon.MonoBehaviour
@@ -30,7 +29,7 @@ public class PhotonView : Photon.MonoBehaviour
         ownerId = newOwner == null ? 0 : newOwner.ID;
     }
 
-    /// <summary>Runs the [PunRPC] methods of that name on this GameObject when the target includes this client.</summary>
+    /// <summary>Runs the [PunRPC] methods of that name on this GameObject for All; Others are no one here.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         PhotonNetwork.RPC(this, methodName, target, parameters);
@@ -44,7 +43,7 @@ public class PunRPC : Attribute
 
 public enum PhotonTargets
 {
-    All, Others, MasterClient, AllBuffered, AllViaServer, AllBufferedViaServer
+    All, Others
 }
 
 public interface IPunObservable
@@ -52,33 +51,15 @@ public interface IPunObservable
     void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info);
 }
 
-/// <summary>The values a view writes, or reads back in the same order.</summary>
+/// <summary>What a view would send to or get from other clients; there are none, so no view is ever observed.</summary>
 public class PhotonStream
 {
-    readonly List<object> data;
-    int readIndex;
-
-    public PhotonStream(bool write, object[] incomingData)
-    {
-        isWriting = write;
-        data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-    }
-
     public bool isWriting { get; }
 
-    public void Serialize(ref Vector3 obj)
-    {
-        if (isWriting) data.Add(obj);
-        else if (readIndex < data.Count) obj = (Vector3)data[readIndex++];
-    }
+    public void Serialize(ref Vector3 obj) { }
 }
 
 public struct PhotonMessageInfo
 {
-    public PhotonMessageInfo(double timestamp)
-    {
-        this.timestamp = timestamp;
-    }
-
     public double timestamp { get; }
 }

@@ -12,12 +12,8 @@ using UnityEngine;
 
 namespace PlayFab
 {
-    public enum PlayFabErrorCode { Success, NotAuthenticated }
-
     public class PlayFabError
     {
-        public int HttpCode;
-        public PlayFabErrorCode Error;
         public string ErrorMessage;
         public string GenerateErrorReport() => ErrorMessage;
     }
@@ -49,20 +45,20 @@ namespace PlayFab
                 Save();
             }
             Debug.Log("<PlayFab> logged in as local guest " + account.PlayFabId + (created ? " (new)" : string.Empty));
-            LoginResult result = new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
+            LoginResult result = new LoginResult { PlayFabId = account.PlayFabId };
             NextFrame.Run(() => resultCallback?.Invoke(result));
         }
 
         public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            Answer(() => new GetTitleDataResult { Data = TitleData(request.Keys) }, resultCallback, errorCallback);
+            Answer(() => new GetTitleDataResult { Data = TitleData() }, resultCallback, errorCallback);
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             Answer(() => new GetUserDataResult
             {
-                Data = account.UserData.Where(p => request.Keys == null || request.Keys.Contains(p.Key)).ToDictionary(p => p.Key, p => new UserDataRecord { Value = p.Value })
+                Data = account.UserData.ToDictionary(p => p.Key, p => new UserDataRecord { Value = p.Value })
             }, resultCallback, errorCallback);
         }
 
@@ -85,7 +81,7 @@ namespace PlayFab
             {
                 account.DisplayName = request.DisplayName;
                 Save();
-                return new UpdateUserTitleDisplayNameResult { DisplayName = request.DisplayName };
+                return new UpdateUserTitleDisplayNameResult();
             }, resultCallback, errorCallback);
         }
 
@@ -94,7 +90,7 @@ namespace PlayFab
         {
             if (account == null)
             {
-                PlayFabError error = new PlayFabError { HttpCode = 401, Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method" };
+                PlayFabError error = new PlayFabError { ErrorMessage = "Must be logged in to call this method" };
                 NextFrame.Run(() => errorCallback?.Invoke(error));
                 return;
             }
@@ -109,7 +105,7 @@ namespace PlayFab
         }
 
         /// <summary>Title data from the shipped settings file: each top-level key, its value as text (objects as JSON).</summary>
-        static Dictionary<string, string> TitleData(List<string> keys)
+        static Dictionary<string, string> TitleData()
         {
             TextAsset file = Resources.Load<TextAsset>("PlayFabTitleData");
             var data = new Dictionary<string, string>();
@@ -117,10 +113,7 @@ namespace PlayFab
             {
                 foreach (var pair in JObject.Parse(file.text))
                 {
-                    if (keys == null || keys.Contains(pair.Key))
-                    {
-                        data[pair.Key] = pair.Value.Type == JTokenType.String ? (string)pair.Value : pair.Value.ToString(Formatting.None);
-                    }
+                    data[pair.Key] = pair.Value.Type == JTokenType.String ? (string)pair.Value : pair.Value.ToString(Formatting.None);
                 }
             }
             return data;
@@ -131,14 +124,14 @@ namespace PlayFab
 namespace PlayFab.ClientModels
 {
     public class LoginWithCustomIDRequest { public string CustomId; public bool CreateAccount; }
-    public class LoginResult { public string PlayFabId; public bool NewlyCreated; }
+    public class LoginResult { public string PlayFabId; }
     public class UserDataRecord { public string Value; }
-    public class GetTitleDataRequest { public List<string> Keys; }
+    public class GetTitleDataRequest { }
     public class GetTitleDataResult { public Dictionary<string, string> Data; }
-    public class GetUserDataRequest { public List<string> Keys; }
+    public class GetUserDataRequest { }
     public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
     public class UpdateUserDataRequest { public Dictionary<string, string> Data; }
     public class UpdateUserDataResult { }
     public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
-    public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
+    public class UpdateUserTitleDisplayNameResult { }
 }

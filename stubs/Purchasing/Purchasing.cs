@@ -7,7 +7,7 @@ using System.Linq;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
-    public enum FakeStoreUIMode { Default, StandardUser }
+    public enum FakeStoreUIMode { StandardUser }
     public enum AndroidStore { GooglePlay }
     public enum PurchaseProcessingResult { Complete }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }

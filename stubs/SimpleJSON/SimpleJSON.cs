@@ -40,8 +40,6 @@ namespace SimpleJSON
     {
         /// <summary>A missing key reads as an empty value, as SimpleJSON's placeholder does.</summary>
         public virtual JSONNode this[string key] => new JSONData(string.Empty);
-        public virtual JSONNode this[int index] => new JSONData(string.Empty);
-        public virtual int Count => 0;
         public virtual string Value => string.Empty;
         public int AsInt => int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
         public bool AsBool => bool.TryParse(Value, out bool v) ? v : !string.IsNullOrEmpty(Value);
@@ -66,8 +64,9 @@ namespace SimpleJSON
     {
         readonly List<JSONNode> items = new List<JSONNode>();
 
-        public override JSONNode this[int index] => index >= 0 && index < items.Count ? items[index] : base[index];
-        public override int Count => items.Count;
+        /// <summary>An index out of range reads as an empty value.</summary>
+        public JSONNode this[int index] => index >= 0 && index < items.Count ? items[index] : new JSONData(string.Empty);
+        public int Count => items.Count;
         public void Add(JSONNode item) { items.Add(item); }
         public override string ToString() => "[" + string.Join(",", items) + "]";
     }
@@ -77,7 +76,6 @@ namespace SimpleJSON
         readonly Dictionary<string, JSONNode> fields = new Dictionary<string, JSONNode>();
 
         public override JSONNode this[string key] => fields.TryGetValue(key, out JSONNode v) ? v : base[key];
-        public override int Count => fields.Count;
         public void Add(string key, JSONNode item) { fields[key] = item; }
         public override string ToString() => "{" + string.Join(",", fields.Select(f => JsonConvert.ToString(f.Key) + ":" + f.Value)) + "}";
     }
