@@ -17,7 +17,6 @@ namespace Spine.Unity
 
     public class SkeletonRenderer : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
         protected bool valid;
 

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (Renderer, SpriteRenderer, MeshRenderer, MeshFilter, Mesh, LineRenderer, TextMesh, Material,
 // MaterialPropertyBlock, Texture, Sprite, Gizmos): hold their values and draw nothing.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
