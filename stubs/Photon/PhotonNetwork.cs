@@ -22,14 +22,11 @@ public static class PhotonNetwork
     static bool isConnected, connecting;
     static Room currentRoom, pendingRoom;
     static int lastViewId, roomCount;
-    /// <summary>Server answers: raised at the start of the next frame, so the calling code returns first.</summary>
-    static readonly List<Action> answers = new List<Action>();
     static readonly Dictionary<string, MethodInfo> callbackCache = new Dictionary<string, MethodInfo>();
     const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     static PhotonNetwork()
     {
-        EngineLoop.PreUpdate += RunAnswers;
         EngineLoop.Resetting += Reset;
     }
 
@@ -45,7 +42,6 @@ public static class PhotonNetwork
         isConnected = connecting = false;
         currentRoom = pendingRoom = null;
         lastViewId = roomCount = 0;
-        answers.Clear();
     }
 
     /// <summary>The local game time.</summary>
@@ -83,7 +79,7 @@ public static class PhotonNetwork
     {
         if (isConnected || connecting) return false;
         connecting = true;
-        Answer(() =>
+        NextFrame.Run(() =>
         {
             if (!connecting) return;
             connecting = false;
@@ -98,14 +94,14 @@ public static class PhotonNetwork
         if (!isConnected && !connecting) return;
         isConnected = connecting = false;
         LeaveLocalRoom();
-        Answer(() => Send("OnDisconnectedFromPhoton"));
+        NextFrame.Run(() => Send("OnDisconnectedFromPhoton"));
     }
 
     /// <summary>No other client exists, so no room ever matches: OnPhotonRandomJoinFailed follows.</summary>
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
         if (!CanJoin("JoinRandomRoom")) return false;
-        Answer(() =>
+        NextFrame.Run(() =>
         {
             if (isConnected && currentRoom == null) Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
         });
@@ -116,7 +112,7 @@ public static class PhotonNetwork
     {
         if (!CanJoin("CreateRoom")) return false;
         var created = pendingRoom = new Room(roomName ?? "Room" + (++roomCount), roomOptions ?? new RoomOptions());
-        Answer(() =>
+        NextFrame.Run(() =>
         {
             if (pendingRoom != created) return;
             pendingRoom = null;
@@ -145,7 +141,7 @@ public static class PhotonNetwork
         bool wasInRoom = currentRoom != null;
         LeaveLocalRoom();
         if (wasInRoom)
-            Answer(() => Answer(() =>
+            NextFrame.Run(() => NextFrame.Run(() =>
             {
                 if (isConnected && currentRoom == null && pendingRoom == null) Send("OnConnectedToMaster");
             }));
@@ -217,23 +213,6 @@ public static class PhotonNetwork
     }
 
     // ---- callbacks ----
-
-    static void Answer(Action answer)
-    {
-        answers.Add(answer);
-    }
-
-    static void RunAnswers()
-    {
-        if (answers.Count == 0) return;
-        var due = answers.ToArray();
-        answers.Clear();
-        foreach (var answer in due)
-        {
-            try { answer(); }
-            catch (Exception e) { Debug.LogException(e); }
-        }
-    }
 
     /// <summary>Sends a PUN callback by name to every active MonoBehaviour that declares it (with the argument if it takes one).</summary>
     internal static void Send(string callback, object argument = null)

@@ -1,4 +1,4 @@
-// Stand-in helper for the service stand-ins (PlayFab, Unity IAP, GameSparks): answers a service would send later run on the next frame, before Update.
+// Stand-in helper for the service stand-ins (Photon, PlayFab, Unity IAP, GameSparks): answers a service would send later run on the next frame, before Update, so the calling code returns first.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
