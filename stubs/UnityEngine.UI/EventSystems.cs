@@ -26,7 +26,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
-    public partial class EventSystem : UIBehaviour
+    public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> systems = new List<EventSystem>();
         // Pointer ids held down over a UI object (between PointerDown and PointerUp).

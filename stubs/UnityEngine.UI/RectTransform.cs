@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public partial class RectTransform : Transform
+    public class RectTransform : Transform
     {
         [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -67,7 +67,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class Canvas : Behaviour
+    public class Canvas : Behaviour
     {
         [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private string m_SortingLayerName = "Default";
@@ -78,7 +78,7 @@ namespace UnityEngine
         public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
     }
 
-    public partial class CanvasGroup : Behaviour
+    public class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
 
@@ -86,7 +86,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial class RectOffset
+    public class RectOffset
     {
         [SerializeField] private int m_Top;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Component : Object
+    public class Component : Object
     {
         internal GameObject m_GameObject;
         public GameObject gameObject { get => m_GameObject; internal set => m_GameObject = value; }
@@ -34,7 +34,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class Behaviour : Component
+    public class Behaviour : Component
     {
         internal bool m_Enabled = true;
         /// <summary>Lifecycle state: Awake ran / OnEnable ran without a matching OnDisable / Start ran.</summary>
@@ -52,7 +52,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled => enabledState && !isDestroyed;
     }
 
-    public partial class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Behaviour
     {
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
@@ -70,9 +70,9 @@ namespace UnityEngine
     }
 
     // ---- coroutine yield types ----
-    public partial class YieldInstruction { }
+    public class YieldInstruction { }
 
-    public sealed partial class Coroutine : YieldInstruction
+    public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
@@ -83,20 +83,20 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public sealed partial class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds : YieldInstruction
     {
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public abstract partial class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public partial class WaitForSecondsRealtime : CustomYieldInstruction
+    public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         double until = -1;
         public float waitTime { get; set; }

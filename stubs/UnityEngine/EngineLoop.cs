@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public static partial class EngineLoop
+    public static class EngineLoop
     {
         public const float FrameTime = 0.02f;
         /// <summary>Raised once per frame right after FixedUpdate.</summary>

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public sealed partial class GameObject : Object
+    public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;

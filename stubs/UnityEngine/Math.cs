@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public partial struct Vector2 : IEquatable<Vector2>
+    public struct Vector2 : IEquatable<Vector2>
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -37,7 +37,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Vector3 : IEquatable<Vector3>
+    public struct Vector3 : IEquatable<Vector3>
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -69,7 +69,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Vector4 : IEquatable<Vector4>
+    public struct Vector4 : IEquatable<Vector4>
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -81,7 +81,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion : IEquatable<Quaternion>
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -141,7 +141,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
-    public static partial class Mathf
+    public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
@@ -168,7 +168,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Rect : IEquatable<Rect>
+    public struct Rect : IEquatable<Rect>
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
@@ -179,7 +179,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Bounds
+    public struct Bounds
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
@@ -188,7 +188,7 @@ namespace UnityEngine
         public override string ToString() => $"Center: {center}, Extents: {extents}";
     }
 
-    public static partial class Random
+    public static class Random
     {
         static System.Random rng = new System.Random(12345);
         internal static void Reset() => rng = new System.Random(12345);

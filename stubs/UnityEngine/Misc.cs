@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public partial struct Color : IEquatable<Color>
+    public struct Color : IEquatable<Color>
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -22,7 +22,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public partial struct Color32
+    public struct Color32
     {
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public enum LogType { Error, Warning, Log, Exception }
 
-    public static partial class Debug
+    public static class Debug
     {
         /// <summary>Logged lines are printed.</summary>
         static void Write(LogType t, object m)
@@ -46,7 +46,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
-    public static partial class Time
+    public static class Time
     {
         internal static double timeD, unscaledTimeD;
         public static float time => (float)timeD;
@@ -67,7 +67,7 @@ namespace UnityEngine
     public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
     public enum ThreadPriority { Normal = 2, High = 4 }
 
-    public static partial class Application
+    public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
@@ -82,22 +82,22 @@ namespace UnityEngine
         [Obsolete] public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
     }
 
-    public sealed partial class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public sealed class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
-    public static partial class Screen
+    public static class Screen
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
-    public static partial class SystemInfo
+    public static class SystemInfo
     {
         public static string deviceUniqueIdentifier => "local-device-0001";
     }
 
     [Serializable]
-    public partial struct LayerMask
+    public struct LayerMask
     {
         static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         [SerializeField] int m_Mask;
@@ -109,32 +109,32 @@ namespace UnityEngine
     }
 
     // Inspector attributes: no behaviour outside the editor, except SerializeField (read by Instantiate/JsonUtility).
-    [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
-    public sealed partial class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)]
-    public partial class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
     /// <summary>AddComponent adds the named components first when missing.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed partial class RequireComponent : Attribute
+    public sealed class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type t) { m_Type0 = t; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }
 
 // Namespaces the game imports without using a member of them.
 namespace UnityEngine.AI
 {
-    public partial class NavMeshAgent : UnityEngine.Behaviour { }
+    public class NavMeshAgent : UnityEngine.Behaviour { }
 }
 namespace UnityEngine.SocialPlatforms.Impl
 {
-    public partial class LocalUser { }
+    public class LocalUser { }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public partial class Object
+    public class Object
     {
         static int nextId;
         internal int instanceId = NewId();

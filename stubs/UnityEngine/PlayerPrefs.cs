@@ -12,7 +12,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public partial class PlayerPrefs
+    public class PlayerPrefs
     {
         /// <summary>Key -> int, float or string (a key has one type at a time, as in Unity).</summary>
         static Dictionary<string, object> values;
@@ -59,7 +59,7 @@ namespace UnityEngine
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
-    public static partial class JsonUtility
+    public static class JsonUtility
     {
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public partial class ScriptableObject : Object
+    public class ScriptableObject : Object
     {
         protected ScriptableObject() { EngineLoop.scriptableObjects.Add(this); }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -24,7 +24,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class TextAsset : Object
+    public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
         public TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
@@ -39,7 +39,7 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public static partial class Resources
+    public static class Resources
     {
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Func<Object>> factories = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);

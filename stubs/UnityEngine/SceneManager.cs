@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public partial struct Scene
+    public struct Scene
     {
         internal string m_Name;
         internal int m_Index;
@@ -13,7 +13,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => m_Index;
     }
 
-    public static partial class SceneManager
+    public static class SceneManager
     {
         static readonly List<string> names = new List<string>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public partial class Transform : Component, IEnumerable
+    public class Transform : Component, IEnumerable
     {
         internal Transform parentInternal;
         internal readonly List<Transform> children = new List<Transform>();

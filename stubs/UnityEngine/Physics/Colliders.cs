@@ -4,14 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class PhysicsMaterial2D : Object
+    public class PhysicsMaterial2D : Object
     {
         public float bounciness { get; set; }
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
-    public sealed partial class Rigidbody2D : Component
+    public sealed class Rigidbody2D : Component
     {
         [NonSerialized] Vector2 m_Velocity;
         bool m_IsKinematic;
@@ -38,7 +38,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class Collider2D : Behaviour
+    public class Collider2D : Behaviour
     {
         Vector2 m_Offset;
         bool m_IsTrigger;
@@ -74,7 +74,7 @@ namespace UnityEngine
         internal float WorldScale { get { var l = transform.lossyScale; return Mathf.Max(Mathf.Abs(l.x), Mathf.Abs(l.y)); } }
     }
 
-    public partial class BoxCollider2D : Collider2D
+    public class BoxCollider2D : Collider2D
     {
         Vector2 m_Size = Vector2.one;
         public Vector2 size { get => m_Size; set => m_Size = value; }
@@ -86,7 +86,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class CircleCollider2D : Collider2D
+    public class CircleCollider2D : Collider2D
     {
         float m_Radius = 0.5f;
         public float radius { get => m_Radius; set => m_Radius = value; }
@@ -98,7 +98,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class PolygonCollider2D : Collider2D
+    public class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
 

@@ -6,13 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial struct RaycastHit2D
+    public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
     }
 
-    public partial class Collision2D
+    public class Collision2D
     {
         public Collider2D collider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
@@ -20,7 +20,7 @@ namespace UnityEngine
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null;
     }
 
-    public static partial class Physics2D
+    public static class Physics2D
     {
         static readonly List<Collider2D> colliders = new List<Collider2D>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();

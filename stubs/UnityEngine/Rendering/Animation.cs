@@ -7,32 +7,32 @@ using UnityEngine.Experimental.Director;
 
 namespace UnityEngine.Experimental.Director
 {
-    public partial struct AnimatorControllerPlayable { }
+    public struct AnimatorControllerPlayable { }
 }
 
 namespace UnityEngine
 {
-    public partial class AnimationClip : Object
+    public class AnimationClip : Object
     {
         /// <summary>Seconds; every clip here lasts one.</summary>
         public float length => 1f;
     }
 
     /// <summary>Host-built controller: clips named after states (first one is the default state) and the state behaviours.</summary>
-    public partial class RuntimeAnimatorController : Object
+    public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public StateMachineBehaviour[] behaviours { get; set; } = new StateMachineBehaviour[0];
     }
 
-    public partial struct AnimatorStateInfo
+    public struct AnimatorStateInfo
     {
         internal string stateName;
         public float length { get; internal set; }
         public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
     }
 
-    public partial class StateMachineBehaviour : ScriptableObject
+    public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
@@ -41,7 +41,7 @@ namespace UnityEngine
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
     }
 
-    public partial class Animator : Behaviour
+    public class Animator : Behaviour
     {
         RuntimeAnimatorController m_Controller;
         [NonSerialized] float m_Speed = 1f;

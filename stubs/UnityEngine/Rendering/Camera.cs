@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Camera : Behaviour
+    public class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
         float m_OrthographicSize = 5f;
@@ -40,7 +40,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
     }
 
-    public partial class ParticleSystem : Component
+    public class ParticleSystem : Component
     {
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_Started;

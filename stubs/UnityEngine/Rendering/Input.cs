@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 
-    public partial struct Touch
+    public struct Touch
     {
         public int fingerId { get; }
         public Vector2 position { get; }
@@ -17,7 +17,7 @@ namespace UnityEngine
         public TouchPhase phase { get; }
     }
 
-    public static partial class Input
+    public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();

@@ -4,18 +4,18 @@ using System;
 
 namespace UnityEngine
 {
-    public partial class Texture : Object
+    public class Texture : Object
     {
         public int height { get; set; } = 100;
     }
 
-    public partial class Texture2D : Texture
+    public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.height = height; }
     }
 
     /// <summary>Missing art is a blank sprite (100x100 pixels).</summary>
-    public sealed partial class Sprite : Object
+    public sealed class Sprite : Object
     {
         Texture2D m_Texture;
         Rect m_Rect = new Rect(0, 0, 100, 100);
@@ -25,18 +25,18 @@ namespace UnityEngine
         public Texture2D texture => m_Texture ??= new Texture2D((int)m_Rect.width, (int)m_Rect.height);
     }
 
-    public partial class Material : Object
+    public class Material : Object
     {
         Material() { }
         public Vector2 mainTextureOffset { get; set; }
     }
 
-    public sealed partial class MaterialPropertyBlock
+    public sealed class MaterialPropertyBlock
     {
         public void SetVector(string name, Vector4 value) { }
     }
 
-    public partial class Renderer : Component
+    public class Renderer : Component
     {
         bool m_Enabled = true;
         int m_SortingOrder;
@@ -50,7 +50,7 @@ namespace UnityEngine
         public void SetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 
-    public partial class SpriteRenderer : Renderer
+    public class SpriteRenderer : Renderer
     {
         Sprite m_Sprite;
         Color m_Color = Color.white;
@@ -62,17 +62,17 @@ namespace UnityEngine
         public Vector2 size { get => m_Size; set => m_Size = value; }
     }
 
-    public partial class Mesh : Object { }
+    public class Mesh : Object { }
 
-    public partial class MeshFilter : Component
+    public class MeshFilter : Component
     {
         Mesh m_Mesh;
         public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
     }
 
-    public partial class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
 
-    public partial class LineRenderer : Renderer
+    public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[0];
         [Obsolete] public void SetColors(Color start, Color end) { }
@@ -81,12 +81,12 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
     }
 
-    public partial class TextMesh : Component
+    public class TextMesh : Component
     {
         public string text { get; set; } = "";
     }
 
-    public static partial class Gizmos
+    public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
