@@ -18,19 +18,15 @@ public static class PhotonNetwork
     public static int sendRateOnSerialize = 10;
 
     static ServerSettings serverSettings;
-    static string version;
     static PhotonPlayer localPlayer = new PhotonPlayer(-1);
     static bool isConnected, connecting;
     static Room currentRoom, pendingRoom;
     static int lastViewId, roomCount;
-    /// <summary>Server answers: raised at the start of the next frame, so the calling code returns first.</summary>
-    static readonly List<Action> answers = new List<Action>();
     static readonly Dictionary<string, MethodInfo> callbackCache = new Dictionary<string, MethodInfo>();
     const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     static PhotonNetwork()
     {
-        EngineLoop.PreUpdate += RunAnswers;
         EngineLoop.Resetting += Reset;
     }
 
@@ -41,13 +37,11 @@ public static class PhotonNetwork
         BackgroundTimeout = 60f;
         sendRate = 20;
         sendRateOnSerialize = 10;
-        version = null;
         serverSettings = null;
         localPlayer = new PhotonPlayer(-1);
         isConnected = connecting = false;
         currentRoom = pendingRoom = null;
         lastViewId = roomCount = 0;
-        answers.Clear();
     }
 
     /// <summary>The local game time.</summary>
@@ -78,7 +72,6 @@ public static class PhotonNetwork
             Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected.");
             return false;
         }
-        version = gameVersion;
         return Connect();
     }
 
@@ -86,7 +79,7 @@ public static class PhotonNetwork
     {
         if (isConnected || connecting) return false;
         connecting = true;
-        Answer(() =>
+        NextFrame.Run(() =>
         {
             if (!connecting) return;
             connecting = false;
@@ -99,21 +92,16 @@ public static class PhotonNetwork
     public static void Disconnect()
     {
         if (!isConnected && !connecting) return;
-        bool wasInRoom = currentRoom != null;
         isConnected = connecting = false;
         LeaveLocalRoom();
-        Answer(() =>
-        {
-            if (wasInRoom) Send("OnLeftRoom");
-            Send("OnDisconnectedFromPhoton");
-        });
+        NextFrame.Run(() => Send("OnDisconnectedFromPhoton"));
     }
 
     /// <summary>No other client exists, so no room ever matches: OnPhotonRandomJoinFailed follows.</summary>
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
         if (!CanJoin("JoinRandomRoom")) return false;
-        Answer(() =>
+        NextFrame.Run(() =>
         {
             if (isConnected && currentRoom == null) Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
         });
@@ -124,13 +112,12 @@ public static class PhotonNetwork
     {
         if (!CanJoin("CreateRoom")) return false;
         var created = pendingRoom = new Room(roomName ?? "Room" + (++roomCount), roomOptions ?? new RoomOptions());
-        Answer(() =>
+        NextFrame.Run(() =>
         {
             if (pendingRoom != created) return;
             pendingRoom = null;
             currentRoom = created;
             localPlayer.ID = 1;
-            Send("OnCreatedRoom");
             Send("OnJoinedRoom");
         });
         return true;
@@ -143,7 +130,7 @@ public static class PhotonNetwork
         return false;
     }
 
-    /// <summary>Leaving brings the client back to the master server: OnLeftRoom, then OnConnectedToMaster.</summary>
+    /// <summary>Leaving brings the client back to the master server: OnConnectedToMaster two frames later.</summary>
     public static bool LeaveRoom(bool becomeInactive = true)
     {
         if (currentRoom == null && pendingRoom == null)
@@ -154,14 +141,10 @@ public static class PhotonNetwork
         bool wasInRoom = currentRoom != null;
         LeaveLocalRoom();
         if (wasInRoom)
-            Answer(() =>
+            NextFrame.Run(() => NextFrame.Run(() =>
             {
-                Send("OnLeftRoom");
-                Answer(() =>
-                {
-                    if (isConnected && currentRoom == null && pendingRoom == null) Send("OnConnectedToMaster");
-                });
-            });
+                if (isConnected && currentRoom == null && pendingRoom == null) Send("OnConnectedToMaster");
+            }));
         return true;
     }
 
@@ -188,20 +171,7 @@ public static class PhotonNetwork
     internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
     {
         var args = (parameters ?? new object[0]).Select(PhotonPeer.Transfer).ToArray();
-        switch (target)
-        {
-            case PhotonTargets.All:
-            case PhotonTargets.AllBuffered:
-                ExecuteRpc(view, methodName, args);
-                break;
-            case PhotonTargets.AllViaServer:
-            case PhotonTargets.AllBufferedViaServer:
-                Answer(() => ExecuteRpc(view, methodName, args));
-                break;
-            case PhotonTargets.MasterClient:
-                if (isMasterClient) ExecuteRpc(view, methodName, args);
-                break;
-        }
+        if (target == PhotonTargets.All) ExecuteRpc(view, methodName, args);
     }
 
     internal static void ExecuteRpc(PhotonView view, string methodName, object[] args)
@@ -244,23 +214,6 @@ public static class PhotonNetwork
 
     // ---- callbacks ----
 
-    static void Answer(Action answer)
-    {
-        answers.Add(answer);
-    }
-
-    static void RunAnswers()
-    {
-        if (answers.Count == 0) return;
-        var due = answers.ToArray();
-        answers.Clear();
-        foreach (var answer in due)
-        {
-            try { answer(); }
-            catch (Exception e) { Debug.LogException(e); }
-        }
-    }
-
     /// <summary>Sends a PUN callback by name to every active MonoBehaviour that declares it (with the argument if it takes one).</summary>
     internal static void Send(string callback, object argument = null)
     {
@@ -277,8 +230,7 @@ public static class PhotonNetwork
     static MethodInfo FindCallback(Type type, string name)
     {
         string key = type.FullName + "." + name;
-        MethodInfo found;
-        if (callbackCache.TryGetValue(key, out found)) return found;
+        if (callbackCache.TryGetValue(key, out var found)) return found;
         for (var t = type; found == null && t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
             found = t.GetMethods(Declared).FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
         return callbackCache[key] = found;
@@ -290,13 +242,8 @@ public class NetworkingPeer
 {
     public bool IsInitialConnect;
     public List<Region> AvailableRegions { get; private set; }
-    string appId, appVersion;
 
-    public void SetApp(string appId, string gameVersion)
-    {
-        this.appId = appId;
-        appVersion = gameVersion;
-    }
+    public void SetApp(string appId, string gameVersion) { }
 
     /// <summary>Everything is delivered locally at once, so nothing is ever left to send.</summary>
     public bool SendOutgoingCommands() => false;

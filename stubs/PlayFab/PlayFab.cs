@@ -12,12 +12,8 @@ using UnityEngine;
 
 namespace PlayFab
 {
-    public enum PlayFabErrorCode { Success, NotAuthenticated }
-
     public class PlayFabError
     {
-        public int HttpCode;
-        public PlayFabErrorCode Error;
         public string ErrorMessage;
         public string GenerateErrorReport() => ErrorMessage;
     }
@@ -49,20 +45,20 @@ namespace PlayFab
                 Save();
             }
             Debug.Log("<PlayFab> logged in as local guest " + account.PlayFabId + (created ? " (new)" : string.Empty));
-            LoginResult result = new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
+            LoginResult result = new LoginResult { PlayFabId = account.PlayFabId };
             NextFrame.Run(() => resultCallback?.Invoke(result));
         }
 
         public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            Answer(() => new GetTitleDataResult { Data = TitleData(request.Keys) }, resultCallback, errorCallback);
+            Answer(() => new GetTitleDataResult { Data = TitleData() }, resultCallback, errorCallback);
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             Answer(() => new GetUserDataResult
             {
-                Data = account.UserData.Where(p => request.Keys == null || request.Keys.Contains(p.Key)).ToDictionary(p => p.Key, p => new UserDataRecord { Value = p.Value })
+                Data = account.UserData.ToDictionary(p => p.Key, p => new UserDataRecord { Value = p.Value })
             }, resultCallback, errorCallback);
         }
 
@@ -70,10 +66,7 @@ namespace PlayFab
         {
             Answer(() =>
             {
-                foreach (var pair in request.Data ?? new Dictionary<string, string>())
-                {
-                    account.UserData[pair.Key] = pair.Value;
-                }
+                foreach (var pair in request.Data ?? new Dictionary<string, string>()) account.UserData[pair.Key] = pair.Value;
                 Save();
                 return new UpdateUserDataResult();
             }, resultCallback, errorCallback);
@@ -85,7 +78,7 @@ namespace PlayFab
             {
                 account.DisplayName = request.DisplayName;
                 Save();
-                return new UpdateUserTitleDisplayNameResult { DisplayName = request.DisplayName };
+                return new UpdateUserTitleDisplayNameResult();
             }, resultCallback, errorCallback);
         }
 
@@ -94,7 +87,7 @@ namespace PlayFab
         {
             if (account == null)
             {
-                PlayFabError error = new PlayFabError { HttpCode = 401, Error = PlayFabErrorCode.NotAuthenticated, ErrorMessage = "Must be logged in to call this method" };
+                PlayFabError error = new PlayFabError { ErrorMessage = "Must be logged in to call this method" };
                 NextFrame.Run(() => errorCallback?.Invoke(error));
                 return;
             }
@@ -109,20 +102,13 @@ namespace PlayFab
         }
 
         /// <summary>Title data from the shipped settings file: each top-level key, its value as text (objects as JSON).</summary>
-        static Dictionary<string, string> TitleData(List<string> keys)
+        static Dictionary<string, string> TitleData()
         {
             TextAsset file = Resources.Load<TextAsset>("PlayFabTitleData");
             var data = new Dictionary<string, string>();
             if (file != null)
-            {
                 foreach (var pair in JObject.Parse(file.text))
-                {
-                    if (keys == null || keys.Contains(pair.Key))
-                    {
-                        data[pair.Key] = pair.Value.Type == JTokenType.String ? (string)pair.Value : pair.Value.ToString(Formatting.None);
-                    }
-                }
-            }
+                    data[pair.Key] = pair.Value.Type == JTokenType.String ? (string)pair.Value : pair.Value.ToString(Formatting.None);
             return data;
         }
     }
@@ -131,14 +117,14 @@ namespace PlayFab
 namespace PlayFab.ClientModels
 {
     public class LoginWithCustomIDRequest { public string CustomId; public bool CreateAccount; }
-    public class LoginResult { public string PlayFabId; public bool NewlyCreated; }
+    public class LoginResult { public string PlayFabId; }
     public class UserDataRecord { public string Value; }
-    public class GetTitleDataRequest { public List<string> Keys; }
+    public class GetTitleDataRequest { }
     public class GetTitleDataResult { public Dictionary<string, string> Data; }
-    public class GetUserDataRequest { public List<string> Keys; }
+    public class GetUserDataRequest { }
     public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
     public class UpdateUserDataRequest { public Dictionary<string, string> Data; }
     public class UpdateUserDataResult { }
     public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
-    public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
+    public class UpdateUserTitleDisplayNameResult { }
 }

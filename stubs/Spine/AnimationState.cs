@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (Spine): AnimationState plays named animations on tracks by time; a non-looping one raises Complete after its duration; Skeleton holds its skin.
+// Stand-in for the Spine runtime (Spine): AnimationState plays named animations on tracks by time; a non-looping one raises Complete after its duration.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace Spine
 
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float Delay { get; set; }
@@ -66,31 +65,20 @@ namespace Spine
         /// <summary>Advances every track by delta seconds, raising Complete each time an entry reaches its end.</summary>
         public void Update(float delta)
         {
-            if (delta <= 0)
-            {
-                return;
-            }
+            if (delta <= 0) return;
             for (int i = 0; i < current.Count; i++)
             {
                 TrackEntry entry = current[i];
-                if (entry == null)
-                {
-                    continue;
-                }
+                if (entry == null) continue;
                 float before = entry.TrackTime, end = entry.Animation.Duration;
                 entry.TrackTime += delta;
                 if (end > 0)
                 {
                     int passes = entry.Loop ? (int)(entry.TrackTime / end) - (int)(before / end) : (before < end && entry.TrackTime >= end ? 1 : 0);
-                    for (int n = 0; n < passes && current.Count > i && current[i] == entry; n++)
-                    {
-                        Complete?.Invoke(entry);
-                    }
+                    for (int n = 0; n < passes && current.Count > i && current[i] == entry; n++) Complete?.Invoke(entry);
                 }
                 if (current.Count > i && current[i] == entry && queued[i].Count > 0 && entry.TrackTime >= queued[i].Peek().Delay)
-                {
                     current[i] = queued[i].Dequeue();
-                }
             }
         }
 
@@ -101,19 +89,7 @@ namespace Spine
                 current.Add(null);
                 queued.Add(new Queue<TrackEntry>());
             }
-            return new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(name, duration(name)), Loop = loop };
+            return new TrackEntry { Animation = new Animation(name, duration(name)), Loop = loop };
         }
-    }
-
-    public class Skin
-    {
-        public string Name { get; }
-        public Skin(string name) { Name = name; }
-    }
-
-    public class Skeleton
-    {
-        public Skin Skin { get; private set; }
-        public void SetSkin(string skinName) { Skin = string.IsNullOrEmpty(skinName) ? null : new Skin(skinName); }
     }
 }

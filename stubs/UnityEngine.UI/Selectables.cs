@@ -8,8 +8,8 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         // As the editor does when the component is added: the graphic on the object (or its first child graphic).
@@ -27,7 +27,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get => m_OnClick ??= new ButtonClickedEvent(); set => m_OnClick = value; }
 
@@ -46,9 +46,9 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] private bool m_IsOn;
-        [SerializeField] private ToggleGroup m_Group;
-        [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
+        [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group;
+        [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
 
         public ToggleEvent onValueChanged { get => m_OnValueChanged ??= new ToggleEvent(); set => m_OnValueChanged = value; }
 
@@ -64,7 +64,7 @@ namespace UnityEngine.UI
             }
         }
 
-        private void Set(bool value)
+        void Set(bool value)
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
@@ -91,12 +91,12 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
+        [SerializeField] bool m_AllowSwitchOff;
 
         public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
         // The active toggles that name this group.
-        private IEnumerable<Toggle> Toggles()
+        IEnumerable<Toggle> Toggles()
         {
             foreach (var t in FindObjectsOfType<Toggle>())
                 if (t.group == this && t.IsActive()) yield return t;
@@ -117,34 +117,15 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [SerializeField] string m_Text = string.Empty;
 
-        [SerializeField] private string m_Text = string.Empty;
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+        public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
 
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged ??= new OnChangeEvent(); set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit ??= new SubmitEvent(); set => m_OnEndEdit = value; }
-
-        public string text
-        {
-            get => m_Text;
-            set
-            {
-                value ??= string.Empty;
-                if (m_Text == value) return;
-                m_Text = value;
-                onValueChanged.Invoke(m_Text);
-            }
-        }
-
-        /// <summary>The user types text and ends the edit (onValueChanged, then onEndEdit).</summary>
+        /// <summary>The user types text and ends the edit.</summary>
         public bool Type(string value)
         {
             if (!IsActive() || !IsInteractable()) return false;
             text = value;
-            onEndEdit.Invoke(m_Text);
             return true;
         }
     }
@@ -154,7 +135,7 @@ namespace UnityEngine.UI
         [Serializable]
         public class OptionData
         {
-            [SerializeField] private string m_Text;
+            [SerializeField] string m_Text;
 
             public string text { get => m_Text; set => m_Text = value; }
 
@@ -162,8 +143,8 @@ namespace UnityEngine.UI
             public OptionData(string text) { m_Text = text; }
         }
 
-        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
-        [SerializeField] private int m_Value;
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] int m_Value;
 
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public int value { get => m_Value; set => m_Value = Mathf.Clamp(value, 0, Math.Max(0, m_Options.Count - 1)); }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public partial class Transform : Component, IEnumerable
+    public class Transform : Component, IEnumerable
     {
         internal Transform parentInternal;
         internal readonly List<Transform> children = new List<Transform>();
@@ -128,7 +128,6 @@ namespace UnityEngine
             foreach (var part in n.Split('/'))
             {
                 if (part == "") continue;
-                if (part == "..") { t = t.parentInternal; if (t == null) return null; continue; }
                 Transform next = null;
                 foreach (var c in t.children) if (c.gameObject.name == part) { next = c; break; }
                 if (next == null) return null;

@@ -7,43 +7,41 @@ using UnityEngine.Experimental.Director;
 
 namespace UnityEngine.Experimental.Director
 {
-    public partial struct AnimatorControllerPlayable { }
+    public struct AnimatorControllerPlayable { }
 }
 
 namespace UnityEngine
 {
-    public partial class AnimationClip : Object
+    public class AnimationClip : Object
     {
-        /// <summary>Seconds; settable here so the host can give clips their lengths.</summary>
-        public float length { get; set; } = 1f;
+        /// <summary>Seconds; every clip here lasts one.</summary>
+        public float length => 1f;
     }
 
     /// <summary>Host-built controller: clips named after states (first one is the default state) and the state behaviours.</summary>
-    public partial class RuntimeAnimatorController : Object
+    public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         public StateMachineBehaviour[] behaviours { get; set; } = new StateMachineBehaviour[0];
     }
 
-    public partial struct AnimatorStateInfo
+    public struct AnimatorStateInfo
     {
         internal string stateName;
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
     }
 
-    public partial class StateMachineBehaviour : ScriptableObject
+    public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
         public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
     }
 
-    public partial class Animator : Behaviour
+    public class Animator : Behaviour
     {
         RuntimeAnimatorController m_Controller;
         [NonSerialized] float m_Speed = 1f;
@@ -68,17 +66,16 @@ namespace UnityEngine
         public void SetTrigger(string name) => m_Params[name] = true;
 
         public void Play(string stateName) => Play(stateName, -1);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName, int layer)
         {
             var old = GetCurrentAnimatorStateInfo(0);
             bool changed = State != stateName;
             m_State = stateName;
-            m_Elapsed = normalizedTime * Length(stateName);
+            m_Elapsed = 0f;
             m_Last = Time.time;
             if (!changed) return;
             var now = GetCurrentAnimatorStateInfo(0);
-            foreach (var b in Behaviours()) { b.OnStateExit(this, old, 0); b.OnStateExit(this, old, 0, default); }
+            foreach (var b in Behaviours()) b.OnStateExit(this, old, 0);
             foreach (var b in Behaviours()) { b.OnStateEnter(this, now, 0); b.OnStateEnter(this, now, 0, default); }
         }
 
@@ -86,7 +83,7 @@ namespace UnityEngine
         {
             Tick();
             float len = Length(State);
-            return new AnimatorStateInfo { stateName = State, length = len, normalizedTime = len > 0 ? m_Elapsed / len : 0 };
+            return new AnimatorStateInfo { stateName = State, length = len };
         }
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => Array.ConvertAll(Array.FindAll(Behaviours(), b => b is T), b => (T)b);

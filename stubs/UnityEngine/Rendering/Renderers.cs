@@ -1,23 +1,21 @@
 // Stand-in for UnityEngine (Renderer, SpriteRenderer, MeshRenderer, MeshFilter, Mesh, LineRenderer, TextMesh, Material,
 // MaterialPropertyBlock, Texture, Sprite, Gizmos): hold their values and draw nothing.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Texture : Object
+    public class Texture : Object
     {
-        public int width { get; set; } = 100;
         public int height { get; set; } = 100;
     }
 
-    public partial class Texture2D : Texture
+    public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { this.height = height; }
     }
 
     /// <summary>Missing art is a blank sprite (100x100 pixels).</summary>
-    public sealed partial class Sprite : Object
+    public sealed class Sprite : Object
     {
         Texture2D m_Texture;
         Rect m_Rect = new Rect(0, 0, 100, 100);
@@ -27,38 +25,32 @@ namespace UnityEngine
         public Texture2D texture => m_Texture ??= new Texture2D((int)m_Rect.width, (int)m_Rect.height);
     }
 
-    public partial class Material : Object
+    public class Material : Object
     {
         Material() { }
         public Vector2 mainTextureOffset { get; set; }
     }
 
-    public sealed partial class MaterialPropertyBlock
+    public sealed class MaterialPropertyBlock
     {
-        internal readonly Dictionary<string, Vector4> values = new Dictionary<string, Vector4>();
-        public void SetVector(string name, Vector4 value) => values[name] = value;
+        public void SetVector(string name, Vector4 value) { }
     }
 
-    public partial class Renderer : Component
+    public class Renderer : Component
     {
         bool m_Enabled = true;
         int m_SortingOrder;
         string m_SortingLayerName = "Default";
         Material[] m_Materials = new Material[0];
-        [NonSerialized] MaterialPropertyBlock m_Block;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
         public Material[] materials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            m_Block = new MaterialPropertyBlock();
-            if (properties != null) foreach (var kv in properties.values) m_Block.values[kv.Key] = kv.Value;
-        }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 
-    public partial class SpriteRenderer : Renderer
+    public class SpriteRenderer : Renderer
     {
         Sprite m_Sprite;
         Color m_Color = Color.white;
@@ -70,33 +62,31 @@ namespace UnityEngine
         public Vector2 size { get => m_Size; set => m_Size = value; }
     }
 
-    public partial class Mesh : Object { }
+    public class Mesh : Object { }
 
-    public partial class MeshFilter : Component
+    public class MeshFilter : Component
     {
         Mesh m_Mesh;
         public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
     }
 
-    public partial class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { }
 
-    public partial class LineRenderer : Renderer
+    public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[0];
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        [Obsolete] public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        [Obsolete] public void SetColors(Color start, Color end) { }
         public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
     }
 
-    public partial class TextMesh : Component
+    public class TextMesh : Component
     {
         public string text { get; set; } = "";
     }
 
-    public static partial class Gizmos
+    public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
