@@ -13,9 +13,9 @@ public class ETCJoystick : MonoBehaviour
     public OnTouchStartHandler onTouchStart = new OnTouchStartHandler();
     public OnTouchUpHandler onTouchUp = new OnTouchUpHandler();
 
-    static readonly List<ETCJoystick> held = new List<ETCJoystick>();
-    Vector2 thumb;
-    bool isOnMove;
+    private static readonly List<ETCJoystick> held = new List<ETCJoystick>();
+    private Vector2 thumb;
+    private bool isOnMove;
 
     static ETCJoystick()
     {
@@ -34,23 +34,34 @@ public class ETCJoystick : MonoBehaviour
             onTouchStart.Invoke();
         }
         thumb = direction;
-        if (direction != Vector2.zero) isOnMove = true;
+        if (direction != Vector2.zero)
+        {
+            isOnMove = true;
+        }
     }
 
     /// <summary>Lets go: the thumb returns to the centre (a last onMove with zero), then onTouchUp.</summary>
     public void Release()
     {
-        if (!held.Remove(this)) return;
+        if (!held.Remove(this))
+        {
+            return;
+        }
         thumb = Vector2.zero;
         onMove.Invoke(Vector2.zero);
         isOnMove = false;
         onTouchUp.Invoke();
     }
 
-    static void MoveHeld()
+    private static void MoveHeld()
     {
         held.RemoveAll(j => j == null);
         foreach (ETCJoystick joystick in held.ToArray())
-            if (joystick.isActiveAndEnabled && joystick.isOnMove) joystick.onMove.Invoke(joystick.thumb);
+        {
+            if (joystick.isActiveAndEnabled && joystick.isOnMove)
+            {
+                joystick.onMove.Invoke(joystick.thumb);
+            }
+        }
     }
 }

@@ -12,7 +12,10 @@ namespace MiniJSON
         /// <summary>Null when the text is not JSON.</summary>
         public static object Deserialize(string json)
         {
-            if (json == null) return null;
+            if (json == null)
+            {
+                return null;
+            }
             try
             {
                 using (var reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None, FloatParseHandling = FloatParseHandling.Double })

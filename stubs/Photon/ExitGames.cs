@@ -10,7 +10,7 @@ namespace ExitGames.Client.Photon
     {
         public new object this[object key]
         {
-            get { return TryGetValue(key, out var value) ? value : null; }
+            get { object value; return TryGetValue(key, out value) ? value : null; }
             set { base[key] = value; }
         }
     }
@@ -43,7 +43,8 @@ namespace ExitGames.Client.Photon
         {
             if (value == null) return null;
             var type = value.GetType();
-            if (customTypes.TryGetValue(type, out var custom)) return custom.Deserialize(custom.Serialize(value));
+            CustomType custom;
+            if (customTypes.TryGetValue(type, out custom)) return custom.Deserialize(custom.Serialize(value));
             if (type.IsArray && customTypes.ContainsKey(type.GetElementType()))
             {
                 var source = (Array)value;

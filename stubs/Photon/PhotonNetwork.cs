@@ -230,7 +230,8 @@ public static class PhotonNetwork
     static MethodInfo FindCallback(Type type, string name)
     {
         string key = type.FullName + "." + name;
-        if (callbackCache.TryGetValue(key, out var found)) return found;
+        MethodInfo found;
+        if (callbackCache.TryGetValue(key, out found)) return found;
         for (var t = type; found == null && t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
             found = t.GetMethods(Declared).FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
         return callbackCache[key] = found;

@@ -66,7 +66,10 @@ namespace PlayFab
         {
             Answer(() =>
             {
-                foreach (var pair in request.Data ?? new Dictionary<string, string>()) account.UserData[pair.Key] = pair.Value;
+                foreach (var pair in request.Data ?? new Dictionary<string, string>())
+                {
+                    account.UserData[pair.Key] = pair.Value;
+                }
                 Save();
                 return new UpdateUserDataResult();
             }, resultCallback, errorCallback);
@@ -107,8 +110,12 @@ namespace PlayFab
             TextAsset file = Resources.Load<TextAsset>("PlayFabTitleData");
             var data = new Dictionary<string, string>();
             if (file != null)
+            {
                 foreach (var pair in JObject.Parse(file.text))
+                {
                     data[pair.Key] = pair.Value.Type == JTokenType.String ? (string)pair.Value : pair.Value.ToString(Formatting.None);
+                }
+            }
             return data;
         }
     }

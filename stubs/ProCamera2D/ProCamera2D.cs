@@ -15,7 +15,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
         /// <summary>Vertical offset from the targets' centre, as a fraction of the camera's half height.</summary>
         public float OffsetY;
-        Camera gameCamera;
+        private Camera gameCamera;
 
         public Camera GameCamera => gameCamera != null ? gameCamera : gameCamera = GetComponent<Camera>();
 
@@ -29,9 +29,15 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         void LateUpdate()
         {
             CameraTargets.RemoveAll(t => t.TargetTransform == null);
-            if (CameraTargets.Count == 0) return;
+            if (CameraTargets.Count == 0)
+            {
+                return;
+            }
             Vector3 centre = Vector3.zero;
-            foreach (CameraTarget t in CameraTargets) centre += t.TargetTransform.position + (Vector3)t.TargetOffset;
+            foreach (CameraTarget t in CameraTargets)
+            {
+                centre += t.TargetTransform.position + (Vector3)t.TargetOffset;
+            }
             centre /= CameraTargets.Count;
             float half = GameCamera != null ? GameCamera.orthographicSize : 1f;
             transform.position = new Vector3(centre.x, centre.y + OffsetY * half, transform.position.z);

@@ -65,20 +65,31 @@ namespace Spine
         /// <summary>Advances every track by delta seconds, raising Complete each time an entry reaches its end.</summary>
         public void Update(float delta)
         {
-            if (delta <= 0) return;
+            if (delta <= 0)
+            {
+                return;
+            }
             for (int i = 0; i < current.Count; i++)
             {
                 TrackEntry entry = current[i];
-                if (entry == null) continue;
+                if (entry == null)
+                {
+                    continue;
+                }
                 float before = entry.TrackTime, end = entry.Animation.Duration;
                 entry.TrackTime += delta;
                 if (end > 0)
                 {
                     int passes = entry.Loop ? (int)(entry.TrackTime / end) - (int)(before / end) : (before < end && entry.TrackTime >= end ? 1 : 0);
-                    for (int n = 0; n < passes && current.Count > i && current[i] == entry; n++) Complete?.Invoke(entry);
+                    for (int n = 0; n < passes && current.Count > i && current[i] == entry; n++)
+                    {
+                        Complete?.Invoke(entry);
+                    }
                 }
                 if (current.Count > i && current[i] == entry && queued[i].Count > 0 && entry.TrackTime >= queued[i].Peek().Delay)
+                {
                     current[i] = queued[i].Dequeue();
+                }
             }
         }
 

@@ -29,7 +29,7 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : SkeletonRenderer
     {
-        Spine.AnimationState animationState;
+        private Spine.AnimationState animationState;
 
         public Spine.AnimationState AnimationState { get { Initialize(false); return animationState; } }
         public Spine.AnimationState state => AnimationState;
@@ -57,8 +57,8 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
-        bool valid;
-        Spine.AnimationState animationState;
+        private bool valid;
+        private Spine.AnimationState animationState;
 
         public Spine.AnimationState AnimationState { get { Initialize(false); return animationState; } }
 

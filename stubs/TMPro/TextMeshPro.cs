@@ -6,8 +6,8 @@ namespace TMPro
 {
     public abstract class TMP_Text : MaskableGraphic
     {
-        [SerializeField] string m_text = string.Empty;
-        [SerializeField] float m_fontSize = 36f;
+        [SerializeField] private string m_text = string.Empty;
+        [SerializeField] private float m_fontSize = 36f;
 
         public virtual string text { get => m_text; set => m_text = value; }
         public float fontSize { get => m_fontSize; set => m_fontSize = value; }
@@ -16,7 +16,7 @@ namespace TMPro
     /// <summary>World-space text drawn by a mesh renderer.</summary>
     public class TextMeshPro : TMP_Text
     {
-        [SerializeField] int m_sortingOrder;
+        [SerializeField] private int m_sortingOrder;
 
         public int sortingOrder { get => m_sortingOrder; set => m_sortingOrder = value; }
     }

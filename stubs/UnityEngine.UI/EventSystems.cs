@@ -28,9 +28,9 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        static readonly List<EventSystem> systems = new List<EventSystem>();
+        private static readonly List<EventSystem> systems = new List<EventSystem>();
         // Pointer ids held down over a UI object (between PointerDown and PointerUp).
-        static readonly HashSet<int> pressed = new HashSet<int>();
+        private static readonly HashSet<int> pressed = new HashSet<int>();
 
         static EventSystem() { EngineLoop.Resetting += () => { systems.Clear(); pressed.Clear(); }; }
 
@@ -80,7 +80,7 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        static GameObject Send<T>(GameObject target, System.Action<T> call) where T : class, IEventSystemHandler
+        private static GameObject Send<T>(GameObject target, System.Action<T> call) where T : class, IEventSystemHandler
         {
             GameObject go = Receiver<T>(target);
             if (go == null) return null;

@@ -5,8 +5,8 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] Color m_Color = Color.white;
-        [SerializeField] Material m_Material;
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private Material m_Material;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual Material material { get => m_Material; set => m_Material = value; }
@@ -18,9 +18,9 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        [SerializeField] string m_Text = string.Empty;
-        [SerializeField] int m_FontSize = 14;
-        [SerializeField] int m_ResizeTextMaxSize = 40;
+        [SerializeField] private string m_Text = string.Empty;
+        [SerializeField] private int m_FontSize = 14;
+        [SerializeField] private int m_ResizeTextMaxSize = 40;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? string.Empty; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
@@ -29,9 +29,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] bool m_FillClockwise = true;
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private float m_FillAmount = 1f;
+        [SerializeField] private bool m_FillClockwise = true;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }

@@ -5,8 +5,8 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UIBehaviour
     {
-        [SerializeField] RectOffset m_Padding = new RectOffset();
-        [SerializeField] TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
+        [SerializeField] private RectOffset m_Padding = new RectOffset();
+        [SerializeField] private TextAnchor m_ChildAlignment = TextAnchor.UpperLeft;
 
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
         public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }
@@ -18,8 +18,8 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        [SerializeField] Vector2 m_CellSize = new Vector2(100, 100);
-        [SerializeField] Vector2 m_Spacing = Vector2.zero;
+        [SerializeField] private Vector2 m_CellSize = new Vector2(100, 100);
+        [SerializeField] private Vector2 m_Spacing = Vector2.zero;
 
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }

@@ -5,17 +5,17 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        [SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
+        [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        [SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
 
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 
-        Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
+        private Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
 
         // The anchor reference point in the parent's local space, from which anchoredPosition is measured.
-        Vector2 AnchorReference
+        private Vector2 AnchorReference
         {
             get
             {
@@ -69,9 +69,9 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        [SerializeField] bool m_OverrideSorting;
-        [SerializeField] string m_SortingLayerName = "Default";
-        [SerializeField] Camera m_Camera;
+        [SerializeField] private bool m_OverrideSorting;
+        [SerializeField] private string m_SortingLayerName = "Default";
+        [SerializeField] private Camera m_Camera;
 
         public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
         public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
@@ -80,7 +80,7 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        [SerializeField] float m_Alpha = 1f;
+        [SerializeField] private float m_Alpha = 1f;
 
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
     }
@@ -88,7 +88,7 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] int m_Top;
+        [SerializeField] private int m_Top;
 
         public int top { get => m_Top; set => m_Top = value; }
     }

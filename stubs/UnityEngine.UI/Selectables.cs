@@ -8,8 +8,8 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         // As the editor does when the component is added: the graphic on the object (or its first child graphic).
@@ -27,7 +27,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get => m_OnClick ??= new ButtonClickedEvent(); set => m_OnClick = value; }
 
@@ -46,9 +46,9 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] bool m_IsOn;
-        [SerializeField] ToggleGroup m_Group;
-        [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
+        [SerializeField] private bool m_IsOn;
+        [SerializeField] private ToggleGroup m_Group;
+        [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
         public ToggleEvent onValueChanged { get => m_OnValueChanged ??= new ToggleEvent(); set => m_OnValueChanged = value; }
 
@@ -64,7 +64,7 @@ namespace UnityEngine.UI
             }
         }
 
-        void Set(bool value)
+        private void Set(bool value)
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
@@ -91,12 +91,12 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
+        [SerializeField] private bool m_AllowSwitchOff;
 
         public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
         // The active toggles that name this group.
-        IEnumerable<Toggle> Toggles()
+        private IEnumerable<Toggle> Toggles()
         {
             foreach (var t in FindObjectsOfType<Toggle>())
                 if (t.group == this && t.IsActive()) yield return t;
@@ -117,7 +117,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [SerializeField] string m_Text = string.Empty;
+        [SerializeField] private string m_Text = string.Empty;
 
         public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
 
@@ -135,7 +135,7 @@ namespace UnityEngine.UI
         [Serializable]
         public class OptionData
         {
-            [SerializeField] string m_Text;
+            [SerializeField] private string m_Text;
 
             public string text { get => m_Text; set => m_Text = value; }
 
@@ -143,8 +143,8 @@ namespace UnityEngine.UI
             public OptionData(string text) { m_Text = text; }
         }
 
-        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
-        [SerializeField] int m_Value;
+        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] private int m_Value;
 
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public int value { get => m_Value; set => m_Value = Mathf.Clamp(value, 0, Math.Max(0, m_Options.Count - 1)); }

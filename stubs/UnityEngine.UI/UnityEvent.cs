@@ -11,11 +11,11 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         // Persistent listeners stand for the ones wired in the editor: Instantiate copies them, bound to the copies.
-        List<Delegate> m_PersistentCalls = new List<Delegate>();
+        private List<Delegate> m_PersistentCalls = new List<Delegate>();
         // Runtime listeners (AddListener) are not copied by Instantiate, as in Unity.
-        [NonSerialized] List<Delegate> calls;
-        List<Delegate> Calls => calls ??= new List<Delegate>();
-        List<Delegate> Persistent => m_PersistentCalls ??= new List<Delegate>();
+        [NonSerialized] private List<Delegate> calls;
+        private List<Delegate> Calls => calls ??= new List<Delegate>();
+        private List<Delegate> Persistent => m_PersistentCalls ??= new List<Delegate>();
 
         /// <summary>Removes the runtime listeners; persistent ones stay.</summary>
         public void RemoveAllListeners() { Calls.Clear(); }
