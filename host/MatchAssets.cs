@@ -69,7 +69,8 @@ public static class MatchAssets
 
     static T Made<T>(string key, Func<T> make) where T : UnityEngine.Object
     {
-        if (!made.TryGetValue(key, out var o) || o == null)
+        UnityEngine.Object o;
+        if (!made.TryGetValue(key, out o) || o == null)
         {
             using (EngineLoop.AssetScope())
             {

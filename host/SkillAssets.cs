@@ -65,7 +65,8 @@ public static class SkillAssets
     static Component Made(string name)
     {
         string key = Key(name);
-        if (!made.TryGetValue(key, out var prefab) || prefab == null)
+        Component prefab;
+        if (!made.TryGetValue(key, out prefab) || prefab == null)
         {
             using (EngineLoop.AssetScope())
             {

@@ -5,7 +5,7 @@ using UnityEngine;
 
 internal static class NextFrame
 {
-    static readonly List<Action> pending = new List<Action>();
+    private static readonly List<Action> pending = new List<Action>();
 
     static NextFrame()
     {
@@ -15,7 +15,7 @@ internal static class NextFrame
 
     public static void Run(Action answer) { pending.Add(answer); }
 
-    static void Flush()
+    private static void Flush()
     {
         Action[] due = pending.ToArray();
         pending.Clear();

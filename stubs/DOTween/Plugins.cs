@@ -24,9 +24,15 @@ namespace DG.Tweening.Core
 
         internal override void Startup()
         {
-            if (!isFrom) startValue = getter();
+            if (!isFrom)
+            {
+                startValue = getter();
+            }
             plugin.Startup(this);
-            if (speedBased) duration = duration > 0 ? plugin.Length(this) / duration : float.PositiveInfinity;
+            if (speedBased)
+            {
+                duration = duration > 0 ? plugin.Length(this) / duration : float.PositiveInfinity;
+            }
         }
 
         internal override void Apply(float eased) => setter(plugin.Evaluate(this, eased));
@@ -66,11 +72,11 @@ namespace DG.Tweening.Plugins.Core.PathCore
     /// <summary>Waypoints walked at constant speed from the target's start position; CatmullRom is sampled into segments.</summary>
     public class Path
     {
-        readonly PathType type;
-        readonly Vector3[] waypoints;
-        readonly int resolution;
-        readonly List<Vector3> points = new List<Vector3>();
-        readonly List<float> lengths = new List<float>();
+        private readonly PathType type;
+        private readonly Vector3[] waypoints;
+        private readonly int resolution;
+        private readonly List<Vector3> points = new List<Vector3>();
+        private readonly List<float> lengths = new List<float>();
         internal float length;
 
         public Path(PathType type, Vector3[] waypoints, int subdivisionsXSegment, Color? gizmoColor = null)
@@ -115,7 +121,10 @@ namespace DG.Tweening.Plugins.Core.PathCore
             float d = perc * length;
             for (int i = 1; i < points.Count; i++)
             {
-                if (d > lengths[i] && i < points.Count - 1) continue;
+                if (d > lengths[i] && i < points.Count - 1)
+                {
+                    continue;
+                }
                 float seg = lengths[i] - lengths[i - 1];
                 float k = seg > 0 ? Math.Clamp((d - lengths[i - 1]) / seg, 0f, 1f) : 1f;
                 return points[i - 1] + (points[i] - points[i - 1]) * k;
@@ -129,7 +138,7 @@ namespace DG.Tweening.Plugins
 {
     public class PathPlugin : ABSTweenPlugin<Vector3, Path, PathOptions>
     {
-        static readonly PathPlugin instance = new PathPlugin();
+        private static readonly PathPlugin instance = new PathPlugin();
 
         public static ABSTweenPlugin<Vector3, Path, PathOptions> Get() => instance;
 
@@ -144,9 +153,9 @@ namespace DG.Tweening
     /// <summary>Plain value tween: lerp, distance (for speed-based) and add (for relative) of one value type.</summary>
     internal class ValuePlugin<T> : ABSTweenPlugin<T, T, NoOptions>
     {
-        readonly Func<T, T, float, T> lerp;
-        readonly Func<T, T, float> distance;
-        readonly Func<T, T, T> add;
+        private readonly Func<T, T, float, T> lerp;
+        private readonly Func<T, T, float> distance;
+        private readonly Func<T, T, T> add;
 
         internal ValuePlugin(Func<T, T, float, T> lerp, Func<T, T, float> distance, Func<T, T, T> add)
         {
@@ -157,7 +166,10 @@ namespace DG.Tweening
 
         internal override void Startup(TweenerCore<T, T, NoOptions> t)
         {
-            if (t.relative && !t.isFrom) t.endValue = add(t.startValue, t.endValue);
+            if (t.relative && !t.isFrom)
+            {
+                t.endValue = add(t.startValue, t.endValue);
+            }
         }
 
         internal override T Evaluate(TweenerCore<T, T, NoOptions> t, float eased) => lerp(t.startValue, t.endValue, eased);
@@ -190,6 +202,6 @@ namespace DG.Tweening
             new Vector3(a.x + Turn(a.x, b.x) * e, a.y + Turn(a.y, b.y) * e, a.z + Turn(a.z, b.z) * e),
             (a, b) => new Vector3(Turn(a.x, b.x), Turn(a.y, b.y), Turn(a.z, b.z)).magnitude, (a, b) => a + b);
 
-        static float Turn(float a, float b) => ((b - a) % 360f + 540f) % 360f - 180f;
+        private static float Turn(float a, float b) => ((b - a) % 360f + 540f) % 360f - 180f;
     }
 }

@@ -9,15 +9,22 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        static Tweener Make<T>(object target, ValuePlugin<T> plugin, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration)
+        private static Tweener Make<T>(object target, ValuePlugin<T> plugin, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration)
             => DOTween.To(plugin, getter, setter, endValue, duration).SetTarget(target);
 
         /// <summary>Tweens the x (or else y) of a vector property.</summary>
-        static Tweener Axis(object target, bool x, DOGetter<Vector3> get, DOSetter<Vector3> set, float endValue, float duration, bool snapping)
+        private static Tweener Axis(object target, bool x, DOGetter<Vector3> get, DOSetter<Vector3> set, float endValue, float duration, bool snapping)
             => Make(target, ValuePlugin.Floats(snapping), () => x ? get().x : get().y, v =>
             {
                 Vector3 p = get();
-                if (x) p.x = v; else p.y = v;
+                if (x)
+                {
+                    p.x = v;
+                }
+                else
+                {
+                    p.y = v;
+                }
                 set(p);
             }, endValue, duration);
 

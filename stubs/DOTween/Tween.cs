@@ -34,7 +34,10 @@ namespace DG.Tweening
         /// <summary>Moves the tween to time t (delay included) from its own start; only forwards.</summary>
         internal void Goto(float t)
         {
-            if (completed || t < delay) return;
+            if (completed || t < delay)
+            {
+                return;
+            }
             if (!started)
             {
                 started = true;
@@ -48,15 +51,24 @@ namespace DG.Tweening
                 completed = true;
                 playing = false;
                 DOTween.Fire(onComplete);
-                if (autoKill && parent == null) DoKill();
+                if (autoKill && parent == null)
+                {
+                    DoKill();
+                }
             }
-            else if (duration > 0) Apply(DOTween.Evaluate(ease, p % duration / duration));
+            else if (duration > 0)
+            {
+                Apply(DOTween.Evaluate(ease, p % duration / duration));
+            }
         }
 
         internal void Step(float dt)
         {
             if (TargetDestroyed) { DoKill(); return; }
-            if (!playing) return;
+            if (!playing)
+            {
+                return;
+            }
             try { elapsed += dt; Goto(elapsed); }
             catch (Exception e)
             {
@@ -67,7 +79,10 @@ namespace DG.Tweening
 
         internal void DoComplete()
         {
-            if (active && !completed && loops >= 0) Goto(float.PositiveInfinity);
+            if (active && !completed && loops >= 0)
+            {
+                Goto(float.PositiveInfinity);
+            }
         }
 
         internal virtual void DoKill()
@@ -84,14 +99,17 @@ namespace DG.Tweening
 
     public sealed class Sequence : Tween
     {
-        readonly List<Tween> items = new List<Tween>();
-        readonly List<float> starts = new List<float>();
+        private readonly List<Tween> items = new List<Tween>();
+        private readonly List<float> starts = new List<float>();
 
         internal Sequence() { ease = Ease.Linear; }
 
         public Sequence Append(Tween t)
         {
-            if (t == null) return this;
+            if (t == null)
+            {
+                return this;
+            }
             t.parent = this;
             starts.Add(duration);
             items.Add(t);
@@ -106,21 +124,27 @@ namespace DG.Tweening
             float time = eased * duration;
             for (int i = 0; i < items.Count; i++)
             {
-                if (!items[i].TargetDestroyed) items[i].Goto(time - starts[i]);
+                if (!items[i].TargetDestroyed)
+                {
+                    items[i].Goto(time - starts[i]);
+                }
             }
         }
 
         internal override void DoKill()
         {
             base.DoKill();
-            foreach (Tween t in items) t.DoKill();
+            foreach (Tween t in items)
+            {
+                t.DoKill();
+            }
         }
     }
 
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
-        static bool hooked;
+        private static readonly List<Tween> tweens = new List<Tween>();
+        private static bool hooked;
 
         internal static T Add<T>(T t) where T : Tween
         {
@@ -130,7 +154,10 @@ namespace DG.Tweening
                 EngineLoop.TweenUpdate += Update;
                 EngineLoop.Resetting += () =>
                 {
-                    foreach (Tween tw in tweens) tw.DoKill();
+                    foreach (Tween tw in tweens)
+                    {
+                        tw.DoKill();
+                    }
                     tweens.Clear();
                 };
             }
@@ -138,12 +165,15 @@ namespace DG.Tweening
             return t;
         }
 
-        static void Update()
+        private static void Update()
         {
             float dt = Time.deltaTime, udt = Time.unscaledDeltaTime;
             foreach (Tween t in tweens.ToArray())
             {
-                if (t.active && t.parent == null) t.Step(t.unscaled ? udt : dt);
+                if (t.active && t.parent == null)
+                {
+                    t.Step(t.unscaled ? udt : dt);
+                }
             }
             tweens.RemoveAll(t => !t.active || t.parent != null);
         }
@@ -153,8 +183,14 @@ namespace DG.Tweening
             int n = 0;
             foreach (Tween t in tweens.ToArray())
             {
-                if (!t.active || t.parent != null || !ReferenceEquals(t.target, target)) continue;
-                if (complete) t.DoComplete();
+                if (!t.active || t.parent != null || !ReferenceEquals(t.target, target))
+                {
+                    continue;
+                }
+                if (complete)
+                {
+                    t.DoComplete();
+                }
                 t.DoKill();
                 n++;
             }
@@ -163,7 +199,10 @@ namespace DG.Tweening
 
         internal static void Fire(TweenCallback callback)
         {
-            if (callback == null) return;
+            if (callback == null)
+            {
+                return;
+            }
             try { callback(); }
             catch (Exception e) { Debug.LogWarning("Error in a tween callback: " + e); }
         }
@@ -176,8 +215,14 @@ namespace DG.Tweening
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: t -= 1; return t * t * t + 1;
                 case Ease.InOutExpo:
-                    if (t <= 0) return 0;
-                    if (t >= 1) return 1;
+                    if (t <= 0)
+                    {
+                        return 0;
+                    }
+                    if (t >= 1)
+                    {
+                        return 1;
+                    }
                     return t < 0.5f ? 0.5f * MathF.Pow(2, 20 * t - 10) : 0.5f * (2 - MathF.Pow(2, -20 * t + 10));
                 default: return -t * (t - 2);
             }
@@ -215,7 +260,10 @@ namespace DG.Tweening
 
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null && t.active && !t.completed) t.playing = true;
+            if (t != null && t.active && !t.completed)
+            {
+                t.playing = true;
+            }
             return t;
         }
 
@@ -223,8 +271,14 @@ namespace DG.Tweening
 
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || !t.active) return;
-            if (complete) t.DoComplete();
+            if (t == null || !t.active)
+            {
+                return;
+            }
+            if (complete)
+            {
+                t.DoComplete();
+            }
             t.DoKill();
         }
     }

@@ -8,7 +8,7 @@ namespace EncryptStringSample
 {
     public static class StringCipher
     {
-        const int SaltSize = 16, Iterations = 1000;
+        private const int SaltSize = 16, Iterations = 1000;
 
         /// <summary>Base64 of salt, IV and the AES-CBC cipher text of the UTF-8 plain text.</summary>
         public static string Encrypt(string plainText, string passPhrase)
@@ -32,7 +32,7 @@ namespace EncryptStringSample
             }
         }
 
-        static Aes NewAes(string passPhrase, byte[] salt)
+        private static Aes NewAes(string passPhrase, byte[] salt)
         {
             Aes aes = Aes.Create();
             aes.Key = Rfc2898DeriveBytes.Pbkdf2(passPhrase, salt, Iterations, HashAlgorithmName.SHA256, 32);

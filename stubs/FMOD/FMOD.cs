@@ -39,8 +39,8 @@ namespace FMOD.Studio
     /// <summary>A handle to one event; default(EventInstance) is not valid.</summary>
     public struct EventInstance
     {
-        class State { public string path; public float volume = 1f; }
-        readonly State s;
+        private class State { public string path; public float volume = 1f; }
+        private readonly State s;
 
         internal EventInstance(string path) { s = new State { path = path }; }
 

@@ -12,7 +12,11 @@ namespace GameSparks.Core
     {
         protected readonly Dictionary<string, object> data;
         public GSData(Dictionary<string, object> data) { this.data = data ?? new Dictionary<string, object>(); }
-        public GSData GetGSData(string name) => data.TryGetValue(name, out object v) && v is Dictionary<string, object> d ? new GSData(d) : null;
+        public GSData GetGSData(string name)
+        {
+            object v;
+            return data.TryGetValue(name, out v) && v is Dictionary<string, object> d ? new GSData(d) : null;
+        }
         public override string ToString() => JsonConvert.SerializeObject(data);
     }
 }
@@ -37,7 +41,7 @@ namespace GameSparks.Api.Requests
 {
     public class LogEventRequest
     {
-        string eventKey;
+        private string eventKey;
 
         public LogEventRequest SetEventKey(string eventKey) { this.eventKey = eventKey; return this; }
         public LogEventRequest SetEventAttribute(string name, string value) => this;
@@ -62,13 +66,17 @@ namespace GameSparks.RT
     /// <summary>Indexed values of a real-time packet.</summary>
     public class RTData : IDisposable
     {
-        readonly Dictionary<uint, object> values = new Dictionary<uint, object>();
+        private readonly Dictionary<uint, object> values = new Dictionary<uint, object>();
 
         public static RTData Get() => new RTData();
         public void Dispose() { }
 
-        RTData Set(uint index, object value) { values[index] = value; return this; }
-        T? Get<T>(uint index) where T : struct => values.TryGetValue(index, out object v) ? (T)v : null;
+        private RTData Set(uint index, object value) { values[index] = value; return this; }
+        private T? Get<T>(uint index) where T : struct
+        {
+            object v;
+            return values.TryGetValue(index, out v) ? (T)v : null;
+        }
 
         public RTData SetInt(uint index, int value) => Set(index, value);
         public RTData SetLong(uint index, long value) => Set(index, value);
@@ -92,7 +100,7 @@ namespace GameSparks.RT
 /// <summary>The real-time session; with no session nothing is sent and there is no peer id.</summary>
 public class GameSparksRTUnity
 {
-    static GameSparksRTUnity instance;
+    private static GameSparksRTUnity instance;
     public static GameSparksRTUnity Instance => instance ??= new GameSparksRTUnity();
 
     public int? PeerId => null;
@@ -113,7 +121,7 @@ public class RTSessionInfo
 /// <summary>Sample manager; a scene may hold one, but it never has a session.</summary>
 public class GameSparksManager : MonoBehaviour
 {
-    static GameSparksManager instance;
+    private static GameSparksManager instance;
 
     public static GameSparksManager Instance() => instance != null ? instance : instance = FindObjectOfType<GameSparksManager>();
 

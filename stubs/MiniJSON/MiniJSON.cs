@@ -31,7 +31,7 @@ namespace MiniJSON
 
         public static string Serialize(object obj) => JsonConvert.SerializeObject(obj);
 
-        static object From(JToken token)
+        private static object From(JToken token)
         {
             switch (token)
             {

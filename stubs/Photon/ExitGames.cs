@@ -20,8 +20,8 @@ namespace ExitGames.Client.Photon
 
     public class PhotonPeer
     {
-        class CustomType { public byte Code; public SerializeMethod Serialize; public DeserializeMethod Deserialize; }
-        static readonly Dictionary<Type, CustomType> customTypes = new Dictionary<Type, CustomType>();
+        private class CustomType { public byte Code; public SerializeMethod Serialize; public DeserializeMethod Deserialize; }
+        private static readonly Dictionary<Type, CustomType> customTypes = new Dictionary<Type, CustomType>();
 
         static PhotonPeer()
         {
@@ -31,9 +31,17 @@ namespace ExitGames.Client.Photon
         /// <summary>Registers a custom type; a type or code that is already registered is refused.</summary>
         public static bool RegisterType(Type customType, byte code, SerializeMethod serializeMethod, DeserializeMethod constructor)
         {
-            if (customType == null || serializeMethod == null || constructor == null || customTypes.ContainsKey(customType)) return false;
+            if (customType == null || serializeMethod == null || constructor == null || customTypes.ContainsKey(customType))
+            {
+                return false;
+            }
             foreach (var t in customTypes.Values)
-                if (t.Code == code) return false;
+            {
+                if (t.Code == code)
+                {
+                    return false;
+                }
+            }
             customTypes[customType] = new CustomType { Code = code, Serialize = serializeMethod, Deserialize = constructor };
             return true;
         }
@@ -41,15 +49,24 @@ namespace ExitGames.Client.Photon
         /// <summary>What a receiver gets for a sent value: registered types (and arrays of them) go through their serialise/deserialise pair.</summary>
         internal static object Transfer(object value)
         {
-            if (value == null) return null;
+            if (value == null)
+            {
+                return null;
+            }
             var type = value.GetType();
             CustomType custom;
-            if (customTypes.TryGetValue(type, out custom)) return custom.Deserialize(custom.Serialize(value));
+            if (customTypes.TryGetValue(type, out custom))
+            {
+                return custom.Deserialize(custom.Serialize(value));
+            }
             if (type.IsArray && customTypes.ContainsKey(type.GetElementType()))
             {
                 var source = (Array)value;
                 var copy = Array.CreateInstance(type.GetElementType(), source.Length);
-                for (int i = 0; i < source.Length; i++) copy.SetValue(Transfer(source.GetValue(i)), i);
+                for (int i = 0; i < source.Length; i++)
+                {
+                    copy.SetValue(Transfer(source.GetValue(i)), i);
+                }
                 return copy;
             }
             return value;

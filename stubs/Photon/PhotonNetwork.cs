@@ -17,20 +17,20 @@ public static class PhotonNetwork
     public static int sendRate = 20;
     public static int sendRateOnSerialize = 10;
 
-    static ServerSettings serverSettings;
-    static PhotonPlayer localPlayer = new PhotonPlayer(-1);
-    static bool isConnected, connecting;
-    static Room currentRoom, pendingRoom;
-    static int lastViewId, roomCount;
-    static readonly Dictionary<string, MethodInfo> callbackCache = new Dictionary<string, MethodInfo>();
-    const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    private static ServerSettings serverSettings;
+    private static PhotonPlayer localPlayer = new PhotonPlayer(-1);
+    private static bool isConnected, connecting;
+    private static Room currentRoom, pendingRoom;
+    private static int lastViewId, roomCount;
+    private static readonly Dictionary<string, MethodInfo> callbackCache = new Dictionary<string, MethodInfo>();
+    private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     static PhotonNetwork()
     {
         EngineLoop.Resetting += Reset;
     }
 
-    static void Reset()
+    private static void Reset()
     {
         networkingPeer = new NetworkingPeer();
         automaticallySyncScene = false;
@@ -60,7 +60,9 @@ public static class PhotonNetwork
         get
         {
             if (serverSettings == null)
+            {
                 serverSettings = Resources.Load("PhotonServerSettings") as ServerSettings ?? ScriptableObject.CreateInstance<ServerSettings>();
+            }
             return serverSettings;
         }
     }
@@ -77,11 +79,17 @@ public static class PhotonNetwork
 
     internal static bool Connect()
     {
-        if (isConnected || connecting) return false;
+        if (isConnected || connecting)
+        {
+            return false;
+        }
         connecting = true;
         NextFrame.Run(() =>
         {
-            if (!connecting) return;
+            if (!connecting)
+            {
+                return;
+            }
             connecting = false;
             isConnected = true;
             Send("OnConnectedToMaster");
@@ -91,7 +99,10 @@ public static class PhotonNetwork
 
     public static void Disconnect()
     {
-        if (!isConnected && !connecting) return;
+        if (!isConnected && !connecting)
+        {
+            return;
+        }
         isConnected = connecting = false;
         LeaveLocalRoom();
         NextFrame.Run(() => Send("OnDisconnectedFromPhoton"));
@@ -100,21 +111,33 @@ public static class PhotonNetwork
     /// <summary>No other client exists, so no room ever matches: OnPhotonRandomJoinFailed follows.</summary>
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
-        if (!CanJoin("JoinRandomRoom")) return false;
+        if (!CanJoin("JoinRandomRoom"))
+        {
+            return false;
+        }
         NextFrame.Run(() =>
         {
-            if (isConnected && currentRoom == null) Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
+            if (isConnected && currentRoom == null)
+            {
+                Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
+            }
         });
         return true;
     }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby, string[] expectedUsers = null)
     {
-        if (!CanJoin("CreateRoom")) return false;
+        if (!CanJoin("CreateRoom"))
+        {
+            return false;
+        }
         var created = pendingRoom = new Room(roomName ?? "Room" + (++roomCount), roomOptions ?? new RoomOptions());
         NextFrame.Run(() =>
         {
-            if (pendingRoom != created) return;
+            if (pendingRoom != created)
+            {
+                return;
+            }
             pendingRoom = null;
             currentRoom = created;
             localPlayer.ID = 1;
@@ -123,9 +146,12 @@ public static class PhotonNetwork
         return true;
     }
 
-    static bool CanJoin(string operation)
+    private static bool CanJoin(string operation)
     {
-        if (isConnected && currentRoom == null && pendingRoom == null) return true;
+        if (isConnected && currentRoom == null && pendingRoom == null)
+        {
+            return true;
+        }
         Debug.LogError(operation + " failed. Client is not on the Master Server or not yet ready to call operations.");
         return false;
     }
@@ -141,14 +167,19 @@ public static class PhotonNetwork
         bool wasInRoom = currentRoom != null;
         LeaveLocalRoom();
         if (wasInRoom)
+        {
             NextFrame.Run(() => NextFrame.Run(() =>
             {
-                if (isConnected && currentRoom == null && pendingRoom == null) Send("OnConnectedToMaster");
+                if (isConnected && currentRoom == null && pendingRoom == null)
+                {
+                    Send("OnConnectedToMaster");
+                }
             }));
+        }
         return true;
     }
 
-    static void LeaveLocalRoom()
+    private static void LeaveLocalRoom()
     {
         currentRoom = pendingRoom = null;
         localPlayer.ID = -1;
@@ -171,44 +202,76 @@ public static class PhotonNetwork
     internal static void RPC(PhotonView view, string methodName, PhotonTargets target, object[] parameters)
     {
         var args = (parameters ?? new object[0]).Select(PhotonPeer.Transfer).ToArray();
-        if (target == PhotonTargets.All) ExecuteRpc(view, methodName, args);
+        if (target == PhotonTargets.All)
+        {
+            ExecuteRpc(view, methodName, args);
+        }
     }
 
     internal static void ExecuteRpc(PhotonView view, string methodName, object[] args)
     {
-        if (view == null) return;
+        if (view == null)
+        {
+            return;
+        }
         bool named = false, called = false;
         foreach (var behaviour in view.GetComponents<UnityEngine.MonoBehaviour>())
         {
-            if (behaviour == null) continue;
+            if (behaviour == null)
+            {
+                continue;
+            }
             var method = FindRpc(behaviour.GetType(), methodName, args, ref named);
-            if (method == null) continue;
+            if (method == null)
+            {
+                continue;
+            }
             called = true;
             try { method.Invoke(behaviour, args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
-        if (called) return;
+        if (called)
+        {
+            return;
+        }
         string types = string.Join(", ", args.Select(a => a == null ? "null" : a.GetType().Name));
         if (named)
+        {
             Debug.LogError("PhotonView with ID " + view.viewID + " has no method \"" + methodName + "\" that takes " + args.Length + " argument(s): " + types);
+        }
         else
+        {
             Debug.LogError("PhotonView with ID " + view.viewID + " has no method \"" + methodName + "\" marked with the [PunRPC](C#) or @PunRPC(JS) property! Args: " + types);
+        }
     }
 
-    static MethodInfo FindRpc(Type type, string name, object[] args, ref bool named)
+    private static MethodInfo FindRpc(Type type, string name, object[] args, ref bool named)
     {
         for (var t = type; t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
+        {
             foreach (var m in t.GetMethods(Declared))
             {
-                if (m.Name != name || !m.IsDefined(typeof(PunRPC), true)) continue;
+                if (m.Name != name || !m.IsDefined(typeof(PunRPC), true))
+                {
+                    continue;
+                }
                 named = true;
                 var ps = m.GetParameters();
-                if (ps.Length != args.Length) continue;
+                if (ps.Length != args.Length)
+                {
+                    continue;
+                }
                 bool fits = true;
                 for (int i = 0; i < ps.Length && fits; i++)
+                {
                     fits = args[i] == null ? !ps[i].ParameterType.IsValueType : ps[i].ParameterType.IsInstanceOfType(args[i]);
-                if (fits) return m;
+                }
+                if (fits)
+                {
+                    return m;
+                }
             }
+        }
         return null;
     }
 
@@ -219,21 +282,32 @@ public static class PhotonNetwork
     {
         foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
         {
-            if (behaviour == null) continue;
+            if (behaviour == null)
+            {
+                continue;
+            }
             var method = FindCallback(behaviour.GetType(), callback);
-            if (method == null) continue;
+            if (method == null)
+            {
+                continue;
+            }
             try { method.Invoke(behaviour, method.GetParameters().Length == 0 ? null : new[] { argument }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
     }
 
-    static MethodInfo FindCallback(Type type, string name)
+    private static MethodInfo FindCallback(Type type, string name)
     {
         string key = type.FullName + "." + name;
         MethodInfo found;
-        if (callbackCache.TryGetValue(key, out found)) return found;
+        if (callbackCache.TryGetValue(key, out found))
+        {
+            return found;
+        }
         for (var t = type; found == null && t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
+        {
             found = t.GetMethods(Declared).FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
+        }
         return callbackCache[key] = found;
     }
 }
@@ -257,7 +331,10 @@ public class NetworkingPeer
 
     public bool GetRegions()
     {
-        if (AvailableRegions == null) AvailableRegions = new List<Region>();
+        if (AvailableRegions == null)
+        {
+            AvailableRegions = new List<Region>();
+        }
         return true;
     }
 

@@ -20,7 +20,10 @@ public class PhotonPlayer
     /// <summary>Merges the string keys (null removes a key) and raises OnPhotonPlayerPropertiesChanged with [player, propertiesToSet].</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
-        if (propertiesToSet == null) return;
+        if (propertiesToSet == null)
+        {
+            return;
+        }
         Properties.Merge(customProperties, propertiesToSet);
         PhotonNetwork.Send("OnPhotonPlayerPropertiesChanged", new object[] { this, propertiesToSet });
     }
@@ -28,15 +31,24 @@ public class PhotonPlayer
     public override string ToString() => "#" + ID.ToString("00") + " '" + name + "'";
 }
 
-static class Properties
+internal static class Properties
 {
     internal static void Merge(Hashtable target, Hashtable changes)
     {
         foreach (var change in changes.ToArray())
         {
-            if (!(change.Key is string)) continue;
-            if (change.Value == null) target.Remove(change.Key);
-            else target[change.Key] = change.Value;
+            if (!(change.Key is string))
+            {
+                continue;
+            }
+            if (change.Value == null)
+            {
+                target.Remove(change.Key);
+            }
+            else
+            {
+                target[change.Key] = change.Value;
+            }
         }
     }
 }
@@ -59,13 +71,19 @@ public class Room : RoomInfo
     {
         Name = name;
         MaxPlayers = options.MaxPlayers;
-        if (options.CustomRoomProperties != null) Properties.Merge(CustomProperties, options.CustomRoomProperties);
+        if (options.CustomRoomProperties != null)
+        {
+            Properties.Merge(CustomProperties, options.CustomRoomProperties);
+        }
     }
 
     /// <summary>Merges the string keys (null removes a key).</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
-        if (propertiesToSet == null) return;
+        if (propertiesToSet == null)
+        {
+            return;
+        }
         Properties.Merge(CustomProperties, propertiesToSet);
     }
 }

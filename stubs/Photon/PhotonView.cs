@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PhotonView : Photon.MonoBehaviour
 {
-    [SerializeField] int viewIdField;
+    [SerializeField] private int viewIdField;
     public int ownerId;
 
     /// <summary>Setting the id also sets the owner: id / MAX_VIEW_IDS (0 for a scene view).</summary>

@@ -4,13 +4,16 @@ namespace Photon
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        PhotonView cachedView;
+        private PhotonView cachedView;
 
         public PhotonView photonView
         {
             get
             {
-                if (cachedView == null) cachedView = GetComponent<PhotonView>();
+                if (cachedView == null)
+                {
+                    cachedView = GetComponent<PhotonView>();
+                }
                 return cachedView;
             }
         }

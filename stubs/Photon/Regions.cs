@@ -19,8 +19,8 @@ public class Region
 /// <summary>Pings regions; with no cloud to reach, every region stays unreachable (Ping int.MaxValue).</summary>
 public class PhotonPingManager
 {
-    readonly List<Region> pinged = new List<Region>();
-    int running;
+    private readonly List<Region> pinged = new List<Region>();
+    private int running;
 
     public bool Done => running == 0;
     public Region BestRegion => pinged.OrderBy(r => r.Ping).FirstOrDefault();
@@ -38,7 +38,7 @@ public class PhotonPingManager
 /// <summary>The object PUN keeps in every scene; code runs coroutines on it.</summary>
 public class PhotonHandler : MonoBehaviour
 {
-    static PhotonHandler instance;
+    private static PhotonHandler instance;
 
     static PhotonHandler()
     {

@@ -20,18 +20,18 @@ namespace PlayFab
 
     public static class PlayFabClientAPI
     {
-        class Account
+        private class Account
         {
             public string PlayFabId;
             public string DisplayName;
             public Dictionary<string, string> UserData = new Dictionary<string, string>();
         }
 
-        static Account account;
+        private static Account account;
 
         static PlayFabClientAPI() { EngineLoop.Resetting += () => account = null; }
 
-        static string FilePath => Path.Combine(EngineLoop.DataFolder, "playfab.json");
+        private static string FilePath => Path.Combine(EngineLoop.DataFolder, "playfab.json");
 
         /// <summary>The guest account of this data folder, made on first login; its id comes from the custom id.</summary>
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
@@ -86,7 +86,7 @@ namespace PlayFab
         }
 
         /// <summary>Works out the answer now (or the not-logged-in error) and hands it over on the next frame.</summary>
-        static void Answer<T>(Func<T> answer, Action<T> resultCallback, Action<PlayFabError> errorCallback)
+        private static void Answer<T>(Func<T> answer, Action<T> resultCallback, Action<PlayFabError> errorCallback)
         {
             if (account == null)
             {
@@ -98,14 +98,14 @@ namespace PlayFab
             NextFrame.Run(() => resultCallback?.Invoke(result));
         }
 
-        static void Save()
+        private static void Save()
         {
             Directory.CreateDirectory(EngineLoop.DataFolder);
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(account, Formatting.Indented));
         }
 
         /// <summary>Title data from the shipped settings file: each top-level key, its value as text (objects as JSON).</summary>
-        static Dictionary<string, string> TitleData()
+        private static Dictionary<string, string> TitleData()
         {
             TextAsset file = Resources.Load<TextAsset>("PlayFabTitleData");
             var data = new Dictionary<string, string>();

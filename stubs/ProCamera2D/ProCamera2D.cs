@@ -26,7 +26,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             return target;
         }
 
-        void LateUpdate()
+        private void LateUpdate()
         {
             CameraTargets.RemoveAll(t => t.TargetTransform == null);
             if (CameraTargets.Count == 0)

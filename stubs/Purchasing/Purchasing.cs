@@ -47,21 +47,27 @@ namespace UnityEngine.Purchasing
 
     public class IDs : IEnumerable<KeyValuePair<string, string>>
     {
-        readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-        public void Add(string id, params string[] stores) { foreach (string s in stores) ids[s] = id; }
+        private readonly Dictionary<string, string> ids = new Dictionary<string, string>();
+        public void Add(string id, params string[] stores)
+        {
+            foreach (string s in stores)
+            {
+                ids[s] = id;
+            }
+        }
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator() => ids.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class ConfigurationBuilder
     {
-        class Config : IMicrosoftConfiguration, IGooglePlayConfiguration
+        private class Config : IMicrosoftConfiguration, IGooglePlayConfiguration
         {
             public bool useMockBillingSystem { get; set; }
             public void SetPublicKey(string key) { }
         }
 
-        readonly Config config = new Config();
+        private readonly Config config = new Config();
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
@@ -98,7 +104,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductCollection
     {
-        readonly List<Product> list;
+        private readonly List<Product> list;
         internal ProductCollection(List<Product> list) { this.list = list; }
         public Product WithID(string id) => list.FirstOrDefault(p => p.definition.id == id);
     }
@@ -117,7 +123,7 @@ namespace UnityEngine.Purchasing
         /// <summary>For tests only (never host or game code): when set, the next purchase succeeds, and the switch turns off.</summary>
         public static bool TestApproveNextPurchase;
 
-        static int transactions;
+        private static int transactions;
 
         static UnityPurchasing() { EngineLoop.Resetting += () => { TestApproveNextPurchase = false; transactions = 0; }; }
 
@@ -128,9 +134,9 @@ namespace UnityEngine.Purchasing
             NextFrame.Run(() => listener.OnInitialized(store, store));
         }
 
-        class Store : IStoreController, IExtensionProvider, IAppleExtensions
+        private class Store : IStoreController, IExtensionProvider, IAppleExtensions
         {
-            readonly IStoreListener listener;
+            private readonly IStoreListener listener;
             public ProductCollection products { get; }
 
             public Store(IStoreListener listener, List<Product> list) { this.listener = listener; products = new ProductCollection(list); }

@@ -18,17 +18,23 @@ namespace SimpleJSON
             }
         }
 
-        static JSONNode From(JToken token)
+        private static JSONNode From(JToken token)
         {
             switch (token)
             {
                 case JObject o:
                     var node = new JSONClass();
-                    foreach (JProperty p in o.Properties()) node.Add(p.Name, From(p.Value));
+                    foreach (JProperty p in o.Properties())
+                    {
+                        node.Add(p.Name, From(p.Value));
+                    }
                     return node;
                 case JArray a:
                     var array = new JSONArray();
-                    foreach (JToken item in a) array.Add(From(item));
+                    foreach (JToken item in a)
+                    {
+                        array.Add(From(item));
+                    }
                     return array;
                 default:
                     return token.Type == JTokenType.String ? new JSONData((string)token) : new JSONData(token.ToString(Formatting.None), false);
@@ -41,15 +47,29 @@ namespace SimpleJSON
         /// <summary>A missing key reads as an empty value, as SimpleJSON's placeholder does.</summary>
         public virtual JSONNode this[string key] => new JSONData(string.Empty);
         public virtual string Value => string.Empty;
-        public int AsInt => int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : 0;
-        public bool AsBool => bool.TryParse(Value, out bool v) ? v : !string.IsNullOrEmpty(Value);
+        public int AsInt
+        {
+            get
+            {
+                int v;
+                return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0;
+            }
+        }
+        public bool AsBool
+        {
+            get
+            {
+                bool v;
+                return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value);
+            }
+        }
         public JSONArray AsArray => this as JSONArray;
     }
 
     public class JSONData : JSONNode
     {
-        readonly string value;
-        readonly bool quoted;
+        private readonly string value;
+        private readonly bool quoted;
 
         internal JSONData(string value, bool quoted) { this.value = value; this.quoted = quoted; }
         public JSONData(string value) : this(value ?? string.Empty, true) { }
@@ -62,7 +82,7 @@ namespace SimpleJSON
 
     public class JSONArray : JSONNode
     {
-        readonly List<JSONNode> items = new List<JSONNode>();
+        private readonly List<JSONNode> items = new List<JSONNode>();
 
         /// <summary>An index out of range reads as an empty value.</summary>
         public JSONNode this[int index] => index >= 0 && index < items.Count ? items[index] : new JSONData(string.Empty);
@@ -73,9 +93,23 @@ namespace SimpleJSON
 
     public class JSONClass : JSONNode
     {
-        readonly Dictionary<string, JSONNode> fields = new Dictionary<string, JSONNode>();
+        private readonly Dictionary<string, JSONNode> fields = new Dictionary<string, JSONNode>();
 
-        public override JSONNode this[string key] => fields.TryGetValue(key, out JSONNode v) ? v : base[key];
+        public override JSONNode this[string key]
+
+        {
+
+            get
+
+            {
+
+                JSONNode v;
+
+                return fields.TryGetValue(key, out v) ? v : base[key];
+
+            }
+
+        }
         public void Add(string key, JSONNode item) { fields[key] = item; }
         public override string ToString() => "{" + string.Join(",", fields.Select(f => JsonConvert.ToString(f.Key) + ":" + f.Value)) + "}";
     }

@@ -24,9 +24,9 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public event TrackEntryDelegate Complete;
 
-        readonly Func<string, float> duration;
-        readonly List<TrackEntry> current = new List<TrackEntry>();
-        readonly List<Queue<TrackEntry>> queued = new List<Queue<TrackEntry>>();
+        private readonly Func<string, float> duration;
+        private readonly List<TrackEntry> current = new List<TrackEntry>();
+        private readonly List<Queue<TrackEntry>> queued = new List<Queue<TrackEntry>>();
 
         /// <summary>duration gives each animation's length by name (Spine.Unity uses the data asset).</summary>
         public AnimationState(Func<string, float> duration) { this.duration = duration; }
@@ -93,7 +93,7 @@ namespace Spine
             }
         }
 
-        TrackEntry NewEntry(int trackIndex, string name, bool loop)
+        private TrackEntry NewEntry(int trackIndex, string name, bool loop)
         {
             while (current.Count <= trackIndex)
             {

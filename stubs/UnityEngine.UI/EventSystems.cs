@@ -57,14 +57,20 @@ namespace UnityEngine.EventSystems
             GameObject down = data.pointerPress ?? target;
             Send<IPointerUpHandler>(down, h => h.OnPointerUp(data));
             GameObject click = Receiver<IPointerClickHandler>(target);
-            if (click != null && click == Receiver<IPointerClickHandler>(down)) Send<IPointerClickHandler>(click, h => h.OnPointerClick(data));
+            if (click != null && click == Receiver<IPointerClickHandler>(down))
+            {
+                Send<IPointerClickHandler>(click, h => h.OnPointerClick(data));
+            }
             data.pointerPress = null;
         }
 
         /// <summary>Tap target (down, up, click); returns false when nothing on it or above it handles pointer events.</summary>
         public static bool Tap(GameObject target, int pointerId = -1)
         {
-            if (Receiver<IPointerClickHandler>(target) == null && Receiver<IPointerDownHandler>(target) == null && Receiver<IPointerUpHandler>(target) == null) return false;
+            if (Receiver<IPointerClickHandler>(target) == null && Receiver<IPointerDownHandler>(target) == null && Receiver<IPointerUpHandler>(target) == null)
+            {
+                return false;
+            }
             var data = new PointerEventData(current) { pointerId = pointerId };
             PointerDown(target, data);
             PointerUp(target, data);
@@ -75,17 +81,32 @@ namespace UnityEngine.EventSystems
         public static GameObject Receiver<T>(GameObject target) where T : class, IEventSystemHandler
         {
             for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+            {
                 foreach (var c in t.GetComponents<Component>())
-                    if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+                {
+                    if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                    {
+                        return t.gameObject;
+                    }
+                }
+            }
             return null;
         }
 
         private static GameObject Send<T>(GameObject target, System.Action<T> call) where T : class, IEventSystemHandler
         {
             GameObject go = Receiver<T>(target);
-            if (go == null) return null;
+            if (go == null)
+            {
+                return null;
+            }
             foreach (var c in go.GetComponents<Component>())
-                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) call(h);
+            {
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                {
+                    call(h);
+                }
+            }
             return go;
         }
     }

@@ -34,7 +34,10 @@ namespace UnityEngine.UI
         /// <summary>A click: onClick runs when the button is active, enabled and interactable.</summary>
         public bool Press()
         {
-            if (!IsActive() || !IsInteractable()) return false;
+            if (!IsActive() || !IsInteractable())
+            {
+                return false;
+            }
             onClick.Invoke();
             return true;
         }
@@ -60,13 +63,19 @@ namespace UnityEngine.UI
             set
             {
                 m_Group = value;
-                if (value != null && m_IsOn && IsActive() && value.isActiveAndEnabled) value.NotifyToggleOn(this);
+                if (value != null && m_IsOn && IsActive() && value.isActiveAndEnabled)
+                {
+                    value.NotifyToggleOn(this);
+                }
             }
         }
 
         private void Set(bool value)
         {
-            if (m_IsOn == value) return;
+            if (m_IsOn == value)
+            {
+                return;
+            }
             m_IsOn = value;
             // In an active group: switching on turns the others off; the last one on stays on unless the group allows none.
             if (m_Group != null && m_Group.isActiveAndEnabled && IsActive()
@@ -81,7 +90,10 @@ namespace UnityEngine.UI
         /// <summary>A click: flips isOn when the toggle is active, enabled and interactable.</summary>
         public bool Press()
         {
-            if (!IsActive() || !IsInteractable()) return false;
+            if (!IsActive() || !IsInteractable())
+            {
+                return false;
+            }
             isOn = !isOn;
             return true;
         }
@@ -99,18 +111,34 @@ namespace UnityEngine.UI
         private IEnumerable<Toggle> Toggles()
         {
             foreach (var t in FindObjectsOfType<Toggle>())
-                if (t.group == this && t.IsActive()) yield return t;
+            {
+                if (t.group == this && t.IsActive())
+                {
+                    yield return t;
+                }
+            }
         }
 
         public void NotifyToggleOn(Toggle toggle)
         {
             foreach (var t in new List<Toggle>(Toggles()))
-                if (t != toggle) t.isOn = false;
+            {
+                if (t != toggle)
+                {
+                    t.isOn = false;
+                }
+            }
         }
 
         public bool AnyTogglesOn()
         {
-            foreach (var t in Toggles()) if (t.isOn) return true;
+            foreach (var t in Toggles())
+            {
+                if (t.isOn)
+                {
+                    return true;
+                }
+            }
             return false;
         }
     }
@@ -124,7 +152,10 @@ namespace UnityEngine.UI
         /// <summary>The user types text and ends the edit.</summary>
         public bool Type(string value)
         {
-            if (!IsActive() || !IsInteractable()) return false;
+            if (!IsActive() || !IsInteractable())
+            {
+                return false;
+            }
             text = value;
             return true;
         }

@@ -20,8 +20,20 @@ namespace UnityEngine.Events
         /// <summary>Removes the runtime listeners; persistent ones stay.</summary>
         public void RemoveAllListeners() { Calls.Clear(); }
 
-        protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
-        protected void AddPersistent(Delegate call) { if (call != null) Persistent.Add(call); }
+        protected void Add(Delegate call)
+        {
+            if (call != null)
+            {
+                Calls.Add(call);
+            }
+        }
+        protected void AddPersistent(Delegate call)
+        {
+            if (call != null)
+            {
+                Persistent.Add(call);
+            }
+        }
         protected Delegate[] Snapshot() { var all = new List<Delegate>(Persistent); all.AddRange(Calls); return all.ToArray(); }
     }
 
@@ -31,13 +43,25 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { Add(call); }
         /// <summary>Host side: a listener wired as in the editor (kept by Instantiate).</summary>
         public void AddPersistentListener(UnityAction call) { AddPersistent(call); }
-        public void Invoke() { foreach (UnityAction c in Snapshot()) c(); }
+        public void Invoke()
+        {
+            foreach (UnityAction c in Snapshot())
+            {
+                c();
+            }
+        }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> c in Snapshot())
+            {
+                c(arg0);
+            }
+        }
     }
 }

@@ -26,10 +26,18 @@ namespace UnityEngine
         /// object that has it (one parameter gets <paramref name="arg"/>, none gets nothing). True if any was called.</summary>
         public bool SendMessageToBehaviours(string methodName, object arg)
         {
-            if (m_GameObject == null || m_GameObject.isAsset) return false;
+            if (m_GameObject == null || m_GameObject.isAsset)
+            {
+                return false;
+            }
             bool any = false;
             foreach (var c in m_GameObject.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.isDestroyed) any |= EngineLoop.Call(mb, methodName, arg);
+            {
+                if (c is MonoBehaviour mb && !mb.isDestroyed)
+                {
+                    any |= EngineLoop.Call(mb, methodName, arg);
+                }
+            }
             return any;
         }
     }
@@ -44,7 +52,10 @@ namespace UnityEngine
             get => m_Enabled;
             set
             {
-                if (m_Enabled == value) return;
+                if (m_Enabled == value)
+                {
+                    return;
+                }
                 m_Enabled = value;
                 EngineLoop.EnabledChanged(this);
             }
@@ -59,11 +70,20 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine)
         {
-            foreach (var c in coroutines.ToArray()) if (c.root == routine) EngineLoop.StopCoroutine(c);
+            foreach (var c in coroutines.ToArray())
+            {
+                if (c.root == routine)
+                {
+                    EngineLoop.StopCoroutine(c);
+                }
+            }
         }
         public void StopAllCoroutines()
         {
-            foreach (var c in coroutines.ToArray()) EngineLoop.StopCoroutine(c);
+            foreach (var c in coroutines.ToArray())
+            {
+                EngineLoop.StopCoroutine(c);
+            }
         }
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
@@ -98,14 +118,17 @@ namespace UnityEngine
     }
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        double until = -1;
+        private double until = -1;
         public float waitTime { get; set; }
         public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting
         {
             get
             {
-                if (until < 0) until = Time.unscaledTimeD + waitTime;
+                if (until < 0)
+                {
+                    until = Time.unscaledTimeD + waitTime;
+                }
                 if (Time.unscaledTimeD + 1e-5 >= until) { until = -1; return false; }
                 return true;
             }

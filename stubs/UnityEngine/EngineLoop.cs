@@ -19,7 +19,7 @@ namespace UnityEngine
         /// <summary>Raised by Reset(); stand-ins with static state clear it here.</summary>
         public static event Action Resetting;
 
-        static string dataFolder;
+        private static string dataFolder;
         public static string DataFolder
         {
             get => dataFolder ??= System.IO.Path.Combine(AppContext.BaseDirectory, "SaveData");
@@ -29,27 +29,36 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<ScriptableObject> scriptableObjects = new List<ScriptableObject>();
-        static readonly List<Behaviour> pendingStart = new List<Behaviour>();
-        static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
-        static readonly List<(Object obj, double due)> pendingDestroy = new List<(Object, double)>();
+        private static readonly List<Behaviour> pendingStart = new List<Behaviour>();
+        private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
+        private static readonly List<(Object obj, double due)> pendingDestroy = new List<(Object, double)>();
         /// <summary>Objects created while a scene builder runs; woken when it returns.</summary>
         internal static List<GameObject> deferred;
         internal static int assetScopes, suspend;
 
-        sealed class InvokeTimer { public MonoBehaviour owner; public string method; public double due; }
+        private sealed class InvokeTimer { public MonoBehaviour owner; public string method; public double due; }
 
         /// <summary>Live, non-asset objects (roots and children), in creation order.</summary>
         public static IEnumerable<GameObject> SceneObjects
         {
-            get { foreach (var g in objects.ToArray()) if (!g.isDestroyed && !g.isAsset) yield return g; }
+            get
+            {
+                foreach (var g in objects.ToArray())
+                {
+                    if (!g.isDestroyed && !g.isAsset)
+                    {
+                        yield return g;
+                    }
+                }
+            }
         }
 
         /// <summary>While open, new GameObjects are assets (prefabs): no lifecycle, not found, survive scene loads.</summary>
         public static IDisposable AssetScope() { assetScopes++; return new Scope(() => assetScopes--); }
-        sealed class Scope : IDisposable
+        private sealed class Scope : IDisposable
         {
-            Action end;
+            private Action end;
             public Scope(Action end) { this.end = end; }
             public void Dispose() { end?.Invoke(); end = null; }
         }
@@ -74,13 +83,23 @@ namespace UnityEngine
         public static void Run(float seconds)
         {
             int n = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < n && !Application.quitRequested; i++) Frame();
+            for (int i = 0; i < n && !Application.quitRequested; i++)
+            {
+                Frame();
+            }
         }
 
         public static void Reset()
         {
-            foreach (var g in objects) { g.isDestroyed = true; foreach (var c in g.components) c.isDestroyed = true; }
-            foreach (var s in scriptableObjects) s.isDestroyed = true;
+            foreach (var g in objects) { g.isDestroyed = true; foreach (var c in g.components)
+                {
+                    c.isDestroyed = true;
+                }
+            }
+            foreach (var s in scriptableObjects)
+            {
+                s.isDestroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); scriptableObjects.Clear(); pendingStart.Clear();
             coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             deferred = null; assetScopes = 0; suspend = 0;
@@ -97,31 +116,51 @@ namespace UnityEngine
         public static void Broadcast(string methodName, object arg)
         {
             foreach (var b in behaviours.ToArray())
-                if (!b.isDestroyed && !b.gameObject.isAsset) Call(b, methodName, arg);
+            {
+                if (!b.isDestroyed && !b.gameObject.isAsset)
+                {
+                    Call(b, methodName, arg);
+                }
+            }
         }
 
         // ---- registry ----
         internal static void Register(GameObject go)
         {
             objects.Add(go);
-            if (deferred != null && !go.isAsset) deferred.Add(go);
+            if (deferred != null && !go.isAsset)
+            {
+                deferred.Add(go);
+            }
         }
 
-        static bool Deferred(GameObject go) => suspend > 0 || go.isAsset || (deferred != null && deferred.Contains(go));
+        private static bool Deferred(GameObject go) => suspend > 0 || go.isAsset || (deferred != null && deferred.Contains(go));
 
         internal static void ComponentAdded(Component c)
         {
-            if (!(c is Behaviour b)) return;
-            if (b is MonoBehaviour mb) behaviours.Add(mb);
+            if (!(c is Behaviour b))
+            {
+                return;
+            }
+            if (b is MonoBehaviour mb)
+            {
+                behaviours.Add(mb);
+            }
             var go = c.gameObject;
-            if (Deferred(go) || !go.activeInHierarchy) return;
+            if (Deferred(go) || !go.activeInHierarchy)
+            {
+                return;
+            }
             Wake(b);
         }
 
         /// <summary>Awake (first time), then OnEnable if enabled; queues Start.</summary>
-        static void Wake(Behaviour b)
+        private static void Wake(Behaviour b)
         {
-            if (b.isDestroyed) return;
+            if (b.isDestroyed)
+            {
+                return;
+            }
             if (!b.awoken)
             {
                 b.awoken = true;
@@ -131,17 +170,33 @@ namespace UnityEngine
             {
                 b.enabledState = true;
                 Call(b, "OnEnable", null);
-                if (!b.started && !pendingStart.Contains(b)) pendingStart.Add(b);
+                if (!b.started && !pendingStart.Contains(b))
+                {
+                    pendingStart.Add(b);
+                }
             }
         }
 
         internal static void ActivateHierarchy(GameObject go)
         {
-            if (Deferred(go) || go.isDestroyed || !go.activeInHierarchy) return;
+            if (Deferred(go) || go.isDestroyed || !go.activeInHierarchy)
+            {
+                return;
+            }
             foreach (var c in go.components.ToArray())
-                if (c is Behaviour b) Wake(b);
+            {
+                if (c is Behaviour b)
+                {
+                    Wake(b);
+                }
+            }
             foreach (var child in go.transform.children.ToArray())
-                if (child.gameObject.activeSelf) ActivateHierarchy(child.gameObject);
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    ActivateHierarchy(child.gameObject);
+                }
+            }
         }
 
         internal static void DeactivateHierarchy(GameObject go)
@@ -149,17 +204,31 @@ namespace UnityEngine
             foreach (var c in go.components.ToArray())
             {
                 if (c is Behaviour b && b.enabledState) { b.enabledState = false; Call(b, "OnDisable", null); }
-                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+                if (c is MonoBehaviour mb)
+                {
+                    mb.StopAllCoroutines();
+                }
             }
             foreach (var child in go.transform.children.ToArray())
-                if (child.gameObject.activeSelf) DeactivateHierarchy(child.gameObject);
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    DeactivateHierarchy(child.gameObject);
+                }
+            }
         }
 
         internal static void EnabledChanged(Behaviour b)
         {
             var go = b.gameObject;
-            if (go == null || b.isDestroyed || Deferred(go) || !go.activeInHierarchy || !b.awoken) return;
-            if (b.m_Enabled) Wake(b);
+            if (go == null || b.isDestroyed || Deferred(go) || !go.activeInHierarchy || !b.awoken)
+            {
+                return;
+            }
+            if (b.m_Enabled)
+            {
+                Wake(b);
+            }
             else if (b.enabledState) { b.enabledState = false; Call(b, "OnDisable", null); }
         }
 
@@ -167,12 +236,21 @@ namespace UnityEngine
         internal static void WakeDeferred(List<GameObject> made)
         {
             foreach (var go in made)
+            {
                 if (!go.isDestroyed && go.activeInHierarchy)
+                {
                     foreach (var c in go.components.ToArray())
-                        if (c is Behaviour b) Wake(b);
+                    {
+                        if (c is Behaviour b)
+                        {
+                            Wake(b);
+                        }
+                    }
+                }
+            }
         }
 
-        static void RunPendingStarts()
+        private static void RunPendingStarts()
         {
             for (int guard = 0; pendingStart.Count > 0 && guard < 100; guard++)
             {
@@ -180,29 +258,48 @@ namespace UnityEngine
                 pendingStart.Clear();
                 foreach (var b in list)
                 {
-                    if (b.isDestroyed || b.started) continue;
-                    if (!b.enabledState) continue;
+                    if (b.isDestroyed || b.started)
+                    {
+                        continue;
+                    }
+                    if (!b.enabledState)
+                    {
+                        continue;
+                    }
                     b.started = true;
-                    var r = Call(b, "Start", null, out object ret);
-                    if (r && ret is IEnumerator e && b is MonoBehaviour mb) StartCoroutine(mb, e);
+                    object ret;
+                    var r = Call(b, "Start", null, out ret);
+                    if (r && ret is IEnumerator e && b is MonoBehaviour mb)
+                    {
+                        StartCoroutine(mb, e);
+                    }
                 }
             }
         }
 
-        static void ForEachBehaviour(string message)
+        private static void ForEachBehaviour(string message)
         {
             foreach (var b in behaviours.ToArray())
-                if (b.started && b.enabledState && !b.isDestroyed) Call(b, message, null);
+            {
+                if (b.started && b.enabledState && !b.isDestroyed)
+                {
+                    Call(b, message, null);
+                }
+            }
         }
 
         // ---- reflection ----
-        static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Method by name on the type or its bases, private too. argCount -1: none preferred, else one.</summary>
         internal static MethodInfo FindMethod(Type type, string name, int argCount)
         {
             var key = (type, name, argCount);
-            if (methodCache.TryGetValue(key, out var m)) return m;
+            MethodInfo m;
+            if (methodCache.TryGetValue(key, out m))
+            {
+                return m;
+            }
             for (var t = type; t != null && m == null; t = t.BaseType)
             {
                 var ms = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -218,12 +315,18 @@ namespace UnityEngine
         {
             result = null;
             var m = FindMethod(target.GetType(), name, arg == null ? -1 : 1);
-            if (m == null) return false;
+            if (m == null)
+            {
+                return false;
+            }
             var ps = m.GetParameters();
             object[] args = null;
             if (ps.Length == 1)
             {
-                if (arg != null && !ps[0].ParameterType.IsInstanceOfType(arg)) return false;
+                if (arg != null && !ps[0].ParameterType.IsInstanceOfType(arg))
+                {
+                    return false;
+                }
                 args = new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
             }
             try { result = m.Invoke(target, args); }
@@ -234,7 +337,10 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null) return null;
+            if (routine == null)
+            {
+                return null;
+            }
             if (owner.isDestroyed || owner.gameObject == null || !owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -250,13 +356,16 @@ namespace UnityEngine
 
         internal static void StopCoroutine(Coroutine c)
         {
-            if (c.done) return;
+            if (c.done)
+            {
+                return;
+            }
             c.done = true;
             c.owner?.coroutines.Remove(c);
             coroutines.Remove(c);
         }
 
-        static void Step(Coroutine c)
+        private static void Step(Coroutine c)
         {
             while (!c.done)
             {
@@ -264,7 +373,10 @@ namespace UnityEngine
                 bool moved;
                 try { moved = e.MoveNext(); }
                 catch (Exception ex) { Debug.LogException(ex); StopCoroutine(c); return; }
-                if (c.done) return;
+                if (c.done)
+                {
+                    return;
+                }
                 if (!moved)
                 {
                     c.stack.Pop();
@@ -284,7 +396,7 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine c)
+        private static bool Ready(Coroutine c)
         {
             switch (c.waiting)
             {
@@ -295,13 +407,19 @@ namespace UnityEngine
             }
         }
 
-        static void RunCoroutines()
+        private static void RunCoroutines()
         {
             foreach (var c in coroutines.ToArray())
             {
-                if (c.done) continue;
+                if (c.done)
+                {
+                    continue;
+                }
                 if (c.owner.isDestroyed) { StopCoroutine(c); continue; }
-                if (Ready(c)) Step(c);
+                if (Ready(c))
+                {
+                    Step(c);
+                }
             }
         }
 
@@ -309,30 +427,45 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
             invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.timeD + Math.Max(0, time) });
 
-        static void RunInvokes()
+        private static void RunInvokes()
         {
             foreach (var i in invokes.OrderBy(x => x.due).ToArray())
             {
                 if (i.owner.isDestroyed) { invokes.Remove(i); continue; }
-                if (Time.timeD + 1e-5 < i.due) continue;
+                if (Time.timeD + 1e-5 < i.due)
+                {
+                    continue;
+                }
                 invokes.Remove(i);
-                if (!Call(i.owner, i.method, null)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
+                if (!Call(i.owner, i.method, null))
+                {
+                    Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
+                }
             }
         }
 
         // ---- destroy ----
         internal static void ScheduleDestroy(Object obj, float t)
         {
-            if (obj.destroyPending && t <= 0) return;
-            if (t <= 0) obj.destroyPending = true;
+            if (obj.destroyPending && t <= 0)
+            {
+                return;
+            }
+            if (t <= 0)
+            {
+                obj.destroyPending = true;
+            }
             pendingDestroy.Add((obj, Time.timeD + Math.Max(0, t)));
         }
 
-        static void RunDestroys()
+        private static void RunDestroys()
         {
             foreach (var p in pendingDestroy.ToArray())
             {
-                if (p.due > Time.timeD + 1e-5) continue;
+                if (p.due > Time.timeD + 1e-5)
+                {
+                    continue;
+                }
                 pendingDestroy.Remove(p);
                 DestroyNow(p.obj);
             }
@@ -343,24 +476,41 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object obj)
         {
-            if ((object)obj == null || obj.isDestroyed) return;
+            if ((object)obj == null || obj.isDestroyed)
+            {
+                return;
+            }
             switch (obj)
             {
                 case GameObject go:
                     var all = new List<GameObject>();
                     Collect(go, all);
                     foreach (var g in all)
+                    {
                         foreach (var c in g.components.ToArray())
+                        {
                             if (c is Behaviour b && b.enabledState) { b.enabledState = false; Call(b, "OnDisable", null); }
+                        }
+                    }
                     foreach (var g in all)
+                    {
                         foreach (var c in g.components.ToArray())
-                            if (c is Behaviour b && b.awoken && !b.isDestroyed) Call(b, "OnDestroy", null);
+                        {
+                            if (c is Behaviour b && b.awoken && !b.isDestroyed)
+                            {
+                                Call(b, "OnDestroy", null);
+                            }
+                        }
+                    }
                     go.transform.parentInternal?.children.Remove(go.transform);
                     go.transform.parentInternal = null;
                     foreach (var g in all)
                     {
                         g.isDestroyed = true;
-                        foreach (var c in g.components) Kill(c);
+                        foreach (var c in g.components)
+                        {
+                            Kill(c);
+                        }
                     }
                     break;
                 case Transform _:
@@ -370,7 +520,10 @@ namespace UnityEngine
                     if (comp is Behaviour b2)
                     {
                         if (b2.enabledState) { b2.enabledState = false; Call(b2, "OnDisable", null); }
-                        if (b2.awoken) Call(b2, "OnDestroy", null);
+                        if (b2.awoken)
+                        {
+                            Call(b2, "OnDestroy", null);
+                        }
                     }
                     comp.gameObject?.components.Remove(comp);
                     Kill(comp);
@@ -386,7 +539,7 @@ namespace UnityEngine
             }
         }
 
-        static void Kill(Component c)
+        private static void Kill(Component c)
         {
             c.isDestroyed = true;
             if (c is MonoBehaviour mb)
@@ -394,13 +547,19 @@ namespace UnityEngine
                 mb.StopAllCoroutines();
                 invokes.RemoveAll(i => i.owner == (object)mb);
             }
-            if (c is Behaviour b) pendingStart.Remove(b);
+            if (c is Behaviour b)
+            {
+                pendingStart.Remove(b);
+            }
         }
 
-        static void Collect(GameObject go, List<GameObject> into)
+        private static void Collect(GameObject go, List<GameObject> into)
         {
             into.Add(go);
-            foreach (var t in go.transform.children) Collect(t.gameObject, into);
+            foreach (var t in go.transform.children)
+            {
+                Collect(t.gameObject, into);
+            }
         }
     }
 }

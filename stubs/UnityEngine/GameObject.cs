@@ -10,8 +10,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
-        bool m_Active = true;
-        Transform m_Transform;
+        private bool m_Active = true;
+        private Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
@@ -25,7 +25,12 @@ namespace UnityEngine
             m_Transform.gameObject = this;
             this.components.Add(m_Transform);
             foreach (var c in components)
-                if (!typeof(Transform).IsAssignableFrom(c)) AddComponent(c);
+            {
+                if (!typeof(Transform).IsAssignableFrom(c))
+                {
+                    AddComponent(c);
+                }
+            }
         }
 
         public Transform transform => m_Transform;
@@ -38,20 +43,37 @@ namespace UnityEngine
             get
             {
                 for (var t = m_Transform; t != null; t = t.parentInternal)
-                    if (!t.gameObject.m_Active) return false;
+                {
+                    if (!t.gameObject.m_Active)
+                    {
+                        return false;
+                    }
+                }
                 return true;
             }
         }
 
         public void SetActive(bool value)
         {
-            if (m_Active == value) return;
+            if (m_Active == value)
+            {
+                return;
+            }
             bool was = activeInHierarchy;
             m_Active = value;
             bool now = activeInHierarchy;
-            if (was == now) return;
-            if (now) EngineLoop.ActivateHierarchy(this);
-            else EngineLoop.DeactivateHierarchy(this);
+            if (was == now)
+            {
+                return;
+            }
+            if (now)
+            {
+                EngineLoop.ActivateHierarchy(this);
+            }
+            else
+            {
+                EngineLoop.DeactivateHierarchy(this);
+            }
         }
 
         // ---- components ----
@@ -61,7 +83,10 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
-                if (componentType.IsInstanceOfType(m_Transform)) return m_Transform;
+                if (componentType.IsInstanceOfType(m_Transform))
+                {
+                    return m_Transform;
+                }
                 var nt = (Transform)Activator.CreateInstance(componentType, true);
                 nt.gameObject = this;
                 nt.TakeOver(m_Transform);
@@ -70,8 +95,15 @@ namespace UnityEngine
                 return nt;
             }
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
                 foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+                {
+                    if (rt != null && GetComponent(rt) == null)
+                    {
+                        AddComponent(rt);
+                    }
+                }
+            }
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);
@@ -83,7 +115,12 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components)
-                if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
+            {
+                if (!c.isDestroyed && type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
             return null;
         }
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
@@ -99,17 +136,35 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type)
         {
             for (var t = m_Transform; t != null; t = t.parentInternal)
-                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(type) is Component c) return c;
+            {
+                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(type) is Component c)
+                {
+                    return c;
+                }
+            }
             return null;
         }
 
-        IEnumerable<Component> InChildren(Type type, bool includeInactive, bool self = false)
+        private IEnumerable<Component> InChildren(Type type, bool includeInactive, bool self = false)
         {
-            if (!includeInactive && !self && !activeInHierarchy) yield break;
-            foreach (var c in GetComponents(type)) yield return c;
+            if (!includeInactive && !self && !activeInHierarchy)
+            {
+                yield break;
+            }
+            foreach (var c in GetComponents(type))
+            {
+                yield return c;
+            }
             foreach (var child in m_Transform.children.ToArray())
+            {
                 if (includeInactive || child.gameObject.m_Active)
-                    foreach (var c in child.gameObject.InChildren(type, includeInactive, self)) yield return c;
+                {
+                    foreach (var c in child.gameObject.InChildren(type, includeInactive, self))
+                    {
+                        yield return c;
+                    }
+                }
+            }
         }
 
         /// <summary>Active object by name, or by path "a/b" (a leading '/' means a root object).</summary>
@@ -119,11 +174,17 @@ namespace UnityEngine
             var parts = name.Trim('/').Split('/');
             foreach (var go in EngineLoop.SceneObjects)
             {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1])
+                {
+                    continue;
+                }
                 var t = go.m_Transform;
                 int i = parts.Length - 1;
                 while (i > 0 && t.parentInternal != null && t.parentInternal.gameObject.name == parts[i - 1]) { t = t.parentInternal; i--; }
-                if (i == 0 && (!rooted || t.parentInternal == null)) return go;
+                if (i == 0 && (!rooted || t.parentInternal == null))
+                {
+                    return go;
+                }
             }
             return null;
         }

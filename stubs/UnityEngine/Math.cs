@@ -120,7 +120,7 @@ namespace UnityEngine
             }
             set => this = Euler(value);
         }
-        static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; if (a >= 359.9999f) a = 0; return a + 0f; }
+        private static float Wrap(float a) { a %= 360f; if (a < 0) { a += 360f; } if (a >= 359.9999f) { a = 0; } return a + 0f; }
         public Quaternion normalized { get { float m = (float)Math.Sqrt(Dot(this, this)); return m < 1e-8f ? identity : new Quaternion(x / m, y / m, z / m, w / m); } }
         public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -190,7 +190,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(12345);
+        private static System.Random rng = new System.Random(12345);
         internal static void Reset() => rng = new System.Random(12345);
         /// <summary>Float range includes both ends; int range excludes max (min when max &lt;= min).</summary>
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);

@@ -34,7 +34,7 @@ namespace UnityEngine
     public static class Debug
     {
         /// <summary>Logged lines are printed.</summary>
-        static void Write(LogType t, object m)
+        private static void Write(LogType t, object m)
         {
             string s = m == null ? "Null" : m.ToString();
             Console.WriteLine(t == LogType.Log ? s : t + ": " + s);
@@ -99,8 +99,8 @@ namespace UnityEngine
     [Serializable]
     public struct LayerMask
     {
-        static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        [SerializeField] int m_Mask;
+        private static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        [SerializeField] private int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };

@@ -7,29 +7,42 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
+        private static int nextId;
         internal int instanceId = NewId();
         internal static int NewId() => ++nextId;
         /// <summary>Set when the object is really destroyed (end of frame); `== null` is true from then on.</summary>
         internal bool isDestroyed;
         internal bool destroyPending;
-        string m_Name = "";
+        private string m_Name = "";
 
         public string name
         {
             get => this is Component c ? (c.gameObject != null ? c.gameObject.name : m_Name) : m_Name;
-            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else m_Name = value ?? ""; }
+            set
+            {
+                if (this is Component c && c.gameObject != null)
+                {
+                    c.gameObject.name = value;
+                }
+                else
+                {
+                    m_Name = value ?? "";
+                }
+            }
         }
         public int GetInstanceID() => instanceId;
         public override int GetHashCode() => instanceId;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && isDestroyed;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.isDestroyed;
+        private static bool IsNull(Object o) => ReferenceEquals(o, null) || o.isDestroyed;
         public static bool operator ==(Object a, Object b)
         {
             bool an = IsNull(a), bn = IsNull(b);
-            if (an || bn) return an && bn;
+            if (an || bn)
+            {
+                return an && bn;
+            }
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
@@ -45,14 +58,20 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
         {
-            if (IsNull(obj)) return;
+            if (IsNull(obj))
+            {
+                return;
+            }
             EngineLoop.ScheduleDestroy(obj, t);
         }
         public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
+            if (go != null)
+            {
+                go.transform.root.gameObject.dontDestroyOnLoad = true;
+            }
         }
 
         // ---- Find ----
@@ -61,18 +80,33 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => Find(type).FirstOrDefault();
 
         /// <summary>Scene objects on active GameObjects (no assets), then ScriptableObjects.</summary>
-        static IEnumerable<Object> Find(Type type)
+        private static IEnumerable<Object> Find(Type type)
         {
             foreach (var go in EngineLoop.SceneObjects)
             {
-                if (!go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
                 if (type.IsAssignableFrom(typeof(GameObject))) { yield return go; continue; }
                 foreach (var c in go.components)
-                    if (!c.isDestroyed && type.IsInstanceOfType(c)) yield return c;
+                {
+                    if (!c.isDestroyed && type.IsInstanceOfType(c))
+                    {
+                        yield return c;
+                    }
+                }
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
                 foreach (var so in EngineLoop.scriptableObjects)
-                    if (!so.isDestroyed && type.IsInstanceOfType(so)) yield return so;
+                {
+                    if (!so.isDestroyed && type.IsInstanceOfType(so))
+                    {
+                        yield return so;
+                    }
+                }
+            }
         }
     }
 }

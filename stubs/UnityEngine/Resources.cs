@@ -26,7 +26,7 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] m_Bytes;
+        private readonly byte[] m_Bytes;
         public TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text
         {
@@ -41,17 +41,17 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-        static readonly Dictionary<string, Func<Object>> factories = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
-        static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml" };
+        private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, Func<Object>> factories = new Dictionary<string, Func<Object>>(StringComparer.OrdinalIgnoreCase);
+        private static readonly string[] textExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml" };
 
         /// <summary>Host: the asset found at this path (as if under a Resources folder).</summary>
         public static void Register(string path, Object asset) => assets[Norm(path)] = asset;
         /// <summary>Host: made on first load (as an asset, inside AssetScope), then kept.</summary>
         public static void RegisterFactory(string path, Func<Object> factory) => factories[Norm(path)] = factory;
         internal static void Clear() { assets.Clear(); factories.Clear(); }
-        static string Norm(string path) => path.Replace('\\', '/').Trim('/');
-        static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static string Norm(string path) => path.Replace('\\', '/').Trim('/');
+        private static string Folder => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -59,33 +59,61 @@ namespace UnityEngine
         {
             path = Norm(path);
             var a = Registered(path);
-            if (a != null) return Match(a, systemTypeInstance);
-            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            if (a != null)
+            {
+                return Match(a, systemTypeInstance);
+            }
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            {
+                return null;
+            }
             return LoadFile(path);
         }
 
-        static Object Registered(string path)
+        private static Object Registered(string path)
         {
-            if (assets.TryGetValue(path, out var a) && (object)a != null && !a.isDestroyed) return a;
-            if (factories.TryGetValue(path, out var f))
-                using (EngineLoop.AssetScope()) return assets[path] = f();
+            Object a;
+            if (assets.TryGetValue(path, out a) && (object)a != null && !a.isDestroyed)
+            {
+                return a;
+            }
+            Func<Object> f;
+            if (factories.TryGetValue(path, out f))
+            {
+                using (EngineLoop.AssetScope())
+                {
+                    return assets[path] = f();
+                }
+            }
             return null;
         }
 
-        static Object Match(Object a, Type type)
+        private static Object Match(Object a, Type type)
         {
-            if (a == null) return null;
-            if (type.IsInstanceOfType(a)) return a;
-            if (a is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+            if (a == null)
+            {
+                return null;
+            }
+            if (type.IsInstanceOfType(a))
+            {
+                return a;
+            }
+            if (a is GameObject go && typeof(Component).IsAssignableFrom(type))
+            {
+                return go.GetComponent(type);
+            }
             return null;
         }
 
-        static TextAsset LoadFile(string path)
+        private static TextAsset LoadFile(string path)
         {
             foreach (var ext in textExtensions)
             {
                 var file = Path.Combine(Folder, path + ext);
-                if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file), Path.GetFileName(path));
+                if (File.Exists(file))
+                {
+                    return new TextAsset(File.ReadAllBytes(file), Path.GetFileName(path));
+                }
             }
             return null;
         }
@@ -94,14 +122,38 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
             var all = new List<T>();
-            foreach (var so in EngineLoop.scriptableObjects) if (!so.isDestroyed && so is T t) all.Add(t);
+            foreach (var so in EngineLoop.scriptableObjects)
+            {
+                if (!so.isDestroyed && so is T t)
+                {
+                    all.Add(t);
+                }
+            }
             foreach (var go in EngineLoop.objects)
             {
-                if (go.isDestroyed) continue;
-                if (go is T g) all.Add(g);
-                foreach (var c in go.components) if (!c.isDestroyed && c is T tc) all.Add(tc);
+                if (go.isDestroyed)
+                {
+                    continue;
+                }
+                if (go is T g)
+                {
+                    all.Add(g);
+                }
+                foreach (var c in go.components)
+                {
+                    if (!c.isDestroyed && c is T tc)
+                    {
+                        all.Add(tc);
+                    }
+                }
             }
-            foreach (var a in assets.Values) if (a is T ta && !ta.isDestroyed && !all.Contains(ta)) all.Add(ta);
+            foreach (var a in assets.Values)
+            {
+                if (a is T ta && !ta.isDestroyed && !all.Contains(ta))
+                {
+                    all.Add(ta);
+                }
+            }
             return all.ToArray();
         }
     }

@@ -15,15 +15,18 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        static readonly List<string> names = new List<string>();
-        static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static Scene active = new Scene { m_Index = -1 };
-        static string pending;
+        private static readonly List<string> names = new List<string>();
+        private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        private static Scene active = new Scene { m_Index = -1 };
+        private static string pending;
 
         /// <summary>Host: the builder that makes the scene's objects; the build index is the registration order.</summary>
         public static void RegisterBuilder(string sceneName, Action build)
         {
-            if (!names.Contains(sceneName)) names.Add(sceneName);
+            if (!names.Contains(sceneName))
+            {
+                names.Add(sceneName);
+            }
             builders[sceneName] = build;
         }
         internal static void Clear() { names.Clear(); builders.Clear(); active = new Scene { m_Index = -1 }; pending = null; }
@@ -44,11 +47,16 @@ namespace UnityEngine.SceneManagement
         /// <summary>End of frame: destroy the scene's objects (not DontDestroyOnLoad ones), run the builder, then wake the new objects.</summary>
         internal static void RunPendingLoad()
         {
-            if (pending == null) return;
+            if (pending == null)
+            {
+                return;
+            }
             var name = pending;
             pending = null;
             foreach (var go in EngineLoop.SceneObjects.Where(g => g.transform.parentInternal == null && !g.dontDestroyOnLoad).ToList())
+            {
                 EngineLoop.DestroyNow(go);
+            }
             active = new Scene { m_Name = name, m_Index = names.IndexOf(name) };
             var made = new List<GameObject>();
             var outer = EngineLoop.deferred;

@@ -10,11 +10,11 @@ namespace UnityEngine
     {
         internal Transform parentInternal;
         internal readonly List<Transform> children = new List<Transform>();
-        Vector3 m_LocalPosition;
-        Quaternion m_LocalRotation = Quaternion.identity;
-        Vector3 m_LocalScale = Vector3.one;
+        private Vector3 m_LocalPosition;
+        private Quaternion m_LocalRotation = Quaternion.identity;
+        private Vector3 m_LocalScale = Vector3.one;
         /// <summary>The angles last set through localEulerAngles, read back as set (0..360) while the rotation is unchanged.</summary>
-        Vector3? m_EulerHint;
+        private Vector3? m_EulerHint;
 
         protected Transform() { }
 
@@ -23,9 +23,15 @@ namespace UnityEngine
         {
             m_LocalPosition = old.m_LocalPosition; m_LocalRotation = old.m_LocalRotation; m_LocalScale = old.m_LocalScale; m_EulerHint = old.m_EulerHint;
             parentInternal = old.parentInternal;
-            if (parentInternal != null) parentInternal.children[parentInternal.children.IndexOf(old)] = this;
+            if (parentInternal != null)
+            {
+                parentInternal.children[parentInternal.children.IndexOf(old)] = this;
+            }
             children.AddRange(old.children);
-            foreach (var c in children) c.parentInternal = this;
+            foreach (var c in children)
+            {
+                c.parentInternal = this;
+            }
             old.children.Clear();
             old.parentInternal = null;
         }
@@ -47,7 +53,7 @@ namespace UnityEngine
                 m_EulerHint = new Vector3(Deg(value.x), Deg(value.y), Deg(value.z));
             }
         }
-        static float Deg(float a) => (a % 360f + 360f) % 360f;
+        private static float Deg(float a) => (a % 360f + 360f) % 360f;
 
         public Vector3 position
         {
@@ -62,7 +68,17 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get => parentInternal == null ? localEulerAngles : rotation.eulerAngles;
-            set { if (parentInternal == null) localEulerAngles = value; else rotation = Quaternion.Euler(value); }
+            set
+            {
+                if (parentInternal == null)
+                {
+                    localEulerAngles = value;
+                }
+                else
+                {
+                    rotation = Quaternion.Euler(value);
+                }
+            }
         }
         public Vector3 lossyScale => parentInternal == null ? m_LocalScale : Vector3.Scale(parentInternal.lossyScale, m_LocalScale);
         public Vector3 right => rotation * Vector3.right;
@@ -76,11 +92,14 @@ namespace UnityEngine
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            if (parentInternal != null) p = parentInternal.InverseTransformPoint(p);
+            if (parentInternal != null)
+            {
+                p = parentInternal.InverseTransformPoint(p);
+            }
             return Div(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        static Vector3 Div(Vector3 a, Vector3 s) => new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z);
+        private static Vector3 Div(Vector3 a, Vector3 s) => new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z);
 
         // ---- movement ----
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
@@ -91,7 +110,10 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == parentInternal || p == this) return;
+            if (p == parentInternal || p == this)
+            {
+                return;
+            }
             bool wasActive = gameObject.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
@@ -105,15 +127,24 @@ namespace UnityEngine
                 localScale = p == null ? scale : Div(scale, p.lossyScale);
             }
             bool nowActive = gameObject.activeInHierarchy;
-            if (wasActive && !nowActive) EngineLoop.DeactivateHierarchy(gameObject);
-            else if (!wasActive && nowActive) EngineLoop.ActivateHierarchy(gameObject);
+            if (wasActive && !nowActive)
+            {
+                EngineLoop.DeactivateHierarchy(gameObject);
+            }
+            else if (!wasActive && nowActive)
+            {
+                EngineLoop.ActivateHierarchy(gameObject);
+            }
         }
-        public Transform root { get { var t = this; while (t.parentInternal != null) t = t.parentInternal; return t; } }
+        public Transform root { get { var t = this; while (t.parentInternal != null) { t = t.parentInternal; } return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetSiblingIndex(int index)
         {
-            if (parentInternal == null) return;
+            if (parentInternal == null)
+            {
+                return;
+            }
             var list = parentInternal.children;
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
@@ -127,10 +158,19 @@ namespace UnityEngine
             var t = this;
             foreach (var part in n.Split('/'))
             {
-                if (part == "") continue;
+                if (part == "")
+                {
+                    continue;
+                }
                 Transform next = null;
-                foreach (var c in t.children) if (c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
+                foreach (var c in t.children)
+                {
+                    if (c.gameObject.name == part) { next = c; break; }
+                }
+                if (next == null)
+                {
+                    return null;
+                }
                 t = next;
             }
             return t;

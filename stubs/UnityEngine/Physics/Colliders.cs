@@ -13,8 +13,8 @@ namespace UnityEngine
 
     public sealed class Rigidbody2D : Component
     {
-        [NonSerialized] Vector2 m_Velocity;
-        bool m_IsKinematic;
+        [NonSerialized] private Vector2 m_Velocity;
+        private bool m_IsKinematic;
 
         public Rigidbody2D() { Physics2D.Register(this); }
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
@@ -32,7 +32,10 @@ namespace UnityEngine
         {
             min = new Vector2(float.MaxValue, float.MaxValue);
             max = new Vector2(float.MinValue, float.MinValue);
-            foreach (var p in paths) foreach (var v in p) { min = Vector2.Min(min, v); max = Vector2.Max(max, v); }
+            foreach (var p in paths)
+            {
+                foreach (var v in p) { min = Vector2.Min(min, v); max = Vector2.Max(max, v); }
+            }
             min -= Vector2.one * radius;
             max += Vector2.one * radius;
         }
@@ -40,9 +43,9 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        Vector2 m_Offset;
-        bool m_IsTrigger;
-        PhysicsMaterial2D m_Material;
+        private Vector2 m_Offset;
+        private bool m_IsTrigger;
+        private PhysicsMaterial2D m_Material;
 
         protected Collider2D() { Physics2D.Register(this); }
         public Vector2 offset { get => m_Offset; set => m_Offset = value; }
@@ -56,7 +59,10 @@ namespace UnityEngine
             {
                 var s = Shape();
                 var b = new Bounds(new Vector3(0, 0, transform.position.z), Vector3.zero);
-                if (s.paths.Count > 0) b.SetMinMax(new Vector3(s.min.x, s.min.y, b.center.z), new Vector3(s.max.x, s.max.y, b.center.z));
+                if (s.paths.Count > 0)
+                {
+                    b.SetMinMax(new Vector3(s.min.x, s.min.y, b.center.z), new Vector3(s.max.x, s.max.y, b.center.z));
+                }
                 return b;
             }
         }
@@ -76,7 +82,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        Vector2 m_Size = Vector2.one;
+        private Vector2 m_Size = Vector2.one;
         public Vector2 size { get => m_Size; set => m_Size = value; }
 
         internal override void BuildShape(Shape2D s)
@@ -88,7 +94,7 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        float m_Radius = 0.5f;
+        private float m_Radius = 0.5f;
         public float radius { get => m_Radius; set => m_Radius = value; }
 
         internal override void BuildShape(Shape2D s)
@@ -100,20 +106,29 @@ namespace UnityEngine
 
     public class PolygonCollider2D : Collider2D
     {
-        List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
+        private List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
 
         public int pathCount
         {
             get => m_Paths.Count;
             set
             {
-                while (m_Paths.Count > value) m_Paths.RemoveAt(m_Paths.Count - 1);
-                while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]);
+                while (m_Paths.Count > value)
+                {
+                    m_Paths.RemoveAt(m_Paths.Count - 1);
+                }
+                while (m_Paths.Count < value)
+                {
+                    m_Paths.Add(new Vector2[0]);
+                }
             }
         }
         public void SetPath(int index, Vector2[] points)
         {
-            if (index < 0 || index >= m_Paths.Count) throw new ArgumentOutOfRangeException(nameof(index), "Path " + index + " does not exist (pathCount " + m_Paths.Count + ").");
+            if (index < 0 || index >= m_Paths.Count)
+            {
+                throw new ArgumentOutOfRangeException(nameof(index), "Path " + index + " does not exist (pathCount " + m_Paths.Count + ").");
+            }
             m_Paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
         }
 
@@ -121,9 +136,15 @@ namespace UnityEngine
         {
             foreach (var p in m_Paths)
             {
-                if (p.Length == 0) continue;
+                if (p.Length == 0)
+                {
+                    continue;
+                }
                 var w = new Vector2[p.Length];
-                for (int i = 0; i < p.Length; i++) w[i] = World(p[i]);
+                for (int i = 0; i < p.Length; i++)
+                {
+                    w[i] = World(p[i]);
+                }
                 s.paths.Add(w);
             }
         }

@@ -43,12 +43,12 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        RuntimeAnimatorController m_Controller;
-        [NonSerialized] float m_Speed = 1f;
-        [NonSerialized] Dictionary<string, object> m_Params = new Dictionary<string, object>();
-        [NonSerialized] string m_State;
-        [NonSerialized] float m_Elapsed, m_Last;
-        [NonSerialized] StateMachineBehaviour[] m_Behaviours;
+        private RuntimeAnimatorController m_Controller;
+        [NonSerialized] private float m_Speed = 1f;
+        [NonSerialized] private Dictionary<string, object> m_Params = new Dictionary<string, object>();
+        [NonSerialized] private string m_State;
+        [NonSerialized] private float m_Elapsed, m_Last;
+        [NonSerialized] private StateMachineBehaviour[] m_Behaviours;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -58,10 +58,18 @@ namespace UnityEngine
         public float speed { get => m_Speed; set { Tick(); m_Speed = value; } }
 
         public void SetBool(string name, bool value) => m_Params[name] = value;
-        public bool GetBool(string name) => m_Params.TryGetValue(name, out var v) && v is bool b && b;
+        public bool GetBool(string name)
+        {
+            object v;
+            return m_Params.TryGetValue(name, out v) && v is bool b && b;
+        }
         public void SetFloat(string name, float value) => m_Params[name] = value;
         public void SetInteger(string name, int value) => m_Params[name] = value;
-        public int GetInteger(string name) => m_Params.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public int GetInteger(string name)
+        {
+            object v;
+            return m_Params.TryGetValue(name, out v) && v is int i ? i : 0;
+        }
         /// <summary>A trigger stays set (no transition consumes it).</summary>
         public void SetTrigger(string name) => m_Params[name] = true;
 
@@ -73,9 +81,15 @@ namespace UnityEngine
             m_State = stateName;
             m_Elapsed = 0f;
             m_Last = Time.time;
-            if (!changed) return;
+            if (!changed)
+            {
+                return;
+            }
             var now = GetCurrentAnimatorStateInfo(0);
-            foreach (var b in Behaviours()) b.OnStateExit(this, old, 0);
+            foreach (var b in Behaviours())
+            {
+                b.OnStateExit(this, old, 0);
+            }
             foreach (var b in Behaviours()) { b.OnStateEnter(this, now, 0); b.OnStateEnter(this, now, 0, default); }
         }
 
@@ -88,22 +102,34 @@ namespace UnityEngine
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => Array.ConvertAll(Array.FindAll(Behaviours(), b => b is T), b => (T)b);
 
-        string State => m_State ??= m_Controller != null && m_Controller.animationClips.Length > 0 && m_Controller.animationClips[0] != null ? m_Controller.animationClips[0].name : "";
+        private string State => m_State ??= m_Controller != null && m_Controller.animationClips.Length > 0 && m_Controller.animationClips[0] != null ? m_Controller.animationClips[0].name : "";
 
-        float Length(string state)
+        private float Length(string state)
         {
-            if (m_Controller != null) foreach (var c in m_Controller.animationClips) if (c != null && c.name == state) return c.length;
+            if (m_Controller != null)
+            {
+                foreach (var c in m_Controller.animationClips)
+                {
+                    if (c != null && c.name == state)
+                    {
+                        return c.length;
+                    }
+                }
+            }
             return 0f;
         }
 
-        void Tick()
+        private void Tick()
         {
-            if (enabled) m_Elapsed += (Time.time - m_Last) * m_Speed;
+            if (enabled)
+            {
+                m_Elapsed += (Time.time - m_Last) * m_Speed;
+            }
             m_Last = Time.time;
         }
 
         /// <summary>Each Animator gets its own copies of the controller's behaviours, as in Unity.</summary>
-        StateMachineBehaviour[] Behaviours() =>
+        private StateMachineBehaviour[] Behaviours() =>
             m_Behaviours ??= m_Controller == null ? new StateMachineBehaviour[0] : Array.ConvertAll(m_Controller.behaviours, b => Instantiate(b));
     }
 }

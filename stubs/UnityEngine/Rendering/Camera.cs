@@ -7,9 +7,9 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        static readonly List<Camera> all = new List<Camera>();
-        float m_OrthographicSize = 5f;
-        float m_Near = 0.3f;
+        private static readonly List<Camera> all = new List<Camera>();
+        private float m_OrthographicSize = 5f;
+        private float m_Near = 0.3f;
 
         static Camera() { EngineLoop.Resetting += () => all.Clear(); }
         public Camera() { all.Add(this); }
@@ -21,7 +21,12 @@ namespace UnityEngine
             {
                 all.RemoveAll(c => c == null);
                 foreach (var c in all)
-                    if (c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera")) return c;
+                {
+                    if (c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera"))
+                    {
+                        return c;
+                    }
+                }
                 return null;
             }
         }
@@ -29,7 +34,7 @@ namespace UnityEngine
         public float nearClipPlane { get => m_Near; set => m_Near = value; }
         public float aspect => (float)Screen.width / Screen.height;
 
-        Vector2 HalfExtent => new Vector2(m_OrthographicSize * aspect, m_OrthographicSize);
+        private Vector2 HalfExtent => new Vector2(m_OrthographicSize * aspect, m_OrthographicSize);
 
         public Vector3 ViewportToWorldPoint(Vector3 p)
         {
@@ -42,11 +47,11 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] bool m_Playing;
-        [NonSerialized] float m_Started;
-        bool m_Loop = true;
-        float m_Duration = 5f;
-        Color m_StartColor = Color.white;
+        [NonSerialized] private bool m_Playing;
+        [NonSerialized] private float m_Started;
+        private bool m_Loop = true;
+        private float m_Duration = 5f;
+        private Color m_StartColor = Color.white;
 
         /// <summary>A non-looping system stops by itself after its duration.</summary>
         public bool isPlaying => m_Playing && (m_Loop || Time.time - m_Started < m_Duration);
@@ -56,7 +61,10 @@ namespace UnityEngine
         {
             m_Playing = true;
             m_Started = Time.time;
-            foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) { p.m_Playing = true; p.m_Started = Time.time; }
+            foreach (var p in GetComponentsInChildren<ParticleSystem>())
+            {
+                if (p != this) { p.m_Playing = true; p.m_Started = Time.time; }
+            }
         }
     }
 }

@@ -19,8 +19,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
-        static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+        private static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
         static Input()
         {
@@ -33,12 +33,15 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool isDown)
         {
             if (isDown) { held.Add(key); pressed.Add(key); }
-            else if (held.Remove(key) || pressed.Contains(key)) released.Add(key);
+            else if (held.Remove(key) || pressed.Contains(key))
+            {
+                released.Add(key);
+            }
         }
         /// <summary>Mouse button 0 (left), 1 (right), 2 (middle).</summary>
         public static void SetMouseButton(int button, bool isDown) => SetKey(KeyCode.Mouse0 + button, isDown);
 
-        static void NextFrame()
+        private static void NextFrame()
         {
             down = new HashSet<KeyCode>(pressed);
             up = new HashSet<KeyCode>(released);

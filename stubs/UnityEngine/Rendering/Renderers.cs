@@ -17,17 +17,17 @@ namespace UnityEngine
     /// <summary>Missing art is a blank sprite (100x100 pixels).</summary>
     public sealed class Sprite : Object
     {
-        Texture2D m_Texture;
-        Rect m_Rect = new Rect(0, 0, 100, 100);
+        private Texture2D m_Texture;
+        private Rect m_Rect = new Rect(0, 0, 100, 100);
 
-        Sprite() { }
+        private Sprite() { }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { m_Texture = texture, m_Rect = rect };
         public Texture2D texture => m_Texture ??= new Texture2D((int)m_Rect.width, (int)m_Rect.height);
     }
 
     public class Material : Object
     {
-        Material() { }
+        private Material() { }
         public Vector2 mainTextureOffset { get; set; }
     }
 
@@ -38,10 +38,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        bool m_Enabled = true;
-        int m_SortingOrder;
-        string m_SortingLayerName = "Default";
-        Material[] m_Materials = new Material[0];
+        private bool m_Enabled = true;
+        private int m_SortingOrder;
+        private string m_SortingLayerName = "Default";
+        private Material[] m_Materials = new Material[0];
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
@@ -52,9 +52,9 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        Sprite m_Sprite;
-        Color m_Color = Color.white;
-        Vector2 m_Size = Vector2.one;
+        private Sprite m_Sprite;
+        private Color m_Color = Color.white;
+        private Vector2 m_Size = Vector2.one;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        Mesh m_Mesh;
+        private Mesh m_Mesh;
         public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
     }
 
@@ -74,11 +74,17 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] m_Positions = new Vector3[0];
+        private Vector3[] m_Positions = new Vector3[0];
         [Obsolete] public void SetColors(Color start, Color end) { }
         public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i]; }
+        public void SetPositions(Vector3[] positions)
+        {
+            for (int i = 0; i < positions.Length && i < m_Positions.Length; i++)
+            {
+                m_Positions[i] = positions[i];
+            }
+        }
     }
 
     public class TextMesh : Component
