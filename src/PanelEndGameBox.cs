@@ -236,7 +236,8 @@ public class PanelEndGameBox : BaseBox
         // Level UP
         if (upStarData != null)
         {
-            if (NewEXP >= currentNextLevelEXPRequired)
+            // The last level of a grade goes on only through the star upgrade, so its EXP gathers.
+            if (NewEXP >= currentNextLevelEXPRequired && upStarData.Star == heroGrade)
             {
                 currentLevel++;
                 NewEXP -= currentNextLevelEXPRequired;

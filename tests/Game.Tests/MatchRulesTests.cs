@@ -108,6 +108,14 @@ public class MatchRulesTests
         Assert.Equal(2, DataManager.GetHeroLevel(hero.ID));
         Assert.Equal(20, DataManager.GetHeroEXP(hero.ID));
         Assert.NotNull(Object.FindObjectOfType<PanelHeroLevelUp>());
+
+        // At a grade's last level the EXP gathers towards the star upgrade and the level stays.
+        DataManager.SetHeroLevel(hero.ID, 7);
+        DataManager.SetHeroEXP(hero.ID, 500);
+        box.UpdateHero(hero, 30);
+        EngineLoop.Run(3f);
+        Assert.Equal(7, DataManager.GetHeroLevel(hero.ID));
+        Assert.Equal(530, DataManager.GetHeroEXP(hero.ID));
     }
 
     [Fact]
