@@ -22,6 +22,7 @@ public static class Wiring
     public static void Fill(GameObject root)
     {
         var done = new HashSet<Component>();
+        bool inScene = EngineLoop.SceneObjects.Contains(root);
         for (int pass = 0; pass < 8; pass++)
         {
             var todo = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly != engine && done.Add(c)).ToList();
@@ -34,7 +35,7 @@ public static class Wiring
                 Serialized(c);
                 foreach (FieldInfo f in Saved(c).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
                 {
-                    Fill(c, f, root);
+                    Fill(c, f, root, inScene);
                 }
             }
         }
@@ -84,7 +85,7 @@ public static class Wiring
         }
     }
 
-    static void Fill(Component owner, FieldInfo f, GameObject root)
+    static void Fill(Component owner, FieldInfo f, GameObject root, bool inScene)
     {
         Type type = f.FieldType;
         if (f.GetValue(owner) is UnityEngine.Object o && o != null || typeof(ScriptableObject).IsAssignableFrom(type) && type.Assembly == game
@@ -92,14 +93,13 @@ public static class Wiring
         {
             return;
         }
-        bool prefab = !EngineLoop.SceneObjects.Contains(root);
         bool character = typeof(CharacterMainController).IsAssignableFrom(type) || typeof(CharacterComponent).IsAssignableFrom(type)
             || f.DeclaringType == typeof(CharacterAIMainController);
-        if (Find(owner, f.Name, type, root) is UnityEngine.Object found)
+        if (Find(owner, f.Name, type, root, inScene) is UnityEngine.Object found)
         {
             f.SetValue(owner, found);
         }
-        else if (!character && !(prefab && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
+        else if (!character && !(!inScene && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine))
         {
             f.SetValue(owner, Make(owner, f.Name, type));
         }
@@ -110,7 +110,7 @@ public static class Wiring
         return name.TrimStart('_').ToLowerInvariant();
     }
 
-    static UnityEngine.Object Find(Component owner, string field, Type type, GameObject root)
+    static UnityEngine.Object Find(Component owner, string field, Type type, GameObject root, bool inScene)
     {
         foreach (Transform t in owner.GetComponentsInChildren<Transform>(true))
         {
@@ -128,7 +128,7 @@ public static class Wiring
             return null;
         }
         var all = root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject);
-        if (EngineLoop.SceneObjects.Contains(root))
+        if (inScene)
         {
             all = all.Concat(EngineLoop.SceneObjects);
         }
