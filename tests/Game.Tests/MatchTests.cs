@@ -165,6 +165,25 @@ public class MatchTests
     }
 
     [Fact]
+    public void WithTheJoystickSwitchOffAFingerOffTheUiShootsWhenItLifts()
+    {
+        PlaySolo(90);
+        var weapon = PvPManager.MyPlayer.GetComponent<CharacterWeaponController>();
+        Commands.Run("tap HUD_All/ButtonSetting");
+        Commands.Run("tap buttonControl");
+        Commands.Run("tap buttonControl");
+        Assert.False(GUIManager.Instance.shootingJoystick.activeSelf);
+        int ammo = weapon.numberShoot;
+
+        Input.SetTouch(0, new Vector2(900, 300));
+        EngineLoop.Run(0.1f);
+        Assert.Equal(ammo, weapon.numberShoot);
+        Input.EndTouch(0);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(ammo - 1, weapon.numberShoot);
+    }
+
+    [Fact]
     public void HpRegeneratesOutOfCombat_AKilledBotScoresForTheKillerAndRespawnsAtItsSpawnAfterTheRespawnTime()
     {
         PlaySolo(90);
