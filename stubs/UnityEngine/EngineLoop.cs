@@ -91,7 +91,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in objects) { g.isDestroyed = true; foreach (var c in g.components)
+            foreach (var g in objects)
+            {
+                g.isDestroyed = true;
+                foreach (var c in g.components)
                 {
                     c.isDestroyed = true;
                 }
