@@ -18,6 +18,11 @@ public class BOTShootNormalSkill : BaseBOTSkill
     {
         if (_isActive)
         {
+            if (_target == null)
+            {
+                _isActive = false;
+                return;
+            }
             targetCharacter.SetGunPos(_target.transform.position);
         }
     }
@@ -29,6 +34,10 @@ public class BOTShootNormalSkill : BaseBOTSkill
         _target = targetObject;
         _isActive = true;
         // Completion is handed to Shoot, so the skill ends when the shot sequence does.
-        targetCharacter.Shoot(true, OnCompleteAction);
+        targetCharacter.Shoot(true, () =>
+        {
+            _isActive = false;
+            OnCompleteAction();
+        });
     }
 }
