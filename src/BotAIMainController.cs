@@ -270,7 +270,7 @@ public class BotAIMainController : CharacterAIMainController {
             // checked first, then movement, then special.
             if(!_isActiveSkill && _temp_delayAfterSkill <= 0) {
                 // A negative castRange means the attack has no range limit.
-                if(_skill_current_attack.skillData.castRange < 0 || DistanceToTarget <= _skill_current_attack.skillData.castRange) {
+                if(currentAttackTarget != null && (_skill_current_attack.skillData.castRange < 0 || DistanceToTarget <= _skill_current_attack.skillData.castRange)) {
                     if(CharacterController.CheckCanShot(currentAttackTarget.position)) {
                         ActiveSkillAttack();
                     }
@@ -279,13 +279,13 @@ public class BotAIMainController : CharacterAIMainController {
         }
 
         if(_canActiveSkillMove && !_isActiveSkill && _temp_delayAfterSkill <= 0) {
-            if(CheckCanMovement && CharacterController.CheckCanMove(currentAttackTarget.position)) {
+            if(currentAttackTarget != null && CheckCanMovement && CharacterController.CheckCanMove(currentAttackTarget.position)) {
                 ActiveSkillMovent();
             }
         }
 
         if (_canActiveSkillSpecial && !_isActiveSkill && _temp_delayAfterSkill <= 0 && _skill_current_special != null) {
-            if (_skill_current_special.CanSpawn()) {
+            if (currentAttackTarget != null && _skill_current_special.CanSpawn()) {
                 ActiveSkillSpecial();
             }
         }
