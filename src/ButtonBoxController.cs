@@ -56,9 +56,9 @@ public class ButtonBoxController : MonoBehaviour {
         buttonFreeBox.SetData(remainingTime);
         
         //Set data ChestFake
-        for (int i = 1; i < buttonBoxes.Length; i++)
+        for (int i = 0; i < buttonBoxes.Length; i++)
         {
-            buttonBoxes[i].SetData(null, i, -1);
+            buttonBoxes[i].SetData(null, i + 1, -1);
         }
 
         for (int i = 1; i < playerChestInfo.Length; i++)
