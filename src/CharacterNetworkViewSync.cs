@@ -146,6 +146,7 @@ public class CharacterNetworkViewSync : Photon.PunBehaviour, IPunObservable
             {
                 this.PhotonView.RPC("RPCDo_RequestPermission", PhotonTargets.Others, target.ID, PhotonNetwork.time);
                 PhotonNetwork.networkingPeer.SendOutgoingCommands();
+                break;
             }
         }        
         PhotonNetwork.networkingPeer.SendOutgoingCommands();
