@@ -112,9 +112,8 @@ public class CharacterWeaponController : CharacterComponent
                     targetObj.lineRender.SetColors(Color.red, Color.red);
                 }
             }
-            // This reads targetObj without a null check, so it requires the indicator to be
-            // assigned whenever a weapon is set.
-            isTargeting = targetObj.gameObject.activeInHierarchy;
+            // Without an indicator assigned, the character is never treated as targeting.
+            isTargeting = targetObj != null && targetObj.gameObject.activeInHierarchy;
         }
         if(isReloading)
         {
@@ -699,12 +698,11 @@ public class CharacterWeaponController : CharacterComponent
                 currentLifeTime += weaponStat.SpreadLifeTime;
             }
             currentRange = weaponData.speed * currentLifeTime;
-            // targetObj is used here before the null check that follows, so the indicator has to
-            // be assigned.
-            targetObj.SetupTarget(weaponStat.ShootType, weaponStat.Angle, currentLifeTime * weaponData.speed, weaponStat.Radius);
-            targetObj.SetBulletType(weaponStat.BulletType);
+            // The indicator is only reset and hidden when one is assigned.
             if (targetObj != null)
             {
+                targetObj.SetupTarget(weaponStat.ShootType, weaponStat.Angle, currentLifeTime * weaponData.speed, weaponStat.Radius);
+                targetObj.SetBulletType(weaponStat.BulletType);
                 targetObj.gameObject.SetActive(false);
             }
             objRange.SetActive(false);
