@@ -34,7 +34,7 @@ public class ChestCycleRegularManager : ScriptableObject {
         int userLevel = DataManager.GetUserLevel();
         int index = DataManager.UserChestIndex;
         index++;
-        if (index >= chestCycles.Length - 1)
+        if (index >= chestCycles.Length)
             index = 0;
         CHEST_TYPE cType = CHEST_TYPE.NONE;
         #region Chest 500

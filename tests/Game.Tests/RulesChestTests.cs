@@ -58,9 +58,9 @@ public class RulesChestTests
         Assert.Equal(new[] { 0, 1, 2, 3 }, GameContext.GetPlayerChestInfo().Select(c => c.index));
         Assert.Equal(2, DataManager.UserChestIndex);
 
-        // Slot 2 emptied: the next chest takes it.
+        // Slot 2 emptied: the next chest, the cycle's last, takes it.
         GameContext.SaveChestInfo(GameContext.GetPlayerChestInfo().Where(c => c.index != 2).ToArray());
-        cycle.GetNextChest(out result);
+        Assert.Equal(CHEST_TYPE.WOOD, cycle.GetNextChest(out result).ChestType);
         PlayerChestInfo[] held = GameContext.GetPlayerChestInfo();
         Assert.Equal(2, held.Last().index);
         Assert.Equal(4, held.Length);
