@@ -57,10 +57,18 @@ public class GSNetworkData : INetworkingData
                         Debug.Log("Received Player Data From GameSparks...");
                         GSData result = response.ScriptData.GetGSData("player_Data");
                         Debug.Log(result.ToString());
+                        if (OnSuccessAction != null)
+                        {
+                            OnSuccessAction();
+                        }
                     }
                     else
                     {
                         Debug.Log("Error Loading Player Data...");
+                        if (OnErrorAction != null)
+                        {
+                            OnErrorAction();
+                        }
                     }
                 }
             );
