@@ -269,7 +269,7 @@ public class GameRule_Bounty : GameRule
 
     private void OnCharacterDieEvent(GameEvent.PvPEvent.CharacterDie obj)
     {
-        if (obj.character.OnlineController != null && !obj.character.OnlineController.CanControlHP)
+        if (obj.character.OnlineController == null || !obj.character.OnlineController.CanControlHP)
         {
             return;
         }
