@@ -37,6 +37,10 @@ public class HE_PanelCharacterData : MonoBehaviour {
 		GameDelegate.onHeroUpgraded += OnHeroUpgrade;
 	}
 
+	private void OnDestroy() {
+		GameDelegate.onHeroUpgraded -= OnHeroUpgrade;
+	}
+
 	private void Start() {
 
 	}

@@ -229,6 +229,14 @@ public class MenuTests
         DataManager.SetHeroLevel(5, 7);
         DataManager.SetHeroEXP(5, 500);
         DataManager.SetGold(3000);
+        // A hero screen from before a match is gone when the upgrade is made after it.
+        Tap("buttonEquip");
+        Tap("buttonLobby");
+        Tap("Test_SoloTest");
+        EngineLoop.Run(3f);
+        Tap("ButtonQuitGame");
+        Tap("yesButton");
+        EngineLoop.Run(3f);
         Tap("buttonEquip");
         Assert.False(Find("PassiveSlot3/buttonPassive").GetComponent<Button>().interactable);
         Tap("buttonUpgradeHero");
