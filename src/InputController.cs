@@ -86,12 +86,13 @@ public class InputController : Singleton<InputController> {
                             }
                         }
                     }
-                    if (lastFingerFireId != -1)
+                    if (lastFingerFireId != -1 && Input.touches[i].fingerId == lastFingerFireId)
                     {
-                        characterController.SetGunPos(Camera.main.ScreenToWorldPoint(Input.GetTouch(lastFingerFireId).position));
+                        Touch fireTouch = Input.touches[i];
+                        characterController.SetGunPos(Camera.main.ScreenToWorldPoint(fireTouch.position));
                         // Shooting happens when the firing finger lifts or is cancelled, which
                         // also frees the slot for a new finger.
-                        if (Input.GetTouch(lastFingerFireId).phase == TouchPhase.Ended || Input.GetTouch(lastFingerFireId).phase == TouchPhase.Canceled)
+                        if (fireTouch.phase == TouchPhase.Ended || fireTouch.phase == TouchPhase.Canceled)
                         {
                             lastFingerFireId = -1;
                             characterController.Shoot();

@@ -181,6 +181,18 @@ public class MatchTests
         Input.EndTouch(0);
         EngineLoop.Run(0.1f);
         Assert.Equal(ammo - 1, weapon.numberShoot);
+
+        // Two fingers land together and the one listed first is taken for firing: the other one lifting
+        // does not shoot, the firing one lifting does.
+        Input.SetTouch(1, new Vector2(900, 300));
+        Input.SetTouch(0, new Vector2(300, 500));
+        EngineLoop.Run(1.5f);
+        Input.EndTouch(0);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(ammo - 1, weapon.numberShoot);
+        Input.EndTouch(1);
+        EngineLoop.Run(0.1f);
+        Assert.Equal(ammo - 2, weapon.numberShoot);
     }
 
     [Fact]
