@@ -79,6 +79,10 @@ public class JoypadController : MonoBehaviour {
                     Vector2 pos = Input.touches[i].position;
                     Vector3 currentPos = camera.ScreenToWorldPoint(new Vector3(pos.x, pos.y, camera.nearClipPlane));
                     Vector3 vecTemp = currentPos - (Vector3) controllerStartPos;
+                    if (isTouchDown && Input.touches[i].fingerId == touch.fingerId && Input.touches[i].phase != TouchPhase.Ended && Input.touches[i].phase != TouchPhase.Canceled) {
+                        ok = true;
+                        touch = Input.touches[i];
+                    }
                     // Only a touch that begins inside the box can grab the pad, and only while no
                     // other touch holds it.
                     if (Mathf.Abs(vecTemp.x) < controllerSize.x && Mathf.Abs(vecTemp.y) < controllerSize.y && Input.touches[i].phase == TouchPhase.Began) {
@@ -100,13 +104,12 @@ public class JoypadController : MonoBehaviour {
                         }
                     }
                 }
-                // ok is rebuilt from scratch every frame and is only set on a Began touch, so
-                // movement here lasts for the frame that touch starts.
+                // ok is rebuilt from scratch every frame and is set while the touch that grabbed
+                // the pad is still held, so movement here lasts until that touch ends.
                 if (ok) {
                     Debug.Log("Move");
-                    // Scaling the pixel delta by frame time keeps the knob travel tied to time,
-                    // not to frame rate.
-                    Vector2 dis = touch.deltaPosition * Time.deltaTime;
+                    // The pixel delta is converted to world units, matching the mouse path.
+                    Vector2 dis = camera.ScreenToWorldPoint(touch.position) - camera.ScreenToWorldPoint(touch.position - touch.deltaPosition);
                     OnMove(dis);
                 } else {
                     buttonJoypad.transform.localPosition = new Vector3(0, 0, -1);
