@@ -121,7 +121,7 @@ public class LB_PanelLobbyController : MonoBehaviour
         {
             int temp = _numPlayer_found_fake;
             _temp_UpdateFakePlayerNumber = UnityEngine.Random.Range(1, 4);
-            if (PhotonNetwork.room != null || !PvPGameConfig.PvP_current_gameMode.AllowPlayer)
+            if (PhotonNetwork.room != null)
             {
                 int onlineCount =PhotonNetwork.room.PlayerCount;
 
@@ -206,7 +206,7 @@ public class LB_PanelLobbyController : MonoBehaviour
 
                     if (!useFakeNum)
                     {
-                        if (PhotonNetwork.room != null || !PvPGameConfig.PvP_current_gameMode.AllowPlayer)
+                        if (PhotonNetwork.room != null)
                         {
                             _numPlayer_found = PhotonNetwork.room.PlayerCount;
                         }
