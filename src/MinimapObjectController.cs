@@ -73,7 +73,15 @@ public class MinimapObjectController : MonoBehaviour
 
         Debug.Log("Number Player: " + listPlayer.Length);
 
-        // The lists are cleared without despawning the arrows they held.
+        // The arrows from a previous build go back to the pool before the lists are cleared.
+        foreach (PvP_MiniMapObject arrow in listAllies)
+        {
+            if (arrow != null) SimplePool.Despawn(arrow.gameObject);
+        }
+        foreach (PvP_MiniMapObject arrow in listEnemies)
+        {
+            if (arrow != null) SimplePool.Despawn(arrow.gameObject);
+        }
         listAllies.Clear();
         listEnemies.Clear();
         listCharacterMoveController.Clear();
