@@ -208,8 +208,8 @@ public class PanelIntroIngame : MonoBehaviour
         Text_ScoreOtherTeam.text = score_otherTeam.ToString();
 
         Button_Confirm.gameObject.SetActive(true);
-        // A listener is added on every call and never removed, so repeated outros fire the
-        // callback more than once per click.
+        // The listener from an earlier outro is removed, so one click fires the callback once.
+        Button_Confirm.onClick.RemoveAllListeners();
         Button_Confirm.onClick.AddListener(() => {
 
             if (_outtroCallback != null)
