@@ -54,6 +54,7 @@ public class PanelMenuController : MonoBehaviour
         // loading scene.
         if (!PlayfabController.isInitData) {
             SceneManager.LoadScene("LoadingScreen");
+            return;
         }
         // Assigning the property to itself runs its setter with the current value.
         DataManager.PlayerName = DataManager.PlayerName;
