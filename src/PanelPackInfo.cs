@@ -145,7 +145,7 @@ public class PanelPackInfo : BaseBox {
             PlayerData.ChangeGem(gem);
 
             PanelCoin objGold = FindObjectOfType<PanelCoin>();
-            Transform tranPanelGold = objGold.imageCoin;
+            Transform tranPanelGold = objGold != null ? objGold.imageCoin : null;
             if (tranPanelGold != null)
             {
                 // The number of flying coin icons grows with pack size: 5 up to 1000 coins, 10
