@@ -732,7 +732,7 @@ public class PvPManager : MonoBehaviour {
 
     /// <summary>
     /// With no end time the full immunity time is waited. With one, the wait is EndTimeInput minus
-    /// (server time + immunity), and nothing is waited once that is zero or below.
+    /// server time, and nothing is waited once that is zero or below.
     /// </summary>
     private IEnumerator DoSpawnCharacter(CharacterMainController character,
         double EndTimeInput = double.NegativeInfinity) {
@@ -740,9 +740,8 @@ public class PvPManager : MonoBehaviour {
             yield return Yielders.Get(_config_immunityTime);
         }
         else {
-            // Example: an end time of 103, a server time of 100 and immunity of 3 give a wait of
-            // 0.
-            double _waitTime = EndTimeInput - (DataManager.ServerTime + _config_immunityTime);
+            // Example: an end time of 103 and a server time of 100 give a wait of 3.
+            double _waitTime = EndTimeInput - DataManager.ServerTime;
             if (_waitTime > 0) {
                 yield return Yielders.Get((float) _waitTime);
             }
