@@ -17,6 +17,7 @@ public class RendersController : MonoBehaviour
 	/// While locked, every hide, show and sorting call is ignored.
 	/// </summary>
 	bool isLocked = false;
+	Coroutine unlockRoutine;
 	void Start ()
 	{
 	}
@@ -114,8 +115,10 @@ public class RendersController : MonoBehaviour
 		ShowAllRenders ();
 		ShowAllRenderOnBrush ();
 		isLocked = true;
+		if (unlockRoutine != null)
+			StopCoroutine (unlockRoutine);
 		if (gameObject.activeSelf)
-			StartCoroutine (ieUnlock (time));
+			unlockRoutine = StartCoroutine (ieUnlock (time));
 	}
 
 	IEnumerator ieUnlock(float time)

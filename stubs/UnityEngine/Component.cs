@@ -78,6 +78,7 @@ namespace UnityEngine
                 }
             }
         }
+        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutine(routine);
         public void StopAllCoroutines()
         {
             foreach (var c in coroutines.ToArray())
