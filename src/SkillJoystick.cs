@@ -62,10 +62,10 @@ public class SkillJoystick : MonoBehaviour
             // Maps the stick from the dead zone to full tilt onto 0..1 and squares it, e.g.
             // distance 0.1 and magnitude 0.55 give 0.25.
             value = Mathf.Pow((direction.magnitude - distance) / (1 - distance), 2f);
-            // Normalised after value is worked out, so the magnitude is only used for value.
-            direction = direction.normalized;
+            // A normalised copy is passed on, so the stored magnitude is kept for value next frame.
+            Vector3 aimDirection = direction.normalized;
             if (weaponController != null) {
-                weaponController.SetDirection(direction, value);
+                weaponController.SetDirection(aimDirection, value);
             }
         } else {
             if (weaponController != null)
