@@ -41,7 +41,7 @@ public class SockEffect : MonoBehaviour
         characterMove.GetComponent<CharacterMainController>().Stun(duration);
         timeEndEffect = Time.time + duration;
         characterMove.isShock = true;
-        // The matching add is in Update when time is up; the two must stay paired.
+        // The matching add is in Update when time is up, or in OnDisable if disabled earlier; they must stay paired.
         baseHealth.bonusDamageEffect -= GameConst.EFFECT_SOCK;
         isDestroy = false;
     }
@@ -50,6 +50,11 @@ public class SockEffect : MonoBehaviour
     {
         if(!isDestroy)
         {
+            if(baseHealth != null)
+            {
+                characterMove.isShock = false;
+                baseHealth.bonusDamageEffect += GameConst.EFFECT_SOCK;
+            }
             DestroyEffect();
         }    
     }

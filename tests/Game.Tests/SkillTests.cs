@@ -119,6 +119,17 @@ public class SkillTests : System.IDisposable
         Assert.False(enemy.MoveController.isFreeze);
         Assert.True(enemy.ShootController.canControl);
         Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
+
+        // Killed while shocked, the enemy comes back without the shock's change to the damage taken.
+        Object.FindObjectOfType<GUIManager>().buttonSkillManager.RefillAllSkill();
+        EngineLoop.Frame();
+        Type("skill 1 1 0");
+        EngineLoop.Run(0.4f);
+        enemy.HealthController.currentHealth = 1;
+        Type("fire 1 0");
+        EngineLoop.Run(5f);
+        Assert.True(enemy.gameObject.activeSelf);
+        Assert.Equal(0f, enemy.HealthController.bonusDamageEffect, 3);
     }
 
     [Fact]
