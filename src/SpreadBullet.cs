@@ -28,7 +28,7 @@ public class SpreadBullet : BaseBullet
             bullet.transform.localPosition = Vector3.zero;
             // Offsets are centred on this bullet's heading: spreadCount 3 and spreadAngle 30 give
             // steps of 10 and angles -10, 0 and 10.
-            bullet.transform.localEulerAngles = new Vector3(0, 0, bulletData.spreadAngle / bulletData.spreadCount * (i + (1 - bulletData.spreadCount) / 2));
+            bullet.transform.localEulerAngles = new Vector3(0, 0, bulletData.spreadAngle / bulletData.spreadCount * (i + (1 - bulletData.spreadCount) / 2f));
             // Unparenting keeps the world rotation, so each child faces this bullet's heading plus
             // its offset.
             bullet.transform.parent = null;
