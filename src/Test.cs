@@ -10,6 +10,7 @@ public class Test : MonoBehaviour
     public Transform tata;
     void Start()
     {
+        characterBody = GetComponent<Rigidbody2D>();
     }
 
     void Update()
