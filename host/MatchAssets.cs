@@ -169,7 +169,7 @@ public static class MatchAssets
     /// <summary>A hero as its prefab holds it: the controllers CharacterMainController reads, its views and hit box.</summary>
     static GameObject HeroPrefab(Hero hero)
     {
-        var go = CharacterBody("Hero" + hero.ID, 8, new Vector2(0.6f, 0.8f));
+        var go = CharacterBody("Hero" + hero.ID, (int)LayerType.Character, new Vector2(0.6f, 0.8f));
         var main = go.GetComponent<CharacterMainController>();
         go.GetComponent<CharacterMoveController>().canLookonMove = true;
         var shoot = go.GetComponent<CharacterShootController>();

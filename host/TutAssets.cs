@@ -132,7 +132,7 @@ public static class TutAssets
     {
         GameObject go = Child(parent, name);
         go.transform.localPosition = position;
-        go.layer = 11;
+        go.layer = (int)LayerType.Enemy;
         go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
         go.AddComponent<MeshRenderer>();
         TUT_Dummy dummy = go.AddComponent<TUT_Dummy>();

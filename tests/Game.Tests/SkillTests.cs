@@ -68,7 +68,7 @@ public class SkillTests : System.IDisposable
     /// moved to the open bottom lane of the arena.</summary>
     static CharacterMainController Enemy(CharacterMainController me, float x, float y)
     {
-        var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
+        var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == (int)LayerType.Enemy);
         bot.GetComponent<OnlineBotAIMainController>().enabled = false;
         bot.MoveController.StopMove();
         Put(me, -3f, -4.5f);
@@ -386,7 +386,7 @@ public class SkillTests : System.IDisposable
     public void ABotTakesTheRuneThenFightsOnWithItsSkillsAndItsUltimate()
     {
         var me = StartMatch(5, new[] { 7, 9 });
-        var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == 11);
+        var bot = Object.FindObjectsOfType<CharacterMainController>().First(c => c.gameObject.layer == (int)LayerType.Enemy);
         float[] ready = bot.SkillController.timeSkillAvailable.ToArray();
         int ultimates = 0;
         bot.AbilityController.OnAbilityReset += () => ultimates++;
