@@ -248,9 +248,12 @@ public class TestRandomCard : MonoBehaviour
                     index ++;
                 }
                 rarity[i] = index;
-                lastPoint = listPoint[i];
                 cardRemake[i] = listPoint[i] - currentPoint;
-                
+                if(listPoint[i] == totalCards[index] + lastPoint)
+                {
+                    index ++;
+                    lastPoint = listPoint[i];
+                }
             }
             currentPoint += cardRemake[i];
         }

@@ -36,6 +36,16 @@ public class RulesChestTests
         RandomCard.Calculate(chest.GetChestData(2), 2, ref c2, ref a2);
         Assert.Equal(new[] { 8, 6, 4, 2 }, a2);
         Assert.Equal(new[] { RARITY.COMMON, RARITY.RARE, RARITY.EPIC, RARITY.LEGENDARY }, c2.Select(c => c.Rarity));
+
+        // Odds with no common share: 2 cards at 0/50/50/0 are a rare and an epic.
+        chest.Common = new[] { 0f, 40f };
+        chest.Rare = new[] { 50f, 30f };
+        chest.Epic = new[] { 50f, 20f };
+        chest.Legendary = new[] { 0f, 10f };
+        chest.TotalCard = new[] { 2, 20 };
+        RandomCard.Calculate(chest.GetChestData(1), 1, ref c2, ref a2);
+        Assert.Equal(new[] { 1, 1 }, a2);
+        Assert.Equal(new[] { RARITY.RARE, RARITY.EPIC }, c2.Select(c => c.Rarity));
     }
 
     static ChestCycleRegularManager Cycle(params string[] chests)
