@@ -109,8 +109,8 @@ public class PanelUserPoint : MonoBehaviour
         DataManager.SetUserPoint(target);
         targetPoint = target;
         // Uses nextLevelEXP from the last refresh; a full bar tweens only to the requirement and
-        // the level up carries the rest.
-        if (target >= nextLevelEXP)
+        // the level up carries the rest. At level 13 or above no level up follows.
+        if (target >= nextLevelEXP && DataManager.GetUserLevel() < 13)
         {
             DOTween.To(GetCurrentValue, SetCurrentValue, nextLevelEXP, time)
                          .SetDelay(delay)

@@ -448,6 +448,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void AtTheTopUserLevelExpFillsTheBarWithoutALevelUp()
+    {
+        string data = NewData();
+        Open(data);
+        DataManager.SetSkillLevel(1, 1);
+        DataManager.SetSkillCard(1, 2);
+        DataManager.SetGold(100);
+        DataManager.SetUserLevel(13);
+        DataManager.SetUserPoint(3378);
+        Open(data);
+        Tap("buttonEquip");
+        Tap("BtnSkill_Dash/buttonInfo");
+        Tap("PanelSkillInfo/buttonUpgrade");
+        EngineLoop.Run(5f);
+        Assert.Equal((13, 3383), (DataManager.GetUserLevel(), DataManager.GetUserPoint()));
+        Assert.Null(Object.FindObjectOfType<PanelUserLevelUp>());
+    }
+
+    [Fact]
     public void SettingsAreSavedRenameChecksTheNameAndThePopupsAnswer()
     {
         string data = NewData();
