@@ -104,6 +104,7 @@ public class CharacterMoveController : CharacterComponent
     private Vector3 dir;
 
     private System.Action KnockbackEffect;
+    private Coroutine knockBackRoutine;
     void Awake()
     {
         characterBody = GetComponent<Rigidbody2D>();
@@ -413,13 +414,17 @@ public class CharacterMoveController : CharacterComponent
         // not restored here.
         if (gameObject.activeSelf)
         {
-            StartCoroutine(IEKnockBack(0.3f));
+            if (knockBackRoutine != null)
+            {
+                StopCoroutine(knockBackRoutine);
+            }
+            knockBackRoutine = StartCoroutine(IEKnockBack(0.3f));
         }
     }
 
     /// <summary>
-    /// Runs the stored effect, then gives control back. A newer knockback's effect replaces an
-    /// older pending one, so the effect can run twice.
+    /// Runs the stored effect, then gives control back. A newer knockback replaces an older
+    /// pending one, effect and wait.
     /// </summary>
     IEnumerator IEKnockBack(float timeOut)
     {

@@ -260,6 +260,14 @@ public class SkillTests : System.IDisposable
         EngineLoop.Run(0.5f);
         Assert.Equal(hp - 200, enemy.HealthController.currentHealth);
         Assert.True(enemy.transform.position.x > 2.5f);
+
+        // A second push while the first is under way runs its own full time.
+        Put(enemy, 0f, -4.5f);
+        enemy.MoveController.KnockBack(5, Vector2.right);
+        EngineLoop.Run(0.2f);
+        enemy.MoveController.KnockBack(5, Vector2.right);
+        EngineLoop.Run(0.25f);
+        Assert.True(enemy.transform.position.x > 2f);
     }
 
     /// <summary>Runs until the ultimate's meter is full.</summary>
