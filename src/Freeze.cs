@@ -143,8 +143,8 @@ public class Freeze : BaseSkill {
         float time = skillData.castRange / skillData.speed;
         float rotation_z = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
         transform.localEulerAngles = new Vector3(0f, 0f, rotation_z);
-        // The current flight is completed and killed before the new flight starts.
-        transform.DOKill(true);
+        // The current flight is killed without completing, so its despawn does not run.
+        transform.DOKill();
 
         transform.DOMove(targetBullet, time).SetEase(Ease.Linear).SetAutoKill(true).OnComplete(OnCompleteMove);
         // Ownership passes to the reflector, so the following hits count as theirs.

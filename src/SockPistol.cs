@@ -158,8 +158,8 @@ public class SockPistol : BaseSkill
 
         transform.localEulerAngles = new Vector3(0, 0, a);
 
-        // Finishes the old tween first so its completion does not despawn the reflected shot.
-        transform.DOKill(true);
+        // Kills the old tween without completing it, so it does not despawn the reflected shot.
+        transform.DOKill();
         transform.DOMove(target, time).SetAutoKill(true).SetEase(Ease.Linear).onComplete += OnCompleteMove;
 
         targetCharacter = character;

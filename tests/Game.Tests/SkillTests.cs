@@ -228,6 +228,16 @@ public class SkillTests : System.IDisposable
         EnemyFires(enemy, me);
         Assert.Equal(hp, me.HealthController.currentHealth);
         Assert.True(enemy.HealthController.currentHealth < enemyHp);
+
+        // The enemy's freeze shot turns on the barrier and flies on.
+        SkillStat freeze = GameDB.Instance.skillStatManager.GetSkillByID(6);
+        BaseSkill shot = SimplePool.Spawn<BaseSkill>(freeze.skillPrefabEnemy);
+        shot.InitData(enemy, freeze);
+        shot.InitSkillData(freeze.GetSkillData(0));
+        shot.transform.position = enemy.transform.position;
+        shot.Spawn(me.transform.position - enemy.transform.position, me.transform.position);
+        EngineLoop.Run(0.3f);
+        Assert.True(shot.gameObject.activeSelf && shot.transform.position.x > -2f);
     }
 
     [Fact]
