@@ -217,9 +217,8 @@ public class CharacterMoveController : CharacterComponent
         // Matching z keeps the step in the XY plane. Otherwise a z offset from UpdateLayer would
         // shorten the normalized planar step.
         target.z = transform.position.z;
-        // Translates toward the raw target, so the wall check only updates directionMove and does
-        // not limit this step.
-        transform.Translate((target - transform.position).normalized * speed * Time.deltaTime);
+        // Translates toward the target through the wall check, so a wall limits this step.
+        transform.Translate(CheckDirection((target - transform.position).normalized) * speed * Time.deltaTime);
     }
 
     /// <summary>
