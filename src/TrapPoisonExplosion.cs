@@ -114,13 +114,12 @@ public class TrapPoisonExplosion : ObjectGiveDamage
     }
 
     /// <summary>
-    /// Applies poison from skill data ticks, but damage per tick still comes from this trap's
-    /// SetData.
+    /// Applies poison from the skill data's ticks and damage per tick.
     /// </summary>
     public void ApplyEffect(CharacterMainController characterShoot, CharacterMainController target, SkillData data)
     {
         PoisonEffect poison = SimplePool.Spawn<PoisonEffect>(poisonEffectPrefab);
-        poison.SetupData(characterShoot, target.HealthController, data.tickRate, data.tickCount, damagePerTick, 0);
+        poison.SetupData(characterShoot, target.HealthController, data.tickRate, data.tickCount, (int)data.powerPerTick, 0);
         poison.transform.parent = target.RendersController.effectContainer;
         poison.transform.localPosition = Vector3.zero;
     }
