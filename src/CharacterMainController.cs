@@ -438,9 +438,9 @@ public class CharacterMainController : BaseCharacter
 			{
 				mask = (LayerMask)((int)mask | 0x800000);
 			}
-			// This overload casts the full weapon range, unlike the overload below, which stops at
-			// the target distance. A blocker just beyond the target also fails the check here.
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(currentPos, distance, weaponRange, mask);
+			// The ray stops at the target distance, so a blocker beyond the target does not fail the
+			// check.
+			RaycastHit2D raycastHit2D = Physics2D.Raycast(currentPos, distance, range, mask);
 			if (raycastHit2D.collider == null)
 			{
 				return true;
