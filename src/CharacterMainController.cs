@@ -903,7 +903,7 @@ public class CharacterMainController : BaseCharacter
 		moveController.Dash(time, speedUp);
 		if (OnlineController != null)
 		{
-			OnlineController.RPC_MoveDash();
+			OnlineController.RPC_MoveDash(time, speedUp);
 		}
 	}
 

@@ -509,10 +509,10 @@ public class CharacterNetworkViewSync : Photon.PunBehaviour, IPunObservable
         if (this.PhotonView.isMine)
             this.PhotonView.RPC("RPCDo_SetGunPos", PhotonTargets.Others, targetPosition);
     }
-    public void RPC_MoveDash()
+    public void RPC_MoveDash(float time, float speedUp)
     {
         if (this.PhotonView.isMine)
-            this.PhotonView.RPC("RPCDo_MoveDash", PhotonTargets.Others);
+            this.PhotonView.RPC("RPCDo_MoveDash", PhotonTargets.Others, time, speedUp);
     }
 
     public void RPC_SetHPToMain(float dam, float currentHP, int attackID = -1)
